@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>ID of all achievements.</summary>
+public enum AchievementID
+{
+    TEST = 1
+}

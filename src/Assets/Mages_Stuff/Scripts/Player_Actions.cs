@@ -1,0 +1,7 @@
+using UnityEngine;
+using Rewired;
+ 
+public class Player_Actions : MonoBehaviour
+{
+
+}

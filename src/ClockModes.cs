@@ -1,0 +1,9 @@
+/// <summary>State of the clock.</summary>
+public enum ClockModes
+{
+    GameTime,
+    GameTimeNegative,
+    Cutscene,
+    Manual,
+    Stopped,
+}

@@ -1,0 +1,8 @@
+/// <summary>Designates a part to be driven by a clock.</summary>
+public enum ClockPartType
+{
+    None,
+    HandSeconds,
+    HandMinutes,
+    Ring,
+}

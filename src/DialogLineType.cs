@@ -1,0 +1,8 @@
+public enum DialogLineType
+{
+    None,
+    Script,
+    SingleLine,
+    ObjectList,
+    PickUpCombination,
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>Common easing functions of Leanp.</summary>
+public enum EaseType
+{
+    None,
+    Linear,
+    EaseIn,
+    EaseOut
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum FileAudioState
+{
+    None,
+    NotRecorded,
+    Recorded, // Original in the game reached this state
+}

@@ -1,0 +1,9 @@
+/// <summary>For internal usage (GoToAction).</summary>
+public enum GoToActionSteps
+{
+    None,
+    Start,
+    MoveAgent,
+    StoppingAgent,
+    EndGoTo,
+}

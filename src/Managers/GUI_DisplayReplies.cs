@@ -1,0 +1,6 @@
+using UnityEngine;
+using TMPro;
+
+public class GUI_DisplayReplies : MonoBehaviour
+{
+}

@@ -1,0 +1,7 @@
+[System.Serializable]
+public class MusicSting {
+    public MusicStingEvent stingEventSet;
+    public MusicStingEvent activeStingEvent;
+    public int total;
+    public bool reachedLastEvent;
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class RoomAssociation : MonoBehaviour {
+    public Manager.currentLocation cameraLocation;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+
+
+
+public class VR_Support : MonoBehaviour
+{
+}

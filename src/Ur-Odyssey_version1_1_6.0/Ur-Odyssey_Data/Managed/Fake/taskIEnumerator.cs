@@ -1,0 +1,4 @@
+#pragma warning disable 108
+using System.Collections;
+
+public delegate IEnumerator taskIEnumerator();

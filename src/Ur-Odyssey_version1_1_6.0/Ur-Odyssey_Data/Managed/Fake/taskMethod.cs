@@ -1,0 +1,3 @@
+#pragma warning disable 108
+
+public delegate void taskMethod();

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace ScionEngine {
+    public enum DepthFocusMode
+    {
+        ManualDistance,
+        ManualRange,
+        TargetTransform,
+        PointAverage
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace ScionEngine
+{
+    public struct PreCalcValues
+    {
+        public float tanHalfFoV;
+    }
+
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace ScionEngine {
+    public enum TonemappingMode
+    {
+        Reinhard,
+        LumaReinhard,
+        Filmic,
+        Photographic
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+[System.Serializable]
+public class DialogLineLength
+{
+    public string name;
+    public float length;
+}
