@@ -3,19 +3,10 @@ using System.Collections.Generic;
 using UnityEngine;
 
 public partial class Player_Interactions : MonoBehaviour {
-    [Header("BASE VARIABLES")]
-    public Manager manager;
 
-    private Player_Properties playerProperties;
 
-    public AnimController animController;
 
-    [Header("PER ACTION VARIABLES.")]
-    public Transform currentSitObject;
 
-    public PlayerAction activeAction;
-    public PlayerInteraction activeActionInteraction;
-    public ReactionSets currentActorReactions;
 
     private void SetGenericActionAnimationConversation(PlayerAction newAction)
     {

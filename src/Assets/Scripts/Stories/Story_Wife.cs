@@ -894,10 +894,5 @@ public partial class Story_Wife : MonoBehaviour {
 		} // end switch current task
 	} // end DoCloseFrontDoor()
 
-	[System.Serializable]
-	public class DinnerManagement {
-		// inspector and runtime values
-		public Obj_Properties_Class			objDinnerGlass;		// this glass value
-	} // end DinnerManagement class
 
 } // end Story_Wife class

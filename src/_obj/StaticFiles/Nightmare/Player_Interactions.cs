@@ -9,26 +9,10 @@ using Rewired;
 
 public partial class Player_Interactions : MonoBehaviour
 {
-    [HeaderAttribute("BASE VARIABLES")]
     // PUBLIC REFERENCES
 
-    public Manager manager;
-    Use_Interactions useInteractions;
-    Player_Properties playerProperties;
-    public AnimController animController;
-    public GoToProperties goToMarker;
 
-    [HeaderAttribute("PER ACTION VARIABLES.")]
 
-    public Transform currentSitObject;
-    public Transform currentDropObject;
-    public Transform currentLockedActor;
-    public PlayerInteraction activeActionInteraction;
-    public PlayerActionIdles currentPlayerIdle;
-    public Transform currentPlayerIdleObject;
-    public Transform currentDoorBeingDodged;
-    public Transform selectedDropSlot;
-    public bool forcePlayerAnimations;
 
     #region GOTO SECTION
 
