@@ -6,4 +6,5 @@ public enum ActionAnimationState
     AtIdle,             // Done animating, and is in the ideal position
     Interrupted,        // Interrupted during animation
     ForcedToIdle,       // Forced to idle position
+    None,
 }

@@ -79,4 +79,6 @@ public enum ActionID
     ReactionAction,
     // Cop
     CopSearchAction,
+    Empty = None,
+    IdleAction,
 }

@@ -7,4 +7,5 @@ public enum BloodEmitterType
     Pool,
     Spurt,
     Punch,
+    Drip,
 }

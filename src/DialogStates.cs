@@ -11,4 +11,5 @@ public enum DialogStates
     DisplayingReplies, // displayed replies
     DisplayingRepliesOffice,
     PlayingAnimation = 8, // playing cutscene, what could be in an animated_master_#_# action
+    NotStarted = 9,
 }

@@ -6,5 +6,6 @@ public enum EaseType
     None,
     Linear,
     EaseIn,
-    EaseOut
+    EaseOut,
+    _none = None,
 }

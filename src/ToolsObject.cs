@@ -8,7 +8,7 @@ using UnityEngine.EventSystems;
 
 public class ToolsObject
 {
-	public enum NameType { UIDisplay, LogLine };
+	public enum NameType { UIDisplay, LogLine, Normal };
 	
     
     public static List<Transform> GetAvailableSlotList (Transform selectedPickUpObject, Transform selectedSlotParentObject)
@@ -199,7 +199,7 @@ public class ToolsObject
             actionDescription += FormatActionDescriptionVariable("secondaryObject", selectedAction.secondaryObject.name, extraParameter);
         }
 
-        if (selectedAction.extraParameter != ActionParameter.None)
+        if (selectedAction.extraParameter != PlayerActionParameter.None)
         {
             actionDescription += FormatActionDescriptionVariable("extraParameter", selectedAction.extraParameter.ToString (), extraParameter);
         }
@@ -229,7 +229,7 @@ public class ToolsObject
             actionDescription += FormatActionDescriptionVariable("selectedDialog", selectedAction.selectedDialog.dialogName, extraParameter);
         }
 
-        if (selectedAction.selectedAudioEvent != ActionParameter.None)
+        if (selectedAction.selectedAudioEvent != OneShotEvent.None)
         {
             actionDescription += FormatActionDescriptionVariable("selectedAudioEvent", selectedAction.selectedAudioEvent.ToString(), extraParameter);
         }

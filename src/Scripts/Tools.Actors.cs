@@ -1545,7 +1545,7 @@ public class ToolsActors {
         if (player.currentActorContent.actor == Manager.Actors.Player) {
             Hotspot posHotspot = ToolsObject.GetSelectedPosHotspot(selectedPosition);
 
-            if (interactions.manager.cameraController.currentCameraMoveMode == CameraFollowController.CameraMoveModes.FollowActorPosition || interactions.manager.isStartingNewLevelSetup) {
+            if (interactions.manager.cameraController.currentCameraMoveMode == Camera_Controller.CameraMoveMode.Immediate || interactions.manager.isStartingNewLevelSetup) {
                 interactions.manager.cameraController.MoveMainCameraImmediately(posHotspot);
             }
         }

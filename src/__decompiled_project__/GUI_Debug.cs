@@ -1228,11 +1228,11 @@ public partial class GUI_Debug : MonoBehaviour
 	{
 		if (state == 1)
 		{
-			Fade.use.Alpha(Fade.FadeType.FadeToOpaque);
+			Fade.use.Alpha(Fade.FadeType.FadeToOpaque, 1f);
 		}
 		else if (state == 0)
 		{
-			Fade.use.Alpha(Fade.FadeType.FadeToScene);
+			Fade.use.Alpha(Fade.FadeType.FadeToScene, 1f);
 		}
 	}
 
@@ -1465,7 +1465,7 @@ public partial class GUI_Debug : MonoBehaviour
 						}
 					}
 				}
-				ToolsActors.SnapActorToPoint(selectedActor, position, includeRotation: true);
+				ToolsActors.SnapActorToPoint(selectedActor, position);
 			}
 		}
 	}
@@ -1522,7 +1522,7 @@ public partial class GUI_Debug : MonoBehaviour
 
 	private void UnlockBathroomDoor()
 	{
-		manager.apartmentManager.doorBathroom.doorProperties.doorLockObject.boltLockProperties.SetBoltLock(lockState: true, Obj_Properties_Class.ObjectTriggerMode.Remote, manager.sfxInteractions);
+		manager.apartmentManager.doorBathroom.doorProperties.doorLockObject.boltLockProperties.SetBoltLock(openBoltLock: true, Obj_Properties_Class.ObjectTriggerMode.Remote, manager.sfxInteractions);
 		manager.apartmentManager.doorBathroom.doorProperties.SetDoorState(PlayerActionParameter.Open, manager.sfxInteractions);
 	}
 
@@ -1719,7 +1719,7 @@ public partial class GUI_Debug : MonoBehaviour
 			ToolsActions.AddAction(component2.currentActorContent, ActionID.SuffocateActorAction, manager.actorWife);
 			break;
 		case ActorDebugOption.WifeStartCrying:
-			manager.actorWifeProperties.StartActorEmotionalState(EmotionalState.Crying, addAction: true, clearActions: true);
+			manager.actorWifeProperties.StartActorEmotionalState(EmotionalState.Crying);
 			break;
 		case ActorDebugOption.IsShotAction:
 		{

@@ -2,11 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using Rewired;
-using Rewired.ControllerExtensions;
 using Rewired.Data.Mapping;
 using RenmeVia.Vibration;
 using UnityEngine;
-using UnityEngine.Serialization;
 using UnityEngine.Timeline;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -54,7 +52,8 @@ public class Input_Manager : MonoBehaviour
     {
         Keyboard,
         Gamepad,
-        Touch
+        Touch,
+        Mouse = Keyboard,
     }
 
     public enum TouchMode
@@ -910,7 +909,7 @@ public class Input_Manager : MonoBehaviour
             }
         }
 
-        if (manager.inventoryManager.currentInventoryState == InventoryState.Idle)
+        if (manager.inventoryManager.currentInventoryState == PlayerInventoryState.Disabled)
         {
             if (inputShoulderLeft.state)
             {

@@ -197,7 +197,7 @@ public partial class Player_Interactions : MonoBehaviour {
                 if (newAction.selectedTime > cTotal)
                     newAction.selectedTime = cTotal;
 
-                animController.anim.SetInteger("targetID", newAction.selectedTime);
+                animController.anim.SetInteger("targetID", (int)newAction.selectedTime);
 
                 actorDialog restartDialog = ToolsDialog.GetActorDialogFromString(newAction.selectedActionAnim.ToString() + "_" + newAction.selectedTime.ToString("00"), manager.clonedAllDialogList);
                 StartAnimationConversation(activeAction, restartDialog);

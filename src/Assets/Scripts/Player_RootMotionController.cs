@@ -14,7 +14,7 @@ public class AnimController : MonoBehaviour
 
     private Manager                         manager;
 
-    public enum ControlMode { None, NavMeshAgent, RootMotion, Rotation, TargetMatching }
+    public enum ControlMode { None, NavMeshAgent, RootMotion, Rotation, TargetMatching, StandardIdle }
     public AnimatorStateInfo currentAnimBaseState;
     public AnimatorStateInfo nextAnimBaseState;
     public int currentAnimBaseStateHash;

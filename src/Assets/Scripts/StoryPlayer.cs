@@ -865,7 +865,7 @@ public class Story_Player : MonoBehaviour
                         }
                     }
 
-                    if (manager.cameraController.currentActiveCam == manager.cameraController.secondaryCam && manager.cameraController.activeSecondaryCamRef == manager.apartmentManager.cameraCloset || manager.cameraController.currentActiveCam == manager.cameraController.mainCam && playerInteractions.currentPlayerIdle == Player_Interactions.PlayerIdles.None && playerInteractions.activeActionInteraction.activePlayerAction == PlayerActions.None)
+                    if (manager.cameraController.currentActiveCam == manager.cameraController.secondaryCam && manager.cameraController.activeSecondaryCamRef == manager.apartmentManager.cameraCloset || manager.cameraController.currentActiveCam == manager.cameraController.mainCam && playerInteractions.currentPlayerIdle == PlayerActionIdles.None && playerInteractions.activeActionInteraction.activePlayerAction == PlayerActions.None)
                     {
                         hiddenInCloset.total += World_Interactions.worldDeltaTime;
                     }

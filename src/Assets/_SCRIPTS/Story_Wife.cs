@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using InanisLib;
 
 public partial class Story_Wife : MonoBehaviour
 {

@@ -31,4 +31,6 @@ public enum KnowledgeType
     RestartConfessWife = 21,
     RestartLieWife = 22,
     RestartBeAlone = 23,
+    Normal = None,
+    NotRestartPrimary = 24,
 }

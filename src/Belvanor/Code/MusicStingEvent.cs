@@ -62,4 +62,7 @@ public enum MusicStingEvent
     World_Office_Intro_Dream = 56,
     World_OfficeEndSequence_UseRevolver_Dream = 57,
     World_OfficeEndSequence_UseRevolver_Real = 58,
+    Wife_Confession_AaronProvesInnocence = 59,
+    World_OfficeEndSequence_AaronBeAlone_Before = 60,
+    World_OfficeEndSequence_AaronBeAlone_After = 61,
 }

@@ -23,4 +23,5 @@ public enum NodeType
     End = 17,
     Reaction = 18,
     Note = 19,
+    none = None,
 }

@@ -5,5 +5,6 @@ public enum PauseType
 {
     MenuPause = 0,
     InGamePause,
-    StartSequence
+    StartSequence,
+    ManagerPause = 3,
 }

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Manager;
+using static Manager;
 using UnityEngine.SceneManagement;
 
 public class Content_Manager : MonoBehaviour

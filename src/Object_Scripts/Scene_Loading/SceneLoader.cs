@@ -1,4 +1,3 @@
-using SKStudios.Rewind;
 using System.Collections;
 using System.Collections.Generic;
 using RenmeVia;

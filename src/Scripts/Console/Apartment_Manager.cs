@@ -558,7 +558,7 @@ public class Apartment_Manager : MonoBehaviour {
 			tutorialToDisplay = Tutorial_UseInteractiveObject_02;
 		} else if(manager.actorPlayerProperties.currentInventory.Contains(objKeyBox) && Tutorial_OpenYourInventory_02a.isCompleted == false) {
 			tutorialToDisplay = Tutorial_OpenYourInventory_02a;
-		} else if (Tutorial_OpenYourInventory_02a.isCompleted == true && Tutorial_UseInventoryItem_03.isCompleted == false && manager.inventoryManager.currentInventoryState == InventoryState.Nested) {
+		} else if (Tutorial_OpenYourInventory_02a.isCompleted == true && Tutorial_UseInventoryItem_03.isCompleted == false && manager.inventoryManager.currentInventoryState == PlayerInventoryState.Enabled) {
 			tutorialToDisplay = Tutorial_UseInventoryItem_03;
 		} else if (Tutorial_UseInventoryItem_03.isCompleted == true && manager.actorPlayerInteractions.currentPlayerIdleObject == manager.apartmentManager.objHouseKeys.transform&& manager.cameraController.currentActiveCam == manager.cameraController.secondaryCam && Tutorial_ExitObserveObject_03a.isCompleted == false) {
 			tutorialToDisplay = Tutorial_ExitObserveObject_03a;

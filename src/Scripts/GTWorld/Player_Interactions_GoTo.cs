@@ -123,7 +123,7 @@ public partial class Player_Interactions : MonoBehaviour
             bool isInvalidReRouteSituation = false;
 
             //End FireGun anim automatically
-            if (activeAction.goToParentAction.actionName == ActionID.FireGunAction && animController.activeTorsoUniqueAnim != ActionAnimForTorso.Empty)
+            if (activeAction.goToParentAction.actionName == ActionID.FireGunAction && animController.activeTorsoUniqueAnim != PlayerTorsoIntroActionAnims.None)
             {
                 animController.EndTorsoUniqueAnimation();
                 playerProperties.PlaceItemInInventory();

@@ -1161,7 +1161,7 @@ public class GUI_Debug_Dialogue : MonoBehaviour
 						{
 							InstantiatePlayButton(childRect.transform, selectedStep.dialogLine.audioKeyName, newDebugButton);
 
-							string[] allRandomKeys = ToolsAudio.GetAllRandomKeyVariations(selectedStep.dialogLine.audioKeyName);
+							string[] allRandomKeys = ToolsAudio.GetAllRandomKeyVariations(selectedStep.dialogLine.audioKeyName).ToArray();
 							foreach (string randomVariation in allRandomKeys)
 							{
 								InstantiatePlayButton(childRect.transform, randomVariation, newDebugButton);

@@ -31,7 +31,8 @@ public class Obj_Properties_Class : MonoBehaviour
         PickUp = 4,
         Door = 5,
         BoltLock = 6,
-        Static = 11
+        Static = 11,
+        Invalid = 12,
     }
 
     // a brief list of all usable types which help script defining action types
@@ -55,7 +56,9 @@ public class Obj_Properties_Class : MonoBehaviour
         Candle = 18,
         Badge = 19,
         Flower = 20,
-        Present = 21
+        Present = 21,
+        Bowl = 22,
+        Fork = 23,
     }
     public usableTypeList usableType;
 
@@ -666,7 +669,10 @@ public class Obj_Properties_Class : MonoBehaviour
     }
     public enum PickUpParent
     {
-        Floor, DropSurface, Container, ActorUI, ActorHand, ActorBody, RemovedFromWorld
+        Floor, DropSurface, Container, ActorUI, ActorHand, ActorBody, RemovedFromWorld,
+        None,
+        NPC,
+        World,
     }
 
     // lock only required if door needs to be locked and unlocked. It also has bolt lock MESH.
@@ -985,7 +991,7 @@ public class Obj_Properties_Class : MonoBehaviour
                         float startTime = 0f;
 
                         if (currentUserInteractions.activeActionInteraction.activePlayerAction == PlayerActions.UsingDoor &&
-                            currentUserInteractions.animController.actionAnimState == PlayerActionAnimsState.Play)
+                            currentUserInteractions.animController.actionAnimState == ActionAnimationState.StartAction)
                         {   // [SYNC]
                             actorStartedDoorAnimation = true;
                             

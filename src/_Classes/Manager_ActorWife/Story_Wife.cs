@@ -179,7 +179,7 @@ public partial class Story_Wife : UnityEngine.MonoBehaviour
         }
 
         // If the player wakes up from the bed while the wife is in the bed then state that "she got up from the bed while waiting to make love".
-        if (playerProperties.currentActorContent.currentStory == WaitingToMakeLoveStory && playerProperties.currentPlayerState == PlayerStates.GettingUp && waitingForAaronInBed.state == true)
+        if (playerProperties.currentActorContent.currentStory == WaitingToMakeLoveStory && playerProperties.currentPlayerState == Player_Properties.PlayerStates.GettingUp && waitingForAaronInBed.state == true)
         {
             // Knowledge - she get that Aaron refused to make love.
             manager.knowledgeInteractions.GetKnowledge(aaronRefusedLove);

@@ -1,12 +1,8 @@
-using BetterJson;
 using FMOD.Studio;
 using FMODUnity;
-using LDialogue;
-using RootMotion.FinalIK;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Assertions;
 
 public partial class Player_Interactions : MonoBehaviour
 {

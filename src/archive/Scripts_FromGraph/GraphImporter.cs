@@ -3,9 +3,7 @@ using System.Collections.Generic;
 
 using System.Linq;
 using UnityEngine;
-using UnityOptimization;
 using Rewired;
-using RotaryHeart.Lib.SerializableDictionary;
 using System.IO;
 
 using System.Reflection;
@@ -13,8 +11,6 @@ using System.Diagnostics;
 
 
 using System.Collections.Concurrent;
-using RalraTo.GraphML;
-using NodeType = RalraTo.GraphML.NodeType;
 using Debug = UnityEngine.Debug;
 
 public class GraphImporter : MonoBehaviour
@@ -1164,7 +1160,7 @@ public class GraphImporter : MonoBehaviour
                     else
                     {
                         selectedType = "OneShotEvent";
-                        ToolsAudio.OneShotEvent selectedTrackID = ToolsAudio.GetOneShotEventFromString(selectedNode.nodeText);
+                        OneShotEvent selectedTrackID = ToolsAudio.GetOneShotEventFromString(selectedNode.nodeText);
                     }
                     dialogManager.AddStep(selectedScriptStepList, selectedNode.stepType, selectedNode.selectedActor, selectedNode.nodeText);
                 }

@@ -374,7 +374,7 @@ public partial class Player_Interactions : MonoBehaviour
             (newAction.selectedActionAnim == PlayerActionAnims.FillMug_Drink_DropOnSurface && selectedObjectProperties.mugVariables.currentState != Obj_Properties_Class.mugVariablesClass.mugStates.Empty) ||
             (newAction.selectedActionAnim == PlayerActionAnims.EmptyMug && selectedObjectProperties.mugVariables.currentState != Obj_Properties_Class.mugVariablesClass.mugStates.Full) ||
             (newAction.selectedActionAnim == PlayerActionAnims.DrinkWater && selectedObjectProperties.mugVariables.currentState != Obj_Properties_Class.mugVariablesClass.mugStates.Full) ||
-            (newAction.selectedActionAnim == PlayerActionAnims.EmptyBowl && selectedObjectProperties.plateVariables.currentState == Obj_Properties_Class.plateVariableClass.plateStates.Empty) ||
+            (newAction.selectedActionAnim == PlayerActionAnims.EmptyBowl && selectedObjectProperties.plateVariables.currentState == Obj_Properties_Class.plateClass.plateStates.Empty) ||
             (newAction.selectedActionAnim == PlayerActionAnims.SwapMugWater && ((selectedObjectProperties.mugVariables.currentState == Obj_Properties_Class.mugVariablesClass.mugStates.Empty && selectedObjectProperties.mugVariables.hasSleepingPills == false) ||
             (selectedObjectProperties.mugVariables.currentState == Obj_Properties_Class.mugVariablesClass.mugStates.Full && secondaryObjectProperties != null && secondaryObjectProperties.mugVariables.currentState == Obj_Properties_Class.mugVariablesClass.mugStates.Full))) ||
             (newAction.selectedActionAnim == PlayerActionAnims.WaterPlant && selectedObjectProperties.mugVariables.currentState != Obj_Properties_Class.mugVariablesClass.mugStates.Full) ||

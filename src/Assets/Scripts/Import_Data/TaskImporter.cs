@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using SimpleJSON;
 
 public class TaskImporter : MonoBehaviour
 {
@@ -363,7 +362,7 @@ public class TaskImporter : MonoBehaviour
         storyTrigger.desiredtargetState = selectedNode.stepResult;
         storyTrigger.isActorKnowledge = selectedNode.isActorKnowledge;
         storyTrigger.targetActorKnowledgeActor = selectedNode.selectedActor;
-        if (storyTrigger.isActorKnowledge && storyTrigger.targetActorKnowledgeActor == AvailableCharIDsCaps.none)
+        if (storyTrigger.isActorKnowledge && storyTrigger.targetActorKnowledgeActor == Manager.Actors.None)
         {
             ToolsImporter.LogError("StoryTrigger Node: " + selectedNode.nodeText + " is ActorKnowledge but doesn't have an actor assigned!");
         }

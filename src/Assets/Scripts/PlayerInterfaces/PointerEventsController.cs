@@ -31,7 +31,9 @@ public class PointerEventsController: MonoBehaviour, IPointerEnterHandler, IPoin
     {
         None,
         InventoryPlayer,
-        InventoryNPC
+        InventoryNPC,
+        Inventory_TopPanel,
+        Inventory_BottomPanel,
     }
 
     #endregion

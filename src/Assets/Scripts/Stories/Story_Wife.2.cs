@@ -102,7 +102,7 @@ public partial class Story_Wife : MonoBehaviour
         // First Action
         if (playerProperties.currentActorContent.currentTask.step == 1)
         {
-            if (playerProperties.currentHotspot.location == PlayerMoveArea.Bathroom)
+            if (playerProperties.currentHotspot.location == Manager.currentLocation.Bathroom)
             {
                 ToolsActions.AddAction(playerProperties.currentActorContent, ActionID.UseDoorAction, PlayerActionParameter.Open, manager.apartmentManager.doorBathroom.transform);
             }

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using RenmeVia;
+using Vibration = RenmeVia.Vibration;
 
 //The world interactions
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Xml;
-using SimpleJSON;
 using System.IO;
 using System.Timers;
 using System.Globalization;

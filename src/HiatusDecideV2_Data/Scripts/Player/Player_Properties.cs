@@ -1,6 +1,5 @@
 using FMOD.Studio;
 using Obi;
-using RootMotion.FinalIK;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -1873,7 +1872,12 @@ public class Player_Properties : MonoBehaviour
         SittingDown = 3,
         LayingDown = 4,
         OnTheFloor = 5,
-        OnKnees = 6
+        OnKnees = 6,
+        Idle = Standing,
+        None = Standing,
+        Normal = Standing,
+        PlayerIsn_tMoving = Standing,
+        GettingUp = 7,
     }
 
     public enum PlayerStateDetails
@@ -1889,6 +1893,8 @@ public class Player_Properties : MonoBehaviour
         OnTheFloorElectrocuted = 70,
         OnTheFloorDefault = 80
     }
+
+    public enum Hands { Right, Left }
 
     public enum PlayerExpression
     {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine.AI;
 using UnityEngine;
-using RootMotion.Dynamics;
 #if UNITY_EDITOR
 using UnityEditor;
 #endif
@@ -112,7 +111,7 @@ public partial class Player_Interactions : MonoBehaviour {
 
         //remove GoTo Match Target
         if (animController.anim.isMatchingTarget || (animController.animMatchTarget.matchTargetRequest != null && animController.animMatchTarget.matchTargetRequest.activeMatchTargetRequest)) {
-            animController.animMatchTarget.EndMatchTargetRequest();
+            animController.animMatchTarget.EndMatchTargetRequest(false);
         }
 
         //stop navMeshAgent

@@ -389,7 +389,7 @@ public partial class Player_Interactions : MonoBehaviour
                     {
                         doorObject.doorProperties.audioInstance = manager.sfxInteractions.PlayObjectWorldEventInstance(doorObject.doorProperties.audioObjectEventPath, TrackID.CursorClickDialog, gameObject);
 
-                        if (doorObject.doorProperties.location == Door.Locations.Apartment)
+                        if (doorObject.doorProperties.location == Manager.currentLocation.Apartment)
                         {
                             playerProperties.HitLockedDoor(doorObject);
 

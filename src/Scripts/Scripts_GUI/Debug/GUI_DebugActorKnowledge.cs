@@ -59,7 +59,7 @@ public class GUI_DebugActorKnowledge : MonoBehaviour
 
         foreach (var actorKnowledge in selectedActorProperties.currentActorContent.actorKnowledgeList)
         {
-            if(actorKnowledge.restartKnowledgeType == RestartKnowledgeType.Restart_Neutral){
+            if(actorKnowledge.restartKnowledgeType == KnowledgeType.Normal){
                 ToolsDebug.CreateKnowledgeButton(actorKnowledge, knowledgeContentParent, allKnowledgeButtons, knowledgeButtonPrefab, manager);
 
             }

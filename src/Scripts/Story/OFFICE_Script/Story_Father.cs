@@ -68,7 +68,7 @@ public class Story_Father : MonoBehaviour {
     #region Update
     public void Update() {
 		aaronHasControl = false;                             // We don't want Aaron to have control if we aren't in the Aaron's speech story
-		if (playerProperties != null && playerProperties.currentActorContent.isActive && !manager.timelineManager.inCutscene && Inventory_Manager.currentCanvasType == SelectablesCanvasType.NONE) {
+		if (playerProperties != null && playerProperties.currentActorContent.isActive && !manager.timelineManager.inCutscene && Inventory_Manager.currentCanvasType == PointerEventsController.CanvasType.None) {
 			if(playerProperties.currentActorContent.currentStory == manager.storyFather.WaitForAaronReplyStory || playerProperties.currentActorContent.currentStory == manager.storyFather.ShortWaitForAaronReplyStory || playerProperties.currentActorContent.currentStory == manager.storyFather.WaitForBookQuoteReplyStory) {
 				aaronHasControl = true;
 			}

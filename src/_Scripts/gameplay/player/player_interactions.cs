@@ -541,7 +541,7 @@ public partial class Player_Interactions:MonoBehaviour
 		if (playerProperties.isInsideApartment.state && playerProperties.currentPlayerState == Player_Properties.PlayerStates.None && playerProperties.currentHotspot.location != Manager.currentLocation.Closet && otherActor != manager.actorPlayer)
 		{
 			float flatDegreeAngleToTurn = ToolsObject.GetFlatFacingAngle(transform, otherActor.position);
-			Vector3 targetPos = transform.position + transform.forward * ToolsActors.agentRadiusDistance;
+			Vector3 targetPos = transform.position + transform.forward * (float)ToolsActors.agentRadiusDistance;
 
 			PlayerActionAnims interruptedAnim = PlayerActionAnims.None;
 

@@ -112,7 +112,7 @@ public partial class Player_Interactions : MonoBehaviour
             if (!playerProperties.isHandcuffed.state && currentPlayerIdle == PlayerActionIdles.None && waitAnim != PlayerActionAnims.None && activeAction.selectedTime > 3f)
             {
                 activeActionInteraction.activeActionAnim = waitAnim;
-                animController.SetAnimatorTrigger();
+                animController.SetAnimatorTrigger(AnimLayer.BaseLayer);
             }
         }
     }
@@ -486,7 +486,7 @@ public partial class Player_Interactions : MonoBehaviour
                     manager.sfxInteractions.PlayOneShotWorldEventInstance(OneShotEvent.WatchSequence_LookAtShake, this.gameObject, AudioObjecType.SfxWorld);
                 }
                 
-                animController.SetAnimatorTrigger();
+                animController.SetAnimatorTrigger(AnimLayer.BaseLayer);
             }
             else
             {

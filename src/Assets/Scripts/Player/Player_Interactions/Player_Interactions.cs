@@ -166,7 +166,7 @@ public partial class Player_Interactions : MonoBehaviour {
         switch (activeActionInteraction.activePlayerAction){
             case PlayerActions.GoingTo: 
 
-                if (activeAction.goToParentAction.actionName == ActionID.FireGunAction && animController.activeTorsoUniqueAnim != PlayerActionTorsoAnims.None){
+                if (activeAction.goToParentAction.actionName == ActionID.FireGunAction && animController.activeTorsoUniqueAnim != PlayerTorsoIntroActionAnims.None){
                     animController.EndTorsoUniqueAnimation();
                     playerProperties.PlaceItemInInventory();
                 }

@@ -732,5 +732,16 @@ public enum PlayerActionAnims
     Reaction_MakeWifeDeathAccidental_BedRight_Cop = 4205,
     Reaction_MakeWifeDeathAccidental_BedRight_Wife = 4206,
     Reaction_MakeWifeDeathAccidental_PassedOut_Cop = 4207,
-    Reaction_MakeWifeDeathAccidental_PassedOut_Wife = 4208
+    Reaction_MakeWifeDeathAccidental_PassedOut_Wife = 4208,
+    Default = None,
+    NONE = None,
+    Idle = None,
+    UseSwitchSparks_01 = UseSwitchSpark_Player01,
+    UseSwitchSparks_02 = UseSwitchSpark_Player02,
+    UseSwitchSparks_03 = UseSwitchSpark_Player03,
+    DoorCloseOut_FromBack_Handcuffed = 4209,
+    Wife_Interraps_StandOff_OfficeShoot = 4210,
+    Wife_Interraps_StandOff_OfficeShoot_NoWatch = 4211,
+    Wife_Interraps_StandOff_OfficeShoot_WatchActive = 4212,
+    Wife_Interraps_StandOff_OfficeShoot_Fail = 4213,
 }

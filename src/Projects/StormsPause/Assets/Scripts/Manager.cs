@@ -13,8 +13,8 @@ using Obi;
 
 public class Manager : MonoBehaviour
 {
-    public enum Actors { None, Player, Wife, Cop, Father, Phone, World };
-    public enum currentLocation { Bathroom = 0, Bedroom = 1, Kitchen = 2, Outside = 4, Exterior = 5, Elevator = 6, Street = 7, None = 8, ExteriorHall = 9, Closet = 10, Office = 11, OfficeExit = 12, OfficeBathroom = 13, BedroomFlower = 14 };
+    public enum Actors { None, Player, Wife, Cop, Father, Phone, World, NULL = None };
+    public enum currentLocation { Bathroom = 0, Bedroom = 1, Kitchen = 2, Outside = 4, Exterior = 5, Elevator = 6, Street = 7, None = 8, ExteriorHall = 9, Closet = 10, Office = 11, OfficeExit = 12, OfficeBathroom = 13, BedroomFlower = 14, LivingRoom = 3, Hallway = 15, Entry = 16, Front_Door = 17, ExteriorBuilding = 18, Apartment = 19 };
 
     [System.Serializable]
     public class GunShot
@@ -916,11 +916,11 @@ public class Manager : MonoBehaviour
         {
             worldInteractions.showPlayerGUI = true;
 
-            if (timelineManager.sequenceToStartAfterLoad != Timeline_Manager.GameSequence.None)
+            if (timelineManager.sequenceToStartAfterLoad != TimelineSequences.None)
             {
                 timelineManager.StartSequence(timelineManager.sequenceToStartAfterLoad);
             }
-            else if (worldInteractions.waitingForCutscene == WorldTransition.None)
+            else if (worldInteractions.waitingForCutscene == TimelineSequences.None)
             {
                 worldInteractions.willWaitForDynamicGI = true;
             }
@@ -1517,7 +1517,7 @@ public class Manager : MonoBehaviour
         return instance;
     }
 
-    public AudioObject SetAudioAmbientInstance(AudioEventInstanceID eventID, bool startPlaying)
+    public AudioObject SetAudioAmbientInstance(AudioEventInstanceID eventID, bool startPlaying = true)
     {
         return SetAudioAmbientInstance(eventID, startPlaying, false);
     }

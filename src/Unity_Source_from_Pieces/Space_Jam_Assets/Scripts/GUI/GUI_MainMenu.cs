@@ -604,7 +604,7 @@ public class GUI_MainMenu : MonoBehaviour
                 }
 
                 // Check that the cutscene type states are pending...
-                else if (manager.worldInteractions.waitingForCutscene == CutsceneType.None
+                else if (manager.worldInteractions.waitingForCutscene == TimelineSequences.None
                     && !manager.storyPlayer.isRestarting.state)
                 {
                     if (ToolsScenes.activeSceneType == SceneType.Office)

@@ -6,5 +6,7 @@ public enum PlayerActionIdles {
 	UsingStaticObject = 3,
 	ObservePickUpObject = 4,
 	Reading = 7,
-	Eating = 8
+	Eating = 8,
+	None = Idle,
+	OnGoto = 9,
 }

@@ -16,5 +16,6 @@ public enum PlayerActionParameter {
 	IntroMirror = 13,
 	Fast = 14,
 	HandcuffEntry = 15,
-	AlignToWaypoint = 16
+	AlignToWaypoint = 16,
+	Default = None,
 }

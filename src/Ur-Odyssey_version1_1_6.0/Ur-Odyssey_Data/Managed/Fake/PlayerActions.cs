@@ -61,5 +61,8 @@ public enum PlayerActions {
 	IsForcedBackOnFloor = 69,
 	UsingKeyLock = 71,
 	MakeLove = 73,
-	SuffocateActor = 77
+	SuffocateActor = 77,
+	None = Idle,
+	IdleAction = Idle,
+	Undefined = 78,
 }

@@ -4,5 +4,7 @@ public enum SceneType {
 	Apartment = 1,
 	Office = 2,
 	ApartmentAlone = 3,
-	MainMenu = 8
+	MainMenu = 8,
+	Start = 9,
+	Transition = 10,
 }

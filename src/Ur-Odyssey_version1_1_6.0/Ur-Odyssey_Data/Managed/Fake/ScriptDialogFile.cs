@@ -11,5 +11,6 @@ public enum ScriptDialogFile {
 	DialogPlayerSequences = 8,
 	DialogPlayerWife = 9,
 	DialogWife = 10,
-	DialogWifeSequences = 11
+	DialogWifeSequences = 11,
+	SingleLine = 12,
 }

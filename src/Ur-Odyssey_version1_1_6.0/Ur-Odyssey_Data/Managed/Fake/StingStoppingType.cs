@@ -2,5 +2,6 @@
 public enum StingStoppingType {
 	StartingSequence = 0,
 	StartingNewMusicSting = 1,
-	ResetLevel = 2
+	ResetLevel = 2,
+	CurrentStingHasFinished = 3,
 }

@@ -7,5 +7,6 @@ public enum StoryStepContent {
 	ActorPropertySplit = 1,
 	ActorTask = 2,
 	StoryReference = 3,
-	ExitStory = 4
+	ExitStory = 4,
+	NONE = None,
 }

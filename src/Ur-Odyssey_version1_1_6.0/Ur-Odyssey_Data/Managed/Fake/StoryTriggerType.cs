@@ -2,5 +2,6 @@
 public enum StoryTriggerType {
 	State = 0,
 	Story = 1,
-	ActorTask = 2
+	ActorTask = 2,
+	Global = 3,
 }

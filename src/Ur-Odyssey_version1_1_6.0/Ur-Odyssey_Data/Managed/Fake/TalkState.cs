@@ -3,5 +3,6 @@ public enum TalkState {
 	None = 0,
 	Neutral = 1,
 	Stressed = 2,
-	Angry = 3
+	Angry = 3,
+	NULL = None,
 }

@@ -193,5 +193,6 @@ public enum TextLineID {
 	player04_Date = 187,
 	player04 = 188,
 	PrimaryAccountSignedOutDialog_Title = 189,
-	PrimaryAccountSignedOutDialog_Context = 190
+	PrimaryAccountSignedOutDialog_Context = 190,
+	NULL = None,
 }

@@ -53,5 +53,6 @@ public enum TrackID {
 	WhyWouldIDoThat = 1,
 	NotDoingThat = 2,
 	ThatWontWork = 3,
-	CantDoItRightNow = 4
+	CantDoItRightNow = 4,
+	WorldMusicLayers = 0,
 }

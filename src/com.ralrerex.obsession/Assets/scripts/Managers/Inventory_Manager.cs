@@ -482,7 +482,7 @@ public class Inventory_Manager : MonoBehaviour
         bool notOpenForLeaveCloset = ToolsScenes.activeSceneType == SceneType.Office ||
         ToolsScenes.activeSceneType == SceneType.MainMenu || this.manager.isStartingNewLevelSetup ||
         this.manager.worldInteractions.showingMainMenu || this.manager.timelineManager.inCutscene ||
-        this.manager.worldInteractions.waitingForCutscene != WaitingForCutscene.None;
+        this.manager.worldInteractions.waitingForCutscene != TimelineSequences.None;
         bool notOpenForAutomaticAction = false;
 
         if(!notOpenForLeaveCloset)
