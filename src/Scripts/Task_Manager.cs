@@ -403,7 +403,7 @@ public class Task_Manager : MonoBehaviour
             if (actorContent.currentTask != selectedTask && actorContent.playerProperties.skipClearActionQueue == false)
             {
                 if (actorContent.actor == Manager.Actors.Player ||
-                actorContent.playerInteractions.activeAction.actionName != PlayerActions.Undefined || actorContent.playerInteractions.currentPlayerIdle == PlayerActionIdles.OnGoto)
+                actorContent.playerInteractions.activeAction.actionName != ActionID.None || actorContent.playerInteractions.currentPlayerIdle == PlayerActionIdles.OnGoto)
                 {
                     actorContent.playerInteractions.StopAllActions();
                 }

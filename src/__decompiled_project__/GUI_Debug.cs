@@ -1473,12 +1473,12 @@ public partial class GUI_Debug : MonoBehaviour
 	private void PrepareRedeemAllEnd()
 	{
 		GiveWifeInnocentKnowledge();
-		ToolsTasks.GetTriggerFromString(manager.storyWife.wifeSeesCopInsideApartment.name, manager.actorWifeProperties.currentActorContent.globalTriggerList).total = 2f;
+		ToolsTasks.GetTriggerFromString(manager.storyWife.wifeSeesCopInsideApartment.name, manager.actorWifeProperties.currentActorContent.globalTriggerList).total = 2;
 		manager.taskManager.UpdateStory(manager.actorWifeProperties.currentActorContent, manager.storyWife.IdleStory.title, UpdateStoryType.StoryTrigger);
 		manager.storyCop.IntroductionToSarahStory.isStarted = true;
 		manager.knowledgeInteractions.GetKnowledge(manager.storyCop.copIsRedeemed);
-		ToolsTasks.GetTriggerFromString(manager.storyCop.wantsToIntroduceToWife.name, manager.actorCopProperties.currentActorContent.globalTriggerList).total = 2f;
-		ToolsTasks.GetTriggerFromString(manager.storyCop.wantsToIntroduceToAaron.name, manager.actorCopProperties.currentActorContent.globalTriggerList).total = 2f;
+		ToolsTasks.GetTriggerFromString(manager.storyCop.wantsToIntroduceToWife.name, manager.actorCopProperties.currentActorContent.globalTriggerList).total = 2;
+		ToolsTasks.GetTriggerFromString(manager.storyCop.wantsToIntroduceToAaron.name, manager.actorCopProperties.currentActorContent.globalTriggerList).total = 2;
 		ToolsActors.PlaceInActorInventoryImmediately(manager.apartmentManager.objPaperClipping.transform, manager.actorWife);
 		manager.apartmentManager.switchLivingRoom.UpdateSwitchState(state: true, Obj_Properties_Class.ObjectTriggerMode.Remote, manager.sfxInteractions);
 		ToolsActors.SnapActorToTransform(manager.actorCop, manager.apartmentManager.waypointHouseEntry);
@@ -1529,7 +1529,7 @@ public partial class GUI_Debug : MonoBehaviour
 	private void SarahStartsFeelingDrugged()
 	{
 		manager.actorWifeProperties.isGettingDrugged.state = true;
-		manager.actorWifeProperties.isGettingDrugged.total = 1f;
+		manager.actorWifeProperties.isGettingDrugged.total = 1;
 	}
 
 	private void SarahDruggedImmediatelyInBed()
@@ -1859,8 +1859,8 @@ public partial class GUI_Debug : MonoBehaviour
 			manager.actorWifeInteractions.ClearActionQueue();
 			ToolsActors.PlaceInActorInventoryImmediately(manager.apartmentManager.objPresent.transform, manager.actorWife);
 			ToolsActors.SnapActorToTransform(manager.actorWife, manager.apartmentManager.waypointKitchen);
-			ToolsTasks.GetTriggerFromString(manager.storyWife.wantsToWelcomeAaron.name, manager.actorWifeProperties.currentActorContent.globalTriggerList).total = 2f;
-			ToolsTasks.GetTriggerFromString(manager.storyWife.aaronAskedForDinner.name, manager.actorWifeProperties.currentActorContent.globalTriggerList).total = 2f;
+			ToolsTasks.GetTriggerFromString(manager.storyWife.wantsToWelcomeAaron.name, manager.actorWifeProperties.currentActorContent.globalTriggerList).total = 2;
+			ToolsTasks.GetTriggerFromString(manager.storyWife.aaronAskedForDinner.name, manager.actorWifeProperties.currentActorContent.globalTriggerList).total = 2;
 			manager.knowledgeInteractions.GetKnowledge(manager.storyWife.willStartDinner);
 			manager.taskManager.UpdateStory(manager.actorWifeProperties.currentActorContent, manager.storyWife.PrepareDinnerStory.title, UpdateStoryType.StoryTrigger);
 			break;
@@ -1871,7 +1871,7 @@ public partial class GUI_Debug : MonoBehaviour
 			SetupTableImmediately();
 			break;
 		case StoryBeat.DinnerReadyPresent:
-			ToolsTasks.GetTriggerFromString(manager.storyWife.wantsToWelcomeAaron.name, manager.actorWifeProperties.currentActorContent.globalTriggerList).total = 2f;
+			ToolsTasks.GetTriggerFromString(manager.storyWife.wantsToWelcomeAaron.name, manager.actorWifeProperties.currentActorContent.globalTriggerList).total = 2;
 			UnlockBathroomDoor();
 			manager.actorWifeInteractions.ClearActionQueue();
 			ToolsActors.PlaceInActorInventoryImmediately(manager.apartmentManager.objPresent.transform, manager.actorWife);
@@ -1900,8 +1900,8 @@ public partial class GUI_Debug : MonoBehaviour
 			break;
 		case StoryBeat.SarahAsksToDance:
 			UnlockBathroomDoor();
-			ToolsTasks.GetTriggerFromString(manager.storyWife.aaronAskedForDinner.name, manager.actorWifeProperties.currentActorContent.globalTriggerList).total = 2f;
-			ToolsTasks.GetTriggerFromString(manager.storyWife.wantsToWelcomeAaron.name, manager.actorWifeProperties.currentActorContent.globalTriggerList).total = 2f;
+			ToolsTasks.GetTriggerFromString(manager.storyWife.aaronAskedForDinner.name, manager.actorWifeProperties.currentActorContent.globalTriggerList).total = 2;
+			ToolsTasks.GetTriggerFromString(manager.storyWife.wantsToWelcomeAaron.name, manager.actorWifeProperties.currentActorContent.globalTriggerList).total = 2;
 			ToolsActors.SnapActorToTransform(manager.actorWife, manager.apartmentManager.waypointKitchen);
 			manager.knowledgeInteractions.GetKnowledge(manager.storyCop.carlaWillStopCop);
 			manager.apartmentManager.objRadio.audioProperties.SetAudioState(state: true);
@@ -1909,7 +1909,7 @@ public partial class GUI_Debug : MonoBehaviour
 			manager.taskManager.UpdateStory(manager.actorWifeProperties.currentActorContent, manager.storyWife.PrepareToDanceWithAaronStory.title, UpdateStoryType.StoryTrigger);
 			break;
 		case StoryBeat.SarahWaitMakeLove:
-			ToolsTasks.GetTriggerFromString(manager.storyWife.wantsToWelcomeAaron.name, manager.actorWifeProperties.currentActorContent.globalTriggerList).total = 2f;
+			ToolsTasks.GetTriggerFromString(manager.storyWife.wantsToWelcomeAaron.name, manager.actorWifeProperties.currentActorContent.globalTriggerList).total = 2;
 			ToolsActors.SnapActorToTransform(manager.actorPlayer, manager.apartmentManager.waypointMakeLovePlayer);
 			ToolsActors.SnapActorToTransform(manager.actorWife, manager.apartmentManager.waypointMakeLoveWife);
 			manager.taskManager.UpdateStory(manager.actorWifeProperties.currentActorContent, manager.storyWife.WaitingToMakeLoveStory.title, UpdateStoryType.StoryTrigger);
@@ -1967,8 +1967,8 @@ public partial class GUI_Debug : MonoBehaviour
 			manager.storyCop.copKnowsSarahIsHome.state = true;
 			manager.storyCop.knowsSarahIsUnconscious.state = true;
 			manager.storyCop.IntroductionToSarahStory.isStarted = true;
-			ToolsTasks.GetTriggerFromString(manager.storyCop.wantsToIntroduceToWife.name, manager.actorCopProperties.currentActorContent.globalTriggerList).total = 2f;
-			ToolsTasks.GetTriggerFromString(manager.storyCop.wantsToIntroduceToAaron.name, manager.actorCopProperties.currentActorContent.globalTriggerList).total = 2f;
+			ToolsTasks.GetTriggerFromString(manager.storyCop.wantsToIntroduceToWife.name, manager.actorCopProperties.currentActorContent.globalTriggerList).total = 2;
+			ToolsTasks.GetTriggerFromString(manager.storyCop.wantsToIntroduceToAaron.name, manager.actorCopProperties.currentActorContent.globalTriggerList).total = 2;
 			ActorHandcuffedByCop(manager.actorWife);
 			manager.storyWife.wifeKnowsAaronIsHome.state = false;
 			manager.actorCopInteractions.ClearActionQueue();
@@ -1985,11 +1985,11 @@ public partial class GUI_Debug : MonoBehaviour
 			ToolsActors.SnapActorToTransform(manager.actorPlayer, manager.apartmentManager.waypointMakeLoveWife);
 			ToolsActors.PlaceInActorInventoryImmediately(manager.apartmentManager.objKnife.transform, manager.actorPlayer);
 			ToolsActors.PlaceInActorInventoryImmediately(manager.apartmentManager.objHandcuffs01.transform, manager.actorPlayer);
-			ToolsTasks.GetTriggerFromString(manager.storyCop.timeToEnterHouse.name, manager.actorCopProperties.currentActorContent.globalTriggerList).total = 2f;
-			ToolsTasks.GetTriggerFromString(manager.storyCop.readyToSearchApartment.name, manager.actorCopProperties.currentActorContent.globalTriggerList).total = 2f;
-			ToolsTasks.GetTriggerFromString(manager.storyCop.seeSarahUnconscious.name, manager.actorCopProperties.currentActorContent.globalTriggerList).total = 2f;
+			ToolsTasks.GetTriggerFromString(manager.storyCop.timeToEnterHouse.name, manager.actorCopProperties.currentActorContent.globalTriggerList).total = 2;
+			ToolsTasks.GetTriggerFromString(manager.storyCop.readyToSearchApartment.name, manager.actorCopProperties.currentActorContent.globalTriggerList).total = 2;
+			ToolsTasks.GetTriggerFromString(manager.storyCop.seeSarahUnconscious.name, manager.actorCopProperties.currentActorContent.globalTriggerList).total = 2;
 			manager.storyCop.ReactToSarahUnconsciousStory.isStarted = true;
-			ToolsTasks.GetTriggerFromString(manager.storyCop.wantsToIntroduceToAaron.name, manager.actorCopProperties.currentActorContent.globalTriggerList).total = 2f;
+			ToolsTasks.GetTriggerFromString(manager.storyCop.wantsToIntroduceToAaron.name, manager.actorCopProperties.currentActorContent.globalTriggerList).total = 2;
 			ToolsActors.SnapActorToObjectPivot(manager.actorCop, manager.apartmentManager.switchBedroom);
 			manager.actorCopInteractions.ClearActionQueue();
 			manager.apartmentManager.switchBedroom.switchProperties.switchOnTotal = 1;

@@ -518,7 +518,7 @@ public class Input_Manager : MonoBehaviour
                     }
 
                     // Enable Debug with Shift + X with a KeyDown "timer"
-                    if (ToolsScenes.activeSceneType != ToolsScenes.SceneType.Game &&
+                    if (ToolsScenes.activeSceneType != SceneType.MainMenu &&
                         manager.guiDebug.enableDebugOptions == false)
                     {
                         if (shiftDown && Input.GetKey(KeyCode.X))
@@ -547,7 +547,7 @@ public class Input_Manager : MonoBehaviour
                     }
 
                     // --- DEBUG KEY SHORTCUTS ---- // 
-                    if (ToolsScenes.activeSceneType != ToolsScenes.SceneType.Game && manager.guiDebug.enableKeyboardShortcuts.isEnabled)
+                    if (ToolsScenes.activeSceneType != SceneType.MainMenu && manager.guiDebug.enableKeyboardShortcuts.isEnabled)
                     {
                         if (shiftDown && Input.GetKeyDown(KeyCode.D))
                         {

@@ -545,6 +545,20 @@ public class BloodEmitter
 		}
 	}
 
+	// Add this emitter's particle renderer to the fluid renderer of the camera, in a free slot of its list
+	public void AddParticleRendererToCamera(Camera selectedCamera)
+	{
+		Obi.ObiSimpleFluidRenderer fluidRenderer = selectedCamera != null ? selectedCamera.GetComponent<Obi.ObiSimpleFluidRenderer>() : null;
+		Obi.ObiParticleRenderer particleRenderer = bloodEmitter != null ? bloodEmitter.GetComponent<Obi.ObiParticleRenderer>() : null;
+		if (fluidRenderer == null || particleRenderer == null) return;
+		Obi.ObiParticleRenderer[] renderers = fluidRenderer.particleRenderers ?? new Obi.ObiParticleRenderer[0];
+		if (Array.IndexOf(renderers, particleRenderer) >= 0) return;
+		int freeSlot = Array.FindIndex(renderers, r => r == null);
+		if (freeSlot < 0) { freeSlot = renderers.Length; Array.Resize(ref renderers, freeSlot + 1); }
+		renderers[freeSlot] = particleRenderer;
+		fluidRenderer.particleRenderers = renderers;
+	}
+
 	void OnCollision(Obi.ObiSolver solver, Obi.ObiSolver.ObiCollisionEventArgs contacts)
 	{
 		foreach (var contact in contacts.contacts)

@@ -6,7 +6,6 @@ using UnityEngine.EventSystems;
 using RenmeVia;
 using RenmeVia.Vibration;
 using static Floor_Reference;
-using RenmeVia.Story;
 
 public class Player_Navigation : MonoBehaviour
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Mask_of_the_Tsuki;
 
 [System.Serializable]
 public class ActorContent

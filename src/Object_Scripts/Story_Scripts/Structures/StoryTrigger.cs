@@ -1,5 +1,4 @@
 using UnityEngine;
-using Mask_of_the_Tsuki;
 
 [System.Serializable]
 public class StoryTrigger

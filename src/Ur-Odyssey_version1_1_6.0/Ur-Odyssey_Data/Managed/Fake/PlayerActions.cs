@@ -64,5 +64,4 @@ public enum PlayerActions {
 	SuffocateActor = 77,
 	None = Idle,
 	IdleAction = Idle,
-	Undefined = 78,
 }

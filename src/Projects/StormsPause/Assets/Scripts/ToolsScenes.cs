@@ -1,0 +1,64 @@
+// The level that is running, and the loading of another level (its main scene and its static scene, additively).
+using System.Collections;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static class ToolsScenes
+{
+    public static SceneType activeSceneType = SceneType.None;
+
+    // The scene pair of each level, as SceneLoader.LoadInitialScene loads it.
+    static string GetMainSceneName(SceneType sceneType)
+    {
+        switch (sceneType)
+        {
+            case SceneType.Office: return "Office";
+            case SceneType.ApartmentAlone: return "Apartment_Alone";
+            default: return "Apartment_02";
+        }
+    }
+
+    static string GetStaticSceneName(SceneType sceneType)
+    {
+        switch (sceneType)
+        {
+            case SceneType.Office: return "Library_Static";
+            case SceneType.ApartmentAlone: return "Apartment_Alone_Static";
+            default: return "Apartment_Static";
+        }
+    }
+
+    // Unloads the running level and loads the selected one; Manager.OnSceneLoaded sets it active and starts its setup.
+    public static void LoadNewScene(SceneType selectedScene, Manager manager)
+    {
+        manager.StartCoroutine(LoadNewSceneCoroutine(selectedScene, manager));
+    }
+
+    static IEnumerator LoadNewSceneCoroutine(SceneType selectedScene, Manager manager)
+    {
+        ToolsLogs.GenericWriteLogHeading(LogLineType.Manager, "LoadNewScene(" + activeSceneType + " -> " + selectedScene + ")");
+
+        manager.isLoadingNewLevel = true;
+        SceneManager.SetActiveScene(SceneManager.GetSceneByName("PersistentData"));
+
+        if (activeSceneType != SceneType.None)
+        {
+            AsyncOperation unloadMain = SceneManager.UnloadSceneAsync(GetMainSceneName(activeSceneType));
+            AsyncOperation unloadStatic = SceneManager.UnloadSceneAsync(GetStaticSceneName(activeSceneType));
+
+            while ((unloadMain != null && !unloadMain.isDone) || (unloadStatic != null && !unloadStatic.isDone))
+                yield return null;
+        }
+
+        manager.selectedMainSceneToLoad = selectedScene;
+        manager.totalScenesLoading = manager.totalScenesLoading + 2;
+
+        AsyncOperation loadMain = SceneManager.LoadSceneAsync(GetMainSceneName(selectedScene), LoadSceneMode.Additive);
+        while (!loadMain.isDone)
+            yield return null;
+
+        AsyncOperation loadStatic = SceneManager.LoadSceneAsync(GetStaticSceneName(selectedScene), LoadSceneMode.Additive);
+        while (!loadStatic.isDone)
+            yield return null;
+    }
+}

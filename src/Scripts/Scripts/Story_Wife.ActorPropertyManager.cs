@@ -1,0 +1,60 @@
+using UnityEngine;
+
+public partial class Story_Wife : MonoBehaviour
+{
+    // ActorPropertyManager is called on Update: it turns what the wife sees and the state of the apartment into her properties
+    // (the twin of Story_Cop.ActorPropertyManager). Properties that the story graphs don't use stay null and are skipped.
+    void ActorPropertyManager()
+    {
+        if (currentBusyDoorTrigger != null)
+        {
+            if (ToolsActors.FindActorsAtSelectedPos(manager.actorWife, manager.allActiveSceneActors, currentBusyDoorTrigger.position) == null)
+            {
+                SetWifeProperty(waitingForBusyDoor, false);
+                currentBusyDoorTrigger = null;
+            }
+            else
+            {
+                SetWifeProperty(waitingForBusyDoor, true);
+            }
+        }
+        else
+        {
+            SetWifeProperty(waitingForBusyDoor, false);
+        }
+
+        bool seesAaron = playerProperties.actorsInSight.Contains(manager.actorPlayer);
+        PlayerActions aaronAction = manager.actorPlayerInteractions.activeActionInteraction.activePlayerAction;
+
+        SetWifeProperty(wifeHasAaronInSight, seesAaron);
+        SetWifeProperty(wifeSeesCopInsideApartment, manager.actorCop != null && playerProperties.actorsInSight.Contains(manager.actorCop) && manager.storyCop.copInsideApartment != null && manager.storyCop.copInsideApartment.state);
+        SetWifeProperty(wifeIsDruggedOut, playerProperties.isDruggedOut.state);
+        SetWifeProperty(isBeingHandcuffed, playerInteractions.activeActionInteraction.activePlayerAction == PlayerActions.IsBeingHandcuffed);
+        SetWifeProperty(isHavingDinner, DinnerWithAaronStory != null && DinnerWithAaronStory.isStarted);
+
+        SetWifeProperty(seeAaronBeingHandcuffed, seesAaron && aaronAction == PlayerActions.IsBeingHandcuffed);
+        SetWifeProperty(seesAaronBeingElectrocuted, seesAaron && aaronAction == PlayerActions.IsBeingElectrocuted);
+        SetWifeProperty(seeAaronPassOut, seesAaron && manager.actorPlayerProperties.isUnconscious.state);
+        SetWifeProperty(seeAaronDying, seesAaron && manager.actorPlayerProperties.isDead.state);
+        SetWifeProperty(seeAaronLeaveApartment, seesAaron && !manager.actorPlayerProperties.isInsideApartment.state);
+
+        if (manager.apartmentManager != null)
+        {
+            Obj_Properties_Class switchBedroom = manager.apartmentManager.switchBedroom;
+            Obj_Properties_Class switchLivingRoom = manager.apartmentManager.switchLivingRoom;
+            SetWifeProperty(bedroomLightIsOn, switchBedroom != null && switchBedroom.switchProperties.switchActive);
+            SetWifeProperty(livingRoomLightIsOn, switchLivingRoom != null && switchLivingRoom.switchProperties.switchActive);
+        }
+
+        if (manager.currentFlower != null)
+        {
+            SetWifeProperty(seeBrokenFlower, manager.currentFlower.flowerVariables.plantState == Obj_Properties_Class.PlantState.Broken && playerProperties.LineOfSight(manager.currentFlower.transform));
+        }
+    }
+
+    private void SetWifeProperty(ActorProperty selectedProperty, bool state)
+    {
+        if (selectedProperty != null)
+            selectedProperty.state = state;
+    }
+}

@@ -1,0 +1,136 @@
+// The player's preferences: loaded from disk at boot, applied one setting at a time to the engine and the managers, reset to default.
+using System;
+using System.Collections;
+using UnityEngine;
+
+public static class ToolsSaveGame
+{
+    static readonly SettingsType[] allPreferenceSettings =
+    {
+        SettingsType.Resolution, SettingsType.FullScreen, SettingsType.Quality, SettingsType.AntiAliasing, SettingsType.HighDef,
+        SettingsType.Brightness, SettingsType.Volume, SettingsType.Subtitles, SettingsType.Language, SettingsType.CursorSensitivity,
+        SettingsType.Vibration, SettingsType.Blood, SettingsType.HasShownLowFrameRatePopUp
+    };
+
+    #region Apply
+    public static void ApplySelectedGamePreference(SettingsType settingsType, GamePrefs gamePrefs)
+    {
+        Manager manager = GetManager();
+
+        switch (settingsType)
+        {
+            case SettingsType.Resolution:
+                if (gamePrefs.screenResolution != null && gamePrefs.screenResolution.width > 0 && gamePrefs.screenResolution.height > 0)
+                {
+                    Screen.SetResolution(gamePrefs.screenResolution.width, gamePrefs.screenResolution.height, gamePrefs.fullscreenMode != FullScreenMode.Windowed);
+                    Screen.fullScreenMode = gamePrefs.fullscreenMode;
+                }
+                break;
+            case SettingsType.FullScreen:
+                Screen.fullScreenMode = gamePrefs.fullscreenMode;
+                if (manager != null && manager.guiMainMenu != null && manager.guiMainMenu.isActiveAndEnabled)
+                    manager.guiMainMenu.RunScreenModeSwapCheck();
+                break;
+            case SettingsType.Quality:
+                if (gamePrefs.qualityLevel >= 0)
+                    QualitySettings.SetQualityLevel(gamePrefs.qualityLevel, true);
+                if (manager != null && manager.cameraController != null)
+                    manager.cameraController.SetAllCamerasQualitySettings();
+                break;
+            case SettingsType.HighDef:
+                if (manager != null && manager.cameraController != null)
+                    manager.cameraController.SetAllCamerasQualitySettings();
+                break;
+            case SettingsType.AntiAliasing:
+                foreach (RenmeVia.PostProcessingProfileSelector selector in UnityEngine.Object.FindObjectsOfType<RenmeVia.PostProcessingProfileSelector>())
+                    selector.OnAntiAliasingChanged(gamePrefs.antiAliasing);
+                break;
+            case SettingsType.Brightness:
+                Screen.brightness = gamePrefs.brightness;
+                break;
+            case SettingsType.Volume:
+                if (FMODUnity.RuntimeManager.IsInitialized)
+                    FMODUnity.RuntimeManager.GetBus("Bus:/Master").setVolume(gamePrefs.volume);
+                break;
+            case SettingsType.Subtitles:
+                // Dialog_Display reads enableSubtitles each time it shows a line.
+                break;
+            case SettingsType.Language:
+                if (manager != null && manager.guiMainMenu != null)
+                    manager.guiMainMenu.UpdateAllActiveGameLanguage();
+                break;
+            case SettingsType.CursorSensitivity:
+                if (manager != null && manager.inputManager != null)
+                    manager.inputManager.SetCursorSensitivity(gamePrefs.cursorSensitivity);
+                break;
+            case SettingsType.Vibration:
+                if (manager != null && manager.inputManager != null)
+                    manager.inputManager.gamepadVibration = gamePrefs.vibration;
+                break;
+            case SettingsType.Blood:
+                if (manager != null)
+                {
+                    foreach (BloodEmitter emitter in manager.activeBloodEmitterList)
+                    {
+                        if (emitter.parentSolver != null)
+                            emitter.parentSolver.gameObject.SetActive(gamePrefs.enableBlood);
+                    }
+                }
+                break;
+            case SettingsType.HasShownLowFrameRatePopUp:
+                if (manager != null)
+                    manager.HasShownLowFrameRatePopUp = gamePrefs.hasShownLowFpsPopup;
+                break;
+        }
+    }
+
+    static void ApplyAllGamePreferences(GamePrefs gamePrefs)
+    {
+        foreach (SettingsType settingsType in allPreferenceSettings)
+            ApplySelectedGamePreference(settingsType, gamePrefs);
+    }
+    #endregion
+
+    #region Load & Reset
+    // Loads the preferences (or starts from the defaults, written at once), applies them all, then calls back.
+    public static IEnumerator LoadAndSetGamePrefs(Action onGamePrefsLoaded)
+    {
+        AsyncLoadDataOperation<GamePrefs> loadGamePrefs = PlatformInterface.Instance().LoadGamePrefsFromDiskAsync();
+
+        while (!loadGamePrefs.isDone)
+            yield return null;
+
+        bool isNewGamePrefs = loadGamePrefs.data == null;
+        Manager.currentGamePrefs = isNewGamePrefs ? new GamePrefs() : loadGamePrefs.data;
+
+        if (Manager.currentGamePrefs.qualityLevel < 0)
+            Manager.currentGamePrefs.qualityLevel = QualitySettings.GetQualityLevel();
+
+        ApplyAllGamePreferences(Manager.currentGamePrefs);
+
+        if (isNewGamePrefs)
+            PlatformInterface.Instance().SaveGamePrefsToDiskAsync(Manager.currentGamePrefs);
+
+        if (onGamePrefsLoaded != null)
+            onGamePrefsLoaded();
+    }
+
+    // Every preference back to its default (a low-framerate pop-up already shown stays shown), applied and saved.
+    public static void RestoreGamePrefsToDefault()
+    {
+        GamePrefs defaultGamePrefs = new GamePrefs();
+        defaultGamePrefs.qualityLevel = QualitySettings.GetQualityLevel();
+        defaultGamePrefs.hasShownLowFpsPopup = Manager.currentGamePrefs != null && Manager.currentGamePrefs.hasShownLowFpsPopup;
+
+        Manager.currentGamePrefs = defaultGamePrefs;
+        ApplyAllGamePreferences(defaultGamePrefs);
+        PlatformInterface.Instance().SaveGamePrefsToDiskAsync(defaultGamePrefs);
+    }
+    #endregion
+
+    static Manager GetManager()
+    {
+        GameObject managerObject = GameObject.FindWithTag("PlayerInputReader");
+        return managerObject != null ? managerObject.GetComponent<Manager>() : null;
+    }
+}
