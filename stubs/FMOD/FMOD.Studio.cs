@@ -77,7 +77,6 @@ namespace FMOD.Studio
 		public RESULT getLength(out int length) { RESULT r = Get(out var d); length = d?.lengthMs ?? 0; return r; }
 		public RESULT is3D(out bool is3D) { RESULT r = Get(out var d); is3D = d != null && d.is3D; return r; }
 		public RESULT getInstanceCount(out int count) { RESULT r = Get(out var d); count = d?.instanceCount ?? 0; return r; }
-		public bool isValid() => Simulation.descriptions.ContainsKey(handle);
 	}
 
 	public struct EventInstance

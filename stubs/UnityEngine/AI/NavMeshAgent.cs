@@ -26,13 +26,13 @@ namespace UnityEngine.AI
 		public int areaMask = NavMesh.AllAreas;
 		public bool isStopped;
 
-		Vector3[] m_Corners;		// remaining path: m_Corners[m_Next..] are still ahead
-		int m_Next;
-		Vector3 m_Destination;
-		Vector3 m_Position, m_Written;
-		bool m_Placed;
-		int m_LastFrame;	// frame of the last update: after a gap (disabled, inactive) the agent is placed anew
-		Vector3 m_Velocity;
+		[NonSerialized] Vector3[] m_Corners;		// remaining path: m_Corners[m_Next..] are still ahead
+		[NonSerialized] int m_Next;
+		[NonSerialized] Vector3 m_Destination;
+		[NonSerialized] Vector3 m_Position, m_Written;
+		[NonSerialized] bool m_Placed;
+		[NonSerialized] int m_LastFrame;	// frame of the last update: after a gap (disabled, inactive) the agent is placed anew
+		[NonSerialized] Vector3 m_Velocity;
 
 		/// <summary>The simulated position, taken from the transform at first and after the agent was off.</summary>
 		Vector3 Pos

@@ -1,0 +1,100 @@
+// The Unity player's part: registers the scenes and prefabs (Scenes*.cs), loads the first scene, SceneLoad,
+// runs frames at a fixed step, feeds the input script's steps, and prints what a player sees and hears.
+using System;
+using System.Globalization;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public class Player {
+	public const float Step = 1f / 30f;
+	readonly TextWriter output;
+	public readonly string DataFolder;
+
+	public Player(string dataFolder, TextWriter output) {
+		DataFolder = dataFolder;
+		this.output = output;
+	}
+
+	public void Print(string line) => output.WriteLine(line);
+
+	// Registers the scenes and the Resources prefabs, points the paths at their folders and loads SceneLoad.
+	public void Start() {
+		EngineLoop.Reset();
+		Directory.CreateDirectory(DataFolder);
+		Application.SetPaths(AppContext.BaseDirectory, DataFolder);
+		Debug.echoToConsole = false;
+		Application.logMessageReceived += (condition, stack, type) => Print((type == LogType.Log ? "log: " : type.ToString().ToLowerInvariant() + ": ") + condition);
+		SceneManager.sceneLoaded += (scene, mode) => Print("scene loaded: " + scene.name);
+		UIHost.TextChanged += (component, text) => { if (component.gameObject.activeInHierarchy && !string.IsNullOrEmpty(text)) Print("text " + component.name + ": " + text); };
+		FMODUnity.RuntimeManager.EventStarted += (path, key) => Print("sound: " + path + (string.IsNullOrEmpty(key) ? "" : " " + key));
+		Scenes.Register(this);
+		SceneManager.LoadScene("SceneLoad");
+	}
+
+	public void Wait(float seconds) => EngineLoop.Run(seconds, Step);
+
+	// One step of the input script, as GUIDE.md names them: wait, key, hold, click, drag, ui, pad.
+	public void RunStep(string line) {
+		string[] words = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0 || words[0].StartsWith("#")) return;
+		Print("> " + line.Trim());
+		switch (words[0]) {
+			case "wait": Wait(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
+			case "key": Press((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true), Step); break;
+			case "hold": Press((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true), float.Parse(words[2], CultureInfo.InvariantCulture)); break;
+			case "ui": if (!UIHost.Click(string.Join(" ", words, 1, words.Length - 1))) Print("ui: nothing to click named " + words[1]); Wait(Step); break;
+			case "click": Click(words[1], 0); break;
+			case "rclick": Click(words[1], 1); break;
+			case "drag": Drag(words[1], words[2]); break;
+			case "pad": Pad(words[1]); break;
+			default: Print("unknown step: " + line.Trim()); break;
+		}
+	}
+
+	public void RunScript(TextReader reader) {
+		string line;
+		while ((line = reader.ReadLine()) != null) RunStep(line);
+	}
+
+	// A gamepad button: the Rewired action of that name, down for one frame.
+	void Pad(string action) {
+		Print("pad: not wired yet: " + action);
+	}
+
+	void Press(KeyCode key, float seconds) {
+		Input.SetKey(key, true);
+		Wait(Mathf.Max(seconds, Step));
+		Input.SetKey(key, false);
+		Wait(Step);
+	}
+
+	// The mouse onto the object's screen point through the main camera, then a click: the game's own raycast finds it.
+	public bool PointAt(string name) {
+		GameObject target = GameObject.Find(name);
+		if (target == null || Camera.main == null) { Print("click: no " + name + (Camera.main == null ? " (no main camera)" : "")); return false; }
+		Collider collider = target.GetComponentInChildren<Collider>();
+		Vector3 point = collider != null ? collider.bounds.center : target.transform.position;
+		Input.SetMousePosition(Camera.main.WorldToScreenPoint(point));
+		Wait(Step);
+		return true;
+	}
+
+	void Click(string name, int button) {
+		if (!PointAt(name)) return;
+		Input.SetMouseButton(button, true);
+		Wait(Step);
+		Input.SetMouseButton(button, false);
+		Wait(Step);
+	}
+
+	void Drag(string from, string to) {
+		if (!PointAt(from)) return;
+		Input.SetMouseButton(0, true);
+		Wait(0.3f);
+		if (PointAt(to)) Wait(0.3f);
+		Input.SetMouseButton(0, false);
+		Wait(Step);
+	}
+}
