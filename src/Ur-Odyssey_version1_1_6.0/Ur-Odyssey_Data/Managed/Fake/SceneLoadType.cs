@@ -2,10 +2,11 @@
 public enum SceneLoadType {
 	SceneLoaded = 0,
 	SceneReset = 1,
-	NewGame = 2,
-	NewLocation = 3,
-	SceneIsLoading = 4,
-	GameInitialization = 5,
-	GameInitialize = GameInitialization,
-	MainMenuToCutscene = 6,
+	// Other names the scripts use for the load of a scene (their setup on a scene load): the same value.
+	NewGame = SceneLoaded,
+	NewLocation = SceneLoaded,
+	SceneIsLoading = SceneLoaded,
+	GameInitialization = SceneLoaded,
+	GameInitialize = SceneLoaded,
+	MainMenuToCutscene = SceneLoaded,
 }

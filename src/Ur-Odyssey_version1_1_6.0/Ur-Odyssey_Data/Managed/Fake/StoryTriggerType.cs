@@ -3,5 +3,5 @@ public enum StoryTriggerType {
 	State = 0,
 	Story = 1,
 	ActorTask = 2,
-	Global = 3,
+	Global = State,
 }
