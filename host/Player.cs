@@ -1,6 +1,7 @@
 // The Unity player's part: registers the scenes and prefabs (Scenes*.cs), loads the first scene, SceneLoad,
 // runs frames at a fixed step, feeds the input script's steps, and prints what a player sees and hears.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using UnityEngine;
@@ -19,18 +20,58 @@ public class Player {
 
 	public void Print(string line) => output.WriteLine(line);
 
+	// While the host does what the editor did (the content build), the log lines are the editor's, not the player's:
+	// only exceptions are printed (the importers' own error log, GraphImport/graphML_Errors.txt, keeps the rest).
+	public bool EditorStep;
+
 	// Registers the scenes and the Resources prefabs, points the paths at their folders and loads SceneLoad.
 	public void Start() {
 		EngineLoop.Reset();
 		Directory.CreateDirectory(DataFolder);
 		Application.SetPaths(AppContext.BaseDirectory, DataFolder);
 		Debug.echoToConsole = false;
-		Application.logMessageReceived += (condition, stack, type) => Print((type == LogType.Log ? "log: " : type.ToString().ToLowerInvariant() + ": ") + condition);
+		Application.logMessageReceived += (condition, stack, type) => {
+			if (EditorStep && type != LogType.Exception) return;
+			Print((type == LogType.Log ? "log: " : type.ToString().ToLowerInvariant() + ": ") + condition + (Environment.GetEnvironmentVariable("HOST_STACK") != null && type == LogType.Exception ? "\n" + stack : ""));
+		};
 		SceneManager.sceneLoaded += (scene, mode) => Print("scene loaded: " + scene.name);
-		UIHost.TextChanged += (component, text) => { if (component.gameObject.activeInHierarchy && !string.IsNullOrEmpty(text)) Print("text " + component.name + ": " + text); };
+		SceneManager.sceneUnloaded += scene => Print("scene unloaded: " + scene.name);
+		EngineLoop.FrameEnded += PrintShownTexts;
+		EngineLoop.FrameEnded += PrintMenuChange;
+		UIHost.TextChanged += OnTextChanged;
 		FMODUnity.RuntimeManager.EventStarted += (path, key) => Print("sound: " + path + (string.IsNullOrEmpty(key) ? "" : " " + key));
 		Scenes.Register(this);
 		SceneManager.LoadScene("SceneLoad");
+	}
+
+	// A UI text as it changes; one set while hidden is printed when it comes into view (at the end of that frame).
+	readonly Dictionary<Component, string> hiddenTexts = new Dictionary<Component, string>();
+	void OnTextChanged(Component component, string text) {
+		hiddenTexts.Remove(component);
+		if (string.IsNullOrEmpty(text)) return;
+		if (component.gameObject.activeInHierarchy) Print("text " + component.name + ": " + text);
+		else hiddenTexts[component] = text;
+	}
+	void PrintShownTexts() {
+		foreach (KeyValuePair<Component, string> hidden in new List<KeyValuePair<Component, string>>(hiddenTexts)) {
+			if (hidden.Key == null) hiddenTexts.Remove(hidden.Key);
+			else if (hidden.Key.gameObject.activeInHierarchy) { hiddenTexts.Remove(hidden.Key); Print("text " + hidden.Key.name + ": " + hidden.Value); }
+		}
+	}
+
+	// The menu the player sees (GUI_MainMenu's current menu, once shown), with the labels of its buttons.
+	GUI_MainMenu menus;
+	GameObject shownMenu;
+	void PrintMenuChange() {
+		if (menus == null) menus = UnityEngine.Object.FindObjectOfType<GUI_MainMenu>();
+		GameObject menu = menus != null && menus.currentMenu != null && menus.currentMenu.activeInHierarchy ? menus.currentMenu : null;
+		if (menu == shownMenu) return;
+		shownMenu = menu;
+		if (menu == null) { Print("menu closed"); return; }
+		List<string> labels = new List<string>();
+		foreach (Selectable button in menu.GetComponentsInChildren<Selectable>())
+			if (UIHost.LabelOf(button.gameObject) != "") labels.Add(UIHost.LabelOf(button.gameObject));
+		Print("menu: " + menu.name + " [" + string.Join(" | ", labels) + "]");
 	}
 
 	public void Wait(float seconds) => EngineLoop.Run(seconds, Step);

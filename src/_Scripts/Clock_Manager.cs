@@ -208,6 +208,9 @@ public class Clock_Manager : MonoBehaviour
 		{
 			Vector3 center = selectedCamera.WorldToScreenPoint(handMinutes.position);
 			float mouseAngle = Mathf.Atan2(mousePos.y - center.y, mousePos.x - center.x) * Mathf.Rad2Deg - 90f;
+			// a positive hand angle turns the hand clockwise on screen when the dial (the hand's parent's z) faces the camera
+			if (Vector3.Dot(handMinutes.parent != null ? handMinutes.parent.forward : Vector3.forward, selectedCamera.transform.forward) < 0f)
+				mouseAngle = -mouseAngle;
 			desiredManualHandAngle = Mathf.Repeat(mouseAngle, 360f);
 		}
 		else

@@ -48,13 +48,14 @@ public class World_Interactions : MonoBehaviour
 			instance = null;
 	}
 
-	// At the end of each level setup: the level starts at the default speed.
+	// At the end of each level setup: the level starts at the default speed, and the state it starts from goes to disk.
 	public void InitializeWorldInteractions()
 	{
 		if (manager == null)
 			manager = GetComponent<Manager>();
 
 		SetTimescale(TimeScale.Default);
+		SaveCurrentGameStateToSelectedSaveGameAndSaveToDisk(Manager.currentSaveGame);
 	}
 	#endregion
 

@@ -152,8 +152,9 @@ namespace UnityEngine
 
 	public sealed class QualitySettings : Object
 	{
-		static int s_Level = 3;
-		public static string[] names { get; } = { "Very Low", "Low", "Medium", "High", "Very High", "Ultra" };
+		// The game's own quality levels (its settings menu offers High, then Low).
+		static int s_Level = 0;
+		public static string[] names { get; } = { "High", "Low" };
 		public static int GetQualityLevel() => s_Level;
 		public static void SetQualityLevel(int index, bool applyExpensiveChanges = true) => s_Level = Math.Clamp(index, 0, names.Length - 1);
 		public static AnisotropicFiltering anisotropicFiltering { get; set; } = AnisotropicFiltering.Enable;

@@ -34,7 +34,8 @@ namespace UnityEngine
 		/// <summary>Raised when a frame is over (after the Destroys).</summary>
 		public static event Action FrameEnded;
 
-		/// <summary>Registers a scene by name; its build index is the order of registration. The builder creates the
+		/// <summary>Registers a scene by name; its build index is the order of first registration (registering a name again
+		/// replaces its builder in place). The builder creates the
 		/// scene's objects; they belong to the scene and get Awake/OnEnable when it has run.</summary>
 		public static void RegisterScene(string name, Action build) => SceneManager.Register(name, build);
 		/// <summary>Registers what Resources.Load(path) returns; built once, on first load, as an asset (a prefab's

@@ -115,7 +115,7 @@ namespace UnityEngine
 			{
 				if (g.name != parts[0] || (anchored && g.transform.parent != null)) continue;
 				var t = parts.Length == 1 ? g.transform : g.transform.Find(string.Join("/", parts.Skip(1)));
-				if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+				if (t != null && g.activeInHierarchy) return t.gameObject; // a path: its first object active, the rest as Transform.Find (inactive ones too)
 			}
 			return null;
 		}

@@ -61,8 +61,8 @@ namespace UnityEngine.SceneManagement
 		#region Host side
 		internal static void Register(string name, Action build)
 		{
-			s_Builders.RemoveAll(b => b.name == name);
-			s_Builders.Add((name, build));
+			int i = s_Builders.FindIndex(b => b.name == name);
+			if (i >= 0) s_Builders[i] = (name, build); else s_Builders.Add((name, build));
 		}
 		internal static SceneData Get(int handle) => handle == DontDestroyHandle ? s_DontDestroy : s_Scenes.FirstOrDefault(s => s.handle == handle);
 		/// <summary>The scene new objects go to outside a build: the active one (an empty untitled scene is made if none).</summary>
@@ -105,7 +105,9 @@ namespace UnityEngine.SceneManagement
 			s_LevelLoadTime = Time.time;
 			EngineLoop.Build(data.handle, s_Builders[builder].build);
 			data.isLoaded = true;
-			sceneLoaded?.Invoke(new Scene(data.handle), mode);
+			if (sceneLoaded != null)
+				foreach (Action<Scene, LoadSceneMode> handler in sceneLoaded.GetInvocationList())
+					try { handler(new Scene(data.handle), mode); } catch (Exception e) { Debug.LogException(e); }
 		}
 
 		static void Unload(Scene scene)
@@ -114,9 +116,10 @@ namespace UnityEngine.SceneManagement
 			if (data == null || data == s_DontDestroy) return;
 			foreach (var root in scene.GetRootGameObjects()) EngineLoop.DestroyNow(root);
 			data.isLoaded = false;
-			s_Scenes.Remove(data);
-			if (s_Active == data.handle && s_Scenes.Count > 0) SetActive(s_Scenes[0].handle);
+			var next = s_Scenes.FirstOrDefault(s => s != data);
+			if (s_Active == data.handle && next != null) SetActive(next.handle);
 			sceneUnloaded?.Invoke(scene);
+			s_Scenes.Remove(data);
 		}
 
 		static void SetActive(int handle)

@@ -1,6 +1,6 @@
-// A load from disk that runs beside the frames: callers poll isDone, then read data (null when there was nothing to load).
+// A load from disk: callers poll isDone, then read data (null when there was nothing to load). It completes as it is
+// made, so that the frames that pass while it loads do not depend on the machine's speed.
 using System;
-using System.Threading.Tasks;
 
 public class AsyncLoadDataOperation<T> where T : class
 {
@@ -12,18 +12,15 @@ public class AsyncLoadDataOperation<T> where T : class
 
 	public AsyncLoadDataOperation(Func<T> load)
 	{
-		Task.Run(() =>
+		try
 		{
-			try
-			{
-				loadedData = load();
-			}
-			catch (Exception e)
-			{
-				UnityEngine.Debug.LogWarning("AsyncLoadDataOperation: load failed: " + e.Message);
-				loadedData = null;
-			}
-			done = true;
-		});
+			loadedData = load();
+		}
+		catch (Exception e)
+		{
+			UnityEngine.Debug.LogWarning("AsyncLoadDataOperation: load failed: " + e.Message);
+			loadedData = null;
+		}
+		done = true;
 	}
 }

@@ -471,6 +471,7 @@ public class Dialog_Display : MonoBehaviour
         }
         SetReplyFont(textComponent);
 
+        if (previousTopicButton != null) Destroy(previousTopicButton.gameObject); // one per menu: EndDisplayReplies only removes the last
         previousTopicButton = newButtonObject.GetComponent<Button>();
 
         previousTopicButton.onClick.RemoveAllListeners();

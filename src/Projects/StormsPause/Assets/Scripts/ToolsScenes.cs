@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 
 public static class ToolsScenes
 {
-    public static SceneType activeSceneType = SceneType.None;
+    public static SceneType activeSceneType = SceneType.Start; // until the first level is loaded (Music_Interactions and SFX_Interactions wait for it)
 
     // The scene pair of each level, as SceneLoader.LoadInitialScene loads it.
     static string GetMainSceneName(SceneType sceneType)

@@ -1,0 +1,186 @@
+// The Resources prefabs the boot loads: Prefabs/Managers/Content_Manager (the content, built as the editor built it:
+// by Content_Manager.BuildAllGameStaticContent over the repo's data/ folder) and Prefabs/Managers/Player_Input_Reader
+// (Manager and the managers beside it, with the prefabs Manager's fields hand on: cameras, dialog canvas, inventory,
+// fade canvas, debug canvases, actor markers). Only what the code reads; art is blank.
+using System;
+using System.IO;
+using Obi;
+using RenmeVia;
+using RenmeVia.ObiBlood;
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.PostProcessing;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public static partial class Scenes {
+	static partial void RegisterPrefabs() {
+		EngineLoop.RegisterResource("Prefabs/Managers/Content_Manager", BuildContentManager);
+		EngineLoop.RegisterResource("Prefabs/Managers/Player_Input_Reader", BuildPlayerInputReader);
+	}
+
+	// The repo's folder (the one holding Game.slnx), found from the program's folder upwards, else from the working folder's.
+	public static string RepoFolder() {
+		foreach (string start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory() })
+			for (DirectoryInfo dir = new DirectoryInfo(start); dir != null; dir = dir.Parent)
+				if (File.Exists(Path.Combine(dir.FullName, "Game.slnx"))) return dir.FullName;
+		throw new DirectoryNotFoundException("No Game.slnx above " + AppContext.BaseDirectory + " or " + Directory.GetCurrentDirectory());
+	}
+
+	// The authoring folders the content build reads (Content_Manager's paths, as the editor machine had them), under data/.
+	public static void PointContentPathsAtData() {
+		Content_Manager.projectPath = Path.Combine(RepoFolder(), "data").Replace('\\', '/') + "/";
+		Content_Manager.fmodPath = Content_Manager.projectPath + "fmodPROJECT/SoundDesign/";
+		Content_Manager.audioFolderPath = Content_Manager.fmodPath + "Metadata/AudioFile/";
+		Content_Manager.voiceActingAudioFilePath = Content_Manager.fmodPath + "Assets/VoiceActing/";
+		Content_Manager.flowchartsFolderPath = Content_Manager.projectPath + "Flowcharts/";
+		Content_Manager.objectBaseDescriptionCSV = Content_Manager.flowchartsFolderPath + "ExportedCSV/Lines_ObjectList.csv";
+		Content_Manager.actorSingleLinesCSV = Content_Manager.flowchartsFolderPath + "ExportedCSV/Lines_ActorSingleLines.csv";
+		Content_Manager.objectCombinationListCSV = Content_Manager.flowchartsFolderPath + "ExportedCSV/Lines_PickUpCombinations.csv";
+	}
+
+	#region Content_Manager
+	// As in the editor: the prefab sits in an open scene (not awake) while its content is built, then is saved as the asset.
+	static UnityEngine.Object BuildContentManager() {
+		GameObject editing = new GameObject("Content_Manager", typeof(Content_Manager), typeof(GraphImporter), typeof(TaskImporter), typeof(Dialog_Manager),
+			typeof(Knowledge_Manager), typeof(Object_Manager), typeof(Phone_Manager), typeof(Task_Manager), typeof(Animation_Manager),
+			typeof(Story_Wife), typeof(Story_Cop), typeof(Story_Father), typeof(Story_Player), typeof(Story_World), typeof(CSVImporter)) { tag = "ContentManager" };
+		Serialized(editing);
+		SceneManager.MoveGameObjectToScene(editing, SceneManager.GetActiveScene());
+		PointContentPathsAtData();
+		if (player != null) player.EditorStep = true;
+		try { editing.GetComponent<Content_Manager>().BuildAllGameStaticContent(false); }
+		finally { if (player != null) player.EditorStep = false; }
+		GameObject asset = UnityEngine.Object.Instantiate(editing);
+		asset.name = "Content_Manager";
+		UnityEngine.Object.DestroyImmediate(editing);
+		return asset;
+	}
+	#endregion
+
+	#region Player_Input_Reader
+	static UnityEngine.Object BuildPlayerInputReader() {
+		GameObject go = new GameObject("Player_Input_Reader", typeof(Manager), typeof(Input_Manager), typeof(Analytics_Manager), typeof(Music_Interactions),
+			typeof(World_Interactions), typeof(Fade), typeof(Knowledge_Interactions), typeof(SFX_Interactions), typeof(GUI_Object), typeof(GUI_Debug),
+			typeof(EventSystem), typeof(StandaloneInputModule), typeof(ObiFixedUpdater)) { tag = "PlayerInputReader" };
+		Manager manager = go.GetComponent<Manager>();
+
+		manager.customSkin = Blank<GUISkin>("CustomSkin");
+		foreach (var field in typeof(Manager).GetFields()) {
+			if (field.FieldType == typeof(Sprite)) field.SetValue(manager, Blank<Sprite>(field.Name));
+			else if (field.FieldType == typeof(TMP_FontAsset)) field.SetValue(manager, Blank<TMP_FontAsset>(field.Name));
+		}
+		manager.inventoryItemShader = Blank<Shader>("InventoryItem");
+		manager.playerAnimatorController = Blank<RuntimeAnimatorController>("Player_AnimatorController");
+		manager.bloodProfiles = new ObiBloodProfileContainer();
+
+		// Actor markers: the triggers, go-to marker and guides every actor gets (Player_Properties finds their children by name).
+		manager.actorTriggerPrefab = Prefab("Actor_Triggers", root => { At(root, "Trigger_Standing"); At(root, "Trigger_Ragdoll"); });
+		manager.actorGoToMarkerPrefab = Prefab("Actor_GoToMarker", root => { At(root, "Ref_IK_Idle_RightFoot"); At(root, "Ref_IK_Idle_LeftFoot"); At(root, "MESH"); });
+		manager.actorWaypointFloorPrefab = Prefab("Actor_WaypointFloor", root => { });
+		manager.actorRadiusGuidePrefab = Prefab("Actor_RadiusGuide", root => { });
+		manager.actorNavMeshObstaclePrefab = Prefab("Actor_NavMeshObstacle", root => { });
+		manager.finalIKTargetsPrefab = Prefab("FinalIK_Targets", root => { });
+		manager.bulletDecal = Prefab("Bullet_Decal", root => { });
+		manager.bulletImpactWood = Prefab("BulletImpact_Wood", root => { });
+		manager.bulletImpactMetal = Prefab("BulletImpact_Metal", root => { });
+		manager.bulletImpactGlass = Prefab("BulletImpact_Glass", root => { });
+		manager.vomitPoolPrefab = Prefab("VomitPool", root => { });
+		manager.audioListenerPrefab = Prefab("AudioListener", root => { }, typeof(AudioListener_Manager));
+
+		// Cameras: the main camera carries Camera_Controller; every game camera has its VHS effect and post-processing.
+		manager.cameraMainPrefab = Prefab("Camera_Main", root => {
+			root.tag = "MainCamera";
+			root.GetComponent<Camera_Controller>().mainCam = root.GetComponent<Camera>();
+		}, typeof(Camera), typeof(PostProcessingBehaviour), typeof(MainCameraPostProcessingProfileSelector), typeof(postVHSPro), typeof(ObiSimpleFluidRenderer), typeof(Camera_Controller));
+		manager.cameraSecondaryPrefab = Prefab("Camera_Secondary", root => { }, typeof(Camera), typeof(PostProcessingBehaviour), typeof(SecondaryCameraPostProcessingProfileSelector), typeof(postVHSPro));
+		manager.cameraSearchPrefab = Prefab("Camera_SearchActor", root => { }, typeof(Camera), typeof(PostProcessingBehaviour), typeof(postVHSPro));
+		manager.cameraUIPrefab = Prefab("Camera_UI", root => { }, typeof(Camera));
+		manager.cameraBGPrefab = Prefab("Camera_BG", root => { }, typeof(Camera));
+
+		manager.canvasDialogPrefab = Prefab("Canvas_Dialog", BuildDialogCanvas, ui);
+		manager.inventoryPrefab = Prefab("Inventory", BuildInventory);
+
+		go.GetComponent<Fade>().canvasFadePrefab = Prefab("Canvas_Fade", root => { }, typeof(RectTransform), typeof(Canvas), typeof(Image));
+
+		GUI_Object guiObject = go.GetComponent<GUI_Object>();
+		guiObject.canvasCursorPrefab = Prefab("Canvas_Cursor", root => At(root, "Parent/Cursor", typeof(Image)), typeof(RectTransform), typeof(Canvas), typeof(Animator));
+		guiObject.objNameGameObject = Prefab("Canvas_ObjectName", root => {
+			root.GetComponent<CanvasScaler>().referenceResolution = new Vector2(1920f, 1080f);
+			At(root, "ObjectName_Text", typeof(TextMeshProUGUI));
+		}, typeof(RectTransform), typeof(Canvas), typeof(CanvasScaler));
+		foreach (var field in typeof(GUI_Object).GetFields())
+			if (field.FieldType == typeof(Texture2D)) field.SetValue(guiObject, Blank<Texture2D>(field.Name));
+
+		GUI_Debug guiDebug = go.GetComponent<GUI_Debug>();
+		Serialized(go);
+		guiDebug.debugCanvasPrefab = Prefab("Canvas_Debug", root => { }, typeof(RectTransform), typeof(Canvas), typeof(GUI_DebugCanvas));
+		guiDebug.debugDialogCanvasPrefab = Prefab("Canvas_DebugDialog", root => EditorParts(root.GetComponent<GUI_Debug_Dialogue>()), typeof(RectTransform), typeof(Canvas), typeof(GUI_Debug_Dialogue));
+		guiDebug.debugObjectsCanvasPrefab = Prefab("Canvas_DebugObjects", root => { }, typeof(RectTransform), typeof(Canvas), typeof(GUI_DebugActorProperties));
+		return go;
+	}
+
+	// The dialog canvas: subtitles, replies, phone contacts, and the line/reply prefabs Dialog_Display instantiates.
+	static void BuildDialogCanvas(GameObject root) {
+		root.AddComponent<Canvas>();
+		Dialog_Display display = root.AddComponent<Dialog_Display>();
+		TMP_FontAsset font = Blank<TMP_FontAsset>("Font_Default");
+		display.canvasBackground = At(root, "Background", typeof(Image));
+		display.textLinePrefab = Prefab("Dialog_TextLine", line => At(line, "Text", typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>().font = font, ui);
+		display.possibleReplyPrefab = Prefab("Dialog_Reply", reply => reply.GetComponent<TextMeshProUGUI>().font = font, typeof(RectTransform), typeof(TextMeshProUGUI), typeof(Button));
+		display.possiblePhoneContactPrefab = Prefab("Dialog_PhoneContact", contact => contact.GetComponent<TextMeshProUGUI>().font = font, typeof(RectTransform), typeof(TextMeshProUGUI), typeof(Button));
+		display.repliesDisplayParent = At(root, "Replies");
+		display.repliesParent = At(root, "Replies/List");
+		display.leaveConversationButton = TextButton(root, "Replies/LeaveConversation");
+		display.leaveConversationButton.GetComponent<TextMeshProUGUI>().font = font;
+		display.phoneListDisplayParent = At(root, "PhoneList");
+		display.phoneListParent = At(root, "PhoneList/List");
+		display.subtitlesDisplayParent = At(root, "Subtitles");
+		display.subtitlesParent = At(root, "Subtitles/List");
+	}
+
+	// The inventory: its canvas and camera, the top/bottom panels and the slots of each actor's bar.
+	static void BuildInventory(GameObject root) {
+		Inventory_Manager inventory = root.AddComponent<Inventory_Manager>();
+		inventory.cameraInventory = At(root, "Camera_Inventory", typeof(Camera), typeof(PostProcessingBehaviour)).GetComponent<Camera>();
+		GameObject canvas = At(root, "Canvas_Inventory", typeof(RectTransform), typeof(Canvas));
+		inventory.inventoryCanvas = canvas.GetComponent<Canvas>();
+		inventory.UI_Top = At(canvas, "UI_Top").transform;
+		inventory.UI_Bottom = At(canvas, "UI_Bottom").transform;
+		inventory.inventoryPlayerAnimator = At<Animator>(canvas, "UI_Top");
+		inventory.inventoryButtonPlayerRectTransform = At<RectTransform>(canvas, "UI_Top/Button_Player");
+		inventory.inventoryButtonNPCRectTransform = At<RectTransform>(canvas, "UI_Bottom/Button_NPC");
+		inventory.inventoryPlayerArrow = At<Image>(canvas, "UI_Top/Arrow");
+		// The two tutorial texts the inventory shows (Apartment_Manager reads their text, icon and pad-icon children).
+		inventory.tutorialText02a = At(canvas, "UI_Top/Tutorial_Text_02a");
+		foreach (string part in new[] { "Text", "Text_Controller" }) At(inventory.tutorialText02a, part, typeof(TextMeshProUGUI));
+		foreach (string part in new[] { "Icons/Dpad", "Icons/ShoulderLeft", "Icons/ShoulderRight" }) At(inventory.tutorialText02a, part, typeof(Image));
+		inventory.tutorialText03 = At(canvas, "UI_Top/Tutorial_Text_03");
+		At(inventory.tutorialText03, "Text", typeof(TextMeshProUGUI));
+		At(inventory.tutorialText03, "Icon", typeof(Image));
+		inventory.playerUI = Slots(canvas, "UI_Top/Player_UI");
+		inventory.wifeUI = Slots(canvas, "UI_Bottom/Wife_UI");
+		inventory.copUI = Slots(canvas, "UI_Bottom/Cop_UI");
+		Slots(canvas, "UI_Bottom/Father_UI");
+	}
+
+	// The parts a script's inspector fields point at (objects, transforms, components), as blank children named after the fields.
+	static void EditorParts(MonoBehaviour script) {
+		foreach (System.Reflection.FieldInfo f in script.GetType().GetFields()) {
+			if (!(f.GetValue(script) is null) && !(f.GetValue(script) is UnityEngine.Object o && o == null)) continue;
+			if (f.FieldType == typeof(GameObject)) f.SetValue(script, At(script.gameObject, f.Name));
+			else if (typeof(Transform).IsAssignableFrom(f.FieldType)) f.SetValue(script, At(script.gameObject, f.Name).transform);
+			else if (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract) f.SetValue(script, At(script.gameObject, f.Name, f.FieldType).GetComponent(f.FieldType));
+		}
+	}
+
+	const int inventorySlots = 6;
+	static GameObject Slots(GameObject canvas, string path) {
+		GameObject bar = At(canvas, path);
+		for (int i = 1; i <= inventorySlots; i++)
+			At(bar, "Slot_" + i.ToString("00"), typeof(Button), typeof(Animator), typeof(GUI_InventorySlot));
+		return bar;
+	}
+	#endregion
+}
