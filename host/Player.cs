@@ -25,24 +25,47 @@ public class Player {
 	public bool EditorStep;
 
 	// Registers the scenes and the Resources prefabs, points the paths at their folders and loads SceneLoad.
+	// (A new player in the same process, as in the tests, takes the engine's printouts over from the last one.)
+	static Player active;
 	public void Start() {
+		if (active != null) active.Listen(false);
+		active = this;
 		EngineLoop.Reset();
 		Directory.CreateDirectory(DataFolder);
 		Application.SetPaths(AppContext.BaseDirectory, DataFolder);
 		Debug.echoToConsole = false;
-		Application.logMessageReceived += (condition, stack, type) => {
-			if (EditorStep && type != LogType.Exception) return;
-			Print((type == LogType.Log ? "log: " : type.ToString().ToLowerInvariant() + ": ") + condition + (Environment.GetEnvironmentVariable("HOST_STACK") != null && type == LogType.Exception ? "\n" + stack : ""));
-		};
-		SceneManager.sceneLoaded += (scene, mode) => Print("scene loaded: " + scene.name);
-		SceneManager.sceneUnloaded += scene => Print("scene unloaded: " + scene.name);
-		EngineLoop.FrameEnded += PrintShownTexts;
-		EngineLoop.FrameEnded += PrintMenuChange;
-		UIHost.TextChanged += OnTextChanged;
-		FMODUnity.RuntimeManager.EventStarted += (path, key) => Print("sound: " + path + (string.IsNullOrEmpty(key) ? "" : " " + key));
+		Listen(true);
 		Scenes.Register(this);
 		SceneManager.LoadScene("SceneLoad");
 	}
+
+	void Listen(bool on) {
+		if (on) {
+			Application.logMessageReceived += OnLog;
+			SceneManager.sceneLoaded += OnSceneLoaded;
+			SceneManager.sceneUnloaded += OnSceneUnloaded;
+			EngineLoop.FrameEnded += PrintShownTexts;
+			EngineLoop.FrameEnded += PrintMenuChange;
+			UIHost.TextChanged += OnTextChanged;
+			FMODUnity.RuntimeManager.EventStarted += OnEventStarted;
+		} else {
+			Application.logMessageReceived -= OnLog;
+			SceneManager.sceneLoaded -= OnSceneLoaded;
+			SceneManager.sceneUnloaded -= OnSceneUnloaded;
+			EngineLoop.FrameEnded -= PrintShownTexts;
+			EngineLoop.FrameEnded -= PrintMenuChange;
+			UIHost.TextChanged -= OnTextChanged;
+			FMODUnity.RuntimeManager.EventStarted -= OnEventStarted;
+		}
+	}
+
+	void OnLog(string condition, string stack, LogType type) {
+		if (EditorStep && type != LogType.Exception) return;
+		Print((type == LogType.Log ? "log: " : type.ToString().ToLowerInvariant() + ": ") + condition + (Environment.GetEnvironmentVariable("HOST_STACK") != null && type == LogType.Exception ? "\n" + stack : ""));
+	}
+	void OnSceneLoaded(Scene scene, LoadSceneMode mode) => Print("scene loaded: " + scene.name);
+	void OnSceneUnloaded(Scene scene) => Print("scene unloaded: " + scene.name);
+	void OnEventStarted(string path, string key) => Print("sound: " + path + (string.IsNullOrEmpty(key) ? "" : " " + key));
 
 	// A UI text as it changes; one set while hidden is printed when it comes into view (at the end of that frame).
 	readonly Dictionary<Component, string> hiddenTexts = new Dictionary<Component, string>();
@@ -101,7 +124,11 @@ public class Player {
 
 	// A gamepad button: the Rewired action of that name, down for one frame.
 	void Pad(string action) {
-		Print("pad: not wired yet: " + action);
+		Rewired.Player pad = Rewired.ReInput.players.GetPlayer(0);
+		pad.SetButton(action, true);
+		Wait(Step);
+		pad.SetButton(action, false);
+		Wait(Step);
 	}
 
 	void Press(KeyCode key, float seconds) {

@@ -20,17 +20,10 @@ public static partial class Scenes {
 		EngineLoop.RegisterResource("Prefabs/Managers/Player_Input_Reader", BuildPlayerInputReader);
 	}
 
-	// The repo's folder (the one holding Game.slnx), found from the program's folder upwards, else from the working folder's.
-	public static string RepoFolder() {
-		foreach (string start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory() })
-			for (DirectoryInfo dir = new DirectoryInfo(start); dir != null; dir = dir.Parent)
-				if (File.Exists(Path.Combine(dir.FullName, "Game.slnx"))) return dir.FullName;
-		throw new DirectoryNotFoundException("No Game.slnx above " + AppContext.BaseDirectory + " or " + Directory.GetCurrentDirectory());
-	}
-
-	// The authoring folders the content build reads (Content_Manager's paths, as the editor machine had them), under data/.
+	// The authoring folders the content build reads (Content_Manager's paths, as the editor machine had them), under
+	// data/, which the build copies beside the program.
 	public static void PointContentPathsAtData() {
-		Content_Manager.projectPath = Path.Combine(RepoFolder(), "data").Replace('\\', '/') + "/";
+		Content_Manager.projectPath = Path.Combine(AppContext.BaseDirectory, "data").Replace('\\', '/') + "/";
 		Content_Manager.fmodPath = Content_Manager.projectPath + "fmodPROJECT/SoundDesign/";
 		Content_Manager.audioFolderPath = Content_Manager.fmodPath + "Metadata/AudioFile/";
 		Content_Manager.voiceActingAudioFilePath = Content_Manager.fmodPath + "Assets/VoiceActing/";
@@ -49,6 +42,7 @@ public static partial class Scenes {
 		Serialized(editing);
 		SceneManager.MoveGameObjectToScene(editing, SceneManager.GetActiveScene());
 		PointContentPathsAtData();
+		ToolsImporter.foundErrors = false; // each build starts as in a newly opened editor
 		if (player != null) player.EditorStep = true;
 		try { editing.GetComponent<Content_Manager>().BuildAllGameStaticContent(false); }
 		finally { if (player != null) player.EditorStep = false; }
@@ -92,6 +86,7 @@ public static partial class Scenes {
 		// Cameras: the main camera carries Camera_Controller; every game camera has its VHS effect and post-processing.
 		manager.cameraMainPrefab = Prefab("Camera_Main", root => {
 			root.tag = "MainCamera";
+			root.transform.position = new Vector3(0f, 6f, 0f); // the rig's height: the controller moves it over x and z only
 			root.GetComponent<Camera_Controller>().mainCam = root.GetComponent<Camera>();
 		}, typeof(Camera), typeof(PostProcessingBehaviour), typeof(MainCameraPostProcessingProfileSelector), typeof(postVHSPro), typeof(ObiSimpleFluidRenderer), typeof(Camera_Controller));
 		manager.cameraSecondaryPrefab = Prefab("Camera_Secondary", root => { }, typeof(Camera), typeof(PostProcessingBehaviour), typeof(SecondaryCameraPostProcessingProfileSelector), typeof(postVHSPro));

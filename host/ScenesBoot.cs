@@ -17,18 +17,17 @@ public static partial class Scenes {
 		EngineLoop.RegisterScene("MainMenu", BuildMainMenu);
 	}
 
-	// UI objects: a RectTransform, then the components.
+	// The types a UI object starts with.
 	static readonly Type[] ui = { typeof(RectTransform) };
-	static Type[] UI(params Type[] components) { List<Type> all = new List<Type>(ui); all.AddRange(components); return all.ToArray(); }
 
 	#region SceneLoad
 	// The title letters the loading screen fades out, one per letter, in the order SceneLoader's word lists index them.
 	const string titleLetters = "TWELVEMINUTES";
 
 	static void BuildSceneLoad() {
-		Go("Main Camera", (Transform)null, typeof(Camera)).tag = "MainCamera";
-		GameObject canvas = Go("Canvas_SceneLoad", (Transform)null, UI(typeof(Canvas)));
-		SceneLoader loader = Go("SceneLoader", (Transform)null).AddComponent<SceneLoader>();
+		Go("Main Camera", typeof(Camera)).tag = "MainCamera";
+		GameObject canvas = Go("Canvas_SceneLoad", typeof(RectTransform), typeof(Canvas));
+		SceneLoader loader = Go("SceneLoader").AddComponent<SceneLoader>();
 		loader.audioListenerPrefab = Prefab("AudioListener", go => { }, typeof(AudioListener_Manager));
 		loader.loadProgress = At<TextMeshProUGUI>(canvas, "LoadProgress");
 		loader.titleParent = At(canvas, "Title").transform;
@@ -47,15 +46,15 @@ public static partial class Scenes {
 	#region MainMenu
 	static void BuildMainMenu() {
 		// The menu camera and the cameras the menu timeline switches to.
-		Camera menuCamera = Go("Camera_MainMenu", (Transform)null, typeof(Camera)).GetComponent<Camera>();
-		Camera NewCamera(string name) => Go(name, (Transform)null, typeof(Camera)).GetComponent<Camera>();
+		Camera menuCamera = Go("Camera_MainMenu", typeof(Camera)).GetComponent<Camera>();
+		Camera NewCamera(string name) => Go(name, typeof(Camera)).GetComponent<Camera>();
 
-		GameObject canvas = Go("CANVAS_MainMenu", (Transform)null, UI(typeof(Canvas)));
+		GameObject canvas = Go("CANVAS_MainMenu", typeof(RectTransform), typeof(Canvas));
 		GUI_MainMenu gui = canvas.AddComponent<GUI_MainMenu>();
 		BuildMenus(gui, canvas);
 
 		// Pop-ups: each with its window (hidden on Awake), buttons and texts.
-		GameObject popups = Go("CANVAS_Popups", (Transform)null, UI(typeof(Canvas)));
+		GameObject popups = Go("CANVAS_Popups", typeof(RectTransform), typeof(Canvas));
 		GUI_PopUpManager popUpManager = popups.AddComponent<GUI_PopUpManager>();
 		foreach (Type type in new[] { typeof(PopUp_LowFramerate), typeof(PopUp_DisconnectedController), typeof(PopUp_DisplaySettings) }) {
 			GameObject root = At(popups, type.Name);
@@ -71,7 +70,7 @@ public static partial class Scenes {
 		}
 
 		// The wall clock of the menu.
-		GameObject clock = Go("MENU_CLOCK", (Transform)null);
+		GameObject clock = Go("MENU_CLOCK");
 		Clock_Manager clockManager = clock.AddComponent<Clock_Manager>();
 		clockManager.handMinutes = At(clock, "Hand_Minutes").transform;
 		clockManager.handSeconds = At(clock, "Hand_Seconds").transform;
@@ -82,7 +81,7 @@ public static partial class Scenes {
 		clockManager.parentCamera = menuCamera;
 
 		// The menu timeline: its cameras, camera targets, credits, probe and the sequences (blank timelines named as the fields).
-		GameObject timeline = Go("MainMenu_Timeline", (Transform)null, typeof(PlayableDirector));
+		GameObject timeline = Go("MainMenu_Timeline", typeof(PlayableDirector));
 		Timeline_Manager timelineManager = timeline.AddComponent<Timeline_Manager>();
 		timelineManager.playableDirector = timeline.GetComponent<PlayableDirector>();
 		timelineManager.playableDirector.playOnAwake = false;
@@ -117,13 +116,10 @@ public static partial class Scenes {
 		GameObject menus = At(canvas, "Menus");
 		gui.menuParent = menus;
 		gui.mainMenu = At(menus, "MainMenu");
-		gui.continueButton = At<Button>(gui.mainMenu, "ContinueParent/Continue");
-		gui.continueButton.gameObject.AddComponent<TextMeshProUGUI>();
+		gui.continueButton = TextButton(gui.mainMenu, "ContinueParent/Continue");
 		gui.continueButton.gameObject.AddComponent<Animator>();
-		Button options = At<Button>(gui.mainMenu, "OptionsParent/Options");
-		options.gameObject.AddComponent<TextMeshProUGUI>();
-		Button quit = At<Button>(gui.mainMenu, "QuitParent/Quit");
-		quit.gameObject.AddComponent<TextMeshProUGUI>();
+		Button options = TextButton(gui.mainMenu, "OptionsParent/Options");
+		Button quit = TextButton(gui.mainMenu, "QuitParent/Quit");
 		gui.quitButton = quit.transform.parent.gameObject;
 
 		gui.creditsMenu = At(menus, "Credits");

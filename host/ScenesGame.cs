@@ -4,7 +4,6 @@
 // (a box on the hotspot layer 12, tagged Floor, with its Hotspot_Properties), the floor references, the doors, the
 // elevator, and the interactive objects with their Obj_Properties_Class. Art is a blank placeholder.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
@@ -18,7 +17,12 @@ public static partial class Scenes {
 	const int LayerHotspot = 12;
 
 	static partial void RegisterGameScenes() {
+		// The layers the code uses by number: 11 for the pick-ups in the world and 17 for those shown in the inventory
+		// (Obj_Properties_Class.UpdatePickUpObjectRenderProperties), 12 for the floors (ToolsObject.GetSelectedPosHotspot);
+		// all three are ones the mouse raycast hits (Manager.maskMouseRaycastDefault).
+		LayerMask.SetLayerName(11, "DynamicObjs");
 		LayerMask.SetLayerName(LayerHotspot, "Collision");
+		LayerMask.SetLayerName(17, "UI_Objects");
 		EngineLoop.RegisterResource("Host/ActorModel", BuildActorModel);
 		EngineLoop.RegisterResource("Host/PhoneMessage", BuildPhoneMessage);
 		EngineLoop.RegisterScene("Apartment_02", BuildApartment);
@@ -114,7 +118,9 @@ public static partial class Scenes {
 		Box(floor, new Vector3(size.x, 0.1f, size.z), new Vector3(0f, -0.06f, 0f));
 		var properties = Add<Hotspot_Properties>(floor);
 		properties.hotspot.location = location;
-		properties.hotspot.cameraTarget = Point("CameraTarget_" + location, floor.transform, center + new Vector3(0f, 1f, 0f));
+		// The main camera takes the target's x, z and rotation, at its own height: it looks down onto the room from the south.
+		properties.hotspot.cameraTarget = Point("CameraTarget_" + location, floor.transform, center + new Vector3(0f, 1f, -3.5f));
+		properties.hotspot.cameraTarget.rotation = Quaternion.Euler(60f, 0f, 0f);
 		return properties;
 	}
 
@@ -178,6 +184,35 @@ public static partial class Scenes {
 		return go.transform;
 	}
 
+	// The actors' animator controller (Manager.playerAnimatorController, set on each actor's model) as a plain state
+	// graph: "doAction" enters the state of the PlayerActionAnim parameter, "doReturnToIdle" the idle; a turn to walk
+	// goes on into the walk cycle, and any other action returns to the idle when its clip ends. Entering a state is
+	// what the controller's state behaviour reports to the actor's AnimController (GetOnStateEnter).
+	static readonly int idleHash = Animator.StringToHash("Base Layer.Idle");
+	static readonly int walkHash = Animator.StringToHash("Base Layer.Locomotion.Walk.WalkRun");
+
+	static void ActorAnimatorGraph(RuntimeAnimatorController controller) {
+		if (controller == null || controller.transitions != null) return;
+		controller.entryStates = new[] { "Base Layer.Idle" };
+		controller.transitions = (animator, layer) => {
+			if (layer != 0) return null;
+			if (animator.GetBool("doReturnToIdle")) { animator.ResetTrigger("doReturnToIdle"); return "Base Layer.Idle"; }
+			if (animator.GetBool("doAction") || animator.GetBool("doActionFast")) {
+				animator.ResetTrigger("doAction");
+				animator.ResetTrigger("doActionFast");
+				string action = ((PlayerActionAnims)animator.GetInteger("PlayerActionAnim")).ToString();
+				return "Base Layer." + (action.StartsWith("TurnToWalk") ? "Locomotion." : "") + action;
+			}
+			AnimatorStateInfo state = animator.GetCurrentAnimatorStateInfo(0);
+			if (state.fullPathHash == idleHash || state.fullPathHash == walkHash || state.normalizedTime < 1f) return null;
+			return state.IsName("Base Layer.Locomotion.TurnToWalk") ? "Base Layer.Locomotion.Walk.WalkRun" : "Base Layer.Idle";
+		};
+		controller.onStateEnter = (animator, state, layer) => {
+			AnimController actor = animator.GetComponentInParent<AnimController>();
+			if (actor != null) actor.GetOnStateEnter(state, layer);
+		};
+	}
+
 	static Player_Properties Actor(string name, string layer, Vector3 position) {
 		GameObject go = Make(name, null, position, "Untagged", LayerMask.NameToLayer(layer));
 		var capsule = go.AddComponent<CapsuleCollider>();
@@ -185,9 +220,12 @@ public static partial class Scenes {
 		capsule.height = 1.8f;
 		capsule.center = new Vector3(0f, 0.9f, 0f);
 		go.AddComponent<NavMeshAgent>();
+		go.AddComponent<Animator>(); // its root motion pass calls AnimController.OnAnimatorMove, which moves the actor
 		var rigidbody = go.AddComponent<Rigidbody>();
 		rigidbody.isKinematic = true;
 		var properties = Add<Player_Properties>(go);
+		GameObject managerObject = GameObject.FindWithTag("PlayerInputReader");
+		if (managerObject != null) ActorAnimatorGraph(managerObject.GetComponent<global::Manager>().playerAnimatorController);
 		properties.actorModelPrefab = Resources.Load<GameObject>("Host/ActorModel");
 		properties.actorPhysicMaterial = new PhysicMaterial();
 		var interactions = Add<Player_Interactions>(go);
@@ -413,6 +451,20 @@ public static partial class Scenes {
 		o["objCabinet"] = Obj("Cabinet", world, new Vector3(12f, 1.5f, -2.5f), OC.Container, UT.None, ObjectID.MedicineCabinet);
 		o["objPlantVase"] = Obj("PlantVase", world, new Vector3(-2f, 0.3f, 1.5f), OC.Container, UT.None, ObjectID.Plant);
 		o["objRadio"] = Obj("Radio", world, new Vector3(5f, 1f, -2.5f), OC.Static, UT.Audio, ObjectID.Radio);
+		o["objDrawerDropSurface"] = Obj("Drawer_DropSurface", world, new Vector3(2f, 0.8f, 8f), OC.DropSurface, UT.None, ObjectID.DropSurface);
+		o["objBathroomSink"] = Obj("BathroomSink", world, new Vector3(11f, 0.9f, -2.5f), OC.Static, UT.None, ObjectID.Sink);
+		o["objWindowKitchen"] = Obj("Window_Kitchen", world, new Vector3(4f, 1.5f, -2.9f), OC.Static, UT.None, ObjectID.Window);
+		o["objVent_Entry"] = Obj("Vent_Entry", world, new Vector3(0f, 2f, 1.9f), OC.Container, UT.None, ObjectID.VentilationGrid);
+		o["objVent_Bedroom"] = Obj("Vent_Bedroom", world, new Vector3(6f, 2f, 8.9f), OC.Container, UT.None, ObjectID.VentilationGrid);
+		o["objSpecialPlant"] = Obj("SpecialPlant", world, new Vector3(6.5f, 0.5f, 2.5f), OC.Static, UT.None, ObjectID.Plant);
+		o["objSpecialPlantMirror"] = Make("SpecialPlant_Mirror", world);
+		o["lightBathroom"] = Make("Light_Bathroom", world, new Vector3(10f, 2.5f, 0f)).AddComponent<Light>();
+		o["lightBedroom"] = Make("Light_Bedroom", world, new Vector3(4f, 2.5f, 6f)).AddComponent<Light>();
+		o["lightLivingRoom"] = Make("Light_LivingRoom", world, new Vector3(4f, 2.5f, 0f)).AddComponent<Light>();
+		o["switchBedroomSparks"] = Make("Switch_Bedroom_Sparks", world).AddComponent<ParticleSystem>();
+		o["switchBedroomSparksLight"] = Make("Switch_Bedroom_SparksLight", world).AddComponent<Light>();
+		o["skyboxDefault"] = new Material((Shader)null);
+		o["skyboxThunder"] = new Material((Shader)null);
 
 		// Pick-ups: the kitchen and dinner items, the keys, the phones and the rest the apartment sets up.
 		o["objBowlSarah"] = Obj("Bowl_Sarah", world, new Vector3(6f, 0.9f, -2.5f), OC.PickUp, UT.Plate, ObjectID.Bowl);
