@@ -46,6 +46,7 @@ public class Player {
 			SceneManager.sceneUnloaded += OnSceneUnloaded;
 			EngineLoop.FrameEnded += PrintShownTexts;
 			EngineLoop.FrameEnded += PrintMenuChange;
+			EngineLoop.FrameEnded += PrintPadSelection;
 			UIHost.TextChanged += OnTextChanged;
 			FMODUnity.RuntimeManager.EventStarted += OnEventStarted;
 		} else {
@@ -54,6 +55,7 @@ public class Player {
 			SceneManager.sceneUnloaded -= OnSceneUnloaded;
 			EngineLoop.FrameEnded -= PrintShownTexts;
 			EngineLoop.FrameEnded -= PrintMenuChange;
+			EngineLoop.FrameEnded -= PrintPadSelection;
 			UIHost.TextChanged -= OnTextChanged;
 			FMODUnity.RuntimeManager.EventStarted -= OnEventStarted;
 		}
@@ -97,9 +99,24 @@ public class Player {
 		Print("menu: " + menu.name + " [" + string.Join(" | ", labels) + "]");
 	}
 
-	public void Wait(float seconds) => EngineLoop.Run(seconds, Step);
+	// With a pad, the UI object its selection highlights (the mouse highlights what it hovers instead).
+	GameObject padSelection;
+	void PrintPadSelection() {
+		GameObject selected = Input_Manager.currentInputMode == Input_Manager.InputMode.Gamepad && UnityEngine.EventSystems.EventSystem.current != null
+			? UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject : null;
+		if (selected == padSelection) return;
+		padSelection = selected;
+		if (selected != null) Print("selected: " + (UIHost.LabelOf(selected) != "" ? UIHost.LabelOf(selected) : selected.name));
+	}
 
-	// One step of the input script, as GUIDE.md names them: wait, key, hold, click, drag, ui, pad.
+	public void Wait(float seconds) => Run(seconds, Step);
+
+	// Frames of that length for that long; none after the game has asked to quit (the player closes at the end of that frame).
+	void Run(float seconds, float step) {
+		for (float t = 0f; t < seconds - 1e-5f && !Application.quitRequested; t += step) EngineLoop.Step(step);
+	}
+
+	// One step of the input script, as the README's "Start" names them.
 	public void RunStep(string line) {
 		string[] words = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
 		if (words.Length == 0 || words[0].StartsWith("#")) return;
@@ -107,27 +124,93 @@ public class Player {
 		switch (words[0]) {
 			case "wait": Wait(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
 			case "key": Press((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true), Step); break;
+			case "keys": Chord(words); break;
 			case "hold": Press((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true), float.Parse(words[2], CultureInfo.InvariantCulture)); break;
 			case "ui": if (!UIHost.Click(string.Join(" ", words, 1, words.Length - 1))) Print("ui: nothing to click named " + words[1]); Wait(Step); break;
+			case "mouse": Input.SetMousePosition(new Vector3(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture), 0f)); Wait(Step); break;
 			case "click": Click(words[1], 0); break;
 			case "rclick": Click(words[1], 1); break;
 			case "drag": Drag(words[1], words[2]); break;
-			case "pad": Pad(words[1]); break;
+			case "pad": Pad(words); break;
+			case "slide": Slide(string.Join(" ", words, 1, words.Length - 2), float.Parse(words[words.Length - 1], CultureInfo.InvariantCulture)); break;
+			case "connect": Connect(string.Join(" ", words, 1, words.Length - 1)); break;
+			case "disconnect": Disconnect(); break;
+			case "lag": Run(float.Parse(words[2], CultureInfo.InvariantCulture), 1f / float.Parse(words[1], CultureInfo.InvariantCulture)); break;
 			default: Print("unknown step: " + line.Trim()); break;
 		}
 	}
 
 	public void RunScript(TextReader reader) {
 		string line;
-		while ((line = reader.ReadLine()) != null) RunStep(line);
+		while (!Application.quitRequested && (line = reader.ReadLine()) != null) RunStep(line);
+		if (Application.quitRequested) Print("quit: the game closed (Application.Quit)");
 	}
 
-	// A gamepad button: the Rewired action of that name, down for one frame.
-	void Pad(string action) {
+	// The pad: "pad Submit" presses the Rewired action's button for a frame (with the Unity joystick button the pad's
+	// driver also reports); "pad UI Vertical -1" pushes the stick of that axis action for a moment, then lets it go.
+	static readonly Dictionary<string, KeyCode> padButtons = new Dictionary<string, KeyCode> {
+		{ "Submit", KeyCode.Joystick1Button0 }, { "Back", KeyCode.Joystick1Button1 }, { "Shoulder Left", KeyCode.Joystick1Button4 },
+		{ "Shoulder Right", KeyCode.Joystick1Button5 }, { "Pause", KeyCode.Joystick1Button7 } };
+	void Pad(string[] words) {
 		Rewired.Player pad = Rewired.ReInput.players.GetPlayer(0);
+		if (words.Length > 2 && float.TryParse(words[words.Length - 1], NumberStyles.Float, CultureInfo.InvariantCulture, out float value)) {
+			string axis = string.Join(" ", words, 1, words.Length - 2);
+			pad.SetAxis(axis, value);
+			Wait(0.1f);
+			pad.SetAxis(axis, 0f);
+			Wait(Step);
+			return;
+		}
+		string action = string.Join(" ", words, 1, words.Length - 1);
+		padButtons.TryGetValue(action, out KeyCode button);
 		pad.SetButton(action, true);
+		if (button != KeyCode.None) Input.SetKey(button, true);
 		Wait(Step);
 		pad.SetButton(action, false);
+		if (button != KeyCode.None) Input.SetKey(button, false);
+		Wait(Step);
+	}
+
+	// A pad plugged in ("connect Xbox", "connect PlayStation", "connect Switch"; any other name is a pad of unknown make),
+	// which becomes the active controller; "disconnect" unplugs the last one.
+	readonly List<Rewired.Joystick> pads = new List<Rewired.Joystick>();
+	void Connect(string name) {
+		Guid hardware = Scenes.GamepadGuids.TryGetValue(name, out Guid known) ? known : Guid.NewGuid();
+		Rewired.Joystick joystick = Rewired.ReInput.ConnectJoystick(name, hardware);
+		pads.Add(joystick);
+		Rewired.ReInput.SetLastActiveController(joystick);
+		Wait(Step);
+	}
+	void Disconnect() {
+		if (pads.Count == 0) { Print("disconnect: no pad connected"); return; }
+		Rewired.ReInput.DisconnectController(pads[pads.Count - 1]);
+		pads.RemoveAt(pads.Count - 1);
+		Wait(Step);
+	}
+
+	// Keys pressed together ("keys LeftAlt Return"), held for a frame.
+	void Chord(string[] words) {
+		List<KeyCode> keys = new List<KeyCode>();
+		for (int i = 1; i < words.Length; i++) keys.Add((KeyCode)Enum.Parse(typeof(KeyCode), words[i], true));
+		foreach (KeyCode key in keys) Input.SetKey(key, true);
+		Wait(Step);
+		foreach (KeyCode key in keys) Input.SetKey(key, false);
+		Wait(Step);
+	}
+
+	// A slider dragged to a point (0 = left end, 1 = right end): the slider named so, or the one in the row whose label reads so.
+	void Slide(string name, float point) {
+		Slider slider = null;
+		foreach (Slider s in UnityEngine.Object.FindObjectsOfType<Slider>()) {
+			if (!s.gameObject.activeInHierarchy) continue;
+			if (s.name == name) { slider = s; break; }
+			Transform row = s.transform.parent;
+			while (row != null && UIHost.LabelOf(row.gameObject) == "") row = row.parent;
+			if (row != null && string.Equals(UIHost.LabelOf(row.gameObject).Trim(), name.Trim(), StringComparison.OrdinalIgnoreCase)) { slider = s; break; }
+		}
+		if (slider == null) { Print("slide: no slider named " + name); return; }
+		UIHost.Click(slider.gameObject);
+		slider.normalizedValue = point;
 		Wait(Step);
 	}
 

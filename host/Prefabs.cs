@@ -5,6 +5,7 @@
 using System;
 using System.IO;
 using Obi;
+using Rewired.Data.Mapping;
 using RenmeVia;
 using RenmeVia.ObiBlood;
 using TMPro;
@@ -108,12 +109,28 @@ public static partial class Scenes {
 		foreach (var field in typeof(GUI_Object).GetFields())
 			if (field.FieldType == typeof(Texture2D)) field.SetValue(guiObject, Blank<Texture2D>(field.Name));
 
+		// The pads the game tells apart: Rewired joystick maps (fixed ids standing in for the maps' hardware GUIDs) with a vibration set each.
+		Input_Manager input = go.GetComponent<Input_Manager>();
+		input.VibrationDefaultTypeSet = new RenmeVia.Vibration.VibrationTypeSet();
+		input.xboxOneControllers.Add(Gamepad("Xbox"));
+		input.playstationControllers.Add(Gamepad("PlayStation"));
+		input.nxControllers.Add(Gamepad("Switch"));
+
 		GUI_Debug guiDebug = go.GetComponent<GUI_Debug>();
 		Serialized(go);
 		guiDebug.debugCanvasPrefab = Prefab("Canvas_Debug", root => { }, typeof(RectTransform), typeof(Canvas), typeof(GUI_DebugCanvas));
 		guiDebug.debugDialogCanvasPrefab = Prefab("Canvas_DebugDialog", root => EditorParts(root.GetComponent<GUI_Debug_Dialogue>()), typeof(RectTransform), typeof(Canvas), typeof(GUI_Debug_Dialogue));
 		guiDebug.debugObjectsCanvasPrefab = Prefab("Canvas_DebugObjects", root => { }, typeof(RectTransform), typeof(Canvas), typeof(GUI_DebugActorProperties));
 		return go;
+	}
+
+	public static readonly System.Collections.Generic.Dictionary<string, Guid> GamepadGuids = new System.Collections.Generic.Dictionary<string, Guid>(StringComparer.OrdinalIgnoreCase) {
+		{ "Xbox", new Guid("d74a350e-fe8b-4e9e-bbcd-efff16d34115") }, { "PlayStation", new Guid("cd9718bf-a87a-44bc-8716-60a0def28a9f") },
+		{ "Switch", new Guid("521b808c-0248-4526-bc10-f1d16ee76bf1") } };
+	static Input_Manager.GamePadDefinition Gamepad(string name) {
+		HardwareJoystickMap map = Blank<HardwareJoystickMap>(name);
+		map.Guid = GamepadGuids[name];
+		return new Input_Manager.GamePadDefinition(map, new RenmeVia.Vibration.VibrationTypeSet());
 	}
 
 	// The dialog canvas: subtitles, replies, phone contacts, and the line/reply prefabs Dialog_Display instantiates.

@@ -220,7 +220,9 @@ public static partial class Scenes {
 		capsule.height = 1.8f;
 		capsule.center = new Vector3(0f, 0.9f, 0f);
 		go.AddComponent<NavMeshAgent>();
-		go.AddComponent<Animator>(); // its root motion pass calls AnimController.OnAnimatorMove, which moves the actor
+		// The actors the level sets up animate; the root motion pass of the animator calls AnimController.OnAnimatorMove,
+		// which moves the actor (the cop's wife is only a voice on the phone).
+		if (name != "ACTOR_COP_WIFE") go.AddComponent<Animator>();
 		var rigidbody = go.AddComponent<Rigidbody>();
 		rigidbody.isKinematic = true;
 		var properties = Add<Player_Properties>(go);
@@ -271,7 +273,10 @@ public static partial class Scenes {
 		}
 		switch (usable) {
 			case UT.Book: Parts(obj.bookVariables, go.transform); break;
-			case UT.Candle: Parts(obj.candleVariables, go.transform); break;
+			case UT.Candle:
+				Parts(obj.candleVariables, go.transform);
+				Add<Candle_Flicker>(obj.candleVariables.light.gameObject).candleLight = obj.candleVariables.light;
+				break;
 			case UT.Flower: Parts(obj.flowerVariables, go.transform); break;
 			case UT.Gun: Parts(obj.gunVariables, go.transform); break;
 			case UT.Handcuffs: Parts(obj.handcuffVariables, go.transform); break;
@@ -286,13 +291,45 @@ public static partial class Scenes {
 		if (objectClass == OC.BoltLock) Parts(obj.boltLockProperties, go.transform);
 		if (objectClass == OC.Container || objectClass == OC.DropSurface) {
 			obj.containerProperties.objAnimator = go.AddComponent<Animator>();
+			Parts(obj.containerProperties, go.transform);
 			for (int i = 0; i < 4; i++) Make("Slot_" + i, go.transform, position + new Vector3(i * 0.1f - 0.15f, 0.2f, 0f), "Slot_Object");
 			if (objectClass == OC.Container) obj.basicProperties.staticPivotList.Add(Point("Pivot", go.transform, new Vector3(position.x, 0f, position.z + 0.6f)));
 		}
 		return obj;
 	}
 
-	static Obj_Properties_Class Door(string name, Transform parent, Vector3 position, Loc location, bool sliding = false, string lockName = null) {
+	// The doors' animator controller as a plain state graph: "doActionFast" goes straight to the idle the DoorAnim
+	// parameter ends in, "doAction" plays that animation first; the idles are those doorPropertiesClass.InitializeDoor lists.
+	static RuntimeAnimatorController doorController;
+
+	static RuntimeAnimatorController DoorAnimatorGraph() {
+		if (doorController != null) return doorController;
+		var ends = new Dictionary<int, string>();
+		doorController = new RuntimeAnimatorController { name = "Door_AnimatorController", entryStates = new[] { "Base Layer.Door.IdleClose" } };
+		doorController.transitions = (animator, layer) => {
+			if (layer != 0) return null;
+			bool fast = animator.GetBool("doActionFast");
+			if (fast || animator.GetBool("doAction")) {
+				animator.ResetTrigger("doAction");
+				animator.ResetTrigger("doActionFast");
+				string animation = ((Obj_Properties_Class.DoorAnimation)animator.GetInteger("DoorAnim")).ToString();
+				bool close = animation.Contains("Close") || animation.StartsWith("Break") == false && animation.Contains("Open") == false;
+				string idle = animation.StartsWith("Elevator") ? (close ? "Base Layer.Elevator.IdleElevatorClose" : "Base Layer.Elevator.IdleElevatorOpen")
+					: animation.StartsWith("Sliding") ? (close ? "Base Layer.Door.IdleSlidingClose" : "Base Layer.Door.IdleSlidingOpen")
+					: close ? "Base Layer.Door.IdleClose" : animation.Contains("Out") ? "Base Layer.Door.IdleOpenOut" : "Base Layer.Door.IdleOpenIn";
+				if (fast) return idle;
+				ends[Animator.StringToHash("Base Layer.Door." + animation)] = idle;
+				return "Base Layer.Door." + animation;
+			}
+			AnimatorStateInfo state = animator.GetCurrentAnimatorStateInfo(0);
+			return state.normalizedTime >= 1f && ends.TryGetValue(state.fullPathHash, out string end) ? end : null;
+		};
+		return doorController;
+	}
+
+	// A door: the actors cross it along x (or along z when crossZ), between its entry and exit triggers on the floor.
+	static Obj_Properties_Class Door(string name, Transform parent, Vector3 position, Loc location, bool sliding = false, string lockName = null, bool crossZ = false) {
+		Vector3 across = crossZ ? Vector3.forward : Vector3.right, side = crossZ ? Vector3.right : Vector3.forward;
 		Obj_Properties_Class door = Obj(name, parent, position, OC.Door, UT.None, ObjectID.Door);
 		Transform pivot = Point("DoorPivot", door.transform, position);
 		var properties = door.doorProperties;
@@ -301,20 +338,21 @@ public static partial class Scenes {
 		properties.isSlidingDoor = sliding;
 		properties.isAutomatic = sliding;
 		properties.doorMoveTransform = pivot;
-		pivot.gameObject.AddComponent<Animator>();
+		pivot.gameObject.AddComponent<Animator>().runtimeAnimatorController = DoorAnimatorGraph();
 		Add<Obj_Anim_Interactions>(pivot.gameObject);
-		properties.doorCollider = Box(pivot.gameObject, new Vector3(1f, 2f, 0.1f), Vector3.up);
-		properties.doorBaseCollider = Box(Make("DoorBase", door.transform, position), new Vector3(1f, 0.1f, 0.3f));
-		properties.triggerEntry = Point("TriggerEntry", door.transform, new Vector3(position.x, 0f, position.z - 0.7f));
-		properties.triggerExit = Point("TriggerExit", door.transform, new Vector3(position.x, 0f, position.z + 0.7f));
-		properties.triggerSideStepEntry = Point("TriggerSideStepEntry", door.transform, new Vector3(position.x + 0.6f, 0f, position.z - 0.7f));
-		properties.triggerSideStepExit = Point("TriggerSideStepExit", door.transform, new Vector3(position.x + 0.6f, 0f, position.z + 0.7f));
+		properties.doorCollider = Box(pivot.gameObject, side + across * 0.1f + Vector3.up * 2f, Vector3.up);
+		properties.doorBaseCollider = Box(Make("DoorBase", door.transform, position), side + across * 0.3f + Vector3.up * 0.1f);
+		Vector3 floor = new Vector3(position.x, 0f, position.z);
+		properties.triggerEntry = Point("TriggerEntry", door.transform, floor - across * 0.7f);
+		properties.triggerExit = Point("TriggerExit", door.transform, floor + across * 0.7f);
+		properties.triggerSideStepEntry = Point("TriggerSideStepEntry", door.transform, floor - across * 0.7f + side * 0.6f);
+		properties.triggerSideStepExit = Point("TriggerSideStepExit", door.transform, floor + across * 0.7f + side * 0.6f);
 		properties.handleEntryIKLeftHand = Point("HandleEntryIKLeft", door.transform, position);
 		properties.handleEntryIKRightHand = Point("HandleEntryIKRight", door.transform, position);
 		properties.handleExitIKLeftHand = Point("HandleExitIKLeft", door.transform, position);
 		properties.handleExitIKRightHand = Point("HandleExitIKRight", door.transform, position);
 		if (lockName != null) {
-			Obj_Properties_Class boltLock = Obj(lockName, parent, position + new Vector3(0f, 1.2f, -0.1f), OC.BoltLock, UT.None, ObjectID.BoltLock);
+			Obj_Properties_Class boltLock = Obj(lockName, parent, position + Vector3.up * 1.2f - across * 0.1f, OC.BoltLock, UT.None, ObjectID.BoltLock);
 			boltLock.boltLockProperties.parentDoorProperties = door;
 			Add<Obj_Anim_Interactions>(boltLock.boltLockProperties.objAnimator.gameObject);
 			GameObject mesh = boltLock.boltLockProperties.boltLockMesh;
@@ -387,7 +425,7 @@ public static partial class Scenes {
 		o["doorElevator"] = ElevatorDoor(world, new Vector3(-7f, 0f, 0f));
 		o["doorFront"] = Door("Door_Front", world, new Vector3(-1f, 0f, 0f), Loc.Kitchen, lockName: "Door_Front_BoltLock");
 		o["doorBathroom"] = Door("Door_Bathroom", world, new Vector3(6.9f, 0f, 0f), Loc.Bathroom, lockName: "Door_Bathroom_BoltLock");
-		o["doorBedroom"] = Door("Door_Bedroom", world, new Vector3(4f, 0f, 3f), Loc.Bedroom);
+		o["doorBedroom"] = Door("Door_Bedroom", world, new Vector3(4f, 0f, 3f), Loc.Bedroom, crossZ: true);
 		o["doorCloset"] = Door("Door_Closet", world, new Vector3(7.1f, 0f, 6f), Loc.Closet);
 		o["switchLivingRoom"] = Switch("Switch_LivingRoom", world, new Vector3(2f, 1.2f, -2f), Loc.Kitchen);
 		o["objVent_Bathroom"] = Obj("Vent_Bathroom", world, new Vector3(12f, 2f, 2.5f), OC.Container, UT.None, ObjectID.VentilationGrid);
@@ -421,8 +459,8 @@ public static partial class Scenes {
 		Actor("ACTOR_COP", "Burglar", new Vector3(-4f, 0f, 1f));
 		Actor("ACTOR_COP_WIFE", "Wife", new Vector3(-4f, 0f, -1.5f));
 
-		o["doorNeighborLeft"] = Door("Door_NeighborLeft", world, new Vector3(-4f, 0f, 1.9f), Loc.Outside);
-		o["doorNeighborRight"] = Door("Door_NeighborRight", world, new Vector3(-4f, 0f, -1.9f), Loc.Outside);
+		o["doorNeighborLeft"] = Door("Door_NeighborLeft", world, new Vector3(-4f, 0f, 1.9f), Loc.Outside, crossZ: true);
+		o["doorNeighborRight"] = Door("Door_NeighborRight", world, new Vector3(-4f, 0f, -1.9f), Loc.Outside, crossZ: true);
 
 		// Light switches, paintings, the flower and the wall clock.
 		o["switchBathroom"] = Switch("Switch_Bathroom", world, new Vector3(8f, 1.2f, -2f), Loc.Bathroom);

@@ -241,6 +241,10 @@ public class World_Interactions : MonoBehaviour
 		UnPauseWorld(PauseType.InGamePause);
 		showPlayerGUI = true;
 
+		// The objects of the scene come to life too (ResetObject left them inactive at the level setup).
+		foreach (Obj_Properties_Class worldObject in manager.allObjectsList)
+			worldObject.ActivateObject();
+
 		foreach (ActorContent actorContent in manager.knowledgeManager.allActorsContent)
 		{
 			if (actorContent.actor == Manager.Actors.World)

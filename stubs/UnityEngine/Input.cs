@@ -42,7 +42,7 @@ namespace UnityEngine
 		static readonly HashSet<KeyCode> s_Set = new HashSet<KeyCode>(), s_Held = new HashSet<KeyCode>(), s_Prev = new HashSet<KeyCode>();
 		static readonly Dictionary<string, float> s_Axes = new Dictionary<string, float>(StringComparer.OrdinalIgnoreCase);
 		static Touch[] s_SetTouches = new Touch[0], s_Touches = new Touch[0];
-		static Vector3 s_SetMouse, s_Mouse;
+		static Vector3 s_SetMouse, s_Mouse, s_MouseDelta;
 
 		#region Host side
 		public static void SetKey(KeyCode key, bool down) { if (down) s_Set.Add(key); else s_Set.Remove(key); }
@@ -56,6 +56,7 @@ namespace UnityEngine
 		internal static void BeginFrame()
 		{
 			s_Held.Clear(); s_Held.UnionWith(s_Set);
+			s_MouseDelta = s_SetMouse - s_Mouse;
 			s_Mouse = s_SetMouse;
 			s_Touches = s_SetTouches;
 		}
@@ -73,7 +74,10 @@ namespace UnityEngine
 		public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
 		public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
 		public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
-		public static float GetAxis(string axisName) => s_Axes.TryGetValue(axisName, out var v) ? v : 0f;
+		// "Mouse X" / "Mouse Y", unless the host sets them: the mouse's move since the last frame (Unity's default sensitivity, 0.1).
+		public static float GetAxis(string axisName) => s_Axes.TryGetValue(axisName, out var v) ? v
+			: string.Equals(axisName, "Mouse X", StringComparison.OrdinalIgnoreCase) ? s_MouseDelta.x * 0.1f
+			: string.Equals(axisName, "Mouse Y", StringComparison.OrdinalIgnoreCase) ? s_MouseDelta.y * 0.1f : 0f;
 		public static float GetAxisRaw(string axisName) => Math.Sign(GetAxis(axisName));
 		public static bool anyKey => s_Held.Count > 0;
 		public static bool anyKeyDown => s_Held.Any(k => !s_Prev.Contains(k));

@@ -127,6 +127,7 @@ namespace UnityEngine.AI
 		{
 			m_Corners = null;
 			m_Velocity = Vector3.zero;
+			isStopped = false;	// a stop holds the current path only: the next path moves again (the game stops, then resets the path)
 		}
 
 		public bool Warp(Vector3 newPosition)
