@@ -47,6 +47,7 @@ public class Player {
 			EngineLoop.FrameEnded += PrintShownTexts;
 			EngineLoop.FrameEnded += PrintMenuChange;
 			EngineLoop.FrameEnded += PrintPadSelection;
+			EngineLoop.FrameEnded += PrintPopUps;
 			UIHost.TextChanged += OnTextChanged;
 			FMODUnity.RuntimeManager.EventStarted += OnEventStarted;
 		} else {
@@ -56,6 +57,7 @@ public class Player {
 			EngineLoop.FrameEnded -= PrintShownTexts;
 			EngineLoop.FrameEnded -= PrintMenuChange;
 			EngineLoop.FrameEnded -= PrintPadSelection;
+			EngineLoop.FrameEnded -= PrintPopUps;
 			UIHost.TextChanged -= OnTextChanged;
 			FMODUnity.RuntimeManager.EventStarted -= OnEventStarted;
 		}
@@ -96,12 +98,42 @@ public class Player {
 		List<string> labels = new List<string>();
 		foreach (Selectable button in menu.GetComponentsInChildren<Selectable>())
 			if (UIHost.LabelOf(button.gameObject) != "") labels.Add(UIHost.LabelOf(button.gameObject));
-		Print("menu: " + menu.name + " [" + string.Join(" | ", labels) + "]");
+		List<string> icons = new List<string>();
+		foreach (Image image in menu.GetComponentsInChildren<Image>())
+			if (image.sprite != null) icons.Add(image.sprite.name);
+		Print("menu: " + menu.name + " [" + string.Join(" | ", labels) + "]" + (icons.Count > 0 ? " icons: " + string.Join(", ", icons) : ""));
 	}
 
-	// With a pad, the UI object its selection highlights (the mouse highlights what it hovers instead).
+	// The system pop-ups (GUI_PopUpManager's) as they open, with their buttons, and close.
+	readonly HashSet<GUI_PopUp> openPopUps = new HashSet<GUI_PopUp>();
+	GUI_PopUpManager popUps;
+	void PrintPopUps() {
+		if (popUps == null) popUps = UnityEngine.Object.FindObjectOfType<GUI_PopUpManager>();
+		if (popUps == null) return;
+		foreach (GUI_PopUp popUp in popUps.PopUps) {
+			if (popUp == null) continue;
+			if (popUp.IsPopOpen == openPopUps.Contains(popUp)) continue;
+			if (!popUp.IsPopOpen) { openPopUps.Remove(popUp); Print("pop-up closed: " + popUp.name); continue; }
+			openPopUps.Add(popUp);
+			List<string> labels = new List<string>();
+			foreach (Selectable button in popUp.GetComponentsInChildren<Selectable>())
+				if (UIHost.LabelOf(button.gameObject) != "") labels.Add(UIHost.LabelOf(button.gameObject));
+			Print("pop-up: " + popUp.name + " [" + string.Join(" | ", labels) + "]");
+		}
+	}
+
+	// The input mode and controller type the game goes by (its icons and cursor follow them); with a pad, the UI object its
+	// selection highlights (the mouse highlights what it hovers instead).
 	GameObject padSelection;
+	Input_Manager input;
+	Input_Manager.InputMode? inputMode;
+	Input_Manager.ControllerType? controllerType;
 	void PrintPadSelection() {
+		if (input == null) input = UnityEngine.Object.FindObjectOfType<Input_Manager>();
+		if (input != null) {
+			if (inputMode != Input_Manager.currentInputMode) Print("input mode: " + (inputMode = Input_Manager.currentInputMode));
+			if (controllerType != Input_Manager.currentControllerType) Print("controller: " + (controllerType = Input_Manager.currentControllerType));
+		}
 		GameObject selected = Input_Manager.currentInputMode == Input_Manager.InputMode.Gamepad && UnityEngine.EventSystems.EventSystem.current != null
 			? UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject : null;
 		if (selected == padSelection) return;

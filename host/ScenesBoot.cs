@@ -109,6 +109,7 @@ public static partial class Scenes {
 		timelineManager.clockHandsOfficeSeconds = At(timeline, "ClockHands_OfficeSeconds");
 		foreach (var field in typeof(Timeline_Manager).GetFields())
 			if (field.FieldType == typeof(TimelineAsset)) field.SetValue(timelineManager, Blank<TimelineAsset>(field.Name));
+		timelineManager.intro_Default.fixedDuration = 2.0; // the first start's intro lasts long enough to be skipped (Esc)
 	}
 
 	// CANVAS_MainMenu: the menus under Menus, the buttons and texts GUI_MainMenu reads, and the option prefabs it builds the settings from.

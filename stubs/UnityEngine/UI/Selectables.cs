@@ -292,6 +292,7 @@ namespace UnityEngine.UI
 			{
 				var item = new GameObject("Item " + i + ": " + texts[i]);
 				item.transform.SetParent(list.transform, false);
+				item.transform.localPosition = new Vector3(0f, -20f * (i + 1), 0f); // one row under the other, below the dropdown (pad navigation finds the next row down)
 				var label = new GameObject("Item Label");
 				label.transform.SetParent(item.transform, false);
 				addLabel(label, texts[i] ?? "");
