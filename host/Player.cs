@@ -47,9 +47,12 @@ public class Player {
 			EngineLoop.FrameEnded += PrintShownTexts;
 			EngineLoop.FrameEnded += PrintMenuChange;
 			EngineLoop.FrameEnded += PrintPadSelection;
+			EngineLoop.FrameEnded += PrintCameraAndFade;
 			EngineLoop.FrameEnded += PrintPopUps;
+			EngineLoop.FrameEnded += PrintDebugCanvases;
 			UIHost.TextChanged += OnTextChanged;
 			FMODUnity.RuntimeManager.EventStarted += OnEventStarted;
+			FMODUnity.RuntimeManager.BusChanged += OnBusChanged;
 		} else {
 			Application.logMessageReceived -= OnLog;
 			SceneManager.sceneLoaded -= OnSceneLoaded;
@@ -57,9 +60,12 @@ public class Player {
 			EngineLoop.FrameEnded -= PrintShownTexts;
 			EngineLoop.FrameEnded -= PrintMenuChange;
 			EngineLoop.FrameEnded -= PrintPadSelection;
+			EngineLoop.FrameEnded -= PrintCameraAndFade;
 			EngineLoop.FrameEnded -= PrintPopUps;
+			EngineLoop.FrameEnded -= PrintDebugCanvases;
 			UIHost.TextChanged -= OnTextChanged;
 			FMODUnity.RuntimeManager.EventStarted -= OnEventStarted;
+			FMODUnity.RuntimeManager.BusChanged -= OnBusChanged;
 		}
 	}
 
@@ -70,19 +76,50 @@ public class Player {
 	void OnSceneLoaded(Scene scene, LoadSceneMode mode) => Print("scene loaded: " + scene.name);
 	void OnSceneUnloaded(Scene scene) => Print("scene unloaded: " + scene.name);
 	void OnEventStarted(string path, string key) => Print("sound: " + path + (string.IsNullOrEmpty(key) ? "" : " " + key));
+	void OnBusChanged(string path, float volume, bool mute) => Print("bus: " + path + (mute ? " muted" : " volume " + volume.ToString("0.##", CultureInfo.InvariantCulture)));
 
 	// A UI text as it changes; one set while hidden is printed when it comes into view (at the end of that frame).
-	readonly Dictionary<Component, string> hiddenTexts = new Dictionary<Component, string>();
+	readonly Dictionary<Component, (long order, string text)> hiddenTexts = new Dictionary<Component, (long, string)>();
+	long textsSet;
 	void OnTextChanged(Component component, string text) {
 		hiddenTexts.Remove(component);
-		if (string.IsNullOrEmpty(text)) return;
-		if (component.gameObject.activeInHierarchy) Print("text " + component.name + ": " + text);
-		else hiddenTexts[component] = text;
+		if (string.IsNullOrEmpty(text) || !component.gameObject.scene.IsValid()) return; // (a prefab asset's texts are never seen)
+		if (Shown(component)) Print("text " + component.name + ": " + text);
+		else hiddenTexts[component] = (textsSet++, text);
 	}
+	// (those that come into view together, in the order they were set)
 	void PrintShownTexts() {
-		foreach (KeyValuePair<Component, string> hidden in new List<KeyValuePair<Component, string>>(hiddenTexts)) {
-			if (hidden.Key == null) hiddenTexts.Remove(hidden.Key);
-			else if (hidden.Key.gameObject.activeInHierarchy) { hiddenTexts.Remove(hidden.Key); Print("text " + hidden.Key.name + ": " + hidden.Value); }
+		List<KeyValuePair<Component, (long order, string text)>> hidden = new List<KeyValuePair<Component, (long, string)>>(hiddenTexts);
+		hidden.Sort((a, b) => a.Value.order.CompareTo(b.Value.order));
+		foreach (KeyValuePair<Component, (long order, string text)> text in hidden) {
+			if (text.Key == null) hiddenTexts.Remove(text.Key);
+			else if (Shown(text.Key)) { hiddenTexts.Remove(text.Key); Print("text " + text.Key.name + ": " + text.Value.text); }
+		}
+	}
+	// Active, and not in one of the game's debug canvases while it is closed (GUI_Debug builds them at each level's
+	// start and keeps them disabled until opened).
+	GUI_Debug guiDebug;
+	bool Shown(Component component) {
+		if (!component.gameObject.activeInHierarchy) return false;
+		if (guiDebug == null) guiDebug = UnityEngine.Object.FindObjectOfType<GUI_Debug>();
+		if (guiDebug == null) return true;
+		foreach (Canvas canvas in component.GetComponentsInParent<Canvas>(true))
+			if (!canvas.enabled && (canvas == guiDebug.debugCanvasUI || canvas == guiDebug.dialogDebugCanvasUI || canvas == guiDebug.debugObjectCanvasUI
+				|| canvas == guiDebug.logMarkerCanvasUI)) return false;
+		return true;
+	}
+	// The debug canvases as they open and close.
+	readonly Dictionary<string, bool> debugCanvasesOpen = new Dictionary<string, bool>();
+	void PrintDebugCanvases() {
+		if (guiDebug == null) guiDebug = UnityEngine.Object.FindObjectOfType<GUI_Debug>();
+		if (guiDebug == null) return;
+		foreach (Canvas canvas in new[] { guiDebug.debugCanvasUI, guiDebug.dialogDebugCanvasUI, guiDebug.debugObjectCanvasUI }) {
+			if (canvas == null) continue;
+			string name = canvas.name.Replace("(Clone)", "");
+			debugCanvasesOpen.TryGetValue(name, out bool wasOpen);
+			if (canvas.enabled == wasOpen) continue;
+			debugCanvasesOpen[name] = canvas.enabled;
+			Print("debug canvas " + (canvas.enabled ? "opened: " : "closed: ") + name);
 		}
 	}
 
@@ -122,6 +159,21 @@ public class Player {
 		}
 	}
 
+	// The camera the game shows (Camera_Controller's active one) as it changes, and each fade as it starts.
+	Camera_Controller cameras;
+	Camera shownCamera;
+	bool wasFading;
+	void PrintCameraAndFade() {
+		if (cameras == null) cameras = UnityEngine.Object.FindObjectOfType<Camera_Controller>();
+		if (cameras != null && cameras.currentActiveCam != shownCamera) {
+			shownCamera = cameras.currentActiveCam;
+			if (shownCamera != null) Print("camera: " + shownCamera.name);
+		}
+		bool fading = Fade.use != null && Fade.use.isFading;
+		if (fading && !wasFading) Print("fade: " + Fade.use.targetFade);
+		wasFading = fading;
+	}
+
 	// The input mode and controller type the game goes by (its icons and cursor follow them); with a pad, the UI object its
 	// selection highlights (the mouse highlights what it hovers instead).
 	GameObject padSelection;
@@ -157,16 +209,20 @@ public class Player {
 			case "wait": Wait(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
 			case "key": Press((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true), Step); break;
 			case "keys": Chord(words); break;
-			case "hold": Press((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true), float.Parse(words[2], CultureInfo.InvariantCulture)); break;
+			case "hold": Hold(words); break;
 			case "ui": if (!UIHost.Click(string.Join(" ", words, 1, words.Length - 1))) Print("ui: nothing to click named " + words[1]); Wait(Step); break;
 			case "mouse": Input.SetMousePosition(new Vector3(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture), 0f)); Wait(Step); break;
 			case "click": Click(words[1], 0); break;
 			case "rclick": Click(words[1], 1); break;
+			case "mclick": Click(words[1], 2); break;
+			case "type": TypeInto(string.Join(" ", words, 1, words.Length - 2), words[words.Length - 1]); break;
 			case "drag": Drag(words[1], words[2]); break;
 			case "pad": Pad(words); break;
 			case "slide": Slide(string.Join(" ", words, 1, words.Length - 2), float.Parse(words[words.Length - 1], CultureInfo.InvariantCulture)); break;
 			case "connect": Connect(string.Join(" ", words, 1, words.Length - 1)); break;
 			case "disconnect": Disconnect(); break;
+			case "gui": PrintGUI(); break;
+			case "guiclick": GUIRecord.Press(string.Join(" ", words, 1, words.Length - 1)); Wait(Step); Wait(Step); break;
 			case "lag": Run(float.Parse(words[2], CultureInfo.InvariantCulture), 1f / float.Parse(words[1], CultureInfo.InvariantCulture)); break;
 			default: Print("unknown step: " + line.Trim()); break;
 		}
@@ -246,6 +302,37 @@ public class Player {
 		Wait(Step);
 	}
 
+	// Keys held down together for that long ("hold X 5", "hold LeftShift X 5"), then let go.
+	void Hold(string[] words) {
+		List<KeyCode> keys = new List<KeyCode>();
+		for (int i = 1; i < words.Length - 1; i++) keys.Add((KeyCode)Enum.Parse(typeof(KeyCode), words[i], true));
+		foreach (KeyCode key in keys) Input.SetKey(key, true);
+		Wait(Mathf.Max(float.Parse(words[words.Length - 1], CultureInfo.InvariantCulture), Step));
+		foreach (KeyCode key in keys) Input.SetKey(key, false);
+		Wait(Step);
+	}
+
+	// What the OnGUI calls drew in the last frame (labels, buttons, toggles...), one item a line, indented by their groups.
+	void PrintGUI() {
+		if (GUIRecord.Drawn.Count == 0) { Print("gui: nothing drawn"); return; }
+		foreach (GUIRecord.Item item in GUIRecord.Drawn) Print("gui " + item.ToString().TrimEnd().Replace("\n", " / "));
+	}
+
+	// Text typed into a text field, then Enter: the field named so, or the one in the row whose label reads so.
+	void TypeInto(string name, string text) {
+		GameObject field = null;
+		foreach (InputField f in UnityEngine.Object.FindObjectsOfType<InputField>()) {
+			if (!f.gameObject.activeInHierarchy) continue;
+			if (f.name == name) { field = f.gameObject; break; }
+			Transform row = f.transform.parent;
+			while (row != null && UIHost.LabelOf(row.gameObject) == "") row = row.parent;
+			if (row != null && string.Equals(UIHost.LabelOf(row.gameObject).Trim(), name.Trim(), StringComparison.OrdinalIgnoreCase)) { field = f.gameObject; break; }
+		}
+		if (field == null) field = UIHost.Find(name);
+		if (!UIHost.Type(field, text)) Print("type: no text field named " + name);
+		Wait(Step);
+	}
+
 	void Press(KeyCode key, float seconds) {
 		Input.SetKey(key, true);
 		Wait(Mathf.Max(seconds, Step));
@@ -259,7 +346,18 @@ public class Player {
 		if (target == null || Camera.main == null) { Print("click: no " + name + (Camera.main == null ? " (no main camera)" : "")); return false; }
 		Collider collider = target.GetComponentInChildren<Collider>();
 		Vector3 point = collider != null ? collider.bounds.center : target.transform.position;
-		Input.SetMousePosition(Camera.main.WorldToScreenPoint(point));
+		// An item in an actor's inventory slot: the pointer enters the inventory bar (which opens it), then onto the item
+		// through the inventory camera; anything else, off the bar and through the main camera.
+		Inventory_Manager inventory = UnityEngine.Object.FindObjectOfType<Inventory_Manager>();
+		Transform slot = target.transform.parent;
+		if (inventory != null && slot != null && slot.CompareTag("Slot_Actor")) {
+			UIHost.Hover(slot.gameObject);
+			Wait(0.5f);
+			Input.SetMousePosition(inventory.cameraInventory.WorldToScreenPoint(point));
+		} else {
+			if (Inventory_Manager.currentCanvasType == PointerEventsController.CanvasType.Inventory) UIHost.Hover(null);
+			Input.SetMousePosition(Camera.main.WorldToScreenPoint(point));
+		}
 		Wait(Step);
 		return true;
 	}

@@ -47,10 +47,27 @@ public static partial class Scenes {
 		if (player != null) player.EditorStep = true;
 		try { editing.GetComponent<Content_Manager>().BuildAllGameStaticContent(false); }
 		finally { if (player != null) player.EditorStep = false; }
+		DefineVoiceLines();
 		GameObject asset = UnityEngine.Object.Instantiate(editing);
 		asset.name = "Content_Manager";
 		UnityEngine.Object.DestroyImmediate(editing);
 		return asset;
+	}
+
+	// The banks built from the same FMOD project hold its voice lines in their audio tables: one key per audio file under
+	// VoiceActing/ ("Scripts/tellAboutDinner_01_02"), with the length its metadata lists.
+	static void DefineVoiceLines() {
+		foreach (string file in Directory.GetFiles(Content_Manager.audioFolderPath, "*.xml")) {
+			System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
+			doc.Load(file);
+			foreach (System.Xml.XmlNode audio in doc.SelectNodes("//object[@class='AudioFile']")) {
+				string asset = audio.SelectSingleNode("property[@name='assetPath']/value")?.InnerText;
+				string length = audio.SelectSingleNode("property[@name='length']/value")?.InnerText;
+				if (asset == null || length == null || !asset.StartsWith("VoiceActing/")) continue;
+				string key = Path.ChangeExtension(asset.Substring("VoiceActing/".Length), null);
+				FMODUnity.RuntimeManager.DefineSound(key, Mathf.RoundToInt(float.Parse(length, System.Globalization.CultureInfo.InvariantCulture) * 1000f));
+			}
+		}
 	}
 	#endregion
 
@@ -90,8 +107,11 @@ public static partial class Scenes {
 			root.transform.position = new Vector3(0f, 6f, 0f); // the rig's height: the controller moves it over x and z only
 			root.GetComponent<Camera_Controller>().mainCam = root.GetComponent<Camera>();
 		}, typeof(Camera), typeof(PostProcessingBehaviour), typeof(MainCameraPostProcessingProfileSelector), typeof(postVHSPro), typeof(ObiSimpleFluidRenderer), typeof(Camera_Controller));
-		manager.cameraSecondaryPrefab = Prefab("Camera_Secondary", root => { }, typeof(Camera), typeof(PostProcessingBehaviour), typeof(SecondaryCameraPostProcessingProfileSelector), typeof(postVHSPro));
-		manager.cameraSearchPrefab = Prefab("Camera_SearchActor", root => { }, typeof(Camera), typeof(PostProcessingBehaviour), typeof(postVHSPro));
+		// The close-up and search cameras' post-processing has a profile (their focus distance is set on it); the
+		// close-up camera has the lens effect the peephole turns on.
+		manager.cameraSecondaryPrefab = Prefab("Camera_Secondary", root => root.GetComponent<PostProcessingBehaviour>().profile = Blank<PostProcessingProfile>("Secondary_Default"),
+			typeof(Camera), typeof(PostProcessingBehaviour), typeof(SecondaryCameraPostProcessingProfileSelector), typeof(postVHSPro), typeof(LensCAAndDistortion));
+		manager.cameraSearchPrefab = Prefab("Camera_SearchActor", root => root.GetComponent<PostProcessingBehaviour>().profile = Blank<PostProcessingProfile>("SearchActor_Default"), typeof(Camera), typeof(PostProcessingBehaviour), typeof(postVHSPro));
 		manager.cameraUIPrefab = Prefab("Camera_UI", root => { }, typeof(Camera));
 		manager.cameraBGPrefab = Prefab("Camera_BG", root => { }, typeof(Camera));
 
@@ -118,9 +138,7 @@ public static partial class Scenes {
 
 		GUI_Debug guiDebug = go.GetComponent<GUI_Debug>();
 		Serialized(go);
-		guiDebug.debugCanvasPrefab = Prefab("Canvas_Debug", root => { }, typeof(RectTransform), typeof(Canvas), typeof(GUI_DebugCanvas));
-		guiDebug.debugDialogCanvasPrefab = Prefab("Canvas_DebugDialog", root => EditorParts(root.GetComponent<GUI_Debug_Dialogue>()), typeof(RectTransform), typeof(Canvas), typeof(GUI_Debug_Dialogue));
-		guiDebug.debugObjectsCanvasPrefab = Prefab("Canvas_DebugObjects", root => { }, typeof(RectTransform), typeof(Canvas), typeof(GUI_DebugActorProperties));
+		BuildDebugPrefabs(guiDebug); // PrefabsDebug.cs
 		return go;
 	}
 
@@ -175,15 +193,16 @@ public static partial class Scenes {
 		inventory.wifeUI = Slots(canvas, "UI_Bottom/Wife_UI");
 		inventory.copUI = Slots(canvas, "UI_Bottom/Cop_UI");
 		Slots(canvas, "UI_Bottom/Father_UI");
-	}
-
-	// The parts a script's inspector fields point at (objects, transforms, components), as blank children named after the fields.
-	static void EditorParts(MonoBehaviour script) {
-		foreach (System.Reflection.FieldInfo f in script.GetType().GetFields()) {
-			if (!(f.GetValue(script) is null) && !(f.GetValue(script) is UnityEngine.Object o && o == null)) continue;
-			if (f.FieldType == typeof(GameObject)) f.SetValue(script, At(script.gameObject, f.Name));
-			else if (typeof(Transform).IsAssignableFrom(f.FieldType)) f.SetValue(script, At(script.gameObject, f.Name).transform);
-			else if (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract) f.SetValue(script, At(script.gameObject, f.Name, f.FieldType).GetComponent(f.FieldType));
+		// Away from the levels: the inventory camera looks along z onto the canvas 3.4 ahead (Player_Navigation.UIPlaneDistance),
+		// the player's bar across the top of its view, the other actors' across the bottom; the pointer entering a bar makes it the
+		// inventory area (PointerEventsController, as on the prefab's panels).
+		inventory.cameraInventory.transform.localPosition = new Vector3(0f, -100f, 0f);
+		canvas.transform.localPosition = new Vector3(0f, -100f, 3.4f);
+		inventory.UI_Bottom.localPosition = new Vector3(0f, -1.4f, 0f);
+		foreach (Transform panel in new[] { inventory.UI_Top, inventory.UI_Bottom }) {
+			PointerEventsController pointer = panel.gameObject.AddComponent<PointerEventsController>();
+			pointer.thisCanvasType = PointerEventsController.CanvasType.Inventory;
+			pointer.thisCanvasTypeDetail = panel == inventory.UI_Top ? PointerEventsController.CanvasTypeDetail.InventoryPlayer : PointerEventsController.CanvasTypeDetail.InventoryNPC;
 		}
 	}
 
@@ -191,7 +210,9 @@ public static partial class Scenes {
 	static GameObject Slots(GameObject canvas, string path) {
 		GameObject bar = At(canvas, path);
 		for (int i = 1; i <= inventorySlots; i++)
-			At(bar, "Slot_" + i.ToString("00"), typeof(Button), typeof(Animator), typeof(GUI_InventorySlot));
+			At(bar, "Slot_" + i.ToString("00"), typeof(Button), typeof(Animator), typeof(GUI_InventorySlot)).tag = "Slot_Actor";
+		// The slots side by side (the actors' slots are found by tag; an item sits on its slot).
+		for (int i = 0; i < bar.transform.childCount; i++) bar.transform.GetChild(i).localPosition = new Vector3((i - (inventorySlots - 1) * 0.5f) * 0.6f, 0f, 0f);
 		return bar;
 	}
 	#endregion

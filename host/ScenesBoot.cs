@@ -110,6 +110,8 @@ public static partial class Scenes {
 		foreach (var field in typeof(Timeline_Manager).GetFields())
 			if (field.FieldType == typeof(TimelineAsset)) field.SetValue(timelineManager, Blank<TimelineAsset>(field.Name));
 		timelineManager.intro_Default.fixedDuration = 2.0; // the first start's intro lasts long enough to be skipped (Esc)
+		timelineManager.apartment_End.fixedDuration = 3.0; // the loop's end and the restart play for a moment before the day starts again
+		timelineManager.restartLoopStart.fixedDuration = 2.0;
 	}
 
 	// CANVAS_MainMenu: the menus under Menus, the buttons and texts GUI_MainMenu reads, and the option prefabs it builds the settings from.

@@ -118,11 +118,24 @@ public static partial class Scenes {
 		Box(floor, new Vector3(size.x, 0.1f, size.z), new Vector3(0f, -0.06f, 0f));
 		var properties = Add<Hotspot_Properties>(floor);
 		properties.hotspot.location = location;
+		properties.hotspot.connectedLocations = new List<Loc>(Connected(location));
 		// The main camera takes the target's x, z and rotation, at its own height: it looks down onto the room from the south.
 		properties.hotspot.cameraTarget = Point("CameraTarget_" + location, floor.transform, center + new Vector3(0f, 1f, -3.5f));
 		properties.hotspot.cameraTarget.rotation = Quaternion.Euler(60f, 0f, 0f);
 		return properties;
 	}
+
+	// The rooms each room opens onto (ToolsActors.GetConnectionDoor looks for a room two have in common): the elevator and
+	// the hall, the hall and the entry with the kitchen and living room behind the front door, which open onto the
+	// bedroom, the bathroom and the closet.
+	static Loc[] Connected(Loc location) => location switch {
+		Loc.Elevator => new[] { Loc.Outside },
+		Loc.Outside => new[] { Loc.Elevator, Loc.Entry, Loc.Kitchen },
+		Loc.Entry => new[] { Loc.Outside, Loc.Kitchen },
+		Loc.Kitchen => new[] { Loc.Entry, Loc.Outside, Loc.Bedroom, Loc.Bathroom, Loc.Closet },
+		Loc.Bedroom or Loc.Bathroom or Loc.Closet => new[] { Loc.Kitchen },
+		_ => new Loc[0],
+	};
 
 	static Floor_Reference FloorReference(string name, Transform parent, Vector3 position, bool electrocuted = false) {
 		GameObject go = Make(name, parent, position);
@@ -194,6 +207,7 @@ public static partial class Scenes {
 	static void ActorAnimatorGraph(RuntimeAnimatorController controller) {
 		if (controller == null || controller.transitions != null) return;
 		controller.entryStates = new[] { "Base Layer.Idle" };
+		controller.events = AnimEvents.Actor;
 		controller.transitions = (animator, layer) => {
 			if (layer != 0) return null;
 			if (animator.GetBool("doReturnToIdle")) { animator.ResetTrigger("doReturnToIdle"); return "Base Layer.Idle"; }
@@ -214,7 +228,7 @@ public static partial class Scenes {
 	}
 
 	static Player_Properties Actor(string name, string layer, Vector3 position) {
-		GameObject go = Make(name, null, position, "Untagged", LayerMask.NameToLayer(layer));
+		GameObject go = Make(name, null, position, "Character", LayerMask.NameToLayer(layer));
 		var capsule = go.AddComponent<CapsuleCollider>();
 		capsule.radius = 0.25f;
 		capsule.height = 1.8f;
@@ -306,6 +320,7 @@ public static partial class Scenes {
 		if (doorController != null) return doorController;
 		var ends = new Dictionary<int, string>();
 		doorController = new RuntimeAnimatorController { name = "Door_AnimatorController", entryStates = new[] { "Base Layer.Door.IdleClose" } };
+		doorController.events = AnimEvents.Door;
 		doorController.transitions = (animator, layer) => {
 			if (layer != 0) return null;
 			bool fast = animator.GetBool("doActionFast");
@@ -413,14 +428,17 @@ public static partial class Scenes {
 	// locks, the light switch, the bathroom vent with the pocket watch, the keys, the waypoints and the blockers.
 	static Dictionary<string, object> ApartmentPlan(Transform world) {
 		var o = new Dictionary<string, object>();
+		Room(world, Loc.Exterior, new Vector3(-11.625f, 0f, 0f), new Vector3(5.25f, 0f, 6f)); // the landing by the building's wall, and the street behind it where the cop and the cop's wife stand (ToolsActors compares their rooms' connections)
 		Room(world, Loc.Elevator, new Vector3(-8f, 0f, 0f), new Vector3(2f, 0f, 2f));
-		o["hotspotOutside"] = Room(world, Loc.Outside, new Vector3(-4f, 0f, 0f), new Vector3(6f, 0f, 4f));
+		o["hotspotOutside"] = Room(world, Loc.Outside, new Vector3(-4f, 0f, 0f), new Vector3(6f, 0f, 5f)); // deep enough for the plant vase's pivot
 		o["hotspotEntry"] = Room(world, Loc.Entry, new Vector3(0f, 0f, 0f), new Vector3(2f, 0f, 4f));
 		Room(world, Loc.Kitchen, new Vector3(4f, 0f, 0f), new Vector3(6f, 0f, 6f));
 		o["hotspotBedroom"] = Room(world, Loc.Bedroom, new Vector3(4f, 0f, 6f), new Vector3(6f, 0f, 6f));
 		o["hotspotBathroom"] = Room(world, Loc.Bathroom, new Vector3(10f, 0f, 0f), new Vector3(6f, 0f, 6f));
 		o["hotspotCloset"] = Room(world, Loc.Closet, new Vector3(10f, 0f, 6f), new Vector3(6f, 0f, 6f));
 		Make("QuickFade_Plane", world);
+		// The building's outer wall: the street (where the cop comes from) is out of the actors' sight.
+		Box(Make("Wall_Building", world, new Vector3(-10f, 1.5f, 0f)), new Vector3(0.2f, 3f, 12f));
 		Ambience(world, id => !id.StartsWith("PS_Office"));
 		o["doorElevator"] = ElevatorDoor(world, new Vector3(-7f, 0f, 0f));
 		o["doorFront"] = Door("Door_Front", world, new Vector3(-1f, 0f, 0f), Loc.Kitchen, lockName: "Door_Front_BoltLock");
@@ -456,8 +474,8 @@ public static partial class Scenes {
 
 		Actor("ACTOR_PLAYER", "Player", new Vector3(-8f, 0f, 0f));
 		Actor("ACTOR_WIFE", "Wife", new Vector3(4f, 0f, 0f));
-		Actor("ACTOR_COP", "Burglar", new Vector3(-4f, 0f, 1f));
-		Actor("ACTOR_COP_WIFE", "Wife", new Vector3(-4f, 0f, -1.5f));
+		Actor("ACTOR_COP", "Burglar", new Vector3(-12f, 0f, 0f));
+		Actor("ACTOR_COP_WIFE", "Wife", new Vector3(-12f, 0f, -2f)); // a voice on the phone: in the street, where no click in the hall finds her
 
 		o["doorNeighborLeft"] = Door("Door_NeighborLeft", world, new Vector3(-4f, 0f, 1.9f), Loc.Outside, crossZ: true);
 		o["doorNeighborRight"] = Door("Door_NeighborRight", world, new Vector3(-4f, 0f, -1.9f), Loc.Outside, crossZ: true);
@@ -468,6 +486,9 @@ public static partial class Scenes {
 		o["paintingPoster"] = Obj("Painting_Poster", world, new Vector3(5f, 1.5f, -2.8f), OC.Static, UT.Painting, ObjectID.Painting);
 		o["paintingEgg"] = Obj("Painting_Egg", world, new Vector3(3f, 1.5f, 8.8f), OC.Static, UT.Painting, ObjectID.Painting);
 		o["paintingLandscape"] = Obj("Painting_Landscape", world, new Vector3(6f, 1.5f, 2.8f), OC.Static, UT.Painting, ObjectID.Painting);
+		// The paintings are looked at through their close-up camera (Player_Interactions: no detail camera, no close look).
+		foreach (string painting in new[] { "paintingPoster", "paintingEgg", "paintingLandscape" })
+			((Obj_Properties_Class)o[painting]).basicProperties.detailCam = SceneCamera("DetailCam", ((Obj_Properties_Class)o[painting]).transform);
 		o["objFlowerVase"] = Obj("Flower", world, new Vector3(6f, 0.8f, 8f), OC.Static, UT.Flower, ObjectID.Flower);
 		Clock("Clock_Wall", world, new Vector3(4f, 2f, -2.8f), OC.Static);
 
@@ -488,7 +509,7 @@ public static partial class Scenes {
 		o["objDrawer"] = Obj("Drawer", world, new Vector3(2f, 0.5f, 8f), OC.Container, UT.None, ObjectID.Drawer);
 		o["objCabinet"] = Obj("Cabinet", world, new Vector3(12f, 1.5f, -2.5f), OC.Container, UT.None, ObjectID.MedicineCabinet);
 		o["objPlantVase"] = Obj("PlantVase", world, new Vector3(-2f, 0.3f, 1.5f), OC.Container, UT.None, ObjectID.Plant);
-		o["objRadio"] = Obj("Radio", world, new Vector3(5f, 1f, -2.5f), OC.Static, UT.Audio, ObjectID.Radio);
+		o["objRadio"] = Obj("Radio", world, new Vector3(2.5f, 1f, -2.5f), OC.Static, UT.Audio, ObjectID.Radio);
 		o["objDrawerDropSurface"] = Obj("Drawer_DropSurface", world, new Vector3(2f, 0.8f, 8f), OC.DropSurface, UT.None, ObjectID.DropSurface);
 		o["objBathroomSink"] = Obj("BathroomSink", world, new Vector3(11f, 0.9f, -2.5f), OC.Static, UT.None, ObjectID.Sink);
 		o["objWindowKitchen"] = Obj("Window_Kitchen", world, new Vector3(4f, 1.5f, -2.9f), OC.Static, UT.None, ObjectID.Window);
@@ -568,18 +589,54 @@ public static partial class Scenes {
 		Phone_Interactions interactions = Add<Phone_Interactions>(canvas);
 		interactions.messagePrefab = Resources.Load<GameObject>("Host/PhoneMessage");
 		Parts(interactions, canvas.transform);
+		PhoneButtons(name, interactions);
 		phone.phoneVariables.phoneInteractions = interactions;
 		return phone;
 	}
 
+	// The phone's buttons and what their clicks call, as the phone prefab wires them (named after the phone, "Phone_Wife_Key5"):
+	// the Dial and Messages tabs; the keypad, Clear and Call in the dial menu; Back, Delete, Next, Previous and the sender's
+	// number in an open message; Answer on an incoming call.
+	static void PhoneButtons(string phone, Phone_Interactions interactions) {
+		Button button(GameObject parent, string name, string label, UnityEngine.Events.UnityAction click) {
+			GameObject go = Make(phone + "_" + name, parent.transform, parent.transform.position);
+			go.AddComponent<Image>();
+			Button b = go.AddComponent<Button>();
+			Make("Text", go.transform, go.transform.position).AddComponent<TMPro.TextMeshProUGUI>().text = label;
+			b.onClick.AddListener(click);
+			return b;
+		}
+		GameObject canvas = interactions.gameObject;
+		interactions.buttonDialImage = button(canvas, "Dial", "DIAL", () => interactions.ToggleMenu(interactions.menuDial)).GetComponent<Image>();
+		interactions.buttonMessagesImage = button(canvas, "Messages", "MESSAGES", () => interactions.ToggleMenu(interactions.menuMessages)).GetComponent<Image>();
+		foreach (string key in new[] { "1", "2", "3", "4", "5", "6", "7", "8", "9", "0" }) {
+			Button b = button(interactions.menuDial, "Key" + key, key, () => interactions.PressButton(key));
+			if (key == "5") interactions.keypad5Button = b;
+		}
+		button(interactions.menuDial, "Clear", "CLEAR", () => interactions.PressButton("Clear"));
+		interactions.buttonStartCall = button(interactions.menuDial, "Call", "CALL", interactions.DialNumber).GetComponent<Image>();
+		interactions.inputNumber.transform.SetParent(interactions.menuDial.transform, false);
+		foreach (TMPro.TextMeshProUGUI text in new[] { interactions.menuMessageDisplaySender, interactions.menuMessageDisplayNumber, interactions.menuMessageDisplayText, interactions.menuMessageDisplayDate })
+			text.transform.SetParent(interactions.menuMessageDisplay.transform, false);
+		button(interactions.menuMessageDisplay, "Back", "BACK", interactions.MessageGoBack);
+		button(interactions.menuMessageDisplay, "Delete", "DELETE", interactions.MessageDelete);
+		button(interactions.menuMessageDisplay, "Next", "NEXT", () => interactions.MessageGoTo("Next"));
+		button(interactions.menuMessageDisplay, "Previous", "PREVIOUS", () => interactions.MessageGoTo("Previous"));
+		interactions.messageSenderButton = button(interactions.menuMessageDisplay, "Sender", "SENDER", interactions.MessageInputDialNumber);
+		interactions.menuIncomingDisplayNumber.transform.SetParent(interactions.menuIncomingCall.transform, false);
+		button(interactions.menuIncomingCall, "Answer", "ANSWER", interactions.AnswerPhoneCall);
+	}
+
 	static Vector3 WaypointPosition(string name) {
 		string n = name.ToLowerInvariant();
+		if (n.Contains("elevatorstartcop")) return new Vector3(-12f, 0f, 0f);
 		if (n.Contains("elevator")) return new Vector3(-8f, 0f, n.Contains("outside") ? 1.5f : 0f);
 		if (n.Contains("bathroom")) return new Vector3(10f, 0f, 0f);
 		if (n.Contains("bedroom") || n.Contains("makelove")) return new Vector3(4f, 0f, 6f);
 		if (n.Contains("closet")) return new Vector3(10f, 0f, 6f);
+		if (n.Contains("houseentry")) return new Vector3(0f, 0f, 0f); // just inside the front door: a new loop starts there, at home (StoryPlayer ends the day on leaving)
 		if (n.Contains("frontdoor") || n.Contains("entry") || n.Contains("outside") || n.Contains("corridor")) return new Vector3(-2f, 0f, 0f);
-		if (n.Contains("cop")) return new Vector3(-4f, 0f, 1f);
+		if (n.Contains("cop")) return new Vector3(-12f, 0f, 0f); // the cop comes later, from outside the building (off the floors)
 		return new Vector3(4f, 0f, 0f);
 	}
 
@@ -597,7 +654,7 @@ public static partial class Scenes {
 		Transform world = Make("World").transform;
 		Dictionary<string, object> o = ApartmentPlan(world);
 		Actor("ACTOR_PLAYER", "Player", new Vector3(-8f, 0f, 0f));
-		Actor("ACTOR_COP_WIFE", "Wife", new Vector3(-4f, 0f, -1.5f));
+		Actor("ACTOR_COP_WIFE", "Wife", new Vector3(-12f, 0f, -2f)); // a voice on the phone: in the street, where no click in the hall finds her
 		o["lightWorldAmbient"] = Make("Light_WorldAmbient", world).AddComponent<Light>();
 		Fill(alone, o);
 	}

@@ -66,6 +66,7 @@ public class World_Interactions : MonoBehaviour
 			return;
 
 		UpdateLoopTimes();
+		UpdateDebugTimeScale();
 
 		if (willWaitForDynamicGI && IsReadyToStartScene())
 		{
@@ -132,6 +133,28 @@ public class World_Interactions : MonoBehaviour
 	void ApplyTimeScale()
 	{
 		Time.timeScale = timeScaleCurrent * timeScaleDebug;
+	}
+
+	// The debug shortcuts Space / A (Input_Manager sets them while GUI_Debug's keyboard shortcuts are on): while one is held
+	// the world runs at GUI_Debug's fast / slow debug scale; let go, at its own again.
+	void UpdateDebugTimeScale()
+	{
+		GUI_Debug guiDebug = manager.guiDebug;
+		if (guiDebug == null || guiDebug.enableDebugTimeScale == null || manager.inputManager == null || manager.inputManager.inputTimeScaleFast == null)
+			return;
+
+		bool fast = manager.inputManager.inputTimeScaleFast.state;
+		bool slow = manager.inputManager.inputTimeScaleSlow.state;
+		if (fast || slow)
+		{
+			guiDebug.enableDebugTimeScale.isEnabled = true;
+			Time.timeScale = timeScaleCurrent * (fast ? guiDebug.debugTimeScaleFast : guiDebug.debugTimeScaleSlow);
+		}
+		else if (guiDebug.enableDebugTimeScale.isEnabled)
+		{
+			guiDebug.enableDebugTimeScale.isEnabled = false;
+			ApplyTimeScale();
+		}
 	}
 	#endregion
 

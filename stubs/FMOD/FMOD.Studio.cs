@@ -214,9 +214,9 @@ namespace FMOD.Studio
 		public IntPtr handle;
 
 		public RESULT getMute(out bool mute) { bool ok = Simulation.buses.TryGetValue(handle, out var b); mute = ok && b.mute; return ok ? RESULT.OK : RESULT.ERR_INVALID_HANDLE; }
-		public RESULT setMute(bool mute) { if (!Simulation.buses.TryGetValue(handle, out var b)) return RESULT.ERR_INVALID_HANDLE; b.mute = mute; return RESULT.OK; }
+		public RESULT setMute(bool mute) { if (!Simulation.buses.TryGetValue(handle, out var b)) return RESULT.ERR_INVALID_HANDLE; bool changed = b.mute != mute; b.mute = mute; if (changed) Simulation.busChanged?.Invoke(b.path, b.volume, b.mute); return RESULT.OK; }
 		public RESULT getVolume(out float volume) { bool ok = Simulation.buses.TryGetValue(handle, out var b); volume = ok ? b.volume : 0f; return ok ? RESULT.OK : RESULT.ERR_INVALID_HANDLE; }
-		public RESULT setVolume(float volume) { if (!Simulation.buses.TryGetValue(handle, out var b)) return RESULT.ERR_INVALID_HANDLE; b.volume = volume; return RESULT.OK; }
+		public RESULT setVolume(float volume) { if (!Simulation.buses.TryGetValue(handle, out var b)) return RESULT.ERR_INVALID_HANDLE; bool changed = b.volume != volume; b.volume = volume; if (changed) Simulation.busChanged?.Invoke(b.path, b.volume, b.mute); return RESULT.OK; }
 	}
 
 	/// <summary>The studio system (RuntimeManager.StudioSystem): audio-table keys and global parameters.</summary>
@@ -272,7 +272,7 @@ namespace FMOD.Studio
 			public int soundLengthMs;
 		}
 
-		internal sealed class BusState { public bool mute; public float volume = 1f; }
+		internal sealed class BusState { public string path; public bool mute; public float volume = 1f; }
 
 		internal static readonly Dictionary<string, Description> eventsByPath = new Dictionary<string, Description>(StringComparer.OrdinalIgnoreCase);
 		internal static readonly Dictionary<IntPtr, Description> descriptions = new Dictionary<IntPtr, Description>();
@@ -282,6 +282,7 @@ namespace FMOD.Studio
 		internal static readonly Dictionary<string, int> soundKeys = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase);
 		internal static readonly Dictionary<string, float> globalParameters = new Dictionary<string, float>(StringComparer.OrdinalIgnoreCase);
 		internal static Action<string, string> started;
+		internal static Action<string, float, bool> busChanged;
 
 		static long nextHandle;
 		static float lastTime = float.NaN;
@@ -308,7 +309,7 @@ namespace FMOD.Studio
 			if (!busesByPath.TryGetValue(path, out IntPtr h))
 			{
 				busesByPath[path] = h = NewHandle();
-				buses[h] = new BusState();
+				buses[h] = new BusState { path = path };
 			}
 			return h;
 		}

@@ -2,7 +2,7 @@
 // EventNotFoundException. The runtime is initialized at once; a bank "loads" over one frame; events are made
 // from paths through the Studio stand-in (FMOD.Studio.cs), buses keep mute and volume. Nothing is heard.
 // For the host and tests: RuntimeManager.EventStarted reports each event that starts (path, and the audio-table
-// key of its programmer sound or null); DefineEvent / DefineSound declare events and voice keys. Paths that
+// key of its programmer sound or null), RuntimeManager.BusChanged each change of a bus's volume or mute; DefineEvent / DefineSound declare events and voice keys. Paths that
 // were not defined are taken as events of the loaded banks (AcceptAnyEventPath): they play
 // DefaultEventLengthMs, or until stopped when they begin with one of LoopingEventPaths.
 using System;
@@ -26,6 +26,13 @@ namespace FMODUnity
 		{
 			add { Simulation.started += value; }
 			remove { Simulation.started -= value; }
+		}
+
+		/// <summary>Reports a bus whose volume or mute changes (path, volume, mute).</summary>
+		public static event Action<string, float, bool> BusChanged
+		{
+			add { Simulation.busChanged += value; }
+			remove { Simulation.busChanged -= value; }
 		}
 
 		public static bool AcceptAnyEventPath = true;

@@ -1,7 +1,8 @@
 // Stand-in for Unity's Mecanim animation API (Animator, AnimatorStateInfo, RuntimeAnimatorController,
 // AnimationClip, Motion, HumanBodyBones). Nothing is posed or drawn. The Animator stores its parameters,
 // per-layer weights and a current (and, during a cross-fade, next) state per layer; Play/CrossFade change the
-// state; after the scripts' Update, normalizedTime advances by Time.deltaTime * speed / length. No root motion.
+// state; after the scripts' Update, normalizedTime advances by Time.deltaTime * speed / length, raising the clip's
+// events (the controller's `events` table) that it passes. No root motion.
 // The state machine graph of a controller asset is not here: the host gives a RuntimeAnimatorController its
 // entry state, clip lengths and a `transitions` callback that picks the next state from the parameters.
 using System;
@@ -38,6 +39,9 @@ namespace UnityEngine
 		public float transitionDuration = 0.1f;
 		/// <summary>Raised when a layer starts entering a state (what a StateMachineBehaviour's OnStateEnter sees).</summary>
 		public Action<Animator, AnimatorStateInfo, int> onStateEnter;
+		/// <summary>The animation events of a state's clip, by the state's full path: each at its normalized time calls the
+		/// function by name, with its int parameter, on the scripts beside the Animator (null or empty: none).</summary>
+		public Func<string, AnimationEvent[]> events;
 
 		internal AnimationClip FindClip(int shortNameHash)
 		{
@@ -47,6 +51,16 @@ namespace UnityEngine
 						return clip;
 			return null;
 		}
+	}
+
+	/// <summary>An event of a clip: at that normalized time the engine calls the function on the Animator's GameObject.</summary>
+	public class AnimationEvent
+	{
+		public float time;
+		public string functionName;
+		public int intParameter;
+		public AnimationEvent() { }
+		public AnimationEvent(float time, string functionName, int intParameter = 0) { this.time = time; this.functionName = functionName; this.intParameter = intParameter; }
 	}
 
 	public struct AnimatorStateInfo
@@ -78,7 +92,7 @@ namespace UnityEngine
 	/// <summary>Advanced by the frame loop after the scripts' Update (EngineUpdate), then calls OnAnimatorMove.</summary>
 	public class Animator : Behaviour
 	{
-		class StateRef { public int full, shortName; public float time; }
+		class StateRef { public int full, shortName; public float time, raised; }
 		class Layer
 		{
 			public StateRef current = new StateRef(), next;
@@ -330,6 +344,50 @@ namespace UnityEngine
 		#endregion
 
 		#region Frame update
+		// The state's time moves on; the events of its clip that the time passes are raised, once per loop of the clip
+		// (a time set back by Play, as a synced door is, does not raise them again).
+		void Advance(StateRef state, float step)
+		{
+			float from = Math.Max(state.time, state.raised);
+			state.time += step;
+			if (state.time <= from) return;
+			state.raised = state.time;
+			if (m_Controller == null || m_Controller.events == null || step <= 0f) return;
+			string name;
+			lock (s_Names) s_Names.TryGetValue(state.full, out name);
+			if (name == null) return;
+			AnimationEvent[] clipEvents = m_Controller.events(name);
+			if (clipEvents == null) return;
+			foreach (AnimationEvent e in clipEvents)
+			{
+				float at = Mathf.Floor(from) + e.time;
+				if (at < from || (at == from && from > 0f)) at += 1f;
+				if (at > state.time || (at >= 1f && !IsLoop(state))) continue;
+				RaiseEvent(e);
+			}
+		}
+
+		bool IsLoop(StateRef state)
+		{
+			AnimationClip clip = m_Controller != null ? m_Controller.FindClip(state.shortName) : null;
+			return clip != null && clip.isLooping;
+		}
+
+		void RaiseEvent(AnimationEvent e)
+		{
+			foreach (MonoBehaviour script in GetComponents<MonoBehaviour>())
+			{
+				if (!script.isActiveAndEnabled) continue;
+				MethodInfo m = null;
+				for (Type t = script.GetType(); m == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+					m = t.GetMethod(e.functionName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, new[] { typeof(int) }, null)
+						?? t.GetMethod(e.functionName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+				if (m == null) continue;
+				try { m.Invoke(script, m.GetParameters().Length == 1 ? new object[] { e.intParameter } : null); }
+				catch (TargetInvocationException ex) { Debug.LogException(ex.InnerException ?? ex); }
+			}
+		}
+
 		internal override void EngineUpdate()
 		{
 			if (!isActiveAndEnabled) return;
@@ -341,10 +399,10 @@ namespace UnityEngine
 			foreach (int index in new List<int>(R.layers.Keys))
 			{
 				Layer layer = R.layers[index];
-				layer.current.time += dt * multiplier / LengthOf(layer.current);
+				Advance(layer.current, dt * multiplier / LengthOf(layer.current));
 				if (layer.next != null)
 				{
-					layer.next.time += dt * multiplier / LengthOf(layer.next);
+					Advance(layer.next, dt * multiplier / LengthOf(layer.next));
 					layer.fade += dt;
 					if (layer.fade >= layer.fadeDuration)
 					{

@@ -95,7 +95,9 @@ namespace UnityEngine
 		#region Registry and lookups
 		internal static int SceneForNewObjects => s_BuildScene != 0 ? s_BuildScene : SceneManager.HandleForNewObjects();
 		internal static bool InWorld(GameObject go) => go.transform.root.gameObject.m_Scene != AssetScene;
-		internal static void Register(GameObject go) => s_Objects.Add(go);
+		internal static void Register(GameObject go) { s_Objects.Add(go); s_Version++; }
+		/// <summary>Changes whenever an object or component is added or removed (lets the physics stand-in keep its collider list).</summary>
+		internal static int s_Version;
 		internal static IEnumerable<GameObject> WorldObjects() => s_Objects.ToArray().Where(g => !g.m_Destroyed && InWorld(g));
 		internal static IEnumerable<GameObject> RootsOfScene(int handle) => WorldObjects().Where(g => g.transform.parent == null && g.m_Scene == handle);
 		static IEnumerable<Component> LiveComponents() =>
@@ -250,7 +252,7 @@ namespace UnityEngine
 			{
 				if (c is MonoBehaviour mb) { DoDisable(mb); if (mb.m_Awoken) SendMessage(mb, "OnDestroy"); Forget(mb); }
 				c.m_Destroyed = true;
-				c.gameObject?.m_Components.Remove(c);
+				c.gameObject?.m_Components.Remove(c); s_Version++;
 			}
 			else { SendMessage(obj, "OnDestroy"); obj.m_Destroyed = true; }
 		}
@@ -402,7 +404,7 @@ namespace UnityEngine
 		{
 			var c = (Component)Activator.CreateInstance(type, true);
 			c.m_GameObject = go;
-			go.m_Components.Add(c);
+			go.m_Components.Add(c); s_Version++;
 			OnComponentAdded(c);
 			return c;
 		}

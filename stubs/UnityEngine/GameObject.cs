@@ -63,7 +63,7 @@ namespace UnityEngine
 					if (t != null && GetComponent(t) == null) AddComponent(t);
 			var c = (Component)Activator.CreateInstance(type, true);
 			c.m_GameObject = this;
-			m_Components.Add(c);
+			m_Components.Add(c); EngineLoop.s_Version++;
 			EngineLoop.OnComponentAdded(c);
 			return c;
 		}

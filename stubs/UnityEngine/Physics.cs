@@ -30,11 +30,14 @@ namespace UnityEngine
 		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 		public static bool queriesHitTriggers = true;
 
-		/// <summary>The colliders a query may hit.</summary>
+		/// <summary>The colliders a query may hit (the list of colliders is kept until an object or component comes or goes).</summary>
+		static Collider[] s_Colliders;
+		static int s_CollidersVersion = -1;
 		static IEnumerable<Collider> Candidates(int layerMask, QueryTriggerInteraction q)
 		{
 			bool triggers = q == QueryTriggerInteraction.Collide || (q == QueryTriggerInteraction.UseGlobal && queriesHitTriggers);
-			foreach (Collider c in Object.FindObjectsOfType<Collider>())
+			if (s_CollidersVersion != EngineLoop.s_Version) { s_Colliders = Object.FindObjectsOfType<Collider>(true); s_CollidersVersion = EngineLoop.s_Version; }
+			foreach (Collider c in s_Colliders)
 			{
 				if (c == null || !c.enabled || c.gameObject == null || !c.gameObject.activeInHierarchy) continue;
 				if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;

@@ -32,5 +32,5 @@ public enum KnowledgeType
     RestartLieWife = 22,
     RestartBeAlone = 23,
     Normal = None,
-    NotRestartPrimary = 24,
+    NotRestartPrimary = None,
 }

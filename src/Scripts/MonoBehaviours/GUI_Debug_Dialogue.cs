@@ -389,7 +389,7 @@ public class GUI_Debug_Dialogue : MonoBehaviour
 			}
 			else if (childRect.name == "Text_ToRecord")
 			{
-				int totalCount = GetScriptReportFileTotalFromDialogFile(selectedFile, scriptReport)[2];
+				int totalCount = GetScriptReportFileTotalFromDialogFile(selectedFile, scriptReport)[3];
 				string countText = totalCount.ToString();
 				if (totalCount == 0)
 				{
@@ -411,7 +411,7 @@ public class GUI_Debug_Dialogue : MonoBehaviour
 			}
 			else if (childRect.name == "Text_Incomplete")
 			{
-				int totalCount = GetScriptReportFileTotalFromDialogFile(selectedFile, scriptReport)[3];
+				int totalCount = GetScriptReportFileTotalFromDialogFile(selectedFile, scriptReport)[2];
 				string countText = totalCount.ToString();
 				if (totalCount == 0)
 				{

@@ -1809,7 +1809,7 @@ public class Obj_Properties_Class : MonoBehaviour
             musicInstance.eventInstance.setUserData(System.IntPtr.Zero);
             musicInstance.eventInstance.stop(FMOD.Studio.STOP_MODE.IMMEDIATE);
             musicInstance.eventInstance.release();
-            timelineHandle.Free();
+            if (timelineHandle.IsAllocated) timelineHandle.Free();
         }
     }
 

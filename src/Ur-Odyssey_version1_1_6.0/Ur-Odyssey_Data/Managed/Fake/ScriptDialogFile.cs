@@ -12,5 +12,5 @@ public enum ScriptDialogFile {
 	DialogPlayerWife = 9,
 	DialogWife = 10,
 	DialogWifeSequences = 11,
-	SingleLine = 12,
+	SingleLine = None,
 }

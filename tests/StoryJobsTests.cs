@@ -1,0 +1,209 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using System.Text.RegularExpressions;
+using Xunit;
+
+// J16-J24: the stories, the time loop, cutscenes and time objects, played through the host program from its start.
+// The loop's ends are reached as a player reaches them, or from the game's own debug canvas (Shift+X held 5 s opens
+// it; its restart buttons call Story_Player.EndDayResult; its time-scale slider runs the world 8 times faster).
+// The actors' narrative logs are the session log file the game writes (Logs/Log_*.txt under the data folder).
+// Each host run costs a minute or more, so two runs are shared by the tests (one test per job, each on its run's output):
+// - the day run: a loop ended from the debug canvas (restartDay first, which is no ending), a look at a painting, the ongoing day that follows
+//   played at the fast time scale until its time runs out at 600 s, and the third day begun;
+// - the office run: the pocket-watch ending (restartFlashbackOffice) loads the office, then "forget everything".
+public class StoryRuns {
+	public const string ToPlay = "wait 5\nkey Space\nwait 10\nui Continue\nwait 2\n";
+	public const string OpenDebugCanvas = "hold LeftShift X 6\n";
+
+	public class Run {
+		public string Data, Output, Log;
+		public JsonElement Save;
+		public Run(string script) {
+			Data = BootTests.NewDataFolder();
+			Output = BootTests.Run(Data, script);
+			Log = File.ReadAllText(Directory.GetFiles(Path.Combine(Data, "Logs"), "Log_*.txt").Single());
+			Save = JsonDocument.Parse(File.ReadAllText(Path.Combine(Data, "savegame.json"))).RootElement;
+		}
+		public JsonElement Knowledge(string name) => Save.GetProperty("playerKnowledgeList").EnumerateArray().Single(k => k.GetProperty("name").GetString() == name);
+	}
+
+	readonly Lazy<Run> day = new Lazy<Run>(() => new Run(ToPlay + OpenDebugCanvas +
+		"ui restartDay\n" +
+		"ui restartOutOfTime\nwait 1\nwait 5\n" +
+		"wait 2\nclick Painting_Landscape\nwait 8\n" +
+		"keys LeftShift X\nslide Slider 1\nkeys LeftShift X\n" +
+		"lag 4 80\nwait 3\n"));
+	readonly Lazy<Run> office = new Lazy<Run>(() => new Run(ToPlay + OpenDebugCanvas +
+		"ui restartFlashbackOffice\nwait 25\n" +
+		"keys LeftShift X\nui restartForgetEverything\nwait 20\n"));
+	public Run Day => day.Value;
+	public Run Office => office.Value;
+}
+
+public class StoryJobsTests : IClassFixture<StoryRuns> {
+	readonly StoryRuns runs;
+	public StoryJobsTests(StoryRuns runs) { this.runs = runs; }
+
+	// The world time (seconds) at which a log line of that day matched; the log writes it as mm:ss:hundredths.
+	static float WorldTimeOf(string log, string day, string what) {
+		Match m = Regex.Match(log, @"\[" + day + @"\] (\d\d):(\d\d):\d\d(\(\d+\))? - " + Regex.Escape(what));
+		Assert.True(m.Success, "no log line [" + day + "] ... " + what);
+		return int.Parse(m.Groups[1].Value) * 60 + int.Parse(m.Groups[2].Value);
+	}
+
+	static int Count(string text, string what) => Regex.Matches(text, Regex.Escape(what)).Count;
+
+	// The log of day 1 (the ongoing day after the first ending) up to its time-out.
+	static string DayOne(string log) {
+		int start = log.IndexOf("[001] 00:00:00 - WORLD [TRIGGER]"), end = log.IndexOf("LOOP END: restartOutOfTime [1]");
+		Assert.True(start > 0 && end > start);
+		return log.Substring(start, end - start);
+	}
+
+	[Fact] // day run
+	public void J16_TriggersStartStoriesWhoseTasksRunToTheNextStepOneShotsOnceAndUnmetKnowledgeNever() {
+		string log = runs.Day.Log;
+		// A trigger on the player's knowledge starts the world's story; its bound task runs to TaskComplete and the next step.
+		Assert.Contains("[001] 00:00:00 - WORLD [TRIGGER] - restartOutOfTime is valid(TRUE). Starting Story: RestartDayOngoingStory", log);
+		Assert.Contains("WORLD [NARRATIVE] - NEW STORY RestartDayOngoingStory with masterTask RestartDayOngoing().", log);
+		Assert.Contains("WORLD [NARRATIVE] - End of Task RestartDayOngoing(). Moving to NEXT StoryStep ExitStory: ExitStory", log);
+		// A task moving on to the next ActorTask of its story.
+		Assert.Contains("End of Task ExitElevator(). Moving to NEXT StoryStep ActorTask: WalkToFrontDoor", log);
+		// One-shot triggers start their story once a day though their property stays true; a trigger on knowledge
+		// nobody gave (startDramaticThunder) starts nothing.
+		string day1 = DayOne(log);
+		Assert.Equal(1, Count(day1, "Starting Story: StormFarStory"));
+		Assert.Equal(1, Count(day1, "Starting Story: BigThunderStory"));
+		Assert.DoesNotContain("DramaticThunderStory", log);
+	}
+
+	[Fact] // day run
+	public void J17_TheWifeReadsInTheLivingRoomAndHearsTheFirstThunder() {
+		string day1 = DayOne(runs.Day.Log);
+		Assert.Contains("WIFE [TRIGGER] - IdleStory: IdleTask(0|1) [None] - startWifeStory is valid(TRUE). Starting Story: ReadInLivingRoomStory", day1);
+		Assert.Contains("WIFE [NARRATIVE] - ReadInLivingRoomStory: IdleTask(0|1) [None] - Starting Task ReadInLivingRoom().", day1);
+		Assert.Matches(@"WIFE \[ACTION\] - ReadInLivingRoomStory: ReadInLivingRoom\(1\|2\) \[None\] - Started to read book", day1);
+		Assert.True(day1.IndexOf("GetKnowledge(WIFE): heardFirstThunder") > day1.IndexOf("timingStormFar is valid"));
+	}
+
+	[Fact] // day run
+	public void J18_TheCopLeavesTheElevatorAtTheTimeToEnterTheHouseAndWalksToTheFrontDoor() {
+		string day1 = DayOne(runs.Day.Log);
+		Assert.Contains("COP [TRIGGER] - IdleStory: IdleTask(0|1) [None] - timeToEnterHouse is valid(TRUE). Starting Story: ExitElevatorStory", day1);
+		Assert.Contains("GetKnowledge(COP): copLeftElevator", day1);
+		Assert.Contains("COP [NARRATIVE] - ExitElevatorStory: ExitElevator(1|3) [None] - Starting Task WalkToFrontDoor().", day1);
+	}
+
+	[Fact] // office run
+	public void J19_TheFlashbackLoadsTheOfficeWhereTheFatherInterrogatesAaron() {
+		StoryRuns.Run run = runs.Office;
+		Assert.Contains("DefineNewSceneAndSequence(restartFlashbackOffice) SEQUENCE: Apartment_OfficeDream ACTIVE SCENE: Apartment SCENE TO LOAD: Office", run.Log);
+		Assert.Contains("scene loaded: Office", run.Output);
+		// The world's flashback task starts the father's story; he says his lines, waits for Aaron's reply, and his
+		// story ends back in idle.
+		Assert.Contains("WORLD [TRIGGER] - restartFlashbackOffice is valid(TRUE). Starting Story: FlashBackStartStory", run.Log);
+		Assert.Contains("FATHER [TRIGGER] - IdleStory: IdleTask(0|1) [None] - startInterrogateAaronOfficeStory is valid(TRUE). Starting Story: InterrogateAaronOfficeStory", run.Log);
+		Assert.Contains("End of Task InterrogateAaronOffice(). Moving to NEXT StoryStep ActorTask: WaitForAaronReply", run.Log);
+		Assert.Contains("End of Task WaitForAaronReply(). Moving to NEXT StoryStep ExitStory: ExitStory", run.Log);
+		int tellMe = run.Output.IndexOf("text Text: Tell me about Elizabeth.");
+		Assert.True(tellMe > 0 && tellMe < run.Output.IndexOf("text Text: Was it all a dream, then?"));
+	}
+
+	[Fact] // day run
+	public void J20_ThePlayerGetsHomeReactsToTheRestartAndLearnsOfIt() {
+		StoryRuns.Run run = runs.Day;
+		string day1 = DayOne(run.Log);
+		Assert.Contains("GetKnowledge(PLAYER): knowsAboutRestart", run.Log);
+		Assert.Contains("PLAYER [TRIGGER] - IdleStory: IdleTask(0|1) [None] - startGetHomeStory is valid(TRUE). Starting Story: GetHomeStory", day1);
+		Assert.Contains("DoDialog(ACTOR_PLAYER): Restart_OutOfTime_01 [Restart_OutOfTime_01_01] mode AnimationConversation", day1);
+		Assert.Contains("PLAYER [NARRATIVE] - GetHomeStory: GetHome(1|2) [None] - End of Task GetHome(). Moving to NEXT StoryStep ExitStory: ExitStory", day1);
+		// The reaction to this ending, then the first restart's own line; the second time out has its second reaction.
+		int reaction = run.Output.IndexOf("text Text: Out of time... again.");
+		Assert.True(reaction > 0 && reaction < run.Output.IndexOf("text Text: What... This day again?"));
+		Assert.Contains("text Text: The clock ran out again.", run.Output);
+		// Home: leaving the apartment would have ended the day.
+		Assert.DoesNotContain("restartExitApartment", run.Log);
+		Assert.True(run.Knowledge("knowsAboutRestart").GetProperty("state").GetBoolean());
+	}
+
+	[Fact] // day run
+	public void J21_TheWorldTimeBringsTheStormAt100And285And360Seconds() {
+		StoryRuns.Run run = runs.Day;
+		Assert.InRange(WorldTimeOf(run.Log, "001", "WORLD [TRIGGER] - timingStormFar is valid(TRUE)"), 100f, 110f);
+		Assert.InRange(WorldTimeOf(run.Log, "001", "WORLD [TRIGGER] - timingStormStart is valid(TRUE)"), 285f, 295f);
+		Assert.InRange(WorldTimeOf(run.Log, "001", "WORLD [TRIGGER] - timingBigThunder is valid(TRUE)"), 360f, 370f);
+		Assert.Contains("GetKnowledge(PLAYER): knowsAboutStorm", run.Log);
+		int thunderFar = run.Output.IndexOf("sound: event:/Sfx/Ambience/ThunderFar");
+		int stormStart = run.Output.IndexOf("sound: event:/Sfx/Ambience/ThunderStormStart");
+		int thunderClose = run.Output.IndexOf("sound: event:/Sfx/Ambience/ThunderClose");
+		Assert.True(thunderFar > 0 && thunderFar < stormStart && stormStart < thunderClose);
+		// In the office the clock starts before zero: -120 s, and 33 s more before the first flashback.
+		Assert.Contains("[001] -02:-33:00 - WORLD [TRIGGER] - restartFlashbackOffice is valid(TRUE)", runs.Office.Log);
+	}
+
+	[Fact] // day run and office run
+	public void J22_EndingsSaveRestartTheDayOrLoadTheirSceneAndForgetEverythingWipesProgress() {
+		StoryRuns.Run run = runs.Day;
+		// From the debug canvas: restartDay is no ending (nothing happens); restartOutOfTime ends the loop, day 1 starts
+		// after the Apartment_End sequence in the same scene, reset.
+		Assert.DoesNotContain("LOOP END: restartDay", run.Log);
+		Assert.Contains("[000] 00:00:00 - PLAYER [ACTION] - IdleStory: IdleTask(0|1) [None] - LOOP END: restartOutOfTime [0].", run.Log);
+		Assert.Contains("DefineNewSceneAndSequence(restartOutOfTime) SEQUENCE: Apartment_End ACTIVE SCENE: Apartment SCENE TO LOAD: Apartment", run.Log);
+		Assert.Contains("StartNewLevelSetup(SceneReset)", run.Log);
+		// The time-out: the loop-end sting at 595 s, the end past 600 s, day 2 starts over with its world story again.
+		Assert.Contains("Playing Music STING: World_Loop_End", run.Log);
+		Assert.InRange(WorldTimeOf(run.Log, "001", "PLAYER [ACTION] - IdleStory: IdleTask(0|1) [None] - LOOP END: restartOutOfTime [1]."), 600f, 605f);
+		Assert.Contains("[002] 00:00:00(8) - WORLD [TRIGGER] - restartOutOfTime is valid(TRUE). Starting Story: RestartDayOngoingStory", run.Log);
+		// The save on disk: the last ending and both counters.
+		Assert.Equal("restartOutOfTime", run.Save.GetProperty("lastRestartKnowledgeName").GetString());
+		Assert.Equal(2, run.Knowledge("restartDay").GetProperty("total").GetInt32());
+		Assert.Equal(2, run.Knowledge("restartOutOfTime").GetProperty("total").GetInt32());
+
+		// Another scene: the flashback loads the office; "forget everything" there plays Office_ForgetEverything and
+		// loads the apartment as at a new game (day 0, the intro, the main menu), with its trophy and a save that knows
+		// nothing of the loops before.
+		StoryRuns.Run office = runs.Office;
+		Assert.Contains("LOOP END: restartFlashbackOffice [0].", office.Log);
+		Assert.Contains("LOOP END: restartForgetEverything [0].", office.Log);
+		Assert.Contains("DefineNewSceneAndSequence(restartForgetEverything) SEQUENCE: Office_ForgetEverything ACTIVE SCENE: Office SCENE TO LOAD: Apartment", office.Log);
+		Assert.Contains("log: Achievement awarded: trophyForgetEverything", office.Output);
+		int forget = office.Output.IndexOf("> ui restartForgetEverything");
+		Assert.True(office.Output.IndexOf("scene loaded: Apartment_02", forget) > forget);
+		Assert.True(office.Output.IndexOf("menu: MainMenu [CONTINUE | SETTINGS | QUIT]", forget) > forget);
+		Assert.Equal("restartForgetEverything", office.Save.GetProperty("lastRestartKnowledgeName").GetString());
+		Assert.False(office.Knowledge("knowsAboutRestart").GetProperty("state").GetBoolean());
+		Assert.Equal(0, office.Knowledge("restartDay").GetProperty("total").GetInt32());
+		Assert.True(office.Save.GetProperty("playerTrophyList").EnumerateArray().Single(t => t.GetProperty("name").GetString() == "trophyForgetEverything").GetProperty("state").GetBoolean());
+	}
+
+	[Fact] // day run
+	public void J23_TheEndOfLoopSequencePlaysForItsLengthThenEnds() {
+		StoryRuns.Run run = runs.Day;
+		// Timeline_Manager.StartSequence plays the director; 3 s of timeline: still playing one second later, stopped
+		// within the next five → EndSequence; the scene then starts again (the main camera back).
+		int started = run.Output.IndexOf("log: PlayableDirector(MainMenu_Timeline) STARTED 'apartment_End'");
+		int stopped = run.Output.IndexOf("log: PlayableDirector(MainMenu_Timeline) STOPPED 'apartment_End'");
+		Assert.True(started >= 0 && started < run.Output.IndexOf("> wait 1\n"));
+		Assert.True(stopped > run.Output.IndexOf("> wait 5\n") && stopped < run.Output.IndexOf("> keys LeftShift X"));
+		Assert.Contains("[CUTSCENE] - START Sequence (Apartment_End) STATE: Playing", run.Log);
+		Assert.Contains("[CUTSCENE] - END Sequence (apartment_End) STATE: Paused", run.Log);
+		Assert.True(run.Output.IndexOf("camera: Camera_Main\n", stopped) > stopped);
+	}
+
+	[Fact] // day run
+	public void J24_ThePaintingGivesItsTrophyAndTheFlowerCountsTheLoopsItWentWithoutWater() {
+		StoryRuns.Run run = runs.Day;
+		// Looking at the living room's landscape painting (its first variation, as nothing changed it) gives its trophy knowledge.
+		int click = run.Output.IndexOf("> click Painting_Landscape");
+		Assert.True(run.Output.IndexOf("log: Achievement awarded: trophyPaintingLivingRoom_01", click) > click);
+		Assert.Contains("PLAYER [ACTION] - IdleStory: IdleTask(0|1) [None] - Using Painting", run.Log);
+		Assert.True(run.Save.GetProperty("playerTrophyList").EnumerateArray().Single(t => t.GetProperty("name").GetString() == "trophyPaintingLivingRoom_01").GetProperty("state").GetBoolean());
+		// The flower, never watered, went two loops without water (saved at each loop's end, read back at each start).
+		JsonElement flower = run.Save.GetProperty("lastLoopFlower");
+		Assert.True(flower.GetProperty("isValid").GetBoolean());
+		Assert.Equal(0, flower.GetProperty("waterLevel").GetInt32());
+		Assert.Equal(2, flower.GetProperty("loopsWithoutWater").GetInt32());
+	}
+}
