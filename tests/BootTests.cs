@@ -21,6 +21,17 @@ public class BootTests {
 
 	public static string NewDataFolder() => Directory.CreateTempSubdirectory("boot").FullName;
 
+	// The printout between a step's line and the next step's (the first step of that text, or the last).
+	public static string AfterStep(string output, string step, bool last = false) {
+		int start = last ? output.LastIndexOf("> " + step + "\n") : output.IndexOf("> " + step + "\n");
+		Assert.True(start >= 0, "no step " + step);
+		start += step.Length + 3;
+		int end = output.IndexOf("\n> ", start - 1);
+		return end < 0 ? output.Substring(start) : output.Substring(start, end - start + 1);
+	}
+
+	public static int Count(string text, string part) => text.Split(part).Length - 1;
+
 	[Fact]
 	public void BootLoadsToTheMenuAndTheNextStartReadsTheSaveBack() {
 		string data = NewDataFolder();

@@ -14,16 +14,7 @@ public class MenuJobsTests {
 	// The game's own session logs (one file per start), in order.
 	static string GameLog(string data) => string.Concat(Directory.GetFiles(Path.Combine(data, "Logs"), "Log_*.txt").OrderBy(f => f).Select(File.ReadAllText));
 
-	static int Count(string text, string part) => text.Split(part).Length - 1;
 
-	// The printout between a step's line and the next step's.
-	static string AfterStep(string output, string step, bool last = false) {
-		int start = last ? output.LastIndexOf("> " + step + "\n") : output.IndexOf("> " + step + "\n");
-		Assert.True(start >= 0, "no step " + step);
-		start += step.Length + 3;
-		int end = output.IndexOf("\n> ", start);
-		return end < 0 ? output.Substring(start) : output.Substring(start, end - start + 1);
-	}
 
 	[Fact]
 	public void J4_EscSkipsTheIntroAndTheMenuKeyPausesPlay() {
@@ -35,23 +26,23 @@ public class MenuJobsTests {
 		// Esc while the intro plays (it starts about 7 s after the key, after the logo, and runs 2 s here) stops it at once,
 		// and the first menu shows.
 		Assert.Contains("STARTED 'intro_Default'", output.Substring(0, output.IndexOf("> key Escape")));
-		Assert.Contains("STOPPED 'intro_Default'", AfterStep(output, "wait 0.1"));
-		Assert.Contains("menu: MainMenu [CONTINUE | SETTINGS | QUIT]", AfterStep(output, "wait 0.1"));
+		Assert.Contains("STOPPED 'intro_Default'", BootTests.AfterStep(output, "wait 0.1"));
+		Assert.Contains("menu: MainMenu [CONTINUE | SETTINGS | QUIT]", BootTests.AfterStep(output, "wait 0.1"));
 
 		// In play the right mouse button opens the menu (its sound) and pauses the world: the walk to the door, a few
 		// seconds long, goes on only once the same button has closed the menu again. The menu's Continue closes it too.
-		string paused = AfterStep(output, "wait 8"), resumed = AfterStep(output, "wait 8", last: true);
+		string paused = BootTests.AfterStep(output, "wait 8"), resumed = BootTests.AfterStep(output, "wait 8", last: true);
 		Assert.Contains("sound: event:/Music/Menu/Menu_Open", paused);
 		Assert.Contains("menu: MainMenu [CONTINUE | SETTINGS | QUIT]", paused);
 		Assert.DoesNotContain("ACTION END: GoingTo", paused);
 		Assert.Contains("sound: event:/Music/Menu/Menu_Close", resumed);
 		Assert.Contains("menu closed", resumed);
 		Assert.Contains("ACTION END: GoingTo", resumed);
-		Assert.Contains("menu closed", AfterStep(output, "ui Continue", last: true));
+		Assert.Contains("menu closed", BootTests.AfterStep(output, "ui Continue", last: true));
 		// The pad's Pause button does the same.
-		Assert.Contains("menu: MainMenu [CONTINUE | SETTINGS | QUIT]", AfterStep(output, "wait 0.5"));
-		Assert.Contains("menu closed", AfterStep(output, "wait 1", last: true));
-		Assert.Equal(4, Count(GameLog(data), "[MANAGER] - ShowMainMenu()"));
+		Assert.Contains("menu: MainMenu [CONTINUE | SETTINGS | QUIT]", BootTests.AfterStep(output, "wait 0.5"));
+		Assert.Contains("menu closed", BootTests.AfterStep(output, "wait 1", last: true));
+		Assert.Equal(4, BootTests.Count(GameLog(data), "[MANAGER] - ShowMainMenu()"));
 		Assert.DoesNotContain("exception: ", output);
 	}
 
@@ -70,16 +61,16 @@ public class MenuJobsTests {
 			+ "ui Advanced\nslide Brightness 0.8\nui OPTION_Anti-aliasing/Toggle_Layout/Toggle\nui Back\nwait 1\n");
 
 		Assert.Contains("warning: [GUI_MainMenu] Could not find the resolution so setting to the first found resolution", output);
-		Assert.DoesNotContain("pop-up:", AfterStep(output, "ui Item 0: 1280 x 720"));
-		Assert.Contains("pop-up: PopUp_DisplaySettings [Revert | Keep changes]", AfterStep(output, "ui Item 2: 1920 x 1080"));
-		Assert.Contains("pop-up closed: PopUp_DisplaySettings", AfterStep(output, "ui Keep changes"));
-		Assert.Contains("pop-up: PopUp_DisplaySettings", AfterStep(output, "ui Item 1: 1600 x 900"));
-		string timedOut = AfterStep(output, "wait 16");
+		Assert.DoesNotContain("pop-up:", BootTests.AfterStep(output, "ui Item 0: 1280 x 720"));
+		Assert.Contains("pop-up: PopUp_DisplaySettings [Revert | Keep changes]", BootTests.AfterStep(output, "ui Item 2: 1920 x 1080"));
+		Assert.Contains("pop-up closed: PopUp_DisplaySettings", BootTests.AfterStep(output, "ui Keep changes"));
+		Assert.Contains("pop-up: PopUp_DisplaySettings", BootTests.AfterStep(output, "ui Item 1: 1600 x 900"));
+		string timedOut = BootTests.AfterStep(output, "wait 16");
 		Assert.Contains("text Label: 1920 x 1080", timedOut);
 		Assert.Contains("pop-up closed: PopUp_DisplaySettings", timedOut);
 		// Alt+Enter steps through the display modes: windowed -> borderless window -> fullscreen.
-		Assert.Contains("text Label: Borderless window", AfterStep(output, "keys LeftAlt Return"));
-		Assert.Contains("text Label: Fullscreen", AfterStep(output, "keys LeftAlt Return", last: true));
+		Assert.Contains("text Label: Borderless window", BootTests.AfterStep(output, "keys LeftAlt Return"));
+		Assert.Contains("text Label: Fullscreen", BootTests.AfterStep(output, "keys LeftAlt Return", last: true));
 		Assert.DoesNotContain("exception: ", output);
 
 		JsonElement prefs = Prefs(data);
@@ -101,10 +92,10 @@ public class MenuJobsTests {
 			+ "ui OPTION_Subtitles/Toggle_Layout/Toggle\nslide 音量 0.3\nui 戻る\nwait 1\n");
 
 		// J36: the menus are re-localized at once, from the lines' language fields.
-		Assert.Contains("text Controls: Commandes", AfterStep(first, "ui Item 1: Français"));
-		Assert.Equal(1, Count(first, "text Controls: Commandes"));
-		Assert.Contains("text Text: 字幕", AfterStep(first, "ui Item 10: 日本語"));
-		Assert.Contains("menu: MainMenu [続ける | 設定 | 終了]", AfterStep(first, "ui 戻る"));
+		Assert.Contains("text Controls: Commandes", BootTests.AfterStep(first, "ui Item 1: Français"));
+		Assert.Equal(1, BootTests.Count(first, "text Controls: Commandes"));
+		Assert.Contains("text Text: 字幕", BootTests.AfterStep(first, "ui Item 10: 日本語"));
+		Assert.Contains("menu: MainMenu [続ける | 設定 | 終了]", BootTests.AfterStep(first, "ui 戻る"));
 		JsonElement prefs = Prefs(data);
 		Assert.Equal(10, prefs.GetProperty("selectedLanguage").GetInt32()); // Japanese
 		Assert.False(prefs.GetProperty("enableSubtitles").GetBoolean());
@@ -114,12 +105,12 @@ public class MenuJobsTests {
 		string second = BootTests.Run(data, ToMenu + "ui 設定\nui 詳細設定\nui セーブデータを削除\nui いいえ\nui 設定をリセット\nui はい\n"
 			+ "ui Delete saved game\nui YES\nwait 10\n");
 		Assert.Contains("menu: MainMenu [続ける | 設定 | 終了]", second);
-		Assert.Contains("menu: AdvancedOptions [セーブデータを削除 | 設定をリセット | 戻る]", AfterStep(second, "ui いいえ"));
-		Assert.Contains("menu: AdvancedOptions [Delete saved game | Reset settings | BACK]", AfterStep(second, "ui はい"));
-		string restarted = AfterStep(second, "ui YES") + AfterStep(second, "wait 10", last: true);
+		Assert.Contains("menu: AdvancedOptions [セーブデータを削除 | 設定をリセット | 戻る]", BootTests.AfterStep(second, "ui いいえ"));
+		Assert.Contains("menu: AdvancedOptions [Delete saved game | Reset settings | BACK]", BootTests.AfterStep(second, "ui はい"));
+		string restarted = BootTests.AfterStep(second, "ui YES") + BootTests.AfterStep(second, "wait 10", last: true);
 		Assert.Contains("STARTED 'intro_Default'", restarted);
 		Assert.Contains("menu: MainMenu [CONTINUE | SETTINGS | QUIT]", restarted);
-		Assert.Equal(1, Count(GameLog(data), "RESTART GAME"));
+		Assert.Equal(1, BootTests.Count(GameLog(data), "RESTART GAME"));
 		Assert.DoesNotContain("exception: ", first + second);
 		prefs = Prefs(data);
 		Assert.Equal(0, prefs.GetProperty("selectedLanguage").GetInt32());
@@ -133,8 +124,8 @@ public class MenuJobsTests {
 		string output = BootTests.Run(data, ToMenu + "key Mouse1\nwait 0.5\nui NO\nui Quit\nui Yes\nwait 5\nui Continue\n");
 
 		// The menu key on the first menu asks to quit; No goes back; Quit then Yes ends the game, and no later step runs.
-		Assert.Equal(2, Count(output, "menu: QuitGame [YES | NO]"));
-		Assert.Contains("menu: MainMenu [CONTINUE | SETTINGS | QUIT]", AfterStep(output, "ui NO"));
+		Assert.Equal(2, BootTests.Count(output, "menu: QuitGame [YES | NO]"));
+		Assert.Contains("menu: MainMenu [CONTINUE | SETTINGS | QUIT]", BootTests.AfterStep(output, "ui NO"));
 		Assert.Contains("quit: the game closed (Application.Quit)", output);
 		Assert.DoesNotContain("> ui Continue", output);
 		Assert.Contains("QUIT GAME", GameLog(data));
@@ -151,14 +142,14 @@ public class MenuJobsTests {
 		Assert.DoesNotContain("pop-up: PopUp_LowFramerate", output);
 		Assert.False(Prefs(data).GetProperty("hasShownLowFpsPopup").GetBoolean());
 		// A pad unplugged while another is left: no pop-up; the last one: the pop-up; a pad plugged in, or Continue, closes it.
-		Assert.Equal(3, Count(output, "\n> disconnect\n"));
+		Assert.Equal(3, BootTests.Count(output, "\n> disconnect\n"));
 		string[] disconnects = output.Split("\n> disconnect\n").Skip(1).ToArray();
 		Assert.DoesNotContain("pop-up:", disconnects[0]);
 		Assert.Contains("pop-up: PopUp_DisconnectedController [Continue]", disconnects[1]);
 		Assert.Contains("text Title: Controller disconnected", disconnects[1]);
-		Assert.Contains("pop-up closed: PopUp_DisconnectedController", AfterStep(output, "connect Switch"));
+		Assert.Contains("pop-up closed: PopUp_DisconnectedController", BootTests.AfterStep(output, "connect Switch"));
 		Assert.Contains("pop-up: PopUp_DisconnectedController", disconnects[2]);
-		Assert.Contains("pop-up closed: PopUp_DisconnectedController", AfterStep(output, "ui ButtonA"));
+		Assert.Contains("pop-up closed: PopUp_DisconnectedController", BootTests.AfterStep(output, "ui ButtonA"));
 		Assert.DoesNotContain("exception: ", output);
 	}
 
@@ -174,7 +165,7 @@ public class MenuJobsTests {
 			+ "connect Xbox\npad UI Vertical 1\npad UI Vertical 1\npad Submit\npad Back\n"
 			+ "connect Pad\nmouse 600 400\nwait 1\n");
 
-		Assert.Contains("controller: Playstation", AfterStep(output, "connect PlayStation"));
+		Assert.Contains("controller: Playstation", BootTests.AfterStep(output, "connect PlayStation"));
 		Assert.Contains("input mode: Gamepad", output);
 		Assert.Contains("selected: SETTINGS", output);
 		Assert.Contains("menu: Controls [BACK] icons: actionButton_PS", output);
@@ -182,11 +173,11 @@ public class MenuJobsTests {
 		// In gamepad mode the advanced settings show cursor sensitivity and vibration.
 		Assert.Contains("text Text: Cursor sensitivity", output);
 		Assert.Contains("selected: Toggle", output);
-		Assert.Contains("controller: XboxOne", AfterStep(output, "connect Xbox"));
+		Assert.Contains("controller: XboxOne", BootTests.AfterStep(output, "connect Xbox"));
 		Assert.Contains("menu: Controls [BACK] icons: actionButton_Xbox", output.Substring(output.IndexOf("> connect Xbox")));
 		// A pad the game does not know by its hardware id, and the mouse moved: back to the keyboard and mouse.
-		Assert.Contains("controller: Unknown", AfterStep(output, "connect Pad"));
-		Assert.Contains("input mode: Keyboard", AfterStep(output, "mouse 600 400"));
+		Assert.Contains("controller: Unknown", BootTests.AfterStep(output, "connect Pad"));
+		Assert.Contains("input mode: Keyboard", BootTests.AfterStep(output, "mouse 600 400"));
 
 		JsonElement prefs = Prefs(data);
 		Assert.False(prefs.GetProperty("vibration").GetBoolean());

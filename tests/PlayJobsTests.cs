@@ -7,16 +7,7 @@ using Xunit;
 public class PlayJobsTests {
 	const string ToApartment = "wait 5\nkey Space\nwait 10\nui Continue\nwait 15\n";
 
-	static int Count(string text, string part) => text.Split(part).Length - 1;
 
-	// The printout between a step's line and the next step's (the first step of that text, or the last).
-	static string AfterStep(string output, string step, bool last = false) {
-		int start = last ? output.LastIndexOf("> " + step + "\n") : output.IndexOf("> " + step + "\n");
-		Assert.True(start >= 0, "no step " + step);
-		start += step.Length + 3;
-		int end = output.IndexOf("\n> ", start);
-		return end < 0 ? output.Substring(start) : output.Substring(start, end - start + 1);
-	}
 
 	const string WalkEnds = "ACTION END: GoingTo -> AtIdle!";
 
@@ -27,17 +18,17 @@ public class PlayJobsTests {
 
 		// From the elevator to the hall: the player opens the elevator's sliding door on the way and walks on until the
 		// agent arrives; the hover over the front door on the way shows its name and state.
-		string walk = AfterStep(output, "wait 5.5");
+		string walk = BootTests.AfterStep(output, "wait 5.5");
 		Assert.Contains("CurrentAction: [GoToAction]", walk);
 		int door = walk.IndexOf("UsingDoor[53] - DoorSlideOpenIn");
 		Assert.True(door >= 0 && door < walk.LastIndexOf(WalkEnds), walk);
 		Assert.Contains("text ObjectName_Text: DOOR FRONT (DOOR LOCKED)", output);
 
 		// A second click on the point where the player now stands is too close to move to: nothing starts.
-		Assert.DoesNotContain("GoToAction", AfterStep(output, "wait 3.5"));
+		Assert.DoesNotContain("GoToAction", BootTests.AfterStep(output, "wait 3.5"));
 
 		// And back into the elevator: another walk that ends.
-		Assert.Contains(WalkEnds, AfterStep(output, "wait 6.5"));
+		Assert.Contains(WalkEnds, BootTests.AfterStep(output, "wait 6.5"));
 		Assert.DoesNotContain("exception: ", output);
 	}
 
@@ -48,13 +39,13 @@ public class PlayJobsTests {
 			+ "click Switch_LivingRoom\nwait 6\nclick Switch_LivingRoom\nwait 5.5\nclick Radio\nwait 7\n");
 
 		// The front door is locked: the player tries the handle, it rattles (the door's sound event) and stays shut.
-		string locked = AfterStep(output, "wait 6");
+		string locked = BootTests.AfterStep(output, "wait 6");
 		Assert.Contains("UsingDoor[53] - DoorLockedOut", locked);
 		Assert.Contains("sound: event:/Sfx/Objects/Door/Door\n", locked);
 		Assert.DoesNotContain("DoorOpenIn", locked);
 
 		// The lock opens (its sound), and the hover no longer calls it locked.
-		string boltLock = AfterStep(output, "wait 5", last: true);
+		string boltLock = BootTests.AfterStep(output, "wait 5", last: true);
 		Assert.Contains("UsingBoltLock[54] - BoltLockOpen", boltLock);
 		Assert.Contains("sound: event:/Sfx/Objects/BoltLock/BoltLock", boltLock);
 		Assert.Contains("text ObjectName_Text: BOLT LOCK \n", boltLock);
@@ -62,22 +53,22 @@ public class PlayJobsTests {
 
 		// Now the door opens: the opening animation and the door's sounds (the handle, the swing).
 		string opened = output.Substring(output.IndexOf("> click Door_Front\n", output.IndexOf("> click Door_Front_BoltLock")));
-		opened = AfterStep(opened, "wait 6");
+		opened = BootTests.AfterStep(opened, "wait 6");
 		Assert.Contains("UsingDoor[53] - DoorOpenIn", opened);
-		Assert.True(Count(opened, "sound: event:/Sfx/Objects/Door/Door\n") >= 2, opened);
+		Assert.True(BootTests.Count(opened, "sound: event:/Sfx/Objects/Door/Door\n") >= 2, opened);
 
 		// Inside, the light switch: the player walks to it and flips it (the switch's sound event).
-		string light = AfterStep(output, "wait 6", last: true);
+		string light = BootTests.AfterStep(output, "wait 6", last: true);
 		Assert.Contains("UsingSwitch[52] - UseSwitchOn", light);
 		Assert.Contains("sound: event:/Sfx/Objects/Static/Switch", light);
 		Assert.Contains("ACTION END: UsingSwitch -> AtIdle!", light);
 		// Flipped again, it goes off.
-		string off = AfterStep(output, "wait 5.5");
+		string off = BootTests.AfterStep(output, "wait 5.5");
 		Assert.Contains("UsingSwitch[52] - UseSwitchOff", off);
 		Assert.Contains("sound: event:/Sfx/Objects/Static/Switch", off);
 
 		// The radio: the player walks over and switches it on; its sound event starts.
-		string radio = AfterStep(output, "wait 7");
+		string radio = BootTests.AfterStep(output, "wait 7");
 		Assert.Contains("GenericAction[62] - UseRadio", radio);
 		Assert.Contains("sound: event:/Sfx/Objects/Static/Radio", radio);
 	}
@@ -89,13 +80,13 @@ public class PlayJobsTests {
 			+ "click Chair_Sarah\nwait 8\nclick Chair_Aaron\nwait 9.5\nclick Chair_Aaron\nwait 8\n");
 
 		// A chair: the player walks to it and sits down; the sitting action runs to its end.
-		string sit = AfterStep(output, "wait 8");
+		string sit = BootTests.AfterStep(output, "wait 8");
 		Assert.Contains("SittingDown[7] - SitDownChair", sit);
 		Assert.Contains("PlayerState: SittingDown[3] / PlayerStateDetail: SittingDownChair", sit);
 		Assert.Contains("ACTION END: SittingDown -> AtIdle!", sit);
 
 		// The other chair: first the player stands up from the one he sits in, then walks over and sits down again.
-		string other = AfterStep(output, "wait 9.5");
+		string other = BootTests.AfterStep(output, "wait 9.5");
 		int standUp = other.IndexOf("StandingUp[5] - StandUpSittingChair");
 		Assert.True(standUp >= 0, other);
 		Assert.True(other.IndexOf("ACTION END: StandingUp -> AtIdle!") > standUp);
@@ -103,7 +94,7 @@ public class PlayJobsTests {
 		Assert.True(other.LastIndexOf("ACTION END: SittingDown -> AtIdle!") > other.IndexOf(WalkEnds));
 
 		// Clicking the chair he already sits in makes no sense: he stays seated and says so (one of the game's lines).
-		string again = AfterStep(output, "wait 8", last: true);
+		string again = BootTests.AfterStep(output, "wait 8", last: true);
 		Assert.DoesNotContain("StandUpSittingChair", again);
 		Assert.DoesNotContain("SitDownChair", again);
 		Assert.DoesNotContain("Script not found", again);
