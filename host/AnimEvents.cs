@@ -1,7 +1,8 @@
 // The animation events of the placeholder clips, as the clip assets held them, in their plainest form: the Animator
 // stand-in asks its controller's `events` for those of the state it plays and raises each as the state's normalized
 // time passes it. The actors' clips call TriggerAnimEvent(state) on the model (Anim_Interactions hands it to the
-// actor's Player_Interactions); the doors' clips call PlayObjectAudioEvent(track) (Obj_Anim_Interactions).
+// actor's Player_Interactions); the doors' clips call PlayObjectAudioEvent(track) (Obj_Anim_Interactions). The few
+// clips that move the actor's root give that motion.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -29,8 +30,10 @@ public static class AnimEvents {
 		("PassingOut", Trigger((0.3f, 0), (0.6f, 1))),
 		("Shot", Trigger((0.3f, 0), (0.7f, 1))),
 		// A locked door tried (its rattle, the thought or the call it leads to), a lock turned; a door opened or closed
-		// ends with its clip.
+		// ends with its clip. The first day's key: the lock turns outside, and the clip ends inside.
 		("DoorLock", Trigger((0.5f, 0))),
+		("UseKeyDoorIntro", Trigger((0.3f, 0), (0.95f, 0))),
+		("UseKeyDoor", Trigger((0.5f, 0))),
 		("Door", null),
 	};
 	static readonly AnimationEvent[] actorDefault = Trigger((0.5f, 0));
@@ -43,6 +46,9 @@ public static class AnimEvents {
 			if (state.Contains(part)) { events = rule; break; }
 		return actorCache[state] = events;
 	}
+
+	// The root motion of the actor's clips: the first day's key walks the player in through the front door.
+	public static Vector3 Motion(string state) => state == "Base Layer.UseKeyDoorIntro" ? Vector3.forward * 2.5f : Vector3.zero;
 
 	// The doors' clips: the handle and the swing as a door opens, the swing and the latch as it closes, the crash of a
 	// break (TrackID DoorOpen 0, DoorClose 1, DoorBreak 3, DoorHandle 4, DoorCloseEnd 5). The elevator's doors are sounded

@@ -340,23 +340,29 @@ public class Player {
 		Wait(Step);
 	}
 
-	// The mouse onto the object's screen point through the main camera, then a click: the game's own raycast finds it.
+	// The mouse onto the object's screen point through the camera the game shows (the main camera, or a close-up),
+	// then a click: the game's own raycast finds it.
 	public bool PointAt(string name) {
 		GameObject target = GameObject.Find(name);
-		if (target == null || Camera.main == null) { Print("click: no " + name + (Camera.main == null ? " (no main camera)" : "")); return false; }
+		Camera_Controller cameras = UnityEngine.Object.FindObjectOfType<Camera_Controller>();
+		Camera camera = cameras != null && cameras.currentActiveCam != null ? cameras.currentActiveCam : Camera.main;
+		if (target == null || camera == null) { Print("click: no " + name + (camera == null ? " (no main camera)" : "")); return false; }
 		Collider collider = target.GetComponentInChildren<Collider>();
 		Vector3 point = collider != null ? collider.bounds.center : target.transform.position;
 		// An item in an actor's inventory slot: the pointer enters the inventory bar (which opens it), then onto the item
-		// through the inventory camera; anything else, off the bar and through the main camera.
+		// through the inventory camera; anything else (or the item the shown close-up looks at), off the bar and through
+		// the shown camera.
 		Inventory_Manager inventory = UnityEngine.Object.FindObjectOfType<Inventory_Manager>();
 		Transform slot = target.transform.parent;
-		if (inventory != null && slot != null && slot.CompareTag("Slot_Actor")) {
+		Vector3 shown = camera.WorldToViewportPoint(point);
+		bool inView = shown.z > 0f && shown.x >= 0f && shown.x <= 1f && shown.y >= 0f && shown.y <= 1f;
+		if (inventory != null && slot != null && slot.CompareTag("Slot_Actor") && !inView) {
 			UIHost.Hover(slot.gameObject);
 			Wait(0.5f);
 			Input.SetMousePosition(inventory.cameraInventory.WorldToScreenPoint(point));
 		} else {
-			if (Inventory_Manager.currentCanvasType == PointerEventsController.CanvasType.Inventory) UIHost.Hover(null);
-			Input.SetMousePosition(Camera.main.WorldToScreenPoint(point));
+			UIHost.Hover(null);
+			Input.SetMousePosition(camera.WorldToScreenPoint(point));
 		}
 		Wait(Step);
 		return true;

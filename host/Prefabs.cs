@@ -47,6 +47,7 @@ public static partial class Scenes {
 		if (player != null) player.EditorStep = true;
 		try { editing.GetComponent<Content_Manager>().BuildAllGameStaticContent(false); }
 		finally { if (player != null) player.EditorStep = false; }
+		Scenes.ActorStateCatalog(editing.GetComponent<Animation_Manager>());
 		DefineVoiceLines();
 		GameObject asset = UnityEngine.Object.Instantiate(editing);
 		asset.name = "Content_Manager";
@@ -179,6 +180,7 @@ public static partial class Scenes {
 		inventory.UI_Top = At(canvas, "UI_Top").transform;
 		inventory.UI_Bottom = At(canvas, "UI_Bottom").transform;
 		inventory.inventoryPlayerAnimator = At<Animator>(canvas, "UI_Top");
+		inventory.inventoryPlayerAnimator.runtimeAnimatorController = InventoryAnimatorGraph();
 		inventory.inventoryButtonPlayerRectTransform = At<RectTransform>(canvas, "UI_Top/Button_Player");
 		inventory.inventoryButtonNPCRectTransform = At<RectTransform>(canvas, "UI_Bottom/Button_NPC");
 		inventory.inventoryPlayerArrow = At<Image>(canvas, "UI_Top/Arrow");
@@ -199,12 +201,38 @@ public static partial class Scenes {
 		inventory.cameraInventory.transform.localPosition = new Vector3(0f, -100f, 0f);
 		canvas.transform.localPosition = new Vector3(0f, -100f, 3.4f);
 		inventory.UI_Bottom.localPosition = new Vector3(0f, -1.4f, 0f);
+		// The floor of the stage under the bars: a close-up of an item shows it behind the item, and a click that misses
+		// the item lands there (as on the world behind it).
+		BoxCollider backdrop = At<BoxCollider>(root, "Inventory_Backdrop");
+		backdrop.transform.localPosition = new Vector3(0f, -102f, 3.4f);
+		backdrop.size = new Vector3(20f, 0.01f, 20f);
+		backdrop.gameObject.layer = 17;
 		foreach (Transform panel in new[] { inventory.UI_Top, inventory.UI_Bottom }) {
 			PointerEventsController pointer = panel.gameObject.AddComponent<PointerEventsController>();
 			pointer.thisCanvasType = PointerEventsController.CanvasType.Inventory;
 			pointer.thisCanvasTypeDetail = panel == inventory.UI_Top ? PointerEventsController.CanvasTypeDetail.InventoryPlayer : PointerEventsController.CanvasTypeDetail.InventoryNPC;
 		}
 	}
+
+	// The bar's controller as a plain state graph: "DoAnim"/"DoAnimImmediate" play the InventoryAnimation the parameter
+	// names; an open or close state leaves the player's bar button at the height its clip ends on (the transition that
+	// Inventory_Manager finishes when it reads that height).
+	static RuntimeAnimatorController InventoryAnimatorGraph() => new RuntimeAnimatorController {
+		name = "Inventory_AnimatorController", entryStates = new[] { "Base Layer.Close" },
+		transitions = (animator, layer) => {
+			if (layer != 0 || !(animator.GetBool("DoAnim") || animator.GetBool("DoAnimImmediate"))) return null;
+			animator.ResetTrigger("DoAnim");
+			animator.ResetTrigger("DoAnimImmediate");
+			return "Base Layer." + (InventoryAnimation)animator.GetInteger("InventoryAnimation");
+		},
+		onStateEnter = (animator, state, layer) => {
+			Inventory_Manager inventory = animator.GetComponentInParent<Inventory_Manager>();
+			RectTransform button = inventory.inventoryButtonPlayerRectTransform;
+			if (state.IsName("Base Layer.Highlight")) return;
+			float height = state.IsName("Base Layer.Close") ? inventory.topPanelCloseHeight : -inventory.topPanelOpenHeight;
+			button.anchoredPosition = new Vector2(button.anchoredPosition.x, height);
+		},
+	};
 
 	const int inventorySlots = 6;
 	static GameObject Slots(GameObject canvas, string path) {

@@ -69,8 +69,9 @@ public static partial class Scenes {
 			popUpManager.PopUps.Add(popUp);
 		}
 
-		// The wall clock of the menu.
+		// The wall clock of the menu, in the menu's set above the levels (away from the clicks in play).
 		GameObject clock = Go("MENU_CLOCK");
+		clock.transform.position = new Vector3(0f, 30f, 0f);
 		Clock_Manager clockManager = clock.AddComponent<Clock_Manager>();
 		clockManager.handMinutes = At(clock, "Hand_Minutes").transform;
 		clockManager.handSeconds = At(clock, "Hand_Seconds").transform;

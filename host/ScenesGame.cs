@@ -208,23 +208,62 @@ public static partial class Scenes {
 		if (controller == null || controller.transitions != null) return;
 		controller.entryStates = new[] { "Base Layer.Idle" };
 		controller.events = AnimEvents.Actor;
+		controller.motions = AnimEvents.Motion;
 		controller.transitions = (animator, layer) => {
 			if (layer != 0) return null;
 			if (animator.GetBool("doReturnToIdle")) { animator.ResetTrigger("doReturnToIdle"); return "Base Layer.Idle"; }
 			if (animator.GetBool("doAction") || animator.GetBool("doActionFast")) {
 				animator.ResetTrigger("doAction");
 				animator.ResetTrigger("doActionFast");
+				PlayerActions playerAction = (PlayerActions)animator.GetInteger("PlayerAction");
+				if (playerAction == PlayerActions.LookingAtTarget || playerAction == PlayerActions.AligningToTarget)
+					return "Base Layer.Locomotion.TurnOnSpot.TurnSpot_Left_" + TurnSpot(animator.GetFloat("turnDirection"));
+				if (playerAction == PlayerActions.OpeningContainer || playerAction == PlayerActions.ClosingContainer)
+					return "Base Layer.OpenContainer." + (playerAction == PlayerActions.OpeningContainer ? "Open_" : "Close_") + ContainerAnim(animator.GetInteger("containerID"));
 				string action = ((PlayerActionAnims)animator.GetInteger("PlayerActionAnim")).ToString();
 				return "Base Layer." + (action.StartsWith("TurnToWalk") ? "Locomotion." : "") + action;
 			}
 			AnimatorStateInfo state = animator.GetCurrentAnimatorStateInfo(0);
 			if (state.fullPathHash == idleHash || state.fullPathHash == walkHash || state.normalizedTime < 1f) return null;
+			foreach (string container in containerAnims.Values) {
+				if (state.IsName("Base Layer.OpenContainer.Idle_" + container)) return null;
+				if (state.IsName("Base Layer.OpenContainer.Open_" + container)) return "Base Layer.OpenContainer.Idle_" + container;
+			}
 			return state.IsName("Base Layer.Locomotion.TurnToWalk") ? "Base Layer.Locomotion.Walk.WalkRun" : "Base Layer.Idle";
 		};
 		controller.onStateEnter = (animator, state, layer) => {
 			AnimController actor = animator.GetComponentInParent<AnimController>();
 			if (actor != null) actor.GetOnStateEnter(state, layer);
 		};
+	}
+
+	// The container states by the "containerID" that Player_Interactions.SetContainerIDAnim sets: each opens, stays in its
+	// idle while the actor uses the container (Animation_Manager's OpenContainer idles) and closes.
+	static readonly Dictionary<int, string> containerAnims = new Dictionary<int, string> {
+		{ 0, "Default" }, { 10, "VentEntry" }, { 11, "VentBedroom" }, { 12, "VentBathroom" }, { 20, "Fridge" }, { 30, "Cabinet" }, { 40, "Toilet" }, { 50, "Drawer" } };
+
+	// A turn on the spot plays the turn closest to the "turnDirection" angle (a right turn is the left one mirrored).
+	static readonly int[] turnSpots = { 22, 45, 90, 135, 180 };
+
+	static int TurnSpot(float angle) {
+		int best = turnSpots[0];
+		foreach (int turn in turnSpots) if (Mathf.Abs(Mathf.Abs(angle) - turn) < Mathf.Abs(Mathf.Abs(angle) - best)) best = turn;
+		return best;
+	}
+
+	static string ContainerAnim(int containerID) => containerAnims.TryGetValue(containerID, out string name) ? name : "Default";
+
+	// The catalog the editor extracts from the controller into Animation_Manager.allAnimStates: each state of the graph
+	// above by its full path, with the exit time of its transition on (the end of its clip).
+	public static void ActorStateCatalog(Animation_Manager animationManager) {
+		var names = new List<string> { "Base Layer.Idle", "Base Layer.Locomotion.Walk.WalkRun" };
+		foreach (string action in Enum.GetNames(typeof(PlayerActionAnims)))
+			names.Add("Base Layer." + (action.StartsWith("TurnToWalk") ? "Locomotion." : "") + action);
+		foreach (string container in containerAnims.Values)
+			foreach (string step in new[] { "Open_", "Idle_", "Close_" }) names.Add("Base Layer.OpenContainer." + step + container);
+		foreach (int turn in turnSpots) names.Add("Base Layer.Locomotion.TurnOnSpot.TurnSpot_Left_" + turn);
+		foreach (string name in names)
+			animationManager.allAnimStates.Add(new Animation_Manager.AnimationStateCatalog { name = name, hash = Animator.StringToHash(name) });
 	}
 
 	static Player_Properties Actor(string name, string layer, Vector3 position) {
@@ -270,7 +309,7 @@ public static partial class Scenes {
 	// on the floor in front of them and a text snap center.
 	static Obj_Properties_Class Obj(string name, Transform parent, Vector3 position, OC objectClass, UT usable, ObjectID id) {
 		GameObject go = Make(name, parent, position, "Object", LayerMask.NameToLayer("DynamicObjs"));
-		Box(go, new Vector3(0.4f, 0.4f, 0.4f));
+		Box(go, objectClass == OC.PickUp ? new Vector3(0.15f, 0.15f, 0.15f) : new Vector3(0.4f, 0.4f, 0.4f)); // a pick-up fits in a hand
 		var obj = Add<Obj_Properties_Class>(go);
 		obj.objectClass = objectClass;
 		obj.usableType = usable;
@@ -307,7 +346,10 @@ public static partial class Scenes {
 			obj.containerProperties.objAnimator = go.AddComponent<Animator>();
 			Parts(obj.containerProperties, go.transform);
 			for (int i = 0; i < 4; i++) Make("Slot_" + i, go.transform, position + new Vector3(i * 0.1f - 0.15f, 0.2f, 0f), "Slot_Object");
-			if (objectClass == OC.Container) obj.basicProperties.staticPivotList.Add(Point("Pivot", go.transform, new Vector3(position.x, 0f, position.z + 0.6f)));
+			if (objectClass == OC.Container) {
+				obj.basicProperties.staticPivotList.Add(Point("Pivot", go.transform, new Vector3(position.x, 0f, position.z + 0.6f)));
+				obj.basicProperties.detailCam = SceneCamera("DetailCam", go.transform);
+			}
 		}
 		return obj;
 	}
@@ -367,14 +409,14 @@ public static partial class Scenes {
 		properties.handleExitIKLeftHand = Point("HandleExitIKLeft", door.transform, position);
 		properties.handleExitIKRightHand = Point("HandleExitIKRight", door.transform, position);
 		if (lockName != null) {
-			Obj_Properties_Class boltLock = Obj(lockName, parent, position + Vector3.up * 1.2f - across * 0.1f, OC.BoltLock, UT.None, ObjectID.BoltLock);
+			Obj_Properties_Class boltLock = Obj(lockName, parent, position + Vector3.up * 1.2f + across * 0.1f, OC.BoltLock, UT.None, ObjectID.BoltLock);
 			boltLock.boltLockProperties.parentDoorProperties = door;
 			Add<Obj_Anim_Interactions>(boltLock.boltLockProperties.objAnimator.gameObject);
 			GameObject mesh = boltLock.boltLockProperties.boltLockMesh;
 			mesh.AddComponent<Rigidbody>().isKinematic = true;
 			Box(mesh, new Vector3(0.1f, 0.05f, 0.05f));
 			Add<Obj_CollisionPointer>(mesh).parentObjProperties = boltLock;
-			boltLock.basicProperties.staticPivotList.Add(properties.triggerEntry);
+			boltLock.basicProperties.staticPivotList.Add(properties.triggerExit); // worked from inside
 			properties.doorLockObject = boltLock;
 		}
 		return door;
@@ -430,8 +472,8 @@ public static partial class Scenes {
 		var o = new Dictionary<string, object>();
 		Room(world, Loc.Exterior, new Vector3(-11.625f, 0f, 0f), new Vector3(5.25f, 0f, 6f)); // the landing by the building's wall, and the street behind it where the cop and the cop's wife stand (ToolsActors compares their rooms' connections)
 		Room(world, Loc.Elevator, new Vector3(-8f, 0f, 0f), new Vector3(2f, 0f, 2f));
-		o["hotspotOutside"] = Room(world, Loc.Outside, new Vector3(-4f, 0f, 0f), new Vector3(6f, 0f, 5f)); // deep enough for the plant vase's pivot
-		o["hotspotEntry"] = Room(world, Loc.Entry, new Vector3(0f, 0f, 0f), new Vector3(2f, 0f, 4f));
+		o["hotspotOutside"] = Room(world, Loc.Outside, new Vector3(-3f, 0f, 0f), new Vector3(8f, 0f, 5f)); // deep enough for the plant vase's pivot, up to the front door
+		o["hotspotEntry"] = Room(world, Loc.Entry, new Vector3(0f, 0f, -3.5f), new Vector3(2f, 0f, 2f)); // by the front door, off the way in (the camera's target outside)
 		Room(world, Loc.Kitchen, new Vector3(4f, 0f, 0f), new Vector3(6f, 0f, 6f));
 		o["hotspotBedroom"] = Room(world, Loc.Bedroom, new Vector3(4f, 0f, 6f), new Vector3(6f, 0f, 6f));
 		o["hotspotBathroom"] = Room(world, Loc.Bathroom, new Vector3(10f, 0f, 0f), new Vector3(6f, 0f, 6f));
@@ -441,7 +483,8 @@ public static partial class Scenes {
 		Box(Make("Wall_Building", world, new Vector3(-10f, 1.5f, 0f)), new Vector3(0.2f, 3f, 12f));
 		Ambience(world, id => !id.StartsWith("PS_Office"));
 		o["doorElevator"] = ElevatorDoor(world, new Vector3(-7f, 0f, 0f));
-		o["doorFront"] = Door("Door_Front", world, new Vector3(-1f, 0f, 0f), Loc.Kitchen, lockName: "Door_Front_BoltLock");
+		o["doorFront"] = Door("Door_Front", world, new Vector3(1f, 0f, 0f), Loc.Kitchen, lockName: "Door_Front_BoltLock");
+		((Obj_Properties_Class)o["doorFront"]).doorProperties.usesKey = true; // from outside it opens with its key (Use_Interactions)
 		o["doorBathroom"] = Door("Door_Bathroom", world, new Vector3(6.9f, 0f, 0f), Loc.Bathroom, lockName: "Door_Bathroom_BoltLock");
 		o["doorBedroom"] = Door("Door_Bedroom", world, new Vector3(4f, 0f, 3f), Loc.Bedroom, crossZ: true);
 		o["doorCloset"] = Door("Door_Closet", world, new Vector3(7.1f, 0f, 6f), Loc.Closet);
@@ -634,7 +677,7 @@ public static partial class Scenes {
 		if (n.Contains("bathroom")) return new Vector3(10f, 0f, 0f);
 		if (n.Contains("bedroom") || n.Contains("makelove")) return new Vector3(4f, 0f, 6f);
 		if (n.Contains("closet")) return new Vector3(10f, 0f, 6f);
-		if (n.Contains("houseentry")) return new Vector3(0f, 0f, 0f); // just inside the front door: a new loop starts there, at home (StoryPlayer ends the day on leaving)
+		if (n.Contains("houseentry")) return new Vector3(2f, 0f, 0f); // just inside the front door: a new loop starts there, at home (StoryPlayer ends the day on leaving)
 		if (n.Contains("frontdoor") || n.Contains("entry") || n.Contains("outside") || n.Contains("corridor")) return new Vector3(-2f, 0f, 0f);
 		if (n.Contains("cop")) return new Vector3(-12f, 0f, 0f); // the cop comes later, from outside the building (off the floors)
 		return new Vector3(4f, 0f, 0f);

@@ -20,7 +20,7 @@ public class MenuJobsTests {
 	public void J4_EscSkipsTheIntroAndTheMenuKeyPausesPlay() {
 		string data = BootTests.NewDataFolder();
 		string output = BootTests.Run(data, "wait 5\nkey Space\nwait 7.8\nkey Escape\nwait 0.1\nwait 2\n"
-			+ "ui Continue\nwait 3\nclick Door_Front\nkey Mouse1\nwait 8\nkey Mouse1\nwait 8\nkey Mouse1\nwait 1\nui Continue\nwait 1\n"
+			+ "ui Continue\nwait 3\nclick Floor_Outside\nkey Mouse1\nwait 8\nkey Mouse1\nwait 8\nkey Mouse1\nwait 1\nui Continue\nwait 1\n"
 			+ "pad Pause\nwait 0.5\npad Pause\nwait 1\n");
 
 		// Esc while the intro plays (it starts about 7 s after the key, after the logo, and runs 2 s here) stops it at once,
@@ -29,7 +29,7 @@ public class MenuJobsTests {
 		Assert.Contains("STOPPED 'intro_Default'", BootTests.AfterStep(output, "wait 0.1"));
 		Assert.Contains("menu: MainMenu [CONTINUE | SETTINGS | QUIT]", BootTests.AfterStep(output, "wait 0.1"));
 
-		// In play the right mouse button opens the menu (its sound) and pauses the world: the walk to the door, a few
+		// In play the right mouse button opens the menu (its sound) and pauses the world: the walk to the hall, a few
 		// seconds long, goes on only once the same button has closed the menu again. The menu's Continue closes it too.
 		string paused = BootTests.AfterStep(output, "wait 8"), resumed = BootTests.AfterStep(output, "wait 8", last: true);
 		Assert.Contains("sound: event:/Music/Menu/Menu_Open", paused);

@@ -1,24 +1,52 @@
 using System;
+using System.IO;
 using Xunit;
 
 // J10, J11, J14 in the apartment, each played from the program's start (the host, SceneLoad, the main menu, Continue)
 // with an input script of clicks, checked on what the game prints: the actions the actor runs to their end, the names the
 // hover shows, and the sound events the objects start.
 public class PlayJobsTests {
-	const string ToApartment = "wait 5\nkey Space\nwait 10\nui Continue\nwait 15\n";
-
-
+	public const string ToApartment = "wait 5\nkey Space\nwait 10\nui Continue\nwait 15\n";
+	// A new game's keys: the key box in the plant by the front door (its container opens, the box goes to the inventory
+	// and, used, gives the keys, which the player looks at and puts away), then the keys dragged onto the door.
+	public const string KeysOpenTheFrontDoor = "click PlantVase\nwait 8\nclick KeyBox\nwait 4\nclick KeyBox\nwait 12\n"
+		+ "click Inventory_Backdrop\nwait 5\ndrag HouseKeys Door_Front\nwait 15\n";
 
 	const string WalkEnds = "ACTION END: GoingTo -> AtIdle!";
 
 	[Fact]
+	public void J3_ANewGameFindsTheKeysOpensTheFrontDoorAndTheDayStarts() {
+		string data = BootTests.NewDataFolder();
+		string output = BootTests.Run(data, ToApartment + "click Floor_Outside\nwait 5\n" + KeysOpenTheFrontDoor + "wait 100\n");
+
+		// The plant opens as a container (the close-up camera) and the box is taken; used, it gives the keys.
+		Assert.Contains("OpeningContainer[32]", BootTests.AfterStep(output, "wait 8"));
+		Assert.Contains("camera: Camera_Secondary", BootTests.AfterStep(output, "wait 8"));
+		string box = BootTests.AfterStep(output, "wait 12");
+		Assert.Contains("ClosingContainer[33]", box);
+		Assert.Contains("text Text: The keys to our apartment.", box);
+
+		// The keys on the door: the key lock turns, the intro plays, and inside Aaron calls out; the wife's story starts.
+		string day = BootTests.AfterStep(output, "wait 15", last: true);
+		Assert.Contains("UsingKeyLock[71] - UseKeyDoorIntro", day);
+		Assert.Contains("STARTED 'apartment_Start'", day);
+		Assert.Contains("text Text: Honey, I'm home!", day);
+		Assert.Contains("SitDownCouchLeft", day);
+
+		// The world's clock runs from there: the far thunder of the storm at 100 s, and the save knows he got inside.
+		Assert.Contains("sound: event:/Sfx/Ambience/ThunderFar", BootTests.AfterStep(output, "wait 100"));
+		Assert.Contains("\"gotInsideApartment\": true", File.ReadAllText(Path.Combine(data, "savegame.json")));
+		Assert.DoesNotContain("exception: ", output);
+	}
+
+	[Fact]
 	public void J10_AClickOnTheFloorWalksThePlayerThereAndTheHoverNamesTheObject() {
 		string output = BootTests.Run(BootTests.NewDataFolder(), ToApartment
-			+ "click Floor_Outside\nwait 5.5\nclick Floor_Outside\nwait 3.5\nclick Floor_Elevator\nwait 6.5\n");
+			+ "click Floor_Outside\nwait 7\nclick Floor_Outside\nwait 3.5\nclick Floor_Elevator\nwait 7.5\n");
 
 		// From the elevator to the hall: the player opens the elevator's sliding door on the way and walks on until the
 		// agent arrives; the hover over the front door on the way shows its name and state.
-		string walk = BootTests.AfterStep(output, "wait 5.5");
+		string walk = BootTests.AfterStep(output, "wait 7");
 		Assert.Contains("CurrentAction: [GoToAction]", walk);
 		int door = walk.IndexOf("UsingDoor[53] - DoorSlideOpenIn");
 		Assert.True(door >= 0 && door < walk.LastIndexOf(WalkEnds), walk);
@@ -28,33 +56,42 @@ public class PlayJobsTests {
 		Assert.DoesNotContain("GoToAction", BootTests.AfterStep(output, "wait 3.5"));
 
 		// And back into the elevator: another walk that ends.
-		Assert.Contains(WalkEnds, BootTests.AfterStep(output, "wait 6.5"));
+		Assert.Contains(WalkEnds, BootTests.AfterStep(output, "wait 7.5"));
 		Assert.DoesNotContain("exception: ", output);
 	}
 
 	[Fact]
 	public void J11_TheLockedDoorTheBoltLockTheDoorTheLightSwitchAndTheRadio() {
 		string output = BootTests.Run(BootTests.NewDataFolder(), ToApartment
-			+ "click Floor_Outside\nwait 5\nclick Door_Front\nwait 6\nclick Door_Front_BoltLock\nwait 5\nclick Door_Front\nwait 6\n"
+			+ "click Floor_Outside\nwait 5\nclick Door_Front\nwait 6\n" + KeysOpenTheFrontDoor
+			+ "click Door_Front_BoltLock\nwait 5\nclick Door_Front_BoltLock\nwait 4.5\nclick Door_Front\nwait 6.5\n"
 			+ "click Switch_LivingRoom\nwait 6\nclick Switch_LivingRoom\nwait 5.5\nclick Radio\nwait 7\n");
 
-		// The front door is locked: the player tries the handle, it rattles (the door's sound event) and stays shut.
+		// The front door is locked: the player tries the handle, it rattles (the door's sound event) and stays shut, and
+		// Aaron wonders where his keys are.
 		string locked = BootTests.AfterStep(output, "wait 6");
 		Assert.Contains("UsingDoor[53] - DoorLockedOut", locked);
 		Assert.Contains("sound: event:/Sfx/Objects/Door/Door\n", locked);
-		Assert.DoesNotContain("DoorOpenIn", locked);
+		Assert.Contains("where are my keys?", locked);
+		Assert.DoesNotContain("DoorOpenOut", locked);
 
-		// The lock opens (its sound), and the hover no longer calls it locked.
-		string boltLock = BootTests.AfterStep(output, "wait 5", last: true);
-		Assert.Contains("UsingBoltLock[54] - BoltLockOpen", boltLock);
-		Assert.Contains("sound: event:/Sfx/Objects/BoltLock/BoltLock", boltLock);
-		Assert.Contains("text ObjectName_Text: BOLT LOCK \n", boltLock);
-		Assert.Contains("text ObjectName_Text: DOOR FRONT \n", output);
+		// The keys turn the key lock from outside (its sound), and he is in.
+		string keyLock = BootTests.AfterStep(output, "wait 15", last: true);
+		Assert.Contains("UsingKeyLock[71] - UseKeyDoorIntro", keyLock);
+		Assert.Contains("sound: event:/Sfx/Objects/BoltLock/BoltLock", keyLock);
+
+		// Inside, the bolt lock: it locks (the hover says so), and unlocks again.
+		string bolted = BootTests.AfterStep(output, "wait 5", last: true);
+		Assert.Contains("UsingBoltLock[54] - DoorLockClose", bolted);
+		Assert.Contains("text ObjectName_Text: BOLT LOCK (DOOR LOCKED)", bolted);
+		string unbolted = BootTests.AfterStep(output, "wait 4.5");
+		Assert.Contains("UsingBoltLock[54] - DoorLockOpen", unbolted);
+		Assert.Contains("sound: event:/Sfx/Objects/BoltLock/BoltLock", unbolted);
+		Assert.Contains("text ObjectName_Text: BOLT LOCK \n", unbolted);
 
 		// Now the door opens: the opening animation and the door's sounds (the handle, the swing).
-		string opened = output.Substring(output.IndexOf("> click Door_Front\n", output.IndexOf("> click Door_Front_BoltLock")));
-		opened = BootTests.AfterStep(opened, "wait 6");
-		Assert.Contains("UsingDoor[53] - DoorOpenIn", opened);
+		string opened = BootTests.AfterStep(output, "wait 6.5");
+		Assert.Contains("UsingDoor[53] - DoorOpenOut", opened);
 		Assert.True(BootTests.Count(opened, "sound: event:/Sfx/Objects/Door/Door\n") >= 2, opened);
 
 		// Inside, the light switch: the player walks to it and flips it (the switch's sound event).
@@ -76,11 +113,11 @@ public class PlayJobsTests {
 	[Fact]
 	public void J14_ThePlayerSitsStandsUpSitsElsewhereAndRefusesANonsenseClick() {
 		string output = BootTests.Run(BootTests.NewDataFolder(), ToApartment
-			+ "click Floor_Outside\nwait 5\nclick Door_Front_BoltLock\nwait 5\nclick Door_Front\nwait 6\n"
-			+ "click Chair_Sarah\nwait 8\nclick Chair_Aaron\nwait 9.5\nclick Chair_Aaron\nwait 8\n");
+			+ "click Floor_Outside\nwait 5\n" + KeysOpenTheFrontDoor
+			+ "click Chair_Sarah\nwait 8.5\nclick Chair_Aaron\nwait 9.5\nclick Chair_Aaron\nwait 8\n");
 
 		// A chair: the player walks to it and sits down; the sitting action runs to its end.
-		string sit = BootTests.AfterStep(output, "wait 8");
+		string sit = BootTests.AfterStep(output, "wait 8.5");
 		Assert.Contains("SittingDown[7] - SitDownChair", sit);
 		Assert.Contains("PlayerState: SittingDown[3] / PlayerStateDetail: SittingDownChair", sit);
 		Assert.Contains("ACTION END: SittingDown -> AtIdle!", sit);

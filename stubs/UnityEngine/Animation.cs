@@ -42,6 +42,9 @@ namespace UnityEngine
 		/// <summary>The animation events of a state's clip, by the state's full path: each at its normalized time calls the
 		/// function by name, with its int parameter, on the scripts beside the Animator (null or empty: none).</summary>
 		public Func<string, AnimationEvent[]> events;
+		/// <summary>The root motion of a state's clip, by the state's full path: how far the root moves, in its own space,
+		/// over the whole clip (null or zero: in place).</summary>
+		public Func<string, Vector3> motions;
 
 		internal AnimationClip FindClip(int shortNameHash)
 		{
@@ -334,8 +337,9 @@ namespace UnityEngine
 			return null;
 		}
 
-		// No root motion: the clips move nothing, so the root keeps its own place and rotation.
-		public Vector3 deltaPosition { get { return Vector3.zero; } }
+		// Root motion: the base layer's state moves the root by its clip's motion as its time passes (no turns).
+		Vector3 m_DeltaPosition;
+		public Vector3 deltaPosition { get { return m_DeltaPosition; } }
 		public Quaternion deltaRotation { get { return Quaternion.identity; } }
 		public Vector3 rootPosition { get { return transform.position; } set { transform.position = value; } }
 		public Quaternion rootRotation { get { return transform.rotation; } set { transform.rotation = value; } }
@@ -365,6 +369,16 @@ namespace UnityEngine
 				if (at > state.time || (at >= 1f && !IsLoop(state))) continue;
 				RaiseEvent(e);
 			}
+		}
+
+		Vector3 RootMotion(StateRef state, float before)
+		{
+			if (m_Controller == null || m_Controller.motions == null) return Vector3.zero;
+			string name;
+			lock (s_Names) s_Names.TryGetValue(state.full, out name);
+			if (name == null) return Vector3.zero;
+			float done = IsLoop(state) ? state.time - before : Mathf.Clamp01(state.time) - Mathf.Clamp01(before);
+			return transform.rotation * (m_Controller.motions(name) * done);
 		}
 
 		bool IsLoop(StateRef state)
@@ -399,7 +413,9 @@ namespace UnityEngine
 			foreach (int index in new List<int>(R.layers.Keys))
 			{
 				Layer layer = R.layers[index];
+				float before = layer.current.time;
 				Advance(layer.current, dt * multiplier / LengthOf(layer.current));
+				if (index == 0) m_DeltaPosition = RootMotion(layer.current, before);
 				if (layer.next != null)
 				{
 					Advance(layer.next, dt * multiplier / LengthOf(layer.next));
