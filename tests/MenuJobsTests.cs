@@ -133,14 +133,21 @@ public class MenuJobsTests {
 	}
 
 	[Fact]
-	public void J8_ThePadDisconnectPopUpAndNoLowFrameratePopUpInTheMenu() {
+	public void J8_ThePadDisconnectPopUpAndTheLowFrameratePopUpOnceInTheHallway() {
 		string data = BootTests.NewDataFolder();
 		string output = BootTests.Run(data, ToMenu + "lag 8 10\n"
-			+ "connect Xbox\nconnect PlayStation\ndisconnect\ndisconnect\nwait 1\nconnect Switch\nwait 1\ndisconnect\nui ButtonA\nwait 1\n");
+			+ "connect Xbox\nconnect PlayStation\ndisconnect\ndisconnect\nwait 1\nconnect Switch\nwait 1\ndisconnect\nui ButtonA\nwait 1\n"
+			+ "ui Continue\nwait 15\nlag 8 10\nui ButtonA\nwait 1\nlag 8 10\n");
 
-		// Low framerate is only looked for in the tutorial hallway: 10 s at 8 fps in the menu show nothing.
-		Assert.DoesNotContain("pop-up: PopUp_LowFramerate", output);
-		Assert.False(Prefs(data).GetProperty("hasShownLowFpsPopup").GetBoolean());
+		// Low framerate is only looked for in the tutorial hallway: 10 s at 8 fps in the menu show nothing; in the hallway
+		// the pop-up shows, once, and the preferences remember it.
+		string[] lags = output.Split("\n> lag 8 10\n").Skip(1).ToArray();
+		Assert.DoesNotContain("pop-up: PopUp_LowFramerate", lags[0]);
+		Assert.Contains("sound: event:/Sfx/Music/Stings/World_Apartment_TutorialArea", BootTests.AfterStep(output, "wait 15"));
+		Assert.Contains("pop-up: PopUp_LowFramerate [Continue]", lags[1]);
+		Assert.Contains("text Title: Low framerate detected", lags[1]);
+		Assert.DoesNotContain("pop-up: PopUp_LowFramerate", lags[2]);
+		Assert.True(Prefs(data).GetProperty("hasShownLowFpsPopup").GetBoolean());
 		// A pad unplugged while another is left: no pop-up; the last one: the pop-up; a pad plugged in, or Continue, closes it.
 		Assert.Equal(3, BootTests.Count(output, "\n> disconnect\n"));
 		string[] disconnects = output.Split("\n> disconnect\n").Skip(1).ToArray();

@@ -268,6 +268,10 @@ public class World_Interactions : MonoBehaviour
 		foreach (Obj_Properties_Class worldObject in manager.allObjectsList)
 			worldObject.ActivateObject();
 
+		// The first day starts in the elevator, in the hall's tutorial (Story_Player's ElevatorStartStory).
+		if (ToolsScenes.activeSceneType == SceneType.Apartment && !Manager.currentSaveGame.gotInsideApartment)
+			manager.storyPlayer.startElevatorStory.state = true;
+
 		foreach (ActorContent actorContent in manager.knowledgeManager.allActorsContent)
 		{
 			if (actorContent.actor == Manager.Actors.World)
