@@ -673,7 +673,7 @@ public static partial class Scenes {
 	static Vector3 WaypointPosition(string name) {
 		string n = name.ToLowerInvariant();
 		if (n.Contains("elevatorstartcop")) return new Vector3(-12f, 0f, 0f);
-		if (n.Contains("elevator")) return new Vector3(-8f, 0f, n.Contains("outside") ? 1.5f : 0f);
+		if (n.Contains("elevator")) return n.Contains("outside") ? new Vector3(-6f, 0f, 1.5f) : new Vector3(-8f, 0f, 0f); // outside: in the hall
 		if (n.Contains("bathroom")) return new Vector3(10f, 0f, 0f);
 		if (n.Contains("bedroom") || n.Contains("makelove")) return new Vector3(4f, 0f, 6f);
 		if (n.Contains("closet")) return new Vector3(10f, 0f, 6f);

@@ -94,6 +94,9 @@ public class StoryJobsTests : IClassFixture<StoryRuns> {
 		Assert.Contains("COP [TRIGGER] - IdleStory: IdleTask(0|1) [None] - timeToEnterHouse is valid(TRUE). Starting Story: ExitElevatorStory", day1);
 		Assert.Contains("GetKnowledge(COP): copLeftElevator", day1);
 		Assert.Contains("COP [NARRATIVE] - ExitElevatorStory: ExitElevator(1|3) [None] - Starting Task WalkToFrontDoor().", day1);
+		// He gets there: the walk from the elevator through the hall ends, and the task with it.
+		Assert.Contains("End of Task WalkToFrontDoor()", day1);
+		Assert.DoesNotContain("Repeating the same action", runs.Day.Output);
 	}
 
 	[Fact] // office run
