@@ -485,6 +485,11 @@ public static partial class Scenes {
 		o["doorElevator"] = ElevatorDoor(world, new Vector3(-7f, 0f, 0f));
 		o["doorFront"] = Door("Door_Front", world, new Vector3(1f, 0f, 0f), Loc.Kitchen, lockName: "Door_Front_BoltLock");
 		((Obj_Properties_Class)o["doorFront"]).doorProperties.usesKey = true; // from outside it opens with its key (Use_Interactions)
+		// The front door's peephole, looked through from inside.
+		Obj_Properties_Class peephole = Obj("Peephole", world, new Vector3(1.1f, 1.6f, 0.3f), OC.Static, UT.Peephole, ObjectID.Peephole);
+		peephole.peepHoleProperties.parentDoorObject = (Obj_Properties_Class)o["doorFront"];
+		Parts(peephole.peepHoleProperties, peephole.transform);
+		peephole.basicProperties.detailCam = SceneCamera("DetailCam", peephole.transform);
 		o["doorBathroom"] = Door("Door_Bathroom", world, new Vector3(6.9f, 0f, 0f), Loc.Bathroom, lockName: "Door_Bathroom_BoltLock");
 		o["doorBedroom"] = Door("Door_Bedroom", world, new Vector3(4f, 0f, 3f), Loc.Bedroom, crossZ: true);
 		o["doorCloset"] = Door("Door_Closet", world, new Vector3(7.1f, 0f, 6f), Loc.Closet);

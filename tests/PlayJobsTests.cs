@@ -61,10 +61,11 @@ public class PlayJobsTests {
 	}
 
 	[Fact]
-	public void J11_TheLockedDoorTheBoltLockTheDoorTheLightSwitchAndTheRadio() {
+	public void J11_TheLockedDoorTheKeysTheBoltLockTheDoorTheLightSwitchTheRadioAndThePeephole() {
 		string output = BootTests.Run(BootTests.NewDataFolder(), ToApartment
 			+ "click Floor_Outside\nwait 5\nclick Door_Front\nwait 6\n" + KeysOpenTheFrontDoor
-			+ "click Door_Front_BoltLock\nwait 5\nclick Door_Front_BoltLock\nwait 4.5\nclick Door_Front\nwait 6.5\n"
+			+ "click Door_Front_BoltLock\nwait 5\nclick Door_Front_BoltLock\nwait 4.5\nclick Peephole\nwait 8.2\nclick Peephole\nwait 5.2\n"
+			+ "click Door_Front\nwait 6.5\n"
 			+ "click Switch_LivingRoom\nwait 6\nclick Switch_LivingRoom\nwait 5.5\nclick Radio\nwait 7\n");
 
 		// The front door is locked: the player tries the handle, it rattles (the door's sound event) and stays shut, and
@@ -108,6 +109,10 @@ public class PlayJobsTests {
 		string radio = BootTests.AfterStep(output, "wait 7");
 		Assert.Contains("GenericAction[62] - UseRadio", radio);
 		Assert.Contains("sound: event:/Sfx/Objects/Static/Radio", radio);
+
+		// The peephole: the player looks through it (the close-up camera), and a click on it again looks away.
+		Assert.Contains("camera: Camera_Secondary", BootTests.AfterStep(output, "wait 8.2"));
+		Assert.Contains("camera: Camera_Main", BootTests.AfterStep(output, "wait 5.2"));
 	}
 
 	[Fact]
