@@ -472,8 +472,8 @@ public static partial class Scenes {
 		var o = new Dictionary<string, object>();
 		Room(world, Loc.Exterior, new Vector3(-11.625f, 0f, 0f), new Vector3(5.25f, 0f, 6f)); // the landing by the building's wall, and the street behind it where the cop and the cop's wife stand (ToolsActors compares their rooms' connections)
 		Room(world, Loc.Elevator, new Vector3(-8f, 0f, 0f), new Vector3(2f, 0f, 2f));
-		o["hotspotOutside"] = Room(world, Loc.Outside, new Vector3(-3f, 0f, 0f), new Vector3(8f, 0f, 5f)); // deep enough for the plant vase's pivot, up to the front door
-		o["hotspotEntry"] = Room(world, Loc.Entry, new Vector3(0f, 0f, -3.5f), new Vector3(2f, 0f, 2f)); // by the front door, off the way in (the camera's target outside)
+		o["hotspotOutside"] = Room(world, Loc.Outside, new Vector3(-3f, 0f, 0f), new Vector3(8f, 0f, 6f)); // deep enough for the pivots of the plant vase and the neighbours' doors, up to the front door
+		o["hotspotEntry"] = Room(world, Loc.Entry, new Vector3(0f, 0f, -4.5f), new Vector3(2f, 0f, 2f)); // by the front door, off the way in (the camera's target outside)
 		Room(world, Loc.Kitchen, new Vector3(4f, 0f, 0f), new Vector3(6f, 0f, 6f));
 		o["hotspotBedroom"] = Room(world, Loc.Bedroom, new Vector3(4f, 0f, 6f), new Vector3(6f, 0f, 6f));
 		o["hotspotBathroom"] = Room(world, Loc.Bathroom, new Vector3(10f, 0f, 0f), new Vector3(6f, 0f, 6f));

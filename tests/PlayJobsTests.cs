@@ -9,15 +9,18 @@ public class PlayJobsTests {
 	public const string ToApartment = "wait 5\nkey Space\nwait 10\nui Continue\nwait 15\n";
 	// A new game's keys: the key box in the plant by the front door (its container opens, the box goes to the inventory
 	// and, used, gives the keys, which the player looks at and puts away), then the keys dragged onto the door.
-	public const string KeysOpenTheFrontDoor = "click PlantVase\nwait 8\nclick KeyBox\nwait 4\nclick KeyBox\nwait 12\n"
-		+ "click Inventory_Backdrop\nwait 5\ndrag HouseKeys Door_Front\nwait 15\n";
+	public const string KeysFromThePlant = "click PlantVase\nwait 8\nclick KeyBox\nwait 4\nclick KeyBox\nwait 12\nclick Inventory_Backdrop\nwait 5\n";
+	public const string KeysOpenTheFrontDoor = KeysFromThePlant + "drag HouseKeys Door_Front\nwait 15\n";
 
 	const string WalkEnds = "ACTION END: GoingTo -> AtIdle!";
 
+	// J3, the new game into play, and J12 on its way: an item taken into the inventory, used, looked at (Aaron's line), and
+	// used on an object: one it doesn't fit, then the one it opens.
 	[Fact]
-	public void J3_ANewGameFindsTheKeysOpensTheFrontDoorAndTheDayStarts() {
+	public void J3_J12_ANewGameFindsTheKeysOpensTheFrontDoorAndTheDayStarts() {
 		string data = BootTests.NewDataFolder();
-		string output = BootTests.Run(data, ToApartment + "click Floor_Outside\nwait 5\n" + KeysOpenTheFrontDoor + "wait 100\n");
+		string output = BootTests.Run(data, ToApartment + "click Floor_Outside\nwait 5\n" + KeysFromThePlant
+			+ "drag HouseKeys Door_NeighborLeft\nwait 10\ndrag HouseKeys Door_Front\nwait 15\nwait 100\n");
 
 		// The plant opens as a container (the close-up camera) and the box is taken; used, it gives the keys.
 		Assert.Contains("OpeningContainer[32]", BootTests.AfterStep(output, "wait 8"));
@@ -26,7 +29,12 @@ public class PlayJobsTests {
 		Assert.Contains("ClosingContainer[33]", box);
 		Assert.Contains("text Text: The keys to our apartment.", box);
 
-		// The keys on the door: the key lock turns, the intro plays, and inside Aaron calls out; the wife's story starts.
+		// The keys on the neighbours' door: they don't fit, Aaron says so.
+		string neighbour = BootTests.AfterStep(output, "wait 10", last: true);
+		Assert.Contains("text Text: Our keys. They only open our door.", neighbour);
+		Assert.DoesNotContain("UsingKeyLock", neighbour);
+
+		// The keys on the front door: the key lock turns, the intro plays, and inside Aaron calls out; the wife's story starts.
 		string day = BootTests.AfterStep(output, "wait 15", last: true);
 		Assert.Contains("UsingKeyLock[71] - UseKeyDoorIntro", day);
 		Assert.Contains("STARTED 'apartment_Start'", day);
