@@ -126,7 +126,7 @@ public static partial class Scenes {
 	}
 
 	// The rooms each room opens onto (ToolsActors.GetConnectionDoor looks for a room two have in common): the elevator and
-	// the hall, the hall and the entry with the kitchen and living room behind the front door, which open onto the
+	// the hall, the hall with the entry by the front door, and behind it the kitchen and living room, which open onto the
 	// bedroom, the bathroom and the closet.
 	static Loc[] Connected(Loc location) => location switch {
 		Loc.Elevator => new[] { Loc.Outside },
