@@ -5,6 +5,7 @@
 // elevator, and the interactive objects with their Obj_Properties_Class. Art is a blank placeholder.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.AI;
@@ -219,16 +220,13 @@ public static partial class Scenes {
 				if (playerAction == PlayerActions.LookingAtTarget || playerAction == PlayerActions.AligningToTarget)
 					return "Base Layer.Locomotion.TurnOnSpot.TurnSpot_Left_" + TurnSpot(animator.GetFloat("turnDirection"));
 				if (playerAction == PlayerActions.OpeningContainer || playerAction == PlayerActions.ClosingContainer)
-					return "Base Layer.OpenContainer." + (playerAction == PlayerActions.OpeningContainer ? "Open_" : "Close_") + ContainerAnim(animator.GetInteger("containerID"));
-				string action = ((PlayerActionAnims)animator.GetInteger("PlayerActionAnim")).ToString();
-				return "Base Layer." + (action.StartsWith("TurnToWalk") ? "Locomotion." : "") + action;
+					return ContainerState(playerAction == PlayerActions.OpeningContainer ? "Open_" : "Close_", ContainerAnim(animator.GetInteger("containerID")));
+				return ActionState(((PlayerActionAnims)animator.GetInteger("PlayerActionAnim")).ToString());
 			}
 			AnimatorStateInfo state = animator.GetCurrentAnimatorStateInfo(0);
 			if (state.fullPathHash == idleHash || state.fullPathHash == walkHash || state.normalizedTime < 1f) return null;
-			foreach (string container in containerAnims.Values) {
-				if (state.IsName("Base Layer.OpenContainer.Idle_" + container)) return null;
-				if (state.IsName("Base Layer.OpenContainer.Open_" + container)) return "Base Layer.OpenContainer.Idle_" + container;
-			}
+			if (containerIdles.Contains(state.fullPathHash)) return null;
+			if (containerIdleAfterOpen.TryGetValue(state.fullPathHash, out string idle)) return idle;
 			return state.IsName("Base Layer.Locomotion.TurnToWalk") ? "Base Layer.Locomotion.Walk.WalkRun" : "Base Layer.Idle";
 		};
 		controller.onStateEnter = (animator, state, layer) => {
@@ -252,15 +250,22 @@ public static partial class Scenes {
 	}
 
 	static string ContainerAnim(int containerID) => containerAnims.TryGetValue(containerID, out string name) ? name : "Default";
+	static string ContainerState(string step, string container) => "Base Layer.OpenContainer." + step + container;
+	// An opened container's idle, by the hash of its opening state; the idles the actor stays in.
+	static readonly Dictionary<int, string> containerIdleAfterOpen = containerAnims.Values.ToDictionary(
+		container => Animator.StringToHash(ContainerState("Open_", container)), container => ContainerState("Idle_", container));
+	static readonly HashSet<int> containerIdles = new HashSet<int>(containerAnims.Values.Select(container => Animator.StringToHash(ContainerState("Idle_", container))));
+
+	// The state an action animation plays (the turns into a walk are in the locomotion machine).
+	static string ActionState(string action) => "Base Layer." + (action.StartsWith("TurnToWalk") ? "Locomotion." : "") + action;
 
 	// The catalog the editor extracts from the controller into Animation_Manager.allAnimStates: each state of the graph
 	// above by its full path, with the exit time of its transition on (the end of its clip).
 	public static void ActorStateCatalog(Animation_Manager animationManager) {
 		var names = new List<string> { "Base Layer.Idle", "Base Layer.Locomotion.Walk.WalkRun" };
-		foreach (string action in Enum.GetNames(typeof(PlayerActionAnims)))
-			names.Add("Base Layer." + (action.StartsWith("TurnToWalk") ? "Locomotion." : "") + action);
+		foreach (string action in Enum.GetNames(typeof(PlayerActionAnims))) names.Add(ActionState(action));
 		foreach (string container in containerAnims.Values)
-			foreach (string step in new[] { "Open_", "Idle_", "Close_" }) names.Add("Base Layer.OpenContainer." + step + container);
+			foreach (string step in new[] { "Open_", "Idle_", "Close_" }) names.Add(ContainerState(step, container));
 		foreach (int turn in turnSpots) names.Add("Base Layer.Locomotion.TurnOnSpot.TurnSpot_Left_" + turn);
 		foreach (string name in names)
 			animationManager.allAnimStates.Add(new Animation_Manager.AnimationStateCatalog { name = name, hash = Animator.StringToHash(name) });

@@ -160,10 +160,15 @@ namespace UnityEngine
 			return hash;
 		}
 
+		/// <summary>The full path a hash was made from (null: never seen).</summary>
+		static string NameOf(int hash)
+		{
+			lock (s_Names) return s_Names.TryGetValue(hash, out string name) ? name : null;
+		}
+
 		StateRef Resolve(int hash, int layer)
 		{
-			string name;
-			lock (s_Names) s_Names.TryGetValue(hash, out name);
+			string name = NameOf(hash);
 			if (name == null) return new StateRef { full = hash, shortName = hash };
 			return Resolve(name, layer);
 		}
@@ -357,8 +362,7 @@ namespace UnityEngine
 			if (state.time <= from) return;
 			state.raised = state.time;
 			if (m_Controller == null || m_Controller.events == null || step <= 0f) return;
-			string name;
-			lock (s_Names) s_Names.TryGetValue(state.full, out name);
+			string name = NameOf(state.full);
 			if (name == null) return;
 			AnimationEvent[] clipEvents = m_Controller.events(name);
 			if (clipEvents == null) return;
@@ -374,8 +378,7 @@ namespace UnityEngine
 		Vector3 RootMotion(StateRef state, float before)
 		{
 			if (m_Controller == null || m_Controller.motions == null) return Vector3.zero;
-			string name;
-			lock (s_Names) s_Names.TryGetValue(state.full, out name);
+			string name = NameOf(state.full);
 			if (name == null) return Vector3.zero;
 			float done = IsLoop(state) ? state.time - before : Mathf.Clamp01(state.time) - Mathf.Clamp01(before);
 			return transform.rotation * (m_Controller.motions(name) * done);
