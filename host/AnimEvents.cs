@@ -1,8 +1,9 @@
 // The animation events of the placeholder clips, as the clip assets held them, in their plainest form: the Animator
 // stand-in asks its controller's `events` for those of the state it plays and raises each as the state's normalized
 // time passes it. The actors' clips call TriggerAnimEvent(state) on the model (Anim_Interactions hands it to the
-// actor's Player_Interactions); the doors' clips call PlayObjectAudioEvent(track) (Obj_Anim_Interactions). The few
-// clips that move the actor's root give that motion.
+// actor's Player_Interactions), and the pick-up and drop clips move the object as the hand reaches it; the doors'
+// clips call PlayObjectAudioEvent(track) (Obj_Anim_Interactions). The few clips that move the actor's root give that
+// motion.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -13,6 +14,8 @@ public static class AnimEvents {
 		foreach ((float time, int state) in events) list.Add(new AnimationEvent(time, "TriggerAnimEvent", state));
 		return list.ToArray();
 	}
+
+	static AnimationEvent[] Hand(string reached) => new[] { new AnimationEvent(0.5f, "TriggerAnimEvent", 0), new AnimationEvent(0.5f, reached) };
 
 	// The actor's action clips, by the name of the state (the PlayerActionAnims value): the first rule whose part the name
 	// holds gives its events; the walk cycle, turns, stops and idles have none; any other action clip raises state 0 at
@@ -35,6 +38,9 @@ public static class AnimEvents {
 		("UseKeyDoorIntro", Trigger((0.3f, 0), (0.95f, 0))),
 		("UseKeyDoor", Trigger((0.5f, 0))),
 		("Door", null),
+		// A pick-up or a drop: the hand reaches the object or the place at the clip's middle.
+		(".PickUp", Hand("PickUpObjectAnimEvent")),
+		(".Drop", Hand("DropObjectAnimEvent")),
 	};
 	static readonly AnimationEvent[] actorDefault = Trigger((0.5f, 0));
 	static readonly Dictionary<string, AnimationEvent[]> actorCache = new Dictionary<string, AnimationEvent[]>();

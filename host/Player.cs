@@ -357,6 +357,7 @@ public class Player {
 		Vector3 shown = camera.WorldToViewportPoint(point);
 		bool inView = shown.z > 0f && shown.x >= 0f && shown.x <= 1f && shown.y >= 0f && shown.y <= 1f;
 		if (inventory != null && slot != null && slot.CompareTag("Slot_Actor") && !inView) {
+			UIHost.Hover(null); // the pointer comes onto the bar afresh, as a hand moving the mouse to it
 			UIHost.Hover(slot.gameObject);
 			Wait(0.5f);
 			Input.SetMousePosition(inventory.cameraInventory.WorldToScreenPoint(point));

@@ -207,10 +207,11 @@ public static partial class Scenes {
 
 	static void ActorAnimatorGraph(RuntimeAnimatorController controller) {
 		if (controller == null || controller.transitions != null) return;
-		controller.entryStates = new[] { "Base Layer.Idle" };
+		controller.entryStates = new[] { "Base Layer.Idle", torsoIdle };
 		controller.events = AnimEvents.Actor;
 		controller.motions = AnimEvents.Motion;
 		controller.transitions = (animator, layer) => {
+			if (layer == (int)AnimLayer.TorsoLayer) return TorsoTransition(animator);
 			if (layer != 0) return null;
 			if (animator.GetBool("doReturnToIdle")) { animator.ResetTrigger("doReturnToIdle"); return "Base Layer.Idle"; }
 			if (animator.GetBool("doAction") || animator.GetBool("doActionFast")) {
@@ -233,6 +234,20 @@ public static partial class Scenes {
 			AnimController actor = animator.GetComponentInParent<AnimController>();
 			if (actor != null) actor.GetOnStateEnter(state, layer);
 		};
+	}
+
+	// The torso layer, over the body's: "doActionTorso" plays the action (a reaction) on the upper body, which returns to
+	// the torso's idle when its clip ends or on "doReturnToIdleTorso".
+	const string torsoIdle = "TorsoLayer.Idle";
+
+	static string TorsoTransition(Animator animator) {
+		if (animator.GetBool("doReturnToIdleTorso")) { animator.ResetTrigger("doReturnToIdleTorso"); return torsoIdle; }
+		if (animator.GetBool("doActionTorso")) {
+			animator.ResetTrigger("doActionTorso");
+			return "TorsoLayer." + (PlayerActionAnims)animator.GetInteger("PlayerActionAnim");
+		}
+		AnimatorStateInfo state = animator.GetCurrentAnimatorStateInfo((int)AnimLayer.TorsoLayer);
+		return state.IsName(torsoIdle) || state.normalizedTime < 1f ? null : torsoIdle;
 	}
 
 	// The container states by the "containerID" that Player_Interactions.SetContainerIDAnim sets: each opens, stays in its
@@ -262,8 +277,8 @@ public static partial class Scenes {
 	// The catalog the editor extracts from the controller into Animation_Manager.allAnimStates: each state of the graph
 	// above by its full path, with the exit time of its transition on (the end of its clip).
 	public static void ActorStateCatalog(Animation_Manager animationManager) {
-		var names = new List<string> { "Base Layer.Idle", "Base Layer.Locomotion.Walk.WalkRun" };
-		foreach (string action in Enum.GetNames(typeof(PlayerActionAnims))) names.Add(ActionState(action));
+		var names = new List<string> { "Base Layer.Idle", "Base Layer.Locomotion.Walk.WalkRun", torsoIdle };
+		foreach (string action in Enum.GetNames(typeof(PlayerActionAnims))) names.AddRange(new[] { ActionState(action), "TorsoLayer." + action });
 		foreach (string container in containerAnims.Values)
 			foreach (string step in new[] { "Open_", "Idle_", "Close_" }) names.Add(ContainerState(step, container));
 		foreach (int turn in turnSpots) names.Add("Base Layer.Locomotion.TurnOnSpot.TurnSpot_Left_" + turn);
@@ -564,6 +579,8 @@ public static partial class Scenes {
 		o["objPlantVase"] = Obj("PlantVase", world, new Vector3(-2f, 0.3f, 1.5f), OC.Container, UT.None, ObjectID.Plant);
 		o["objRadio"] = Obj("Radio", world, new Vector3(2.5f, 1f, -2.5f), OC.Static, UT.Audio, ObjectID.Radio);
 		o["objDrawerDropSurface"] = Obj("Drawer_DropSurface", world, new Vector3(2f, 0.8f, 8f), OC.DropSurface, UT.None, ObjectID.DropSurface);
+		foreach ((string surface, TextLineID name) in new[] { ("objKitchenTable", TextLineID.Table), ("ObjCounterOven", TextLineID.Counter), ("objCoffeeTable", TextLineID.Table), ("objDrawerDropSurface", TextLineID.Drawer) })
+			((Obj_Properties_Class)o[surface]).dropSurfaceProperties.objName = name; // the name the hover shows
 		o["objBathroomSink"] = Obj("BathroomSink", world, new Vector3(11f, 0.9f, -2.5f), OC.Static, UT.None, ObjectID.Sink);
 		o["objWindowKitchen"] = Obj("Window_Kitchen", world, new Vector3(4f, 1.5f, -2.9f), OC.Static, UT.None, ObjectID.Window);
 		o["objVent_Entry"] = Obj("Vent_Entry", world, new Vector3(0f, 2f, 1.9f), OC.Container, UT.None, ObjectID.VentilationGrid);

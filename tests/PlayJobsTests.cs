@@ -47,6 +47,39 @@ public class PlayJobsTests {
 		Assert.DoesNotContain("exception: ", output);
 	}
 
+	// J12's other ways with an item: taken from a surface, combined with another in the inventory (the combination table's
+	// line, and the other way round, a combination the table doesn't hold), put down where there's no room and then where
+	// it came from, and given to the wife.
+	[Fact]
+	public void J12_AnItemTakenCombinedPutDownAndGivenToTheWife() {
+		string output = BootTests.Run(BootTests.NewDataFolder(), ToApartment + "click Floor_Outside\nwait 5\n" + KeysOpenTheFrontDoor
+			+ "click Mug_Aaron\nwait 8.1\ndrag HouseKeys Mug_Aaron\nwait 6\ndrag Mug_Aaron HouseKeys\nwait 11\n"
+			+ "drag Mug_Aaron KitchenTable\nwait 6.5\ndrag Mug_Aaron Counter_Oven\nwait 8.5\ndrag HouseKeys ACTOR_WIFE\nwait 16\n");
+
+		// The mug, picked up from the counter as the hand reaches it, goes to the inventory.
+		string take = BootTests.AfterStep(output, "wait 8.1");
+		Assert.Contains("PickingObject, ActionAnim: PickUpObjectSurface", take);
+		Assert.Contains("sound: event:/Sfx/UI/Inventory", take);
+
+		// The keys on the mug: the combination table's line. The mug on the keys: no line, the reaction that it makes no sense.
+		Assert.Contains("text Text: The keys stay with me.", BootTests.AfterStep(output, "wait 6"));
+		string none = BootTests.AfterStep(output, "wait 11");
+		Assert.Contains("GetLineFromCombine(Mug with Keys)ERROR:  Line is None", none);
+		Assert.Contains("GenericAction[62] - Reaction_ThatMakesNoSense_0", none);
+
+		// The kitchen table is full (its spoons and candles): Aaron says so. On the counter the mug is put down.
+		Assert.Contains("text Text: There's no room left there.", BootTests.AfterStep(output, "wait 6.5"));
+		string drop = BootTests.AfterStep(output, "wait 8.5");
+		Assert.Contains("ACTION END: DroppingObject -> AtIdle!", drop);
+		Assert.Contains("sound: event:/Sfx/Objects/PickUp/Mug", drop);
+
+		// The keys given to the wife: the give dialog, with her line for the keys in it.
+		string give = BootTests.AfterStep(output, "wait 16");
+		Assert.Contains("text Text: Here, take this.", give);
+		Assert.Contains("text Text: I have my own keys, honey.", give);
+		Assert.DoesNotContain("exception: ", output);
+	}
+
 	[Fact]
 	public void J10_AClickOnTheFloorWalksThePlayerThereAndTheHoverNamesTheObject() {
 		string output = BootTests.Run(BootTests.NewDataFolder(), ToApartment

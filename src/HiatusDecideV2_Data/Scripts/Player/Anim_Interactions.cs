@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Added at runtime to each actor's model, next to its Animator: the receiver of the model's animation events, which
 /// the engine calls by name on the model's GameObject. It hands each on to the actor's Player_Interactions, whose
-/// handlers act on the event's state number.
+/// handlers act on the event's state number, or moves the object that a pick-up or drop clip's hand reaches.
 /// </summary>
 public class Anim_Interactions : MonoBehaviour
 {
@@ -23,5 +23,15 @@ public class Anim_Interactions : MonoBehaviour
 
 	public void TriggerIntroAnimEvent(int state) {
 		if (ActorInteractions != null) ActorInteractions.TriggerIntroAnimEvent(state);
+	}
+
+	// The pick-up clips, as the hand reaches the object: it goes to the actor's inventory.
+	public void PickUpObjectAnimEvent() {
+		if (ActorInteractions != null) ActorInteractions.PickUpObjectImmediately(ActorInteractions.activeAction.selectedObject);
+	}
+
+	// The drop clips, as the hand reaches the place: the object leaves the inventory for it.
+	public void DropObjectAnimEvent() {
+		if (ActorInteractions != null) ActorInteractions.DropObjectImmediately();
 	}
 }
