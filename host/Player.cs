@@ -363,10 +363,27 @@ public class Player {
 			Input.SetMousePosition(inventory.cameraInventory.WorldToScreenPoint(point));
 		} else {
 			UIHost.Hover(null);
+			if (!inView && collider != null) point = ShownPoint(camera, collider) ?? point;
 			Input.SetMousePosition(camera.WorldToScreenPoint(point));
 		}
 		Wait(Step);
 		return true;
+	}
+
+	// An object whose middle is off the screen: the player points at the part of it that shows (the point of its box
+	// nearest the middle that the camera sees and its ray reaches first), if any does.
+	static Vector3? ShownPoint(Camera camera, Collider collider) {
+		Bounds bounds = collider.bounds;
+		Vector3? best = null;
+		for (int x = 0; x <= 8; x++)
+			for (int z = 0; z <= 8; z++) {
+				Vector3 point = new Vector3(Mathf.Lerp(bounds.min.x, bounds.max.x, x / 8f), bounds.max.y, Mathf.Lerp(bounds.min.z, bounds.max.z, z / 8f));
+				Vector3 shown = camera.WorldToViewportPoint(point);
+				if (shown.z <= 0f || shown.x < 0.02f || shown.x > 0.98f || shown.y < 0.02f || shown.y > 0.98f) continue;
+				if (!Physics.Raycast(camera.ScreenPointToRay(camera.WorldToScreenPoint(point)), out RaycastHit hit, 1000f) || hit.collider != collider) continue;
+				if (best == null || (point - bounds.center).sqrMagnitude < (best.Value - bounds.center).sqrMagnitude) best = point;
+			}
+		return best;
 	}
 
 	void Click(string name, int button) {

@@ -654,6 +654,7 @@ public static partial class Scenes {
 	static Obj_Properties_Class Phone(string name, Transform parent, Vector3 position, global::Manager.Actors owner) {
 		Obj_Properties_Class phone = Obj(name, parent, position, OC.PickUp, UT.Phone, ObjectID.Phone);
 		phone.phoneVariables.owner = owner;
+		phone.pickUpProperties.canZoomInObject = true; // looked at in the hand, where its screen is used
 		GameObject canvas = Make("Canvas_Phone", phone.transform, position);
 		canvas.AddComponent<Canvas>();
 		Phone_Interactions interactions = Add<Phone_Interactions>(canvas);

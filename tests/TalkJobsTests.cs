@@ -42,4 +42,30 @@ public class TalkJobsTests {
 		Assert.DoesNotContain("text Text_Body: Player02", output);
 		Assert.DoesNotContain("exception: ", output);
 	}
+
+	// J15: the wife's phone, taken from the clothes closet and looked at in the hand: a number that isn't in service, then
+	// the emergency number, which the phone learns as a contact (and saves) before the 911 call.
+	[Fact]
+	public void J15_ThePhoneDialsAnUnknownNumberThenTheEmergencyNumber() {
+		string dial(string number) => "ui Phone_Wife_Dial\n" + string.Concat(System.Linq.Enumerable.Select(number, key => "ui Phone_Wife_Key" + key + "\n")) + "ui Phone_Wife_Call\n";
+		string output = BootTests.Run(BootTests.NewDataFolder(), PlayJobsTests.ToApartment + "click Floor_Outside\nwait 5\n"
+			+ PlayJobsTests.KeysOpenTheFrontDoor + "click Floor_Bedroom\nwait 8\nclick Floor_Closet\nwait 10\nclick ClothesCloset\nwait 8\n"
+			+ "click Phone_Wife\nwait 4\nclick Inventory_Backdrop\nwait 5\nclick Phone_Wife\nwait 7.5\n" + dial("123") + "wait 14\n"
+			+ "click Phone_Wife\nwait 7.5\n" + dial("911") + "wait 20\n");
+
+		// The phone is looked at (its close-up) and the keys typed show on its screen.
+		Assert.Contains("camera: Camera_Secondary", BootTests.AfterStep(output, "wait 7.5"));
+		Assert.Contains("text inputNumber: 123", output);
+
+		// An unknown number: the recording says so, and the call ends.
+		string unknown = BootTests.AfterStep(output, "wait 14");
+		Assert.Contains("text Text: The number you dialed is not in service.", unknown);
+		Assert.Contains("Reaction_EndPhoneCall_Standing", unknown);
+		Assert.DoesNotContain("ADDED NEW CONTACT", unknown);
+
+		// 911: a new contact, then the emergency call.
+		Assert.Contains("ADDED NEW CONTACT: contactEmergency", BootTests.AfterStep(output, "ui Phone_Wife_Call", last: true));
+		Assert.Contains("text Text: 911, what's your emergency?", BootTests.AfterStep(output, "wait 20"));
+		Assert.DoesNotContain("exception: ", output);
+	}
 }
