@@ -209,4 +209,21 @@ public class StoryJobsTests : IClassFixture<StoryRuns> {
 		Assert.Equal(0, flower.GetProperty("waterLevel").GetInt32());
 		Assert.Equal(2, flower.GetProperty("loopsWithoutWater").GetInt32());
 	}
+
+	// J24's speed-up: lying down on the bed, Aaron falls asleep (the player's FallAsleepStory): the screen fades to the menu
+	// camera and the world's time runs fast until a click wakes him (WakeUpStory), and he gets up.
+	[Fact]
+	public void J24_LyingOnTheBedSpeedsTimeUpUntilAClickWakesAaron() {
+		StoryRuns.Run run = new StoryRuns.Run(PlayJobsTests.ToApartment + "click Floor_Outside\nwait 5\n" + PlayJobsTests.KeysOpenTheFrontDoor
+			+ "click Floor_Bedroom\nwait 8\nclick Bed\nwait 20\nclick Floor_Bedroom\nwait 10\n");
+		Assert.Contains("ActionAnim: LayingDownLeft", BootTests.AfterStep(run.Output, "wait 20"));
+		Assert.Contains("camera: Camera_MainMenu", BootTests.AfterStep(run.Output, "wait 20"));
+		// Some twenty seconds asleep are minutes of the world's time.
+		Assert.True(WorldTimeOf(run.Log, "000", "PLAYER [TRIGGER] - FallAsleepStory: FallAsleep(1|3) [None] - SpeedUpTime: STOP")
+			- WorldTimeOf(run.Log, "000", "PLAYER [TRIGGER] - FallAsleepStory: FallAsleep(1|3) [SpeedingUpTime] - SpeedUpTime: START") > 60f);
+		Assert.Contains("NEW STORY WakeUpStory", run.Log);
+		string woken = BootTests.AfterStep(run.Output, "wait 10", last: true);
+		Assert.Contains("StandUpLayingLeft", woken);
+		Assert.Contains("camera: Camera_Main", woken);
+	}
 }
