@@ -154,6 +154,14 @@ public static partial class Scenes {
 	static void FloorReferences(Floor_Reference_Manager references, Transform parent, params Vector3[] positions) {
 		for (int i = 0; i < positions.Length; i++) references.allAvailableFloorReferences.Add(FloorReference("FloorRef_" + i, parent, positions[i]));
 		references.electrocutedFloorReference = FloorReference("FloorRefPrefab_Electrocuted", parent, positions[0] + Vector3.forward, true);
+		// Where a knife attack takes place (the attacker on the reference, facing its victim half a metre ahead): in the
+		// kitchen and by the couch, each way round.
+		foreach ((Vector3 position, float facing) in new[] { (new Vector3(3f, 0f, -1f), 90f), (new Vector3(5f, 0f, 1f), 270f) }) {
+			Floor_Reference knifeAttack = FloorReference("FloorRef_KnifeAttack", parent, position);
+			knifeAttack.referenceType = Floor_Reference.FloorRefType.KnifeAttack;
+			knifeAttack.transform.rotation = Quaternion.Euler(0f, facing, 0f);
+			references.allAvailableFloorReferences.Add(knifeAttack);
+		}
 	}
 	#endregion
 
@@ -222,7 +230,9 @@ public static partial class Scenes {
 					return "Base Layer.Locomotion.TurnOnSpot.TurnSpot_Left_" + TurnSpot(animator.GetFloat("turnDirection"));
 				if (playerAction == PlayerActions.OpeningContainer || playerAction == PlayerActions.ClosingContainer)
 					return ContainerState(playerAction == PlayerActions.OpeningContainer ? "Open_" : "Close_", ContainerAnim(animator.GetInteger("containerID")));
-				return ActionState(((PlayerActionAnims)animator.GetInteger("PlayerActionAnim")).ToString());
+				// An action the code gives no animation of its own (stopping to read) plays the clip named after the action.
+				PlayerActionAnims anim = (PlayerActionAnims)animator.GetInteger("PlayerActionAnim");
+				return ActionState(anim == PlayerActionAnims.None ? playerAction.ToString() : anim.ToString());
 			}
 			AnimatorStateInfo state = animator.GetCurrentAnimatorStateInfo(0);
 			if (state.fullPathHash == idleHash || state.fullPathHash == walkHash || state.normalizedTime < 1f) return null;
@@ -279,6 +289,7 @@ public static partial class Scenes {
 	public static void ActorStateCatalog(Animation_Manager animationManager) {
 		var names = new List<string> { "Base Layer.Idle", "Base Layer.Locomotion.Walk.WalkRun", torsoIdle };
 		foreach (string action in Enum.GetNames(typeof(PlayerActionAnims))) names.AddRange(new[] { ActionState(action), "TorsoLayer." + action });
+		foreach (string action in Enum.GetNames(typeof(PlayerActions))) names.Add(ActionState(action));
 		foreach (string container in containerAnims.Values)
 			foreach (string step in new[] { "Open_", "Idle_", "Close_" }) names.Add(ContainerState(step, container));
 		foreach (int turn in turnSpots) names.Add("Base Layer.Locomotion.TurnOnSpot.TurnSpot_Left_" + turn);

@@ -183,4 +183,24 @@ public class PlayJobsTests {
 		Assert.DoesNotContain("Script not found", again);
 		Assert.Matches("(?i)makes no sense|make any sense|wouldn't make sense|point of that", again);
 	}
+
+	// J14's knife: the first time Aaron turns the knife on his wife he stops himself (the code's check that he never tried);
+	// the second time he calls her over to the kitchen's knife-attack place, she comes, and he stabs her: her damage, and
+	// her death.
+	[Fact]
+	public void J14_TheKnifeOnTheWifeOnceHesitatesThenSheIsCalledOverAndStabbed() {
+		StoryRuns.Run run = new StoryRuns.Run(ToApartment + "click Floor_Outside\nwait 5\n" + KeysOpenTheFrontDoor
+			+ "click Knife\nwait 8\ndrag Knife ACTOR_WIFE\nwait 9\ndrag Knife ACTOR_WIFE\nwait 25\n");
+		string hesitate = BootTests.AfterStep(run.Output, "wait 9");
+		Assert.Contains("text Text: No. What am I doing?", hesitate);
+		Assert.DoesNotContain("KnifeAttack_Wife", hesitate);
+
+		string attack = BootTests.AfterStep(run.Output, "wait 25");
+		Assert.Contains("text Text: Sarah, come here a second.", attack);
+		Assert.Contains("Action: IsBeingStabbedWife, ActionAnim: KnifeAttack_Wife_02_Wife", attack);
+		Assert.Contains("ACTION END: KnifeAttack -> AtIdle!", attack);
+		Assert.Contains("IsAttackedUpdate(IsStabbed) Damage: 3.", run.Log);
+		Assert.Contains("GetKnowledge(WIFE): sarahIsDead", run.Log);
+		Assert.DoesNotContain("exception: ", run.Output);
+	}
 }
