@@ -43,18 +43,21 @@ public class TalkJobsTests {
 		Assert.DoesNotContain("exception: ", output);
 	}
 
-	// J15: the wife's phone, taken from the clothes closet and looked at in the hand: a number that isn't in service, then
-	// the emergency number, which the phone learns as a contact (and saves) before the 911 call.
+	// J15: the wife's phone, taken from the clothes closet and looked at in the hand: a text read and deleted, a number that
+	// isn't in service, then the emergency number, which the phone learns as a contact (and saves) before the 911 call.
 	[Fact]
 	public void J15_ThePhoneDialsAnUnknownNumberThenTheEmergencyNumber() {
 		string dial(string number) => "ui Phone_Wife_Dial\n" + string.Concat(System.Linq.Enumerable.Select(number, key => "ui Phone_Wife_Key" + key + "\n")) + "ui Phone_Wife_Call\n";
 		string output = BootTests.Run(BootTests.NewDataFolder(), PlayJobsTests.ToApartment + "click Floor_Outside\nwait 5\n"
 			+ PlayJobsTests.KeysOpenTheFrontDoor + "click Floor_Bedroom\nwait 8\nclick Floor_Closet\nwait 10\nclick ClothesCloset\nwait 8\n"
-			+ "click Phone_Wife\nwait 4\nclick Inventory_Backdrop\nwait 5\nclick Phone_Wife\nwait 7.5\n" + dial("123") + "wait 14\n"
+			+ "click Phone_Wife\nwait 4\nclick Inventory_Backdrop\nwait 5\nclick Phone_Wife\nwait 7.5\n"
+			+ "ui Phone_Wife_Messages\nui player00\nwait 1\nui Phone_Wife_Delete\nwait 1\nui player00\n" + dial("123") + "wait 14\n"
 			+ "click Phone_Wife\nwait 7.5\n" + dial("911") + "wait 20\n");
 
-		// The phone is looked at (its close-up) and the keys typed show on its screen.
+		// The phone is looked at (its close-up); a text is read, then deleted (it leaves the list); the keys typed show.
 		Assert.Contains("camera: Camera_Secondary", BootTests.AfterStep(output, "wait 7.5"));
+		Assert.Contains("text menuMessageDisplayText: Player00", BootTests.AfterStep(output, "ui player00"));
+		Assert.Contains("ui: nothing to click named player00", BootTests.AfterStep(output, "ui player00", last: true));
 		Assert.Contains("text inputNumber: 123", output);
 
 		// An unknown number: the recording says so, and the call ends.
