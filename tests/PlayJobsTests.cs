@@ -49,12 +49,13 @@ public class PlayJobsTests {
 
 	// J12's other ways with an item: taken from a surface, combined with another in the inventory (the combination table's
 	// line, and the other way round, a combination the table doesn't hold), put down where there's no room and then where
-	// it came from, and given to the wife.
+	// it came from, and given to the wife; the pad's cursor through the slots.
 	[Fact]
 	public void J12_AnItemTakenCombinedPutDownAndGivenToTheWife() {
 		string output = BootTests.Run(BootTests.NewDataFolder(), ToApartment + "click Floor_Outside\nwait 5\n" + KeysOpenTheFrontDoor
 			+ "click Mug_Aaron\nwait 8.1\ndrag HouseKeys Mug_Aaron\nwait 6\ndrag Mug_Aaron HouseKeys\nwait 11\n"
-			+ "drag Mug_Aaron KitchenTable\nwait 6.5\ndrag Mug_Aaron Counter_Oven\nwait 8.5\ndrag HouseKeys ACTOR_WIFE\nwait 16\n");
+			+ "drag Mug_Aaron KitchenTable\nwait 6.5\ndrag Mug_Aaron Counter_Oven\nwait 8.5\nclick Mug_Aaron\nwait 8.2\ndrag HouseKeys ACTOR_WIFE\nwait 16\n"
+			+ "connect Xbox\npad Shoulder Right\nwait 2.5\npad UI Horizontal 1\nwait 1\n");
 
 		// The mug, picked up from the counter as the hand reaches it, goes to the inventory.
 		string take = BootTests.AfterStep(output, "wait 8.1");
@@ -77,6 +78,13 @@ public class PlayJobsTests {
 		string give = BootTests.AfterStep(output, "wait 16");
 		Assert.Contains("text Text: Here, take this.", give);
 		Assert.Contains("text Text: I have my own keys, honey.", give);
+
+		// The mug taken again; with a pad, a shoulder button opens the inventory on its first slot, and the stick moves the
+		// cursor to the next.
+		Assert.Contains("selected: Slot_01", BootTests.AfterStep(output, "pad Shoulder Right") + BootTests.AfterStep(output, "wait 2.5"));
+		string next = BootTests.AfterStep(output, "pad UI Horizontal 1");
+		Assert.Contains("selected: Slot_02", next);
+		Assert.Contains("text ObjectName_Text: MUG", next);
 		Assert.DoesNotContain("exception: ", output);
 	}
 
