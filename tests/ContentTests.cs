@@ -97,7 +97,7 @@ public class ContentTests : IDisposable {
 		ActorContent wife = knowledge.allActorsContent.Single(a => a.actor == Manager.Actors.Wife);
 		Assert.Contains(wife.storyList, s => s.title == "ReadInLivingRoomStory");
 		ActorTask reading = wife.taskList.Single(t => t.taskName == "ReadInLivingRoom");
-		Assert.Equal("startWifeStory", wife.globalTriggerList.Single().name);
+		Assert.Contains(wife.globalTriggerList, t => t.name == "startWifeStory");
 
 		// At the level's start the game binds them by name: stories onto Story_* fields, tasks onto Do<Task>, triggers
 		// onto ActorProperty fields, dialogs onto Dialog_Manager's named fields.
@@ -107,7 +107,7 @@ public class ContentTests : IDisposable {
 		Assert.Equal("ReadInLivingRoomStory", storyWife.ReadInLivingRoomStory.title);
 		Assert.Equal("DoReadInLivingRoom", reading.taskAction.Method.Name);
 		Assert.Same(storyWife, reading.taskAction.Target);
-		Assert.Same(storyWife.startWifeStory, wife.globalTriggerList.Single().targetActorProperty);
+		Assert.Same(storyWife.startWifeStory, wife.globalTriggerList.Single(t => t.name == "startWifeStory").targetActorProperty);
 
 		dialogs.BuildDialogVariables(dialogs.presetAllDialogList);
 		Assert.Same(greeting, dialogs.startDialogWife);

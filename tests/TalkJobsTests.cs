@@ -4,22 +4,23 @@ using Xunit;
 public class TalkJobsTests {
 	const string IntoTheApartment = "wait 5\nkey Space\nwait 10\nui Continue\nwait 15\n";
 
-	// J13: home on the first day, Aaron talks with his wife: her greeting and the reply it offers, her answer (and the
-	// reply the knowledge it gives opens), and leaving the conversation, after which she goes back to her book.
+	// J13: home on the first day, Aaron talks with his wife: her greeting and the reply it offers, his line skipped, her
+	// answer (and the reply the knowledge it gives opens), and leaving the conversation, after which she goes back to her
+	// book.
 	[Fact]
 	public void J13_TheWifeAnswersAaronsReplyAndHeLeavesTheConversation() {
 		string output = BootTests.Run(BootTests.NewDataFolder(), PlayJobsTests.ToApartment + "click Floor_Outside\nwait 5\n"
-			+ PlayJobsTests.KeysOpenTheFrontDoor + "click ACTOR_WIFE\nwait 15\nui tellAboutDinner\nwait 20\nui LeaveConversation\nwait 10\n");
+			+ PlayJobsTests.KeysOpenTheFrontDoor + "click ACTOR_WIFE\nwait 15\nui tellAboutDinner\nwait 1\nclick Floor_Kitchen\nwait 20\nui LeaveConversation\nwait 10\n");
 
 		string greeting = BootTests.AfterStep(output, "wait 15", last: true);
 		Assert.Contains("text Text: Hi, honey. You're home early.", greeting);
 		Assert.Contains("text tellAboutDinner: - What's for dinner?", greeting);
 		Assert.DoesNotContain("whatDoWeDoNow", greeting);
 
-		string answer = BootTests.AfterStep(output, "wait 20");
+		// Aaron's reply; a click a second into his line (two seconds long) skips it, and her answer follows at once.
 		Assert.Contains("text Text: What's for dinner?", BootTests.AfterStep(output, "ui tellAboutDinner"));
-		Assert.Contains("text Text: Your favourite. It's almost ready.", answer);
-		Assert.Contains("text whatDoWeDoNow: - What do we do now?", answer);
+		Assert.Contains("text Text: Your favourite. It's almost ready.", BootTests.AfterStep(output, "click Floor_Kitchen"));
+		Assert.Contains("text whatDoWeDoNow: - What do we do now?", BootTests.AfterStep(output, "wait 20"));
 
 		Assert.Contains("text Text: I'll be around.", BootTests.AfterStep(output, "ui LeaveConversation"));
 		Assert.Contains("StartRead_CouchLeft", BootTests.AfterStep(output, "wait 10", last: true));
