@@ -593,6 +593,11 @@ public static partial class Scenes {
 		foreach ((string surface, TextLineID name) in new[] { ("objKitchenTable", TextLineID.Table), ("ObjCounterOven", TextLineID.Counter), ("objCoffeeTable", TextLineID.Table), ("objDrawerDropSurface", TextLineID.Drawer) })
 			((Obj_Properties_Class)o[surface]).dropSurfaceProperties.objName = name; // the name the hover shows
 		o["objBathroomSink"] = Obj("BathroomSink", world, new Vector3(11f, 0.9f, -2.5f), OC.Static, UT.None, ObjectID.Sink);
+		// The toilet: its seat opens as a container, and the flush on its tank is pulled while it is open.
+		Obj_Properties_Class toilet = Obj("Toilet", world, new Vector3(11f, 0.4f, 2f), OC.Container, UT.None, ObjectID.ToiletSeat);
+		Obj_Properties_Class flush = Obj("ToiletFlush", toilet.transform, new Vector3(11.3f, 0.8f, 2.3f), OC.Static, UT.ToiletFlush, ObjectID.ToiletFlush);
+		flush.toiletFlushVariables.parentToilet = toilet;
+		Parts(flush.toiletFlushVariables, flush.transform);
 		o["objWindowKitchen"] = Obj("Window_Kitchen", world, new Vector3(4f, 1.5f, -2.9f), OC.Static, UT.None, ObjectID.Window);
 		o["objVent_Entry"] = Obj("Vent_Entry", world, new Vector3(0f, 2f, 1.9f), OC.Container, UT.None, ObjectID.VentilationGrid);
 		o["objVent_Bedroom"] = Obj("Vent_Bedroom", world, new Vector3(6f, 2f, 8.9f), OC.Container, UT.None, ObjectID.VentilationGrid);

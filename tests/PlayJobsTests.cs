@@ -211,4 +211,19 @@ public class PlayJobsTests {
 		Assert.Contains("GetKnowledge(WIFE): sarahIsDead", run.Log);
 		Assert.DoesNotContain("exception: ", run.Output);
 	}
+
+	// J11's toilet: the bathroom is bolted from inside when the day starts (its door rattles); opened from the debug
+	// objects' label (as the wife would leave it), the player walks in, opens the toilet and pulls its flush.
+	[Fact]
+	public void J11_TheBathroomIsBoltedAndOnceOpenTheToiletFlushes() {
+		string output = BootTests.Run(BootTests.NewDataFolder(), ToApartment + "click Floor_Outside\nwait 5\n" + KeysOpenTheFrontDoor
+			+ "click Door_Bathroom\nwait 8.3\nhold LeftShift X 6\nui allowKeyboardShorctuts\nui enabledObjectDebug\nkeys LeftShift X\n"
+			+ "mclick Door_Bathroom\nui UNLOCK\nui CLOSE ALL\nclick Toilet\nwait 14\nclick ToiletFlush\nwait 6\n");
+		Assert.Contains("Action: UsingDoor, ActionAnim: DoorLockedOut", BootTests.AfterStep(output, "wait 8.3"));
+		string toilet = BootTests.AfterStep(output, "wait 14");
+		Assert.True(toilet.IndexOf("ActionAnim: DoorOpenWalkIn") >= 0 && toilet.IndexOf("ActionAnim: DoorOpenWalkIn") < toilet.IndexOf("OpenContainer.Open_Toilet"), toilet);
+		Assert.Contains("camera: Camera_Secondary", toilet);
+		Assert.Contains("sound: event:/Sfx/OneShot/ToiletFlush", BootTests.AfterStep(output, "click ToiletFlush"));
+		Assert.DoesNotContain("exception: ", output);
+	}
 }
