@@ -44,21 +44,31 @@ public class TalkJobsTests {
 		Assert.DoesNotContain("exception: ", output);
 	}
 
-	// J15: the wife's phone, taken from the clothes closet and looked at in the hand: a text read and deleted, a number that
-	// isn't in service, then the emergency number, which the phone learns as a contact (and saves) before the 911 call.
+	// J15: the wife's phone, taken from the clothes closet and looked at in the hand: a text read and its sender called back
+	// (a known contact: voicemail), the contact list, a text deleted, a number that isn't in service, then the emergency
+	// number, which the phone learns as a contact (and saves) before the 911 call.
 	[Fact]
-	public void J15_ThePhoneDialsAnUnknownNumberThenTheEmergencyNumber() {
+	public void J15_ThePhoneCallsAContactBackDeletesATextAndDialsAnUnknownNumberThenTheEmergencyNumber() {
 		string dial(string number) => "ui Phone_Wife_Dial\n" + string.Concat(System.Linq.Enumerable.Select(number, key => "ui Phone_Wife_Key" + key + "\n")) + "ui Phone_Wife_Call\n";
 		string output = BootTests.Run(BootTests.NewDataFolder(), PlayJobsTests.ToApartment + "click Floor_Outside\nwait 5\n"
 			+ PlayJobsTests.KeysOpenTheFrontDoor + "click Floor_Bedroom\nwait 8\nclick Floor_Closet\nwait 10\nclick ClothesCloset\nwait 8\n"
 			+ "click Phone_Wife\nwait 4\nclick Inventory_Backdrop\nwait 5\nclick Phone_Wife\nwait 7.5\n"
-			+ "ui Phone_Wife_Messages\nui player00\nwait 1\nui Phone_Wife_Delete\nwait 1\nui player00\n" + dial("123") + "wait 14\n"
-			+ "click Phone_Wife\nwait 7.5\n" + dial("911") + "wait 20\n");
+			+ "ui Phone_Wife_Messages\nui player00\nwait 1\nui Phone_Wife_Sender\nui Phone_Wife_Call\nwait 13\nclick Phone_Wife\nwait 7.6\n"
+			+ "ui Phone_Wife_Messages\nui player01\nwait 1\nui Phone_Wife_Delete\nwait 1\nui player01\n" + dial("123") + "wait 14\n"
+			+ "click Phone_Wife\nwait 7.7\n" + dial("911") + "wait 20\n");
 
-		// The phone is looked at (its close-up); a text is read, then deleted (it leaves the list); the keys typed show.
+		// The phone is looked at (its close-up); a text is read, and its sender's number called: Aaron, now a contact, whose
+		// voicemail answers; the phone then lists him among its contacts.
 		Assert.Contains("camera: Camera_Secondary", BootTests.AfterStep(output, "wait 7.5"));
 		Assert.Contains("text menuMessageDisplayText: Player00", BootTests.AfterStep(output, "ui player00"));
-		Assert.Contains("ui: nothing to click named player00", BootTests.AfterStep(output, "ui player00", last: true));
+		Assert.Contains("text inputNumber: 555-0100", BootTests.AfterStep(output, "ui Phone_Wife_Sender"));
+		Assert.Contains("ADDED NEW CONTACT: contactPlayer", BootTests.AfterStep(output, "ui Phone_Wife_Call"));
+		Assert.Contains("text Text: Please leave a message after the tone.", BootTests.AfterStep(output, "wait 13"));
+		Assert.Contains("text Aaron: Phone call Aaron.", BootTests.AfterStep(output, "wait 7.6"));
+
+		// Another text deleted leaves the list; the keys typed show.
+		Assert.Contains("text menuMessageDisplayText: Player01", BootTests.AfterStep(output, "ui player01"));
+		Assert.Contains("ui: nothing to click named player01", BootTests.AfterStep(output, "ui player01", last: true));
 		Assert.Contains("text inputNumber: 123", output);
 
 		// An unknown number: the recording says so, and the call ends.
