@@ -5,12 +5,12 @@ public class TalkJobsTests {
 	const string IntoTheApartment = "wait 5\nkey Space\nwait 10\nui Continue\nwait 15\n";
 
 	// J13: home on the first day, Aaron talks with his wife: her greeting and the reply it offers, his line skipped, her
-	// answer (and the reply the knowledge it gives opens), and leaving the conversation, after which she goes back to her
-	// book.
+	// answer and its sub-topic, the previous topic (with the reply the knowledge she gave opens), and leaving the
+	// conversation, after which she goes back to her book.
 	[Fact]
 	public void J13_TheWifeAnswersAaronsReplyAndHeLeavesTheConversation() {
 		string output = BootTests.Run(BootTests.NewDataFolder(), PlayJobsTests.ToApartment + "click Floor_Outside\nwait 5\n"
-			+ PlayJobsTests.KeysOpenTheFrontDoor + "click ACTOR_WIFE\nwait 15\nui tellAboutDinner\nwait 1\nclick Floor_Kitchen\nwait 20\nui LeaveConversation\nwait 10\n");
+			+ PlayJobsTests.KeysOpenTheFrontDoor + "click ACTOR_WIFE\nwait 15\nui tellAboutDinner\nwait 1\nclick Floor_Kitchen\nwait 20\nui PreviousTopic\nwait 3\nui LeaveConversation\nwait 10\n");
 
 		string greeting = BootTests.AfterStep(output, "wait 15", last: true);
 		Assert.Contains("text Text: Hi, honey. You're home early.", greeting);
@@ -20,7 +20,13 @@ public class TalkJobsTests {
 		// Aaron's reply; a click a second into his line (two seconds long) skips it, and her answer follows at once.
 		Assert.Contains("text Text: What's for dinner?", BootTests.AfterStep(output, "ui tellAboutDinner"));
 		Assert.Contains("text Text: Your favourite. It's almost ready.", BootTests.AfterStep(output, "click Floor_Kitchen"));
-		Assert.Contains("text whatDoWeDoNow: - What do we do now?", BootTests.AfterStep(output, "wait 20"));
+		// Her answer opens its own topic (a reply under it, and the way back); back at the previous topic, the reply the
+		// knowledge she gave opens.
+		string topic = BootTests.AfterStep(output, "wait 20");
+		Assert.Contains("text askWhatFood: - What is it?", topic);
+		Assert.Contains("text PreviousTopic: < Previous topic", topic);
+		Assert.DoesNotContain("whatDoWeDoNow", topic);
+		Assert.Contains("text whatDoWeDoNow: - What do we do now?", BootTests.AfterStep(output, "ui PreviousTopic"));
 
 		Assert.Contains("text Text: I'll be around.", BootTests.AfterStep(output, "ui LeaveConversation"));
 		Assert.Contains("StartRead_CouchLeft", BootTests.AfterStep(output, "wait 10", last: true));
