@@ -354,8 +354,7 @@ public class Player {
 		// the shown camera.
 		Inventory_Manager inventory = UnityEngine.Object.FindObjectOfType<Inventory_Manager>();
 		Transform slot = target.transform.parent;
-		Vector3 shown = camera.WorldToViewportPoint(point);
-		bool inView = shown.z > 0f && shown.x >= 0f && shown.x <= 1f && shown.y >= 0f && shown.y <= 1f;
+		bool inView = Shows(camera, point, 0f);
 		if (inventory != null && slot != null && slot.CompareTag("Slot_Actor") && !inView) {
 			UIHost.Hover(null); // the pointer comes onto the bar afresh, as a hand moving the mouse to it
 			UIHost.Hover(slot.gameObject);
@@ -370,6 +369,12 @@ public class Player {
 		return true;
 	}
 
+	// Whether the camera shows the point, at least margin (a part of the screen) inside its edges.
+	static bool Shows(Camera camera, Vector3 point, float margin) {
+		Vector3 shown = camera.WorldToViewportPoint(point);
+		return shown.z > 0f && shown.x >= margin && shown.x <= 1f - margin && shown.y >= margin && shown.y <= 1f - margin;
+	}
+
 	// An object whose middle is off the screen: the player points at the part of it that shows (the point of its box
 	// nearest the middle that the camera sees and its ray reaches first), if any does.
 	static Vector3? ShownPoint(Camera camera, Collider collider) {
@@ -378,8 +383,7 @@ public class Player {
 		for (int x = 0; x <= 8; x++)
 			for (int z = 0; z <= 8; z++) {
 				Vector3 point = new Vector3(Mathf.Lerp(bounds.min.x, bounds.max.x, x / 8f), bounds.max.y, Mathf.Lerp(bounds.min.z, bounds.max.z, z / 8f));
-				Vector3 shown = camera.WorldToViewportPoint(point);
-				if (shown.z <= 0f || shown.x < 0.02f || shown.x > 0.98f || shown.y < 0.02f || shown.y > 0.98f) continue;
+				if (!Shows(camera, point, 0.02f)) continue;
 				if (!Physics.Raycast(camera.ScreenPointToRay(camera.WorldToScreenPoint(point)), out RaycastHit hit, 1000f) || hit.collider != collider) continue;
 				if (best == null || (point - bounds.center).sqrMagnitude < (best.Value - bounds.center).sqrMagnitude) best = point;
 			}

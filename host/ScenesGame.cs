@@ -227,7 +227,7 @@ public static partial class Scenes {
 				animator.ResetTrigger("doActionFast");
 				PlayerActions playerAction = (PlayerActions)animator.GetInteger("PlayerAction");
 				if (playerAction == PlayerActions.LookingAtTarget || playerAction == PlayerActions.AligningToTarget)
-					return "Base Layer.Locomotion.TurnOnSpot.TurnSpot_Left_" + TurnSpot(animator.GetFloat("turnDirection"));
+					return TurnSpotState(TurnSpot(animator.GetFloat("turnDirection")));
 				if (playerAction == PlayerActions.OpeningContainer || playerAction == PlayerActions.ClosingContainer)
 					return ContainerState(playerAction == PlayerActions.OpeningContainer ? "Open_" : "Close_", ContainerAnim(animator.GetInteger("containerID")));
 				// An action the code gives no animation of its own (stopping to read) plays the clip named after the action.
@@ -249,12 +249,13 @@ public static partial class Scenes {
 	// The torso layer, over the body's: "doActionTorso" plays the action (a reaction) on the upper body, which returns to
 	// the torso's idle when its clip ends or on "doReturnToIdleTorso".
 	const string torsoIdle = "TorsoLayer.Idle";
+	static string TorsoState(string action) => "TorsoLayer." + action;
 
 	static string TorsoTransition(Animator animator) {
 		if (animator.GetBool("doReturnToIdleTorso")) { animator.ResetTrigger("doReturnToIdleTorso"); return torsoIdle; }
 		if (animator.GetBool("doActionTorso")) {
 			animator.ResetTrigger("doActionTorso");
-			return "TorsoLayer." + (PlayerActionAnims)animator.GetInteger("PlayerActionAnim");
+			return TorsoState(((PlayerActionAnims)animator.GetInteger("PlayerActionAnim")).ToString());
 		}
 		AnimatorStateInfo state = animator.GetCurrentAnimatorStateInfo((int)AnimLayer.TorsoLayer);
 		return state.IsName(torsoIdle) || state.normalizedTime < 1f ? null : torsoIdle;
@@ -274,6 +275,7 @@ public static partial class Scenes {
 		return best;
 	}
 
+	static string TurnSpotState(int turn) => "Base Layer.Locomotion.TurnOnSpot.TurnSpot_Left_" + turn;
 	static string ContainerAnim(int containerID) => containerAnims.TryGetValue(containerID, out string name) ? name : "Default";
 	static string ContainerState(string step, string container) => "Base Layer.OpenContainer." + step + container;
 	// An opened container's idle, by the hash of its opening state; the idles the actor stays in.
@@ -288,11 +290,11 @@ public static partial class Scenes {
 	// above by its full path, with the exit time of its transition on (the end of its clip).
 	public static void ActorStateCatalog(Animation_Manager animationManager) {
 		var names = new List<string> { "Base Layer.Idle", "Base Layer.Locomotion.Walk.WalkRun", torsoIdle };
-		foreach (string action in Enum.GetNames(typeof(PlayerActionAnims))) names.AddRange(new[] { ActionState(action), "TorsoLayer." + action });
+		foreach (string action in Enum.GetNames(typeof(PlayerActionAnims))) names.AddRange(new[] { ActionState(action), TorsoState(action) });
 		foreach (string action in Enum.GetNames(typeof(PlayerActions))) names.Add(ActionState(action));
 		foreach (string container in containerAnims.Values)
 			foreach (string step in new[] { "Open_", "Idle_", "Close_" }) names.Add(ContainerState(step, container));
-		foreach (int turn in turnSpots) names.Add("Base Layer.Locomotion.TurnOnSpot.TurnSpot_Left_" + turn);
+		foreach (int turn in turnSpots) names.Add(TurnSpotState(turn));
 		foreach (string name in names)
 			animationManager.allAnimStates.Add(new Animation_Manager.AnimationStateCatalog { name = name, hash = Animator.StringToHash(name) });
 	}
