@@ -203,6 +203,10 @@ public static partial class Scenes {
 		capsule.radius = 0.08f;
 		capsule.height = 0.3f;
 		go.AddComponent<Rigidbody>().isKinematic = true;
+		// Which part of the body the collider is, for shots, blood and reactions.
+		Add<Bone_Properties>(go).thisBone.boneType = bone == "Head" ? Bone_Properties.BoneType.Head : bone == "Neck" ? Bone_Properties.BoneType.Neck
+			: bone.Contains("Leg") || bone.Contains("Foot") ? Bone_Properties.BoneType.Leg : bone == "Hips" || bone == "Spine" ? Bone_Properties.BoneType.Torso
+			: Bone_Properties.BoneType.Arm;
 		return go.transform;
 	}
 
@@ -365,7 +369,10 @@ public static partial class Scenes {
 				break;
 			case UT.Flower: Parts(obj.flowerVariables, go.transform); break;
 			case UT.Gun: Parts(obj.gunVariables, go.transform); break;
-			case UT.Handcuffs: Parts(obj.handcuffVariables, go.transform); break;
+			case UT.Handcuffs:
+				Parts(obj.handcuffVariables, go.transform);
+				((BoxCollider)obj.handcuffVariables.colliderInventory).size = Vector3.one * 0.15f; // the pair's own size on an inventory slot
+				break;
 			case UT.Knife: Parts(obj.knifeVariables, go.transform); break;
 			case UT.Mug: Parts(obj.mugVariables, go.transform); break;
 			case UT.Painting: Parts(obj.paintingVariables, go.transform); break;
@@ -404,6 +411,7 @@ public static partial class Scenes {
 				animator.ResetTrigger("doActionFast");
 				string animation = ((Obj_Properties_Class.DoorAnimation)animator.GetInteger("DoorAnim")).ToString();
 				bool close = animation.Contains("Close") || animation.StartsWith("Break") == false && animation.Contains("Open") == false;
+				animator.GetComponent<BoxCollider>().enabled = close; // the leaf swings out of the doorway, and back
 				string idle = animation.StartsWith("Elevator") ? (close ? "Base Layer.Elevator.IdleElevatorClose" : "Base Layer.Elevator.IdleElevatorOpen")
 					: animation.StartsWith("Sliding") ? (close ? "Base Layer.Door.IdleSlidingClose" : "Base Layer.Door.IdleSlidingOpen")
 					: close ? "Base Layer.Door.IdleClose" : animation.Contains("Out") ? "Base Layer.Door.IdleOpenOut" : "Base Layer.Door.IdleOpenIn";
@@ -422,6 +430,7 @@ public static partial class Scenes {
 		Vector3 across = crossZ ? Vector3.forward : Vector3.right, side = crossZ ? Vector3.right : Vector3.forward;
 		Obj_Properties_Class door = Obj(name, parent, position, OC.Door, UT.None, ObjectID.Door);
 		Transform pivot = Point("DoorPivot", door.transform, position);
+		Make("DoorLeaf", pivot, position); // its angle is the door's opening (doorPropertiesClass.InternalGetCurrentDoorAngle)
 		var properties = door.doorProperties;
 		properties.location = location;
 		properties.doorState = Obj_Properties_Class.DoorState.Closed;
@@ -433,10 +442,13 @@ public static partial class Scenes {
 		properties.doorCollider = Box(pivot.gameObject, side + across * 0.1f + Vector3.up * 2f, Vector3.up);
 		properties.doorBaseCollider = Box(Make("DoorBase", door.transform, position), side + across * 0.3f + Vector3.up * 0.1f);
 		Vector3 floor = new Vector3(position.x, 0f, position.z);
-		properties.triggerEntry = Point("TriggerEntry", door.transform, floor - across * 0.7f);
-		properties.triggerExit = Point("TriggerExit", door.transform, floor + across * 0.7f);
-		properties.triggerSideStepEntry = Point("TriggerSideStepEntry", door.transform, floor - across * 0.7f + side * 0.6f);
-		properties.triggerSideStepExit = Point("TriggerSideStepExit", door.transform, floor + across * 0.7f + side * 0.6f);
+		// The entry triggers stand in the door's own room (the front door's inside the apartment); the elevator's cabin
+		// lies behind its sliding door, the other rooms ahead of theirs.
+		Vector3 inward = sliding ? -across : across;
+		properties.triggerEntry = Point("TriggerEntry", door.transform, floor + inward * 0.7f);
+		properties.triggerExit = Point("TriggerExit", door.transform, floor - inward * 0.7f);
+		properties.triggerSideStepEntry = Point("TriggerSideStepEntry", door.transform, floor + inward * 0.7f + side * 0.6f);
+		properties.triggerSideStepExit = Point("TriggerSideStepExit", door.transform, floor - inward * 0.7f + side * 0.6f);
 		properties.handleEntryIKLeftHand = Point("HandleEntryIKLeft", door.transform, position);
 		properties.handleEntryIKRightHand = Point("HandleEntryIKRight", door.transform, position);
 		properties.handleExitIKLeftHand = Point("HandleExitIKLeft", door.transform, position);
@@ -449,7 +461,7 @@ public static partial class Scenes {
 			mesh.AddComponent<Rigidbody>().isKinematic = true;
 			Box(mesh, new Vector3(0.1f, 0.05f, 0.05f));
 			Add<Obj_CollisionPointer>(mesh).parentObjProperties = boltLock;
-			boltLock.basicProperties.staticPivotList.Add(properties.triggerExit); // worked from inside
+			boltLock.basicProperties.staticPivotList.Add(properties.triggerEntry); // worked from inside
 			properties.doorLockObject = boltLock;
 		}
 		return door;
@@ -504,7 +516,7 @@ public static partial class Scenes {
 	static Dictionary<string, object> ApartmentPlan(Transform world) {
 		var o = new Dictionary<string, object>();
 		Room(world, Loc.Exterior, new Vector3(-11.625f, 0f, 0f), new Vector3(5.25f, 0f, 6f)); // the landing by the building's wall, and the street behind it where the cop and the cop's wife stand (ToolsActors compares their rooms' connections)
-		Room(world, Loc.Elevator, new Vector3(-8f, 0f, 0f), new Vector3(2f, 0f, 2f));
+		Room(world, Loc.Elevator, new Vector3(-8f, 0f, 0f), new Vector3(2f, 0f, 4f)); // deep enough for the cop's way from the street to the hall
 		o["hotspotOutside"] = Room(world, Loc.Outside, new Vector3(-3f, 0f, 0f), new Vector3(8f, 0f, 6f)); // deep enough for the pivots of the plant vase and the neighbours' doors, up to the front door
 		o["hotspotEntry"] = Room(world, Loc.Entry, new Vector3(0f, 0f, -4.5f), new Vector3(2f, 0f, 2f)); // by the front door, off the way in (the camera's target outside)
 		Room(world, Loc.Kitchen, new Vector3(4f, 0f, 0f), new Vector3(6f, 0f, 6f));

@@ -141,7 +141,7 @@ public class PlayJobsTests {
 
 		// Now the door opens: the opening animation and the door's sounds (the handle, the swing).
 		string opened = BootTests.AfterStep(output, "wait 6.5");
-		Assert.Contains("UsingDoor[53] - DoorOpenOut", opened);
+		Assert.Contains("UsingDoor[53] - DoorOpenIn", opened);
 		Assert.True(BootTests.Count(opened, "sound: event:/Sfx/Objects/Door/Door\n") >= 2, opened);
 
 		// Inside, the light switch: the player walks to it and flips it (the switch's sound event).
@@ -212,6 +212,34 @@ public class PlayJobsTests {
 		Assert.DoesNotContain("exception: ", run.Output);
 	}
 
+	// J14's attacks: the cop, electrocuted at the bedroom switch (the debug canvas's actor action), cries out and passes
+	// out breathing; Aaron kneels by him, searches him (the search camera, the cop's items on the inventory's lower bar)
+	// and takes his revolver; in the living room he aims it at his wife: she is shot in the body, and dies.
+	[Fact]
+	public void J14_TheCopElectrocutedIsSearchedAndHisRevolverShootsTheWife() {
+		StoryRuns.Run run = new StoryRuns.Run(ToApartment + "click Floor_Outside\nwait 5\n" + KeysOpenTheFrontDoor + StoryRuns.OpenDebugCanvas
+			+ "ui Cop_ScriptSelect/SelectActor\nui IsElectrocuted\nwait 5.1\nclick Floor_Bedroom\nwait 8.1\nclick ACTOR_COP\nwait 12.1\n"
+			+ "click Revolver\nwait 6.2\nclick Floor_Bedroom\nwait 6.3\nclick Floor_Kitchen\nwait 6.4\ndrag Revolver ACTOR_WIFE\nwait 10\n");
+		Assert.Contains("sound: event:/Sfx/Characters/DialogLine Scripts/actorMaleShockPain_01", BootTests.AfterStep(run.Output, "ui IsElectrocuted"));
+		Assert.Contains("COP [ACTION] - IdleStory: IdleTask(0|1) [IsBeingElectrocuted] - Got electrocuted!", run.Log);
+		Assert.Contains("GetKnowledge(PLAYER): electrocutedCop", run.Log);
+		Assert.Contains("sound: event:/Sfx/Characters/DialogLine_Local Scripts/unconsciousBreathing_01", BootTests.AfterStep(run.Output, "wait 8.1"));
+
+		Assert.Contains("text ObjectName_Text:  (IS UNCONSCIOUS)", BootTests.AfterStep(run.Output, "click ACTOR_COP"));
+		string search = BootTests.AfterStep(run.Output, "wait 12.1");
+		Assert.True(search.IndexOf("ACTION END: GettingOnKnees") >= 0 && search.IndexOf("camera: Camera_SearchActor") > search.IndexOf("ACTION END: GettingOnKnees"), search);
+		Assert.Contains("PLAYER [ACTION] - IdleStory: IdleTask(0|1) [None] - Start to search actor COP[Bedroom].", run.Log);
+		Assert.Contains("text ObjectName_Text: REVOLVER", BootTests.AfterStep(run.Output, "click Revolver"));
+		Assert.Contains("EvaluateSelectedAction() -> PickUpObjectAction [ / None / Revolver]", run.Log);
+
+		string shot = BootTests.AfterStep(run.Output, "wait 10", last: true);
+		Assert.True(shot.IndexOf("FireGun[48] - FireGun_Standing_") >= 0 && shot.IndexOf("text ObjectName_Text:  (IS DEAD)") > 0, shot);
+		Assert.Contains("sound: event:/Sfx/Characters/DialogLine Scripts/afraidBeingShotDead_01", shot);
+		Assert.Matches(@"WIFE \[ACTION\] - .* - Was shot in +Hips\.", run.Log);
+		Assert.Contains("GetKnowledge(WIFE): sarahIsDead", run.Log);
+		Assert.DoesNotContain("exception: ", run.Output);
+	}
+
 	// J11's toilet: the bathroom is bolted from inside when the day starts (its door rattles); opened from the debug
 	// objects' label (as the wife would leave it), the player walks in, opens the toilet and pulls its flush.
 	[Fact]
@@ -221,7 +249,7 @@ public class PlayJobsTests {
 			+ "mclick Door_Bathroom\nui UNLOCK\nui CLOSE ALL\nclick Toilet\nwait 14\nclick ToiletFlush\nwait 6\n");
 		Assert.Contains("Action: UsingDoor, ActionAnim: DoorLockedOut", BootTests.AfterStep(output, "wait 8.3"));
 		string toilet = BootTests.AfterStep(output, "wait 14");
-		Assert.True(toilet.IndexOf("ActionAnim: DoorOpenWalkIn") >= 0 && toilet.IndexOf("ActionAnim: DoorOpenWalkIn") < toilet.IndexOf("OpenContainer.Open_Toilet"), toilet);
+		Assert.True(toilet.IndexOf("ActionAnim: DoorOpenWalkOut") >= 0 && toilet.IndexOf("ActionAnim: DoorOpenWalkOut") < toilet.IndexOf("OpenContainer.Open_Toilet"), toilet);
 		Assert.Contains("camera: Camera_Secondary", toilet);
 		Assert.Contains("sound: event:/Sfx/OneShot/ToiletFlush", BootTests.AfterStep(output, "click ToiletFlush"));
 		Assert.DoesNotContain("exception: ", output);

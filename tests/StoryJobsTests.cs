@@ -99,6 +99,28 @@ public class StoryJobsTests : IClassFixture<StoryRuns> {
 		Assert.DoesNotContain("Repeating the same action", runs.Day.Output);
 	}
 
+	// J18's arrival at a bolted front door, and J14's handcuffs: at the time to enter the house (the debug beat), the cop
+	// rings, says his knock lines, tries the door (locked: a harmless mistake the code checks) and breaks it in; through the
+	// broken door he sees Aaron, introduces himself and handcuffs him.
+	[Fact]
+	public void J18_TheCopKnocksAtTheBoltedFrontDoorBreaksItInAndHandcuffsAaron() {
+		StoryRuns.Run run = new StoryRuns.Run(StoryRuns.ToPlay + StoryRuns.OpenDebugCanvas + "ui restartDay\nui restartOutOfTime\nwait 1\nwait 12\n"
+			+ "click Door_Front_BoltLock\nwait 6\nkeys LeftShift X\nui CopEntersHouseTime\nwait 60\n");
+		Assert.Contains("REFERENCE STORY CopEntersApartmentStory with masterTask KnockAtFrontDoor().", run.Log);
+		Assert.Contains("GetKnowledge(COP): copRangDoorbell", run.Log);
+		Assert.Contains("COP [ACTION] - CopEntersApartmentStory: KnockAtFrontDoor(1|3) [None] - HitLockedDoor (Door front [Outside])", run.Log);
+		string arrival = BootTests.AfterStep(run.Output, "wait 60");
+		int knock = arrival.IndexOf("text Text: Police. Open the door, please."), again = arrival.IndexOf("text Text: Police! Open up!");
+		int end = arrival.IndexOf("text Text: All right. I'm coming in."), broken = arrival.IndexOf("ActionAnim: DoorBreakQuick");
+		Assert.True(knock > 0 && again > knock && end > again && broken > end);
+		Assert.Contains("wantsToIntroduceToAaron is valid(TRUE). Starting Story: IntroductionToAaronStory", run.Log);
+		int hello = arrival.IndexOf("text Text: Good evening. Detective Harris.");
+		Assert.True(hello > broken && arrival.IndexOf("text Text: Hey! Let go of me!") > hello);
+		Assert.Contains("sound: event:/Sfx/OneShot/actorHandcuffZip", arrival);
+		Assert.Contains("GetKnowledge(PLAYER): handcuffedByCop", run.Log);
+		Assert.Contains("End of Task IntroductionToAaron(). Moving to NEXT StoryStep ExitStory: ExitStory", run.Log);
+	}
+
 	[Fact] // office run
 	public void J19_TheFlashbackLoadsTheOfficeWhereTheFatherInterrogatesAaron() {
 		StoryRuns.Run run = runs.Office;
