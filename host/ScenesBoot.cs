@@ -113,6 +113,17 @@ public static partial class Scenes {
 		timelineManager.intro_Default.fixedDuration = 2.0; // the first start's intro lasts long enough to be skipped (Esc)
 		timelineManager.apartment_End.fixedDuration = 3.0; // the loop's end and the restart play for a moment before the day starts again
 		timelineManager.restartLoopStart.fixedDuration = 2.0;
+		// The elevator's intro ends with its doors opening (a signal of its marker track, received on the director).
+		timelineManager.elevator_Intro.fixedDuration = 2.0;
+		Signal(timelineManager.elevator_Intro, timeline.AddComponent<SignalReceiver>(), 1.5, timelineManager.Signal_OpenElevatorDoors);
+	}
+
+	static void Signal(TimelineAsset timeline, SignalReceiver receiver, double time, UnityEngine.Events.UnityAction reaction) {
+		SignalAsset signal = Blank<SignalAsset>(reaction.Method.Name);
+		var reactionEvent = new UnityEngine.Events.UnityEvent();
+		reactionEvent.AddListener(reaction);
+		receiver.AddReaction(signal, reactionEvent);
+		timeline.markers.Add(new SignalEmitter { time = time, asset = signal });
 	}
 
 	// CANVAS_MainMenu: the menus under Menus, the buttons and texts GUI_MainMenu reads, and the option prefabs it builds the settings from.

@@ -443,12 +443,13 @@ public static partial class Scenes {
 		properties.doorBaseCollider = Box(Make("DoorBase", door.transform, position), side + across * 0.3f + Vector3.up * 0.1f);
 		Vector3 floor = new Vector3(position.x, 0f, position.z);
 		// The entry triggers stand in the door's own room (the front door's inside the apartment); the elevator's cabin
-		// lies behind its sliding door, the other rooms ahead of theirs.
+		// lies behind its sliding door, the other rooms ahead of theirs. The far side's stand off the door's swing, nearer
+		// (an actor waiting at the front door stands within 0.6 of it: Story_Cop.ActorPropertyManager).
 		Vector3 inward = sliding ? -across : across;
 		properties.triggerEntry = Point("TriggerEntry", door.transform, floor + inward * 0.7f);
-		properties.triggerExit = Point("TriggerExit", door.transform, floor - inward * 0.7f);
+		properties.triggerExit = Point("TriggerExit", door.transform, floor - inward * 0.5f);
 		properties.triggerSideStepEntry = Point("TriggerSideStepEntry", door.transform, floor + inward * 0.7f + side * 0.6f);
-		properties.triggerSideStepExit = Point("TriggerSideStepExit", door.transform, floor - inward * 0.7f + side * 0.6f);
+		properties.triggerSideStepExit = Point("TriggerSideStepExit", door.transform, floor - inward * 0.5f + side * 0.6f);
 		properties.handleEntryIKLeftHand = Point("HandleEntryIKLeft", door.transform, position);
 		properties.handleEntryIKRightHand = Point("HandleEntryIKRight", door.transform, position);
 		properties.handleExitIKLeftHand = Point("HandleExitIKLeft", door.transform, position);
@@ -481,6 +482,8 @@ public static partial class Scenes {
 		light.switchProperties.location = location;
 		light.switchProperties.switchLights.Add(Make("Light", light.transform, position + Vector3.up).AddComponent<Light>());
 		light.switchProperties.handIKTarget = Point("HandIKTarget", light.transform, position);
+		foreach (Hotspot_Properties room in parent.GetComponentsInChildren<Hotspot_Properties>()) // the room's switch, that an actor standing in it turns on
+			if (room.hotspot.location == location) room.hotspot.lightSwitch = light;
 		return light;
 	}
 
@@ -733,8 +736,10 @@ public static partial class Scenes {
 		if (n.Contains("elevatorstartcop")) return new Vector3(-12f, 0f, 0f);
 		if (n.Contains("elevator")) return n.Contains("outside") ? new Vector3(-6f, 0f, 1.5f) : new Vector3(-8f, 0f, 0f); // outside: in the hall
 		if (n.Contains("bathroom")) return new Vector3(10f, 0f, 0f);
+		if (n.Contains("bedroomdoor")) return new Vector3(4.5f, 0f, 3.6f); // inside the bedroom's door, in sight of the kitchen's floor
 		if (n.Contains("bedroom") || n.Contains("makelove")) return new Vector3(4f, 0f, 6f);
 		if (n.Contains("closet")) return new Vector3(10f, 0f, 6f);
+		if (n.Contains("frontdoor_out")) return new Vector3(1.4f, 0f, -1f); // inside the front door, by the living room's switch
 		if (n.Contains("houseentry")) return new Vector3(2f, 0f, 0f); // just inside the front door: a new loop starts there, at home (StoryPlayer ends the day on leaving)
 		if (n.Contains("frontdoor") || n.Contains("entry") || n.Contains("outside") || n.Contains("corridor")) return new Vector3(-2f, 0f, 0f);
 		if (n.Contains("cop")) return new Vector3(-12f, 0f, 0f); // the cop comes later, from outside the building (off the floors)

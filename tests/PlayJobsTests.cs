@@ -93,19 +93,20 @@ public class PlayJobsTests {
 		string output = BootTests.Run(BootTests.NewDataFolder(), ToApartment
 			+ "click Floor_Outside\nwait 7\nclick Floor_Outside\nwait 3.5\nclick Floor_Elevator\nwait 7.5\n");
 
-		// From the elevator to the hall: the player opens the elevator's sliding door on the way and walks on until the
-		// agent arrives; the hover over the front door on the way shows its name and state.
+		// From the elevator (the intro opened its doors) to the hall: the player walks until the agent arrives; the hover
+		// over the front door on the way shows its name and state.
 		string walk = BootTests.AfterStep(output, "wait 7");
 		Assert.Contains("CurrentAction: [GoToAction]", walk);
-		int door = walk.IndexOf("UsingDoor[53] - DoorSlideOpenIn");
-		Assert.True(door >= 0 && door < walk.LastIndexOf(WalkEnds), walk);
+		Assert.Contains(WalkEnds, walk);
 		Assert.Contains("text ObjectName_Text: DOOR FRONT (DOOR LOCKED)", output);
 
 		// A second click on the point where the player now stands is too close to move to: nothing starts.
 		Assert.DoesNotContain("GoToAction", BootTests.AfterStep(output, "wait 3.5"));
 
-		// And back into the elevator: another walk that ends.
-		Assert.Contains(WalkEnds, BootTests.AfterStep(output, "wait 7.5"));
+		// And back into the elevator, whose doors closed behind him: he opens the sliding door on the way, and the walk ends.
+		string back = BootTests.AfterStep(output, "wait 7.5");
+		int door = back.IndexOf("UsingDoor[53] - DoorSlideOpenOut");
+		Assert.True(door >= 0 && door < back.LastIndexOf(WalkEnds), back);
 		Assert.DoesNotContain("exception: ", output);
 	}
 

@@ -16,6 +16,8 @@ using Xunit;
 public class StoryRuns {
 	public const string ToPlay = "wait 5\nkey Space\nwait 10\nui Continue\nwait 2\n";
 	public const string OpenDebugCanvas = "hold LeftShift X 6\n";
+	// The debug canvas ends the first day; the next starts with Aaron at home.
+	public const string ToTheNextDay = ToPlay + OpenDebugCanvas + "ui restartDay\nui restartOutOfTime\nwait 1\nwait 12\n";
 
 	public class Run {
 		public string Data, Output, Log;
@@ -101,11 +103,10 @@ public class StoryJobsTests : IClassFixture<StoryRuns> {
 
 	// J18's arrival at a bolted front door, and J14's handcuffs: at the time to enter the house (the debug beat), the cop
 	// rings, says his knock lines, tries the door (locked: a harmless mistake the code checks) and breaks it in; through the
-	// broken door he sees Aaron, introduces himself and handcuffs him.
+	// broken door he sees Aaron, introduces himself, handcuffs him and questions him.
 	[Fact]
-	public void J18_TheCopKnocksAtTheBoltedFrontDoorBreaksItInAndHandcuffsAaron() {
-		StoryRuns.Run run = new StoryRuns.Run(StoryRuns.ToPlay + StoryRuns.OpenDebugCanvas + "ui restartDay\nui restartOutOfTime\nwait 1\nwait 12\n"
-			+ "click Door_Front_BoltLock\nwait 6\nkeys LeftShift X\nui CopEntersHouseTime\nwait 60\n");
+	public void J18_TheCopKnocksAtTheBoltedFrontDoorBreaksItInHandcuffsAaronAndInterrogatesHim() {
+		StoryRuns.Run run = new StoryRuns.Run(StoryRuns.ToTheNextDay + "click Door_Front_BoltLock\nwait 6\nkeys LeftShift X\nui CopEntersHouseTime\nwait 60\n");
 		Assert.Contains("REFERENCE STORY CopEntersApartmentStory with masterTask KnockAtFrontDoor().", run.Log);
 		Assert.Contains("GetKnowledge(COP): copRangDoorbell", run.Log);
 		Assert.Contains("COP [ACTION] - CopEntersApartmentStory: KnockAtFrontDoor(1|3) [None] - HitLockedDoor (Door front [Outside])", run.Log);
@@ -118,7 +119,26 @@ public class StoryJobsTests : IClassFixture<StoryRuns> {
 		Assert.True(hello > broken && arrival.IndexOf("text Text: Hey! Let go of me!") > hello);
 		Assert.Contains("sound: event:/Sfx/OneShot/actorHandcuffZip", arrival);
 		Assert.Contains("GetKnowledge(PLAYER): handcuffedByCop", run.Log);
-		Assert.Contains("End of Task IntroductionToAaron(). Moving to NEXT StoryStep ExitStory: ExitStory", run.Log);
+		// The introduction leads on to his interrogation of the handcuffed Aaron.
+		Assert.Contains("End of Task IntroductionToAaron(). Moving to NEXT StoryStep StoryReference: InterrogateAaronStory", run.Log);
+		Assert.True(arrival.IndexOf("text Text: Where were you tonight, Aaron?") > arrival.IndexOf("sound: event:/Sfx/OneShot/actorHandcuffZip"));
+	}
+
+	[Fact]
+	public void J18_WithAaronInTheClosetTheCopSearchesTheRoomsFindsNobodyAndLeaves() {
+		StoryRuns.Run run = new StoryRuns.Run(StoryRuns.ToTheNextDay + "keys LeftShift X\nui AaronCloset\nwait 2\nkeys LeftShift X\nui CopEntersHouseTime\nwait 150\n");
+		// At the open front door, not knowing where Aaron is, the cop searches room by room; the living room's light is
+		// the switch of the room he stands in.
+		Assert.Contains("readyToSearchApartment is valid(TRUE). Starting Story: CopSearchHouseStory", run.Log);
+		Assert.Contains("Generic Action [CopSearch_LivingRoomSwitch].", run.Log);
+		Assert.Contains("Turned the Switch [Kitchen] On.", run.Log);
+		foreach (string room in new[] { "Kitchen", "Bathroom", "Bedroom" }) Assert.Contains("SetLocationAsSearched(" + room + ")", run.Log);
+		Assert.Contains("Turned the Switch [Bedroom] On.", run.Log);
+		// The closet stays shut: he believes Aaron is not home, leaves, and the elevator takes him home.
+		Assert.DoesNotContain("he thinks Aaron is home but didn't find him", run.Log);
+		int left = run.Log.IndexOf("GetKnowledge(COP): copHasLeftApartment"), home = run.Log.IndexOf("GetKnowledge(COP): copReturnedHome");
+		Assert.True(left > run.Log.IndexOf("End of Task SearchHouse_Closet()") && home > left);
+		Assert.DoesNotContain("exception: ", run.Output);
 	}
 
 	[Fact] // office run
@@ -204,7 +224,7 @@ public class StoryJobsTests : IClassFixture<StoryRuns> {
 	}
 
 	[Fact] // day run
-	public void J23_TheEndOfLoopSequencePlaysForItsLengthThenEnds() {
+	public void J23_TheEndOfLoopSequencePlaysForItsLengthThenEndsAndTheIntrosSignalOpensTheElevator() {
 		StoryRuns.Run run = runs.Day;
 		// Timeline_Manager.StartSequence plays the director; 3 s of timeline: still playing one second later, stopped
 		// within the next five → EndSequence; the scene then starts again (the main camera back).
@@ -215,6 +235,9 @@ public class StoryJobsTests : IClassFixture<StoryRuns> {
 		Assert.Contains("[CUTSCENE] - START Sequence (Apartment_End) STATE: Playing", run.Log);
 		Assert.Contains("[CUTSCENE] - END Sequence (apartment_End) STATE: Paused", run.Log);
 		Assert.True(run.Output.IndexOf("camera: Camera_Main\n", stopped) > stopped);
+		// A signal fires as the timeline passes it: the new game's elevator intro opens the elevator's doors before it ends.
+		int intro = run.Output.IndexOf("STARTED 'elevator_Intro'"), opened = run.Output.IndexOf("sound: event:/Sfx/Objects/Door/DoorElevator", intro);
+		Assert.True(intro > 0 && opened > intro && opened < run.Output.IndexOf("STOPPED 'elevator_Intro'"));
 	}
 
 	[Fact] // day run

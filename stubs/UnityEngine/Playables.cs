@@ -1,8 +1,10 @@
 // Stand-in for UnityEngine.Playables (PlayableDirector, PlayableAsset, PlayState, DirectorWrapMode) and
 // UnityEngine.Timeline.TimelineAsset. Here: nothing is animated; a director advances its time each frame while
 // playing, and at the end of its asset's duration stops (raising `stopped`), loops or holds per its wrap mode.
-// Stop raises `stopped` at once. The host gives a timeline its length with TimelineAsset.fixedDuration.
+// Stop raises `stopped` at once. The host gives a timeline its length with TimelineAsset.fixedDuration, and its signals
+// (SignalEmitter markers) that the director sends, as its time passes them, to the SignalReceivers on its GameObject.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine.Playables
 {
@@ -50,7 +52,12 @@ namespace UnityEngine.Playables
 		{
 			if (!m_AwakeDone) { m_AwakeDone = true; if (playOnAwake && playableAsset != null) Play(); }
 			if (m_State != PlayState.Playing || timeUpdateMode == DirectorUpdateMode.Manual) return;
+			double before = time;
 			time += timeUpdateMode == DirectorUpdateMode.GameTime ? Time.deltaTime : Time.unscaledDeltaTime;
+			if (playableAsset is Timeline.TimelineAsset timeline)
+				foreach (Timeline.SignalEmitter marker in timeline.markers)
+					if (marker.time >= before && marker.time < time)
+						foreach (Timeline.SignalReceiver receiver in GetComponents<Timeline.SignalReceiver>()) receiver.Notify(marker.asset);
 			double d = duration;
 			if (time < d) return;
 			switch (extrapolationMode)
@@ -70,5 +77,23 @@ namespace UnityEngine.Timeline
 		/// <summary>The length of the timeline, in seconds (the host sets it; there are no tracks here).</summary>
 		public double fixedDuration { get; set; }
 		public override double duration => fixedDuration;
+		/// <summary>The signals of its marker track.</summary>
+		public List<SignalEmitter> markers { get; } = new List<SignalEmitter>();
+	}
+
+	public class SignalAsset : ScriptableObject { }
+
+	public class SignalEmitter
+	{
+		public double time;
+		public SignalAsset asset;
+	}
+
+	/// <summary>Runs the reaction bound to each signal it is sent.</summary>
+	public class SignalReceiver : MonoBehaviour
+	{
+		readonly Dictionary<SignalAsset, Events.UnityEvent> m_Reactions = new Dictionary<SignalAsset, Events.UnityEvent>();
+		public void AddReaction(SignalAsset asset, Events.UnityEvent reaction) => m_Reactions[asset] = reaction;
+		public void Notify(SignalAsset asset) { if (m_Reactions.TryGetValue(asset, out Events.UnityEvent reaction)) reaction.Invoke(); }
 	}
 }
