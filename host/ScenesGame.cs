@@ -489,7 +489,9 @@ public static partial class Scenes {
 
 	static Obj_Properties_Class Clock(string name, Transform parent, Vector3 position, OC objectClass) {
 		Obj_Properties_Class clock = Obj(name, parent, position, objectClass, UT.Clock, objectClass == OC.PickUp ? ObjectID.Watch : ObjectID.Clock);
-		clock.clockVariables.clockManager = Add<Clock_Manager>(Make("Clock", clock.transform, position));
+		Clock_Manager face = clock.clockVariables.clockManager = Add<Clock_Manager>(Make("Clock", clock.transform, position));
+		face.handMinutes = Point("Hand_Minutes", face.transform, position);
+		face.handSeconds = Point("Hand_Seconds", face.transform, position);
 		clock.clockVariables.clockColor = Make("ClockColor", clock.transform, position);
 		clock.clockVariables.clockBlack = Make("ClockBlack", clock.transform, position);
 		return clock;
@@ -542,8 +544,9 @@ public static partial class Scenes {
 		o["doorBedroom"] = Door("Door_Bedroom", world, new Vector3(4f, 0f, 3f), Loc.Bedroom, crossZ: true);
 		o["doorCloset"] = Door("Door_Closet", world, new Vector3(7.1f, 0f, 6f), Loc.Closet);
 		o["switchLivingRoom"] = Switch("Switch_LivingRoom", world, new Vector3(2f, 1.2f, -2f), Loc.Kitchen);
-		o["objVent_Bathroom"] = Obj("Vent_Bathroom", world, new Vector3(12f, 2f, 2.5f), OC.Container, UT.None, ObjectID.VentilationGrid);
-		o["objPocketWatch"] = Clock("PocketWatch", world, new Vector3(12f, 2f, 2.5f), OC.PickUp);
+		// The vent with the pocket watch, on the bathroom's far wall in its camera's view.
+		o["objVent_Bathroom"] = Obj("Vent_Bathroom", world, new Vector3(12.5f, 2f, 0f), OC.Container, UT.None, ObjectID.VentilationGrid);
+		o["objPocketWatch"] = Clock("PocketWatch", world, new Vector3(12.5f, 2f, 0f), OC.PickUp);
 		o["objHouseKeys"] = Obj("HouseKeys", world, new Vector3(-2f, 0.3f, 1.5f), OC.PickUp, UT.None, ObjectID.Keys);
 		o["cameraElevator"] = SceneCamera("Camera_Elevator", world);
 		foreach (string name in new[] { "waypointBathroom", "waypointBathroomExit", "waypointBathroomDoor_Out_Rotated", "waypointBedroom", "waypointBedroomEnd",

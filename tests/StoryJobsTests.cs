@@ -22,8 +22,9 @@ public class StoryRuns {
 	public class Run {
 		public string Data, Output, Log;
 		public JsonElement Save;
-		public Run(string script) {
+		public Run(string script, string save = null) {
 			Data = BootTests.NewDataFolder();
+			if (save != null) File.WriteAllText(Path.Combine(Data, "savegame.json"), save);
 			Output = BootTests.Run(Data, script);
 			Log = File.ReadAllText(Directory.GetFiles(Path.Combine(Data, "Logs"), "Log_*.txt").Single());
 			Save = JsonDocument.Parse(File.ReadAllText(Path.Combine(Data, "savegame.json"))).RootElement;
@@ -257,6 +258,24 @@ public class StoryJobsTests : IClassFixture<StoryRuns> {
 
 	// J24's speed-up: lying down on the bed, Aaron falls asleep (the player's FallAsleepStory): the screen fades to the menu
 	// camera and the world's time runs fast until a click wakes him (WakeUpStory), and he gets up.
+	// J24's pocket watch, and J22's flashback ending: with the office flashback lived (in the save), on the next day Aaron
+	// opens the bathroom's vent with his keys and takes the watch; looking at it, the world fades to the office for 30 s
+	// of world time, the loop ends and the office is loaded.
+	[Fact]
+	public void J24_ThePocketWatchLookedAtFadesToTheOfficeAndEndsTheLoopThere() {
+		StoryRuns.Run run = new StoryRuns.Run(StoryRuns.ToPlay + StoryRuns.OpenDebugCanvas + "ui restartOutOfTime\nwait 1\nwait 12\n"
+			+ "hold LeftShift X 6\nui allowKeyboardShorctuts\nui enabledObjectDebug\nkeys LeftShift X\nmclick Door_Bathroom\nui UNLOCK\nui CLOSE ALL\n"
+			+ "click Vent_Bathroom\nwait 15\ndrag HouseKeys Vent_Bathroom\nwait 15\nclick PocketWatch\nwait 50\n",
+			@"{ ""gotInsideApartment"": true, ""playerKnowledgeList"": [ { ""name"": ""livedOfficeFlashback"", ""state"": true, ""total"": 1 } ] }");
+		string watch = BootTests.AfterStep(run.Output, "wait 50");
+		int line = watch.IndexOf("text Text: The pocket watch... it has stopped."), fade = watch.IndexOf("sound: event:/Sfx/Music/Stings/World_Apartment_Office_Intro");
+		Assert.True(line > 0 && fade > line);
+		float looked = WorldTimeOf(run.Log, "001", "[KNOWLEDGE] - GetKnowledge(PLAYER): lookedAtPocketWatch");
+		Assert.True(WorldTimeOf(run.Log, "001", "PLAYER [ACTION] - IdleStory: IdleTask(0|1) [None] - LOOP END: restartFlashbackOffice") - looked >= 30);
+		int office = watch.IndexOf("scene loaded: Office");
+		Assert.True(office > fade && watch.IndexOf("text Text: Tell me about Elizabeth.") > office);
+	}
+
 	[Fact]
 	public void J24_LyingOnTheBedSpeedsTimeUpUntilAClickWakesAaron() {
 		StoryRuns.Run run = new StoryRuns.Run(PlayJobsTests.ToApartment + "click Floor_Outside\nwait 5\n" + PlayJobsTests.KeysOpenTheFrontDoor
