@@ -11,6 +11,9 @@ public class PlayJobsTests {
 	// and, used, gives the keys, which the player looks at and puts away), then the keys dragged onto the door.
 	public const string KeysFromThePlant = "click PlantVase\nwait 8\nclick KeyBox\nwait 4\nclick KeyBox\nwait 12\nclick Inventory_Backdrop\nwait 5\n";
 	public const string KeysOpenTheFrontDoor = KeysFromThePlant + "drag HouseKeys Door_Front\nwait 15\n";
+	// The bolted bathroom door unlocked through the debug canvas's object debug (middle click on the door).
+	public const string UnboltTheBathroom = "hold LeftShift X 6\nui allowKeyboardShorctuts\nui enabledObjectDebug\nkeys LeftShift X\n"
+		+ "mclick Door_Bathroom\nui UNLOCK\nui CLOSE ALL\n";
 
 	const string WalkEnds = "ACTION END: GoingTo -> AtIdle!";
 
@@ -246,8 +249,7 @@ public class PlayJobsTests {
 	[Fact]
 	public void J11_TheBathroomIsBoltedAndOnceOpenTheToiletFlushes() {
 		string output = BootTests.Run(BootTests.NewDataFolder(), ToApartment + "click Floor_Outside\nwait 5\n" + KeysOpenTheFrontDoor
-			+ "click Door_Bathroom\nwait 8.3\nhold LeftShift X 6\nui allowKeyboardShorctuts\nui enabledObjectDebug\nkeys LeftShift X\n"
-			+ "mclick Door_Bathroom\nui UNLOCK\nui CLOSE ALL\nclick Toilet\nwait 14\nclick ToiletFlush\nwait 6\n");
+			+ "click Door_Bathroom\nwait 8.3\n" + UnboltTheBathroom + "click Toilet\nwait 14\nclick ToiletFlush\nwait 6\n");
 		Assert.Contains("Action: UsingDoor, ActionAnim: DoorLockedOut", BootTests.AfterStep(output, "wait 8.3"));
 		string toilet = BootTests.AfterStep(output, "wait 14");
 		Assert.True(toilet.IndexOf("ActionAnim: DoorOpenWalkOut") >= 0 && toilet.IndexOf("ActionAnim: DoorOpenWalkOut") < toilet.IndexOf("OpenContainer.Open_Toilet"), toilet);

@@ -264,8 +264,7 @@ public class StoryJobsTests : IClassFixture<StoryRuns> {
 	[Fact]
 	public void J24_ThePocketWatchLookedAtFadesToTheOfficeAndEndsTheLoopThere() {
 		StoryRuns.Run run = new StoryRuns.Run(StoryRuns.ToPlay + StoryRuns.OpenDebugCanvas + "ui restartOutOfTime\nwait 1\nwait 12\n"
-			+ "hold LeftShift X 6\nui allowKeyboardShorctuts\nui enabledObjectDebug\nkeys LeftShift X\nmclick Door_Bathroom\nui UNLOCK\nui CLOSE ALL\n"
-			+ "click Vent_Bathroom\nwait 15\ndrag HouseKeys Vent_Bathroom\nwait 15\nclick PocketWatch\nwait 50\n",
+			+ PlayJobsTests.UnboltTheBathroom + "click Vent_Bathroom\nwait 15\ndrag HouseKeys Vent_Bathroom\nwait 15\nclick PocketWatch\nwait 50\n",
 			@"{ ""gotInsideApartment"": true, ""playerKnowledgeList"": [ { ""name"": ""livedOfficeFlashback"", ""state"": true, ""total"": 1 } ] }");
 		string watch = BootTests.AfterStep(run.Output, "wait 50");
 		int line = watch.IndexOf("text Text: The pocket watch... it has stopped."), fade = watch.IndexOf("sound: event:/Sfx/Music/Stings/World_Apartment_Office_Intro");
