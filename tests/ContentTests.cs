@@ -62,15 +62,12 @@ public class ContentTests : IDisposable {
 	public void TheBuildFillsTheDialogsStoriesAndLinesThatTheGameBindsByName() {
 		Build();
 
-		// Every flowchart reads without an error; the last check lists the ActorLineIDs that the plainest set leaves out.
+		// Every flowchart reads without an error, and the last check finds a script for every ActorLineID.
 		string log = ErrorLog;
 		Assert.Equal(Path.Combine(saveFolder, "GraphImport") + "/graphML_Errors.txt", ToolsImporter.errorLogFile);
 		foreach (string file in Directory.GetFiles(Content_Manager.flowchartsFolderPath, "*.graphml"))
 			Assert.Equal("", GraphSection(log, Path.GetFileName(file)));
-		string missingLines = log.Substring(log.IndexOf("Missing ActorLineID from Scripts:"));
-		Assert.Contains("\nproveRestart_alreadyUsedWatch\n", missingLines);
-		Assert.DoesNotContain("\nWifeReact_Laughing_01\n", missingLines);
-		Assert.DoesNotContain("\nwhatIsIt\n", missingLines);
+		Assert.DoesNotContain("Missing ActorLineID", log);
 
 		// Dialogs and their scripts: the wife's greeting, its two replies in priority order, its first line.
 		Dialog_Manager dialogs = editing.GetComponent<Dialog_Manager>();
