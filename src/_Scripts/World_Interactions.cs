@@ -331,7 +331,7 @@ public class World_Interactions : MonoBehaviour
 		if (playerContent != null)
 			saveGame.StorePlayerKnowledge(playerContent);
 
-		if (manager.storyPlayer != null && manager.storyPlayer.restartSelectedKnowledge != null)
+		if (manager.storyPlayer != null && manager.storyPlayer.restartSelectedKnowledge != null && !string.IsNullOrEmpty(manager.storyPlayer.restartSelectedKnowledge.name))
 			saveGame.lastRestartKnowledgeName = manager.storyPlayer.restartSelectedKnowledge.name;
 
 		if (manager.currentFlower != null && manager.currentFlower.flowerVariables != null)
