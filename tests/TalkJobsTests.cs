@@ -50,24 +50,27 @@ public class TalkJobsTests {
 		Assert.DoesNotContain("exception: ", output);
 	}
 
+	const string ToTheWifesPhone = PlayJobsTests.ToApartment + "click Floor_Outside\nwait 5\n" + PlayJobsTests.KeysOpenTheFrontDoor
+		+ "click Floor_Bedroom\nwait 8\nclick Floor_Closet\nwait 10\nclick ClothesCloset\nwait 8\n"
+		+ "click Phone_Wife\nwait 4\nclick Inventory_Backdrop\nwait 5\nclick Phone_Wife\nwait 7.5\n";
+
+	static string Dial(string number) => "ui Phone_Wife_Dial\n" + string.Concat(System.Linq.Enumerable.Select(number, key => "ui Phone_Wife_Key" + key + "\n")) + "ui Phone_Wife_Call\n";
+
 	// J15: the wife's phone, taken from the clothes closet and looked at in the hand: a text read and its sender called back
 	// (a known contact: voicemail), the contact list, a text deleted, a number that isn't in service, then the emergency
 	// number, which the phone learns as a contact (and saves) before the 911 call.
 	[Fact]
 	public void J15_ThePhoneCallsAContactBackDeletesATextAndDialsAnUnknownNumberThenTheEmergencyNumber() {
-		string dial(string number) => "ui Phone_Wife_Dial\n" + string.Concat(System.Linq.Enumerable.Select(number, key => "ui Phone_Wife_Key" + key + "\n")) + "ui Phone_Wife_Call\n";
-		string output = BootTests.Run(BootTests.NewDataFolder(), PlayJobsTests.ToApartment + "click Floor_Outside\nwait 5\n"
-			+ PlayJobsTests.KeysOpenTheFrontDoor + "click Floor_Bedroom\nwait 8\nclick Floor_Closet\nwait 10\nclick ClothesCloset\nwait 8\n"
-			+ "click Phone_Wife\nwait 4\nclick Inventory_Backdrop\nwait 5\nclick Phone_Wife\nwait 7.5\n"
+		string output = BootTests.Run(BootTests.NewDataFolder(), ToTheWifesPhone
 			+ "ui Phone_Wife_Messages\nui player00\nwait 1\nui Phone_Wife_Sender\nui Phone_Wife_Call\nwait 13\nclick Phone_Wife\nwait 7.6\n"
-			+ "ui Phone_Wife_Messages\nui player01\nwait 1\nui Phone_Wife_Delete\nwait 1\nui player01\n" + dial("123") + "wait 14\n"
-			+ "click Phone_Wife\nwait 7.7\n" + dial("911") + "wait 20\n");
+			+ "ui Phone_Wife_Messages\nui player01\nwait 1\nui Phone_Wife_Delete\nwait 1\nui player01\n" + Dial("123") + "wait 14\n"
+			+ "click Phone_Wife\nwait 7.7\n" + Dial("911") + "wait 20\n");
 
 		// The phone is looked at (its close-up); a text is read, and its sender's number called: Aaron, now a contact, whose
 		// voicemail answers; the phone then lists him among its contacts.
 		Assert.Contains("camera: Camera_Secondary", BootTests.AfterStep(output, "wait 7.5"));
 		Assert.Contains("text menuMessageDisplayText: Player00", BootTests.AfterStep(output, "ui player00"));
-		Assert.Contains("text inputNumber: 555-0100", BootTests.AfterStep(output, "ui Phone_Wife_Sender"));
+		Assert.Contains("text inputNumber: 415-555-0100", BootTests.AfterStep(output, "ui Phone_Wife_Sender"));
 		Assert.Contains("ADDED NEW CONTACT: contactPlayer", BootTests.AfterStep(output, "ui Phone_Wife_Call"));
 		Assert.Contains("text Text: Please leave a message after the tone.", BootTests.AfterStep(output, "wait 13"));
 		Assert.Contains("text Aaron: Phone call Aaron.", BootTests.AfterStep(output, "wait 7.6"));
@@ -87,5 +90,21 @@ public class TalkJobsTests {
 		Assert.Contains("ADDED NEW CONTACT: contactEmergency", BootTests.AfterStep(output, "ui Phone_Wife_Call", last: true));
 		Assert.Contains("text Text: 911, what's your emergency?", BootTests.AfterStep(output, "wait 20"));
 		Assert.DoesNotContain("exception: ", output);
+	}
+
+	// J15: a contact's number typed on the keypad (which writes XXX-XXX-XXXX) calls that contact, whom the phone learns
+	// and the save keeps: on the next start the phone lists him among its contacts before any call.
+	[Fact]
+	public void J15_AContactTypedOnTheKeypadIsCalledAndKeptForTheNextStart() {
+		string data = BootTests.NewDataFolder();
+		string first = BootTests.Run(data, ToTheWifesPhone + Dial("4155550100") + "wait 13\n");
+		Assert.DoesNotContain("text Aaron: Phone call Aaron.", first);
+		Assert.Contains("text inputNumber: 415-555-0100", first);
+		Assert.Contains("ADDED NEW CONTACT: contactPlayer", first);
+		Assert.Contains("text Text: Please leave a message after the tone.", BootTests.AfterStep(first, "wait 13"));
+
+		string next = BootTests.Run(data, ToTheWifesPhone);
+		Assert.Contains("text Aaron: Phone call Aaron.", BootTests.AfterStep(next, "wait 7.5"));
+		Assert.DoesNotContain("exception: ", first + next);
 	}
 }

@@ -321,7 +321,7 @@ public class World_Interactions : MonoBehaviour
 	#endregion
 
 	#region Savegame
-	// The player's knowledge, the last restart and the flower go into the save, and the save to disk.
+	// The player's knowledge, the last restart, the phone's contacts and the flower go into the save, and the save to disk.
 	public void SaveCurrentGameStateToSelectedSaveGameAndSaveToDisk(NewSaveGameFile saveGame)
 	{
 		if (saveGame == null)
@@ -333,6 +333,9 @@ public class World_Interactions : MonoBehaviour
 
 		if (manager.storyPlayer != null && manager.storyPlayer.restartSelectedKnowledge != null && !string.IsNullOrEmpty(manager.storyPlayer.restartSelectedKnowledge.name))
 			saveGame.lastRestartKnowledgeName = manager.storyPlayer.restartSelectedKnowledge.name;
+
+		if (manager.storyPlayer != null)
+			saveGame.contactList = manager.storyPlayer.contactList.ConvertAll(contact => contact.contactID);
 
 		if (manager.currentFlower != null && manager.currentFlower.flowerVariables != null)
 		{
@@ -351,7 +354,7 @@ public class World_Interactions : MonoBehaviour
 			Debug.LogWarning("SaveCurrentGameStateToSelectedSaveGameAndSaveToDisk(): no platform, the save stays in memory.");
 	}
 
-	// At each level setup, after the actors' content was reset: the player's knowledge comes back from the save.
+	// At each level setup, after the actors' content was reset: the player's knowledge and contacts come back from the save.
 	public void ApplySelectedSaveGameSettingsToScripts(NewSaveGameFile saveGame)
 	{
 		if (saveGame == null)
@@ -360,6 +363,14 @@ public class World_Interactions : MonoBehaviour
 		ActorContent playerContent = GetPlayerContent();
 		if (playerContent != null)
 			saveGame.RestorePlayerKnowledge(playerContent);
+
+		// The contacts the phone learnt, as the level's phone lists them.
+		foreach (TextLineID contactID in saveGame.contactList)
+		{
+			Phone_Manager.Contact contact = manager.phoneManager.currentContactList.Find(item => item.contactID == contactID);
+			if (contact != null && !manager.storyPlayer.contactList.Contains(contact))
+				manager.storyPlayer.contactList.Add(contact);
+		}
 
 		manager.knowledgeManager.lastRestartKnowledge = GetLastRestartPlayerKnowledge();
 	}

@@ -1,5 +1,5 @@
 // The savegame: what the player keeps from loop to loop (the player's knowledge and trophies, the level to load,
-// the flower, the music sting variations, the play time). World_Interactions fills it and applies it; PlatformInterface writes it.
+// the phone's contacts, the flower, the music sting variations, the play time). World_Interactions fills it and applies it; PlatformInterface writes it.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -21,6 +21,7 @@ public class NewSaveGameFile
 	public List<ActorKnowledge> playerKnowledgeList = new List<ActorKnowledge>();
 	public List<ActorKnowledge> playerTrophyList = new List<ActorKnowledge>();
 	public FlowerSettings lastLoopFlower = new FlowerSettings();
+	public List<TextLineID> contactList = new List<TextLineID>();
 
 	[Header("MUSIC")]
 	public Dictionary<string, int> musicStingSetTotals = new Dictionary<string, int>();
