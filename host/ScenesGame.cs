@@ -526,8 +526,8 @@ public static partial class Scenes {
 		o["hotspotEntry"] = Room(world, Loc.Entry, new Vector3(0f, 0f, -4.5f), new Vector3(2f, 0f, 2f)); // by the front door, off the way in (the camera's target outside)
 		Room(world, Loc.Kitchen, new Vector3(4f, 0f, 0f), new Vector3(6f, 0f, 6f));
 		o["hotspotBedroom"] = Room(world, Loc.Bedroom, new Vector3(4f, 0f, 6f), new Vector3(6f, 0f, 6f));
-		o["hotspotBathroom"] = Room(world, Loc.Bathroom, new Vector3(10f, 0f, 0f), new Vector3(6f, 0f, 6f));
-		o["hotspotCloset"] = Room(world, Loc.Closet, new Vector3(10f, 0f, 6f), new Vector3(6f, 0f, 6f));
+		o["hotspotBathroom"] = Room(world, Loc.Bathroom, new Vector3(10f, 0f, -1f), new Vector3(6f, 0f, 4f));
+		o["hotspotCloset"] = Room(world, Loc.Closet, new Vector3(10f, 0f, 5f), new Vector3(6f, 0f, 8f)); // beside the kitchen, behind the bathroom and the bedroom, its door on the kitchen
 		Make("QuickFade_Plane", world);
 		// The building's outer wall: the street (where the cop comes from) is out of the actors' sight.
 		Box(Make("Wall_Building", world, new Vector3(-10f, 1.5f, 0f)), new Vector3(0.2f, 3f, 12f));
@@ -542,7 +542,7 @@ public static partial class Scenes {
 		peephole.basicProperties.detailCam = SceneCamera("DetailCam", peephole.transform);
 		o["doorBathroom"] = Door("Door_Bathroom", world, new Vector3(6.9f, 0f, 0f), Loc.Bathroom, lockName: "Door_Bathroom_BoltLock");
 		o["doorBedroom"] = Door("Door_Bedroom", world, new Vector3(4f, 0f, 3f), Loc.Bedroom, crossZ: true);
-		o["doorCloset"] = Door("Door_Closet", world, new Vector3(7.1f, 0f, 6f), Loc.Closet);
+		o["doorCloset"] = Door("Door_Closet", world, new Vector3(7.1f, 0f, 2f), Loc.Closet);
 		o["switchLivingRoom"] = Switch("Switch_LivingRoom", world, new Vector3(2f, 1.2f, -2f), Loc.Kitchen);
 		// The vent with the pocket watch, on the bathroom's far wall in its camera's view.
 		o["objVent_Bathroom"] = Obj("Vent_Bathroom", world, new Vector3(12.5f, 2f, 0f), OC.Container, UT.None, ObjectID.VentilationGrid);
@@ -583,7 +583,7 @@ public static partial class Scenes {
 		o["switchBathroom"] = Switch("Switch_Bathroom", world, new Vector3(8f, 1.2f, -2f), Loc.Bathroom);
 		o["switchBedroom"] = Switch("Switch_Bedroom", world, new Vector3(2f, 1.2f, 4f), Loc.Bedroom);
 		o["paintingPoster"] = Obj("Painting_Poster", world, new Vector3(5f, 1.5f, -2.8f), OC.Static, UT.Painting, ObjectID.Painting);
-		o["paintingEgg"] = Obj("Painting_Egg", world, new Vector3(3f, 1.5f, 8.8f), OC.Static, UT.Painting, ObjectID.Painting);
+		o["paintingEgg"] = Obj("Painting_Egg", world, new Vector3(3f, 1.5f, 8.2f), OC.Static, UT.Painting, ObjectID.Painting);
 		o["paintingLandscape"] = Obj("Painting_Landscape", world, new Vector3(6f, 1.5f, 2.8f), OC.Static, UT.Painting, ObjectID.Painting);
 		// The paintings are looked at through their close-up camera (Player_Interactions: no detail camera, no close look).
 		foreach (string painting in new[] { "paintingPoster", "paintingEgg", "paintingLandscape" })
@@ -614,13 +614,13 @@ public static partial class Scenes {
 			((Obj_Properties_Class)o[surface]).dropSurfaceProperties.objName = name; // the name the hover shows
 		o["objBathroomSink"] = Obj("BathroomSink", world, new Vector3(11f, 0.9f, -2.5f), OC.Static, UT.None, ObjectID.Sink);
 		// The toilet: its seat opens as a container, and the flush on its tank is pulled while it is open.
-		Obj_Properties_Class toilet = Obj("Toilet", world, new Vector3(11f, 0.4f, 2f), OC.Container, UT.None, ObjectID.ToiletSeat);
-		Obj_Properties_Class flush = Obj("ToiletFlush", toilet.transform, new Vector3(11.3f, 0.8f, 2.3f), OC.Static, UT.ToiletFlush, ObjectID.ToiletFlush);
+		Obj_Properties_Class toilet = Obj("Toilet", world, new Vector3(11f, 0.4f, -0.5f), OC.Container, UT.None, ObjectID.ToiletSeat);
+		Obj_Properties_Class flush = Obj("ToiletFlush", toilet.transform, new Vector3(11.3f, 0.8f, -0.2f), OC.Static, UT.ToiletFlush, ObjectID.ToiletFlush);
 		flush.toiletFlushVariables.parentToilet = toilet;
 		Parts(flush.toiletFlushVariables, flush.transform);
 		o["objWindowKitchen"] = Obj("Window_Kitchen", world, new Vector3(4f, 1.5f, -2.9f), OC.Static, UT.None, ObjectID.Window);
 		o["objVent_Entry"] = Obj("Vent_Entry", world, new Vector3(0f, 2f, 1.9f), OC.Container, UT.None, ObjectID.VentilationGrid);
-		o["objVent_Bedroom"] = Obj("Vent_Bedroom", world, new Vector3(6f, 2f, 8.9f), OC.Container, UT.None, ObjectID.VentilationGrid);
+		o["objVent_Bedroom"] = Obj("Vent_Bedroom", world, new Vector3(6f, 2f, 8.2f), OC.Container, UT.None, ObjectID.VentilationGrid);
 		o["objSpecialPlant"] = Obj("SpecialPlant", world, new Vector3(6.5f, 0.5f, 2.5f), OC.Static, UT.None, ObjectID.Plant);
 		o["objSpecialPlantMirror"] = Make("SpecialPlant_Mirror", world);
 		o["lightBathroom"] = Make("Light_Bathroom", world, new Vector3(10f, 2.5f, 0f)).AddComponent<Light>();
@@ -779,7 +779,7 @@ public static partial class Scenes {
 		Transform hands = Make("CLOCK HANDS", Make("OFFICE_ITEMS").transform).transform;
 		var o = new Dictionary<string, object> {
 			["objChairAaron"] = Sit("Chair_Aaron", world, new Vector3(-1f, 0.4f, 0f), Obj_Properties_Class.SitType.Chair),
-			["wallClock"] = Clock("Clock_Office", world, new Vector3(0f, 2f, 3.8f), OC.Static),
+			["wallClock"] = Clock("Clock_Office", world, new Vector3(0f, 2f, 3.3f), OC.Static),
 			["objBookFather"] = Obj("Book_Father", Make("Books", world).transform, new Vector3(2f, 0.8f, 2f), OC.Static, UT.Book, ObjectID.Book),
 			["objRevolver"] = Obj("Revolver", world, new Vector3(1f, 1f, 0f), OC.PickUp, UT.Gun, ObjectID.Revolver),
 			["bookPhysicsRigidBody"] = Make("Book_Physics", world, new Vector3(2f, 1f, 3f)).AddComponent<Rigidbody>(),
