@@ -1,7 +1,7 @@
 // The animation events of the placeholder clips, as the clip assets held them, in their plainest form: the Animator
 // stand-in asks its controller's `events` for those of the state it plays and raises each as the state's normalized
 // time passes it. The actors' clips call TriggerAnimEvent(state) on the model (Anim_Interactions hands it to the
-// actor's Player_Interactions), and the pick-up and drop clips move the object as the hand reaches it; the doors'
+// actor's Player_Interactions), and the pick-up, drop and reading clips move the object as the hand reaches it; the doors'
 // clips call PlayObjectAudioEvent(track) (Obj_Anim_Interactions). The few clips that move the actor's root give that
 // motion.
 using System;
@@ -41,6 +41,8 @@ public static class AnimEvents {
 		// A pick-up or a drop: the hand reaches the object or the place at the clip's middle.
 		(".PickUp", Hand("PickUpObjectAnimEvent")),
 		(".Drop", Hand("DropObjectAnimEvent")),
+		// The start of a reading: the hand takes the book out of the inventory, then opens it (state 0, its sound).
+		("StartRead", new[] { new AnimationEvent(0.3f, "TakeObjectInHandAnimEvent"), new AnimationEvent(0.5f, "TriggerAnimEvent", 0) }),
 	};
 	static readonly AnimationEvent[] actorDefault = Trigger((0.5f, 0));
 	static readonly Dictionary<string, AnimationEvent[]> actorCache = new Dictionary<string, AnimationEvent[]>();

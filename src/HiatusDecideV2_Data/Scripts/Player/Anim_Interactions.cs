@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Added at runtime to each actor's model, next to its Animator: the receiver of the model's animation events, which
 /// the engine calls by name on the model's GameObject. It hands each on to the actor's Player_Interactions, whose
-/// handlers act on the event's state number, or moves the object that a pick-up or drop clip's hand reaches.
+/// handlers act on the event's state number, or moves the object that a pick-up, drop or reading clip's hand reaches.
 /// </summary>
 public class Anim_Interactions : MonoBehaviour
 {
@@ -33,5 +33,11 @@ public class Anim_Interactions : MonoBehaviour
 	// The drop clips, as the hand reaches the place: the object leaves the inventory for it.
 	public void DropObjectAnimEvent() {
 		if (ActorInteractions != null) ActorInteractions.DropObjectImmediately();
+	}
+
+	// The reading clips, as the hand takes the book out of the actor's inventory: it is held while the actor reads, and
+	// goes back to the inventory when the reading stops (StopReadingEnd).
+	public void TakeObjectInHandAnimEvent() {
+		if (ActorInteractions != null) ToolsActors.SnapItemToHand(ActorInteractions.activeAction.selectedObject, ActorInteractions.transform);
 	}
 }
