@@ -35,7 +35,8 @@ public static partial class Scenes {
 	}
 
 	#region Content_Manager
-	// As in the editor: the prefab sits in an open scene (not awake) while its content is built, then is saved as the asset.
+	// As in the editor: the prefab sits in an open scene (not awake) while its content is built (with all languages, as the
+	// shipped content was), then is saved as the asset.
 	static UnityEngine.Object BuildContentManager() {
 		GameObject editing = new GameObject("Content_Manager", typeof(Content_Manager), typeof(GraphImporter), typeof(TaskImporter), typeof(Dialog_Manager),
 			typeof(Knowledge_Manager), typeof(Object_Manager), typeof(Phone_Manager), typeof(Task_Manager), typeof(Animation_Manager),
@@ -45,7 +46,7 @@ public static partial class Scenes {
 		PointContentPathsAtData();
 		ToolsImporter.foundErrors = false; // each build starts as in a newly opened editor
 		if (player != null) player.EditorStep = true;
-		try { editing.GetComponent<Content_Manager>().BuildAllGameStaticContent(false); }
+		try { editing.GetComponent<Content_Manager>().BuildAllGameStaticContent(true); }
 		finally { if (player != null) player.EditorStep = false; }
 		Scenes.ActorStateCatalog(editing.GetComponent<Animation_Manager>());
 		DefineVoiceLines();

@@ -190,4 +190,17 @@ public class MenuJobsTests {
 		Assert.False(prefs.GetProperty("vibration").GetBoolean());
 		Assert.Equal(0.7, prefs.GetProperty("cursorSensitivity").GetDouble(), 3);
 	}
+
+	// J36: the content is built with every language; French chosen in the menu, the wife's line for the keys given to her
+	// is her dialog file's French copy's.
+	[Fact]
+	public void J36_TheWifeSpeaksTheLanguageChosenInTheMenu() {
+		string output = BootTests.Run(BootTests.NewDataFolder(), ToMenu + "ui Settings\nui English\nui Item 1: Français\nui Retour\nui Continue\nwait 15\n"
+			+ "click Floor_Outside\nwait 5\n" + PlayJobsTests.KeysOpenTheFrontDoor + "drag HouseKeys ACTOR_WIFE\nwait 16\n");
+
+		string give = BootTests.AfterStep(output, "wait 16", last: true);
+		Assert.Contains("text Text: J'ai mes propres clés, chéri.", give);
+		Assert.DoesNotContain("I have my own keys, honey.", give);
+		Assert.DoesNotContain("exception: ", output);
+	}
 }
