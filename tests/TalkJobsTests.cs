@@ -51,7 +51,7 @@ public class TalkJobsTests {
 	}
 
 	const string ToTheWifesPhone = PlayJobsTests.ToApartment + "click Floor_Outside\nwait 5\n" + PlayJobsTests.KeysOpenTheFrontDoor
-		+ "click Floor_Bedroom\nwait 8\nclick Floor_Closet\nwait 10\nclick ClothesCloset\nwait 8\n"
+		+ "click Floor_Closet\nwait 10\nclick ClothesCloset\nwait 8\n"
 		+ "click Phone_Wife\nwait 4\nclick Inventory_Backdrop\nwait 5\nclick Phone_Wife\nwait 7.5\n";
 
 	static string Dial(string number) => "ui Phone_Wife_Dial\n" + string.Concat(System.Linq.Enumerable.Select(number, key => "ui Phone_Wife_Key" + key + "\n")) + "ui Phone_Wife_Call\n";
