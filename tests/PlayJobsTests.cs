@@ -91,6 +91,21 @@ public class PlayJobsTests {
 		Assert.DoesNotContain("exception: ", output);
 	}
 
+	// J12: another item than the keys given to the wife, a spoon from the kitchen table before dinner: her line for it in the
+	// give dialog; used from the inventory bar, Aaron says what it is; the clicks still work after (the wife talks).
+	[Fact]
+	public void J12_ASpoonGivenToTheWifeAndUsedFromTheInventoryBar() {
+		string output = BootTests.Run(BootTests.NewDataFolder(), ToApartment + "click Floor_Outside\nwait 5\n" + KeysOpenTheFrontDoor
+			+ "click Spoon_Aaron\nwait 8\ndrag Spoon_Aaron ACTOR_WIFE\nwait 16\nclick Spoon_Aaron\nwait 8\nclick Inventory_Backdrop\nwait 4\nclick ACTOR_WIFE\nwait 12\n");
+
+		string give = BootTests.AfterStep(output, "wait 16");
+		Assert.Contains("text Text: Here, take this.", give);
+		Assert.Contains("text Text: A spoon? Dinner isn't ready yet.", give);
+		Assert.Contains("text Text: A spoon.", BootTests.AfterStep(output, "wait 8", last: true));
+		Assert.Contains("text Text: ", BootTests.AfterStep(output, "wait 12", last: true));
+		Assert.DoesNotContain("exception: ", output);
+	}
+
 	[Fact]
 	public void J10_AClickOnTheFloorWalksThePlayerThereAndTheHoverNamesTheObject() {
 		string output = BootTests.Run(BootTests.NewDataFolder(), ToApartment

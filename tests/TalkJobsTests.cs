@@ -88,4 +88,18 @@ public class TalkJobsTests {
 		Assert.Contains("text Text: 911, what's your emergency?", BootTests.AfterStep(output, "wait 20"));
 		Assert.DoesNotContain("exception: ", output);
 	}
+
+	// J15: Carla calls the cop's phone (the debug canvas's story beat); answered, her call dialog plays and the call ends
+	// (the cop's end-of-call reaction).
+	[Fact]
+	public void J15_CarlasCallToTheCopIsAnsweredItsDialogPlaysAndTheCallEnds() {
+		string output = BootTests.Run(BootTests.NewDataFolder(), StoryRuns.ToPlay + StoryRuns.OpenDebugCanvas
+			+ "ui CarlaCallsCopPhone\nwait 3\nui Phone_Cop_Answer\nwait 25\n");
+
+		Assert.Contains("text menuIncomingDisplayNumber: Carla", BootTests.AfterStep(output, "ui CarlaCallsCopPhone"));
+		Assert.Contains("text Text: Harris, it's Carla. Please come home.", BootTests.AfterStep(output, "ui Phone_Cop_Answer"));
+		Assert.Contains("ToAction -> Reaction_EndPhoneCall_Standing]]", BootTests.AfterStep(output, "wait 25"));
+		Assert.DoesNotContain("Repeating the same action", output);
+		Assert.DoesNotContain("exception: ", output);
+	}
 }
