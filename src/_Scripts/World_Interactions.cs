@@ -1,5 +1,6 @@
 // The world's clock and pause, the start of the intro and of the running scene, and the game state kept in the savegame.
 // A component on the Player_Input_Reader prefab, beside Manager.
+using System.Collections.Generic;
 using UnityEngine;
 
 public class World_Interactions : MonoBehaviour
@@ -34,6 +35,7 @@ public class World_Interactions : MonoBehaviour
 	bool gamePause;
 	bool sequencePause;
 	Manager manager;
+	readonly List<Player_Interactions> pausedActors = new List<Player_Interactions>();
 
 	#region Init
 	void Awake()
@@ -207,10 +209,45 @@ public class World_Interactions : MonoBehaviour
 		if (manager != null && wasPaused != worldIsPaused)
 		{
 			if (worldIsPaused)
+			{
 				manager.PauseFluid();
+				PauseSceneActors();
+			}
 			else
+			{
 				manager.ResumeFluid();
+				UnPauseSceneActors();
+			}
 		}
+	}
+
+	// The actors of the scene that are playing hold where they are (their action, agent and animator: Player_Interactions.PauseActor),
+	// and go on from there when the world resumes.
+	void PauseSceneActors()
+	{
+		if (manager.allActiveSceneActors == null)
+			return;
+
+		foreach (Transform actor in manager.allActiveSceneActors)
+		{
+			Player_Properties actorProperties = actor != null ? actor.GetComponent<Player_Properties>() : null;
+			if (actorProperties == null || actorProperties.currentActorContent == null || !actorProperties.currentActorContent.isActive)
+				continue;
+
+			Player_Interactions actorInteractions = actor.GetComponent<Player_Interactions>();
+			actorInteractions.PauseActor(PauseType.ManagerPause);
+			pausedActors.Add(actorInteractions);
+		}
+	}
+
+	void UnPauseSceneActors()
+	{
+		foreach (Player_Interactions actorInteractions in pausedActors)
+		{
+			if (actorInteractions != null)
+				actorInteractions.UnPauseActor();
+		}
+		pausedActors.Clear();
 	}
 	#endregion
 

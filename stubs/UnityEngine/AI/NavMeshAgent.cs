@@ -84,7 +84,8 @@ namespace UnityEngine.AI
 			}
 		}
 
-		/// <summary>The path still ahead, starting at the agent.</summary>
+		/// <summary>The path still ahead, starting at the agent; without one (none set, arrived, reset) the agent's own
+		/// place, the one corner that its corridor holds then.</summary>
 		public NavMeshPath path
 		{
 			get
@@ -93,10 +94,14 @@ namespace UnityEngine.AI
 				if (hasPath)
 				{
 					p.m_Corners = new Vector3[m_Corners.Length - m_Next + 1];
-					p.m_Corners[0] = Pos;
 					Array.Copy(m_Corners, m_Next, p.m_Corners, 1, m_Corners.Length - m_Next);
-					p.m_Status = NavMeshPathStatus.PathComplete;
 				}
+				else if (isOnNavMesh)
+					p.m_Corners = new Vector3[1];
+				else
+					return p;
+				p.m_Corners[0] = Pos;
+				p.m_Status = NavMeshPathStatus.PathComplete;
 				return p;
 			}
 			set => SetPath(value);
