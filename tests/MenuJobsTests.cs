@@ -47,6 +47,22 @@ public class MenuJobsTests {
 	}
 
 	[Fact]
+	public void J4_AWalkPausedByTheMenuHoldsUnderItAndEndsAfterIt() {
+		string data = BootTests.NewDataFolder();
+		string output = BootTests.Run(data, ToMenu + "ui Continue\nwait 3\nclick PlantVase\nwait 1.5\nkey Mouse1\nwait 3\nkey Mouse1\nwait 8\n");
+
+		// The walk to the plant, 1.5 s in when the menu opens, stands still under it (no step of its animation, no end);
+		// closed again, the walk goes on, ends, and the plant's close-up opens.
+		string paused = BootTests.AfterStep(output, "wait 3", last: true), resumed = BootTests.AfterStep(output, "wait 8");
+		Assert.Contains("menu: MainMenu [CONTINUE | SETTINGS | QUIT]", paused);
+		Assert.DoesNotContain("SetActionAnimState", paused);
+		Assert.DoesNotContain("ACTION END", paused);
+		Assert.Contains("ACTION END: GoingTo", resumed);
+		Assert.Contains("ACTION END: OpeningContainer", resumed);
+		Assert.DoesNotContain("exception: ", output);
+	}
+
+	[Fact]
 	public void J5_DisplaySettingsReachThePreferencesAndAResolutionRevertsUnlessKept() {
 		string data = BootTests.NewDataFolder();
 		// A resolution the screen does not offer, left in the preferences.
@@ -80,6 +96,37 @@ public class MenuJobsTests {
 		Assert.Equal(1, prefs.GetProperty("qualityLevel").GetInt32());
 		Assert.Equal(0.8, prefs.GetProperty("brightness").GetDouble(), 3);
 		Assert.False(prefs.GetProperty("antiAliasing").GetBoolean());
+	}
+
+	[Fact]
+	public void J5_ASavedQualityReadsBackOnTheNextStart() {
+		string data = BootTests.NewDataFolder();
+		File.WriteAllText(Path.Combine(data, "savegame_prefs.json"), "{ \"qualityLevel\": 1 }");
+		string output = BootTests.Run(data, ToMenu + "ui Options\nui Back\nui Continue\nwait 3\n");
+
+		// Low, chosen in an earlier start, is what the menu shows, and the game plays on with it.
+		Assert.Contains("menu: Options [1920 x 1080 | Low | Borderless window |", BootTests.AfterStep(output, "ui Options"));
+		Assert.Contains("menu: MainMenu [CONTINUE | SETTINGS | QUIT]", BootTests.AfterStep(output, "ui Back"));
+		Assert.Contains("camera: Camera_Main", BootTests.AfterStep(output, "wait 3"));
+		Assert.DoesNotContain("exception: ", output);
+		Assert.Equal(1, Prefs(data).GetProperty("qualityLevel").GetInt32());
+	}
+
+	[Fact]
+	public void J6_ResetSettingsBringsBackTheDefaultQualityAndResolution() {
+		string data = BootTests.NewDataFolder();
+		File.WriteAllText(Path.Combine(data, "savegame_prefs.json"),
+			"{ \"qualityLevel\": 1, \"screenResolution\": { \"width\": 1280, \"height\": 720, \"refreshRate\": 60 }, \"volume\": 0.3 }");
+		string output = BootTests.Run(data, ToMenu + "ui Options\nui Advanced\nui Reset settings\nui Yes\nui Back\n");
+
+		Assert.Contains("menu: Options [1280 x 720 | Low |", BootTests.AfterStep(output, "ui Options"));
+		Assert.Contains("menu: Options [1920 x 1080 | High |", BootTests.AfterStep(output, "ui Back"));
+		Assert.DoesNotContain("exception: ", output);
+		JsonElement prefs = Prefs(data);
+		Assert.Equal(0, prefs.GetProperty("qualityLevel").GetInt32());
+		Assert.Equal(1920, prefs.GetProperty("screenResolution").GetProperty("width").GetInt32());
+		Assert.Equal(1080, prefs.GetProperty("screenResolution").GetProperty("height").GetInt32());
+		Assert.Equal(1.0, prefs.GetProperty("volume").GetDouble(), 3);
 	}
 
 	[Fact]

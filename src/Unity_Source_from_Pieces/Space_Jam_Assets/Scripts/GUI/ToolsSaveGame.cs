@@ -12,6 +12,10 @@ public static class ToolsSaveGame
         SettingsType.Vibration, SettingsType.Blood, SettingsType.HasShownLowFrameRatePopUp
     };
 
+    // The engine's own quality and screen resolution at the start, before the player's preferences change them: the defaults.
+    static int defaultQualityLevel;
+    static Resolution defaultResolution;
+
     #region Apply
     public static void ApplySelectedGamePreference(SettingsType settingsType, GamePrefs gamePrefs)
     {
@@ -34,12 +38,10 @@ public static class ToolsSaveGame
             case SettingsType.Quality:
                 if (gamePrefs.qualityLevel >= 0)
                     QualitySettings.SetQualityLevel(gamePrefs.qualityLevel, true);
-                if (manager != null && manager.cameraController != null)
-                    manager.cameraController.SetAllCamerasQualitySettings();
+                ApplyCamerasQualitySettings(manager);
                 break;
             case SettingsType.HighDef:
-                if (manager != null && manager.cameraController != null)
-                    manager.cameraController.SetAllCamerasQualitySettings();
+                ApplyCamerasQualitySettings(manager);
                 break;
             case SettingsType.AntiAliasing:
                 foreach (RenmeVia.PostProcessingProfileSelector selector in UnityEngine.Object.FindObjectsOfType<RenmeVia.PostProcessingProfileSelector>())
@@ -84,6 +86,14 @@ public static class ToolsSaveGame
         }
     }
 
+    // The cameras take the quality once the level setup has made them all (Camera_Controller.InitializeCameraController
+    // gives it to them then); a quality read back while the menu is built waits for that.
+    static void ApplyCamerasQualitySettings(Manager manager)
+    {
+        if (manager != null && manager.oneTimeGameLevelLoadSetupIsComplete && manager.cameraController != null)
+            manager.cameraController.SetAllCamerasQualitySettings();
+    }
+
     static void ApplyAllGamePreferences(GamePrefs gamePrefs)
     {
         foreach (SettingsType settingsType in allPreferenceSettings)
@@ -95,6 +105,9 @@ public static class ToolsSaveGame
     // Loads the preferences (or starts from the defaults, written at once), applies them all, then calls back.
     public static IEnumerator LoadAndSetGamePrefs(Action onGamePrefsLoaded)
     {
+        defaultQualityLevel = QualitySettings.GetQualityLevel();
+        defaultResolution = Screen.currentResolution;
+
         AsyncLoadDataOperation<GamePrefs> loadGamePrefs = PlatformInterface.Instance().LoadGamePrefsFromDiskAsync();
 
         while (!loadGamePrefs.isDone)
@@ -115,16 +128,25 @@ public static class ToolsSaveGame
             onGamePrefsLoaded();
     }
 
-    // Every preference back to its default (a low-framerate pop-up already shown stays shown), applied and saved.
+    // Every preference back to its default, the engine's start quality and resolution included (a low-framerate pop-up already shown stays shown), applied, saved and shown.
     public static void RestoreGamePrefsToDefault()
     {
         GamePrefs defaultGamePrefs = new GamePrefs();
-        defaultGamePrefs.qualityLevel = QualitySettings.GetQualityLevel();
+        defaultGamePrefs.qualityLevel = defaultQualityLevel;
+        defaultGamePrefs.screenResolution = new ScreenResolution(defaultResolution);
         defaultGamePrefs.hasShownLowFpsPopup = Manager.currentGamePrefs != null && Manager.currentGamePrefs.hasShownLowFpsPopup;
 
         Manager.currentGamePrefs = defaultGamePrefs;
         ApplyAllGamePreferences(defaultGamePrefs);
         PlatformInterface.Instance().SaveGamePrefsToDiskAsync(defaultGamePrefs);
+
+        // The settings menus show them.
+        Manager manager = GetManager();
+        if (manager != null && manager.guiMainMenu != null)
+        {
+            manager.guiMainMenu.RefreshUISettings(manager.guiMainMenu.settingsSelectablelDic);
+            manager.guiMainMenu.RefreshUISettings(manager.guiMainMenu.advancedSelectablelDic);
+        }
     }
     #endregion
 
