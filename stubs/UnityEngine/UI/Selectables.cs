@@ -281,13 +281,14 @@ namespace UnityEngine.UI
 	}
 
 	// The expanded list of a Dropdown/TMP_Dropdown: a child "Dropdown List" holding one Toggle "Item i: text" per option.
+	// The pad moves from item to item only (down/right to the next, up/left to the one before): past the ends it stays.
 	internal static class DropdownList
 	{
 		internal static GameObject Build(Selectable owner, List<string> texts, int value, Action<int> pick, Action<GameObject, string> addLabel)
 		{
 			var list = new GameObject("Dropdown List");
 			list.transform.SetParent(owner.transform, false);
-			Toggle current = null;
+			Toggle current = null, previous = null;
 			for (int i = 0; i < texts.Count; i++)
 			{
 				var item = new GameObject("Item " + i + ": " + texts[i]);
@@ -300,6 +301,14 @@ namespace UnityEngine.UI
 				toggle.SetIsOnWithoutNotify(i == value);
 				int index = i;
 				toggle.onValueChanged.AddListener(_ => pick(index));
+				toggle.navigation = new Navigation { mode = Navigation.Mode.Explicit, selectOnUp = previous, selectOnLeft = previous };
+				if (previous != null)
+				{
+					Navigation before = previous.navigation;
+					before.selectOnDown = before.selectOnRight = toggle;
+					previous.navigation = before;
+				}
+				previous = toggle;
 				if (i == value) current = toggle;
 			}
 			if (current != null) current.Select();
