@@ -53,6 +53,13 @@ public static class AnimEvents {
 		return actorCache[state] = events;
 	}
 
+	// The clips longer than the placeholder's second: the father's first speech in the office runs on past the time
+	// that the office's clock counts down to (world time 0), so that Aaron can stare at the clock until then.
+	public static AnimationClip[] Clips() => new[] {
+		new AnimationClip { name = "FatherSpeech_Lap_01_Dream", length = 150f },
+		new AnimationClip { name = "FatherSpeech_Lap_01_Real", length = 150f },
+	};
+
 	// The root motion of the actor's clips: the first day's key walks the player in through the front door.
 	public static Vector3 Motion(string state) => state == "Base Layer.UseKeyDoorIntro" ? Vector3.forward * 2.5f : Vector3.zero;
 

@@ -222,6 +222,7 @@ public static partial class Scenes {
 		controller.entryStates = new[] { "Base Layer.Idle", torsoIdle };
 		controller.events = AnimEvents.Actor;
 		controller.motions = AnimEvents.Motion;
+		controller.animationClips = AnimEvents.Clips();
 		controller.transitions = (animator, layer) => {
 			if (layer == (int)AnimLayer.TorsoLayer) return TorsoTransition(animator);
 			if (layer != 0) return null;
@@ -779,7 +780,8 @@ public static partial class Scenes {
 		Transform hands = Make("CLOCK HANDS", Make("OFFICE_ITEMS").transform).transform;
 		var o = new Dictionary<string, object> {
 			["objChairAaron"] = Sit("Chair_Aaron", world, new Vector3(-1f, 0.4f, 0f), Obj_Properties_Class.SitType.Chair),
-			["wallClock"] = Clock("Clock_Office", world, new Vector3(0f, 2f, 3.8f), OC.Static),
+			// the wall clock where the office's camera shows it, above the father
+			["wallClock"] = Clock("Clock_Office", world, new Vector3(0f, 2f, 1.5f), OC.Static),
 			["objBookFather"] = Obj("Book_Father", Make("Books", world).transform, new Vector3(2f, 0.8f, 2f), OC.Static, UT.Book, ObjectID.Book),
 			["objRevolver"] = Obj("Revolver", world, new Vector3(1f, 1f, 0f), OC.PickUp, UT.Gun, ObjectID.Revolver),
 			["bookPhysicsRigidBody"] = Make("Book_Physics", world, new Vector3(2f, 1f, 3f)).AddComponent<Rigidbody>(),

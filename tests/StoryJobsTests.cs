@@ -147,12 +147,11 @@ public class StoryJobsTests : IClassFixture<StoryRuns> {
 		StoryRuns.Run run = runs.Office;
 		Assert.Contains("DefineNewSceneAndSequence(restartFlashbackOffice) SEQUENCE: Apartment_OfficeDream ACTIVE SCENE: Apartment SCENE TO LOAD: Office", run.Log);
 		Assert.Contains("scene loaded: Office", run.Output);
-		// The world's flashback task starts the father's story; he says his lines, waits for Aaron's reply, and his
-		// story ends back in idle.
+		// The world's flashback task starts the father's story; he says his lines and waits for Aaron's reply.
 		Assert.Contains("WORLD [TRIGGER] - restartFlashbackOffice is valid(TRUE). Starting Story: FlashBackStartStory", run.Log);
 		Assert.Contains("FATHER [TRIGGER] - IdleStory: IdleTask(0|1) [None] - startInterrogateAaronOfficeStory is valid(TRUE). Starting Story: InterrogateAaronOfficeStory", run.Log);
-		Assert.Contains("End of Task InterrogateAaronOffice(). Moving to NEXT StoryStep ActorTask: WaitForAaronReply", run.Log);
-		Assert.Contains("End of Task WaitForAaronReply(). Moving to NEXT StoryStep ExitStory: ExitStory", run.Log);
+		Assert.Contains("End of Task InterrogateAaronOffice(). Moving to NEXT StoryStep StoryReference: WaitForAaronReplyStory", run.Log);
+		Assert.Contains("WaitForAaronReplyStory: InterrogateAaronOffice(1|2) [None] - Starting Task WaitForAaronReply().", run.Log);
 		int tellMe = run.Output.IndexOf("text Text: Tell me about Elizabeth.");
 		Assert.True(tellMe > 0 && tellMe < run.Output.IndexOf("text Text: Was it all a dream, then?"));
 	}

@@ -62,7 +62,12 @@ namespace UnityEngine
 			Broadcast("Update");
 			RunInvokes();
 			RunCoroutines(Phase.Update);
-			foreach (var c in LiveComponents()) c.EngineUpdate();
+			// the stand-ins' updates call into the scripts (a timeline's stopped event, ...): an exception there is logged, as the engine does
+			foreach (var c in LiveComponents())
+			{
+				try { c.EngineUpdate(); }
+				catch (Exception ex) { Debug.LogException(ex); }
+			}
 			Broadcast("LateUpdate");
 			BeforeGUI?.Invoke();
 			Broadcast("OnGUI");

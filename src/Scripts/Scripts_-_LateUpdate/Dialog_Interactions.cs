@@ -332,7 +332,8 @@ public class Dialog_Interactions : MonoBehaviour
             audioSource = ownerInteractions != null && ownerInteractions.activePhonecallPhone != null ? ownerInteractions.activePhonecallPhone : transform;
         }
 
-        currentStepDisplayLine = manager.dialogDisplay.CreateDisplayDialogLine(dialogLine, displayType, audioSource, speaker != null);
+        //AN ANIMATION CONVERSATION'S OWN CLIP IS THE TALKING: ITS LINES PLAY NO TALK-TO ANIMATION OVER IT
+        currentStepDisplayLine = manager.dialogDisplay.CreateDisplayDialogLine(dialogLine, displayType, audioSource, speaker != null && currentMode != DialogMode.AnimationConversation);
         activeDisplayDialogLine = currentStepDisplayLine;
         currentState = DialogStates.ShowTextLine;
     }

@@ -39,6 +39,11 @@ public static class ToolsScenes
         ToolsLogs.GenericWriteLogHeading(LogLineType.Manager, "LoadNewScene(" + activeSceneType + " -> " + selectedScene + ")");
 
         manager.isLoadingNewLevel = true;
+        // The level's actors and the world rest while it is left: their stories start again in the new level (World_Interactions.StartActiveScene)
+        foreach (ActorContent actorContent in manager.knowledgeManager.allActorsContent)
+            actorContent.isActive = false;
+        // and the hall's tutorial ends with the level it is shown in (the next day in the hall starts it again: Story_Player.DoElevatorStart)
+        manager.storyPlayer.inTutorialMode = false;
         SceneManager.SetActiveScene(SceneManager.GetSceneByName("PersistentData"));
 
         if (activeSceneType != SceneType.None)
