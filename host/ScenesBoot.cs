@@ -69,16 +69,23 @@ public static partial class Scenes {
 			popUpManager.PopUps.Add(popUp);
 		}
 
-		// The wall clock of the menu, in the menu's set above the levels (away from the clicks in play).
+		// The wall clock of the menu, in the menu's set above the levels (away from the clicks in play), its dial facing the
+		// menu camera's places (the camera targets below).
 		GameObject clock = Go("MENU_CLOCK");
 		clock.transform.position = new Vector3(0f, 30f, 0f);
+		clock.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
 		Clock_Manager clockManager = clock.AddComponent<Clock_Manager>();
 		clockManager.handMinutes = At(clock, "Hand_Minutes").transform;
 		clockManager.handSeconds = At(clock, "Hand_Seconds").transform;
 		clockManager.innerRing = At(clock, "Ring_Inner").transform;
 		clockManager.middleRing = At(clock, "Ring_Middle").transform;
 		clockManager.outerRing = At(clock, "Ring_Outer").transform;
-		clockManager.handCollider = At<BoxCollider>(clock, "Hand_Minutes");
+		BoxCollider hand = At<BoxCollider>(clock, "Hand_Minutes");
+		hand.center = new Vector3(0f, 0.1f, 0f);
+		hand.size = new Vector3(0.03f, 0.2f, 0.02f);
+		clockManager.handCollider = hand;
+		// The dial's mark at five to the hour (55 minutes, 330 degrees), where the player turns the minute hand to.
+		At(clock, "Dial_55").transform.localPosition = new Vector3(0.5f, 0.866f, 0f) * 0.15f;
 		clockManager.parentCamera = menuCamera;
 
 		// The menu timeline: its cameras, camera targets, credits, probe and the sequences (blank timelines named as the fields).
@@ -98,6 +105,8 @@ public static partial class Scenes {
 		timelineManager.camTargetMainMenuTop = At(timeline, "CamTarget_MainMenuTop").transform;
 		timelineManager.camTargetMainMenuBottom = At(timeline, "CamTarget_MainMenuBottom").transform;
 		timelineManager.camTargetOffice = At(timeline, "CamTarget_Office").transform;
+		// the menu and the office's stare at the clock look at the menu's clock
+		timelineManager.camTargetMainMenuTop.position = timelineManager.camTargetOffice.position = new Vector3(0f, 30f, -2f);
 		timelineManager.canvasRenderToTexturePlane = At<RawImage>(canvas, "RenderToTexturePlane");
 		timelineManager.mainMenuProbe = At<ReflectionProbe>(timeline, "MainMenu_Probe");
 		timelineManager.apartmentReflection = new Cubemap(1, default, false) { name = "apartmentReflection" };

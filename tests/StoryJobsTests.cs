@@ -41,8 +41,16 @@ public class StoryRuns {
 	readonly Lazy<Run> office = new Lazy<Run>(() => new Run(ToPlay + OpenDebugCanvas +
 		"ui restartFlashbackOffice\nwait 25\n" +
 		"keys LeftShift X\nui restartForgetEverything\nwait 20\n"));
+	// The back-to-reality run: the office from the flashback; Aaron stares at the clock until its time runs out; then
+	// the menu's Continue tried every half second for a minute, the minute hand turned to the loop's mark, and Continue
+	// tried again until it opens.
+	public const string TryContinue = "ui Continue\nwait 0.5\n";
+	readonly Lazy<Run> backToReality = new Lazy<Run>(() => new Run(ToPlay + OpenDebugCanvas +
+		"ui restartFlashbackOffice\nwait 20\nclick Clock_Office\nwait 140\n" +
+		string.Concat(Enumerable.Repeat(TryContinue, 130)) + "drag Hand_Minutes Dial_55\n" + string.Concat(Enumerable.Repeat(TryContinue, 130))));
 	public Run Day => day.Value;
 	public Run Office => office.Value;
+	public Run BackToReality => backToReality.Value;
 }
 
 public class StoryJobsTests : IClassFixture<StoryRuns> {
@@ -154,6 +162,38 @@ public class StoryJobsTests : IClassFixture<StoryRuns> {
 		Assert.Contains("WaitForAaronReplyStory: InterrogateAaronOffice(1|2) [None] - Starting Task WaitForAaronReply().", run.Log);
 		int tellMe = run.Output.IndexOf("text Text: Tell me about Elizabeth.");
 		Assert.True(tellMe > 0 && tellMe < run.Output.IndexOf("text Text: Was it all a dream, then?"));
+	}
+
+	[Fact] // back-to-reality run
+	public void J19_AaronStaringAtTheClockUntilItsTimeRunsOutGoesBackToReality() {
+		StoryRuns.Run run = runs.BackToReality;
+		// While the father waits for Aaron's reply, a click on the clock turns the view to it; he stares until the
+		// office's time reaches 0, and the father's BackToReality ends the loop.
+		int click = run.Output.IndexOf("> click Clock_Office"), stare = run.Output.IndexOf("camera: Camera_MainMenu", click);
+		Assert.True(click > 0 && stare > click && stare < run.Output.IndexOf("log: Achievement awarded: trophyBackToReality"));
+		Assert.Contains("FATHER [TRIGGER] - WaitForAaronReplyStory: WaitForAaronReply(1|3) [GenericAction] - startBackToRealityStory is valid(TRUE). Starting Story: BackToRealityStory", run.Log);
+		Assert.True(WorldTimeOf(run.Log, "001", "PLAYER [ACTION] - IdleStory: IdleTask(0|1) [None] - LOOP END: restartBackToReality") == 0f);
+		Assert.Contains("DefineNewSceneAndSequence(restartBackToReality) SEQUENCE: Office_RestartBackToReality ACTIVE SCENE: Office SCENE TO LOAD: Office", run.Log);
+		Assert.True(run.Save.GetProperty("backToReality").GetBoolean());
+		// Nothing thrown in the office (the camera's tutorial code, the world's flashback, the menu's tutorial check).
+		Assert.DoesNotContain("exception: ", run.Output.Substring(run.Output.IndexOf("scene loaded: Library_Static")));
+	}
+
+	[Fact] // back-to-reality run
+	public void J23_AfterBackToRealityContinueOpensOnlyWithTheMinuteHandOnTheLoopAndTheSecondHandAtTwelve() {
+		string output = runs.BackToReality.Output;
+		const string refused = "> ui Continue\nui: nothing to click named Continue\n";
+		int turned = output.IndexOf("> drag Hand_Minutes Dial_55");
+		// A minute of tries before the minute hand is turned: the second hand goes round once, and Continue stays shut.
+		Assert.Equal(130, BootTests.Count(output.Substring(0, turned), refused));
+		// With the hand on the loop's mark, Continue opens once the second hand reaches twelve (within the minute), and
+		// the office starts again from reality.
+		string after = output.Substring(turned);
+		int opened = after.IndexOf("log: RefreshMainMenuReflectionProbe(RestartBackToReality_Office)");
+		Assert.True(opened > 0);
+		int tries = BootTests.Count(after.Substring(0, opened), refused);
+		Assert.InRange(tries, 1, 121);
+		Assert.True(after.IndexOf("text Text: Tell me about Elizabeth.") > opened);
 	}
 
 	[Fact] // day run

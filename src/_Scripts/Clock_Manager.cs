@@ -78,6 +78,7 @@ public class Clock_Manager : MonoBehaviour
 	public bool hasManualControl;
 	public float desiredManualHandAngle = -12f;
 	public float manualSnapDistance = 3f;
+	private float manualSecondsTimer;
 
 	[Header("Cutscene interpolations")]
 	public AnimatedInterpolation handMinutesInterpolation = new AnimatedInterpolation();
@@ -186,6 +187,8 @@ public class Clock_Manager : MonoBehaviour
 	// the player grabs the minute hand with the mouse and turns it round the clock's center
 	private void UpdateManualControl()
 	{
+		TickManualSecondHand();
+
 		Camera selectedCamera = parentCamera != null ? parentCamera : Camera.main;
 		if (selectedCamera == null || handMinutes == null || handCollider == null)
 			return;
@@ -220,8 +223,20 @@ public class Clock_Manager : MonoBehaviour
 				desiredManualHandAngle = GetOfficeTimeLoopAngle();
 		}
 
-		// minute hand angle to time: the second hand follows
-		SetClockTime(desiredManualHandAngle * 60f / singleMinuteAngleValue, true, true, false);
+		// the minute hand goes where the player turns it; the second hand keeps its own time
+		SetHandAngle(handMinutes, desiredManualHandAngle);
+	}
+
+	// the second hand goes on by itself, a tick each second (of real time: the menu may hold the world), whatever the player does with the minute hand
+	private void TickManualSecondHand()
+	{
+		manualSecondsTimer += Time.unscaledDeltaTime;
+		if (manualSecondsTimer < 1f || handSeconds == null)
+			return;
+
+		manualSecondsTimer -= 1f;
+		float secondsMark = Mathf.Round(handSeconds.localRotation.eulerAngles.z / singleMinuteAngleValue) * singleMinuteAngleValue;
+		SetHandAngle(handSeconds, Mathf.Repeat(secondsMark + singleMinuteAngleValue, 360f));
 	}
 	#endregion
 

@@ -61,10 +61,21 @@ namespace UnityEngine.UI
 			if (m != null) m.HostHover(go, go != null ? ScreenPointOf(go) : Vector2.zero);
 		}
 
-		// A mouse click on go as the EventSystem delivers it. False when go is inactive, nothing took the click or it hit a non-interactable selectable.
+		// The raycaster finds an object through the graphics it shows that are raycast targets (the host's placeholders
+		// that show none are taken as hit).
+		static bool TakesRaycasts(GameObject go)
+		{
+			Graphic[] shown = go.GetComponentsInChildren<Graphic>();
+			if (shown.Length == 0) return true;
+			foreach (Graphic g in shown)
+				if (g.raycastTarget) return true;
+			return false;
+		}
+
+		// A mouse click on go as the EventSystem delivers it. False when go is inactive, shows no raycast target, nothing took the click or it hit a non-interactable selectable.
 		public static bool Click(GameObject go, PointerEventData.InputButton button = PointerEventData.InputButton.Left)
 		{
-			if (go == null || !go.activeInHierarchy) return false;
+			if (go == null || !go.activeInHierarchy || !TakesRaycasts(go)) return false;
 			Vector2 pos = ScreenPointOf(go);
 			GameObject handler = ExecuteEvents.GetEventHandler<IPointerClickHandler>(go);
 			Selectable sel = handler != null ? handler.GetComponent<Selectable>() : null;
