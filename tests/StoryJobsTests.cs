@@ -156,7 +156,7 @@ public class StoryJobsTests : IClassFixture<StoryRuns> {
 		Assert.Contains("DefineNewSceneAndSequence(restartFlashbackOffice) SEQUENCE: Apartment_OfficeDream ACTIVE SCENE: Apartment SCENE TO LOAD: Office", run.Log);
 		Assert.Contains("scene loaded: Office", run.Output);
 		// The world's flashback task starts the father's story; he says his lines and waits for Aaron's reply.
-		Assert.Contains("WORLD [TRIGGER] - restartFlashbackOffice is valid(TRUE). Starting Story: FlashBackStartStory", run.Log);
+		Assert.Contains("WORLD [TRIGGER] - startFlashback is valid(TRUE). Starting Story: FlashBackStartStory", run.Log);
 		Assert.Contains("FATHER [TRIGGER] - IdleStory: IdleTask(0|1) [None] - startInterrogateAaronOfficeStory is valid(TRUE). Starting Story: InterrogateAaronOfficeStory", run.Log);
 		Assert.Contains("End of Task InterrogateAaronOffice(). Moving to NEXT StoryStep StoryReference: WaitForAaronReplyStory", run.Log);
 		Assert.Contains("WaitForAaronReplyStory: InterrogateAaronOffice(1|2) [None] - Starting Task WaitForAaronReply().", run.Log);
@@ -225,7 +225,7 @@ public class StoryJobsTests : IClassFixture<StoryRuns> {
 		int thunderClose = run.Output.IndexOf("sound: event:/Sfx/Ambience/ThunderClose");
 		Assert.True(thunderFar > 0 && thunderFar < stormStart && stormStart < thunderClose);
 		// In the office the clock starts before zero: -120 s, and 33 s more before the first flashback.
-		Assert.Contains("[001] -02:-33:00 - WORLD [TRIGGER] - restartFlashbackOffice is valid(TRUE)", runs.Office.Log);
+		Assert.Contains("[001] -02:-33:00 - WORLD [TRIGGER] - startFlashback is valid(TRUE)", runs.Office.Log);
 	}
 
 	[Fact] // day run and office run

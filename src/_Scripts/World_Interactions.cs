@@ -271,6 +271,9 @@ public class World_Interactions : MonoBehaviour
 		// The first day starts in the elevator, in the hall's tutorial (Story_Player's ElevatorStartStory).
 		if (ToolsScenes.activeSceneType == SceneType.Apartment && !Manager.currentSaveGame.gotInsideApartment)
 			manager.storyPlayer.startElevatorStory.state = true;
+		// The office starts with the flashback to the father's office (Story_World's FlashBackStartStory).
+		if (ToolsScenes.activeSceneType == SceneType.Office)
+			manager.storyWorld.startFlashback.state = true;
 
 		foreach (ActorContent actorContent in manager.knowledgeManager.allActorsContent)
 		{
