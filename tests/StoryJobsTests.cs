@@ -224,6 +224,18 @@ public class StoryJobsTests : IClassFixture<StoryRuns> {
 		Assert.True(office.Save.GetProperty("playerTrophyList").EnumerateArray().Single(t => t.GetProperty("name").GetString() == "trophyForgetEverything").GetProperty("state").GetBoolean());
 	}
 
+	// J22, an ending other than the time-out: walking out of the apartment (the debug canvas's restartExitApartment); its
+	// restart knowledge starts the world's ongoing day, Aaron gets home, and the day's clock runs on to the far storm at 100 s.
+	[Fact]
+	public void J22_AfterWalkingOutOfTheApartmentTheNextDayStartsAndItsWorldTimeRuns() {
+		StoryRuns.Run run = new StoryRuns.Run(StoryRuns.ToPlay + StoryRuns.OpenDebugCanvas + "ui restartExitApartment\nwait 1\nwait 12\nwait 95\n");
+		Assert.Contains("LOOP END: restartExitApartment [0].", run.Log);
+		Assert.Contains("[001] 00:00:00 - WORLD [TRIGGER] - restartExitApartment is valid(TRUE). Starting ActorTask: RestartDayOngoing", run.Log);
+		Assert.Contains("startGetHomeStory is valid(TRUE). Starting Story: GetHomeStory", run.Log);
+		Assert.InRange(WorldTimeOf(run.Log, "001", "WORLD [TRIGGER] - timingStormFar is valid(TRUE)"), 100f, 102f);
+		Assert.DoesNotContain("exception: ", run.Output);
+	}
+
 	[Fact] // day run
 	public void J23_TheEndOfLoopSequencePlaysForItsLengthThenEndsAndTheIntrosSignalOpensTheElevator() {
 		StoryRuns.Run run = runs.Day;
