@@ -142,6 +142,24 @@ public class StoryJobsTests : IClassFixture<StoryRuns> {
 		Assert.DoesNotContain("exception: ", run.Output);
 	}
 
+	// J18 with the bathroom bolted, as each day leaves it (no debug beat opens it: the day's time runs fast to the cop's
+	// hour): the search hits the locked door; SearchHouseBathroomStory, stored over the search, has him call through it,
+	// break it in and look inside; the search then goes on through every room, and he leaves.
+	[Fact]
+	public void J18_WithTheBathroomBoltedTheCopBreaksItInSearchesEveryRoomAndLeaves() {
+		StoryRuns.Run run = new StoryRuns.Run(StoryRuns.ToTheNextDay + "keys LeftShift X\nui AaronCloset\nwait 2\nkeys LeftShift X\nslide Slider 1\nkeys LeftShift X\nwait 33\n"
+			+ "keys LeftShift X\nslide Slider 0.5\nkeys LeftShift X\nwait 75\n");
+		Assert.Contains("SearchHouse_Bathroom(1|2) [None] - hitBathroomLockedDoor is valid(TRUE). Starting Story: SearchHouseBathroomStory", run.Log);
+		string output = BootTests.AfterStep(run.Output, "wait 75");
+		Assert.True(output.IndexOf("text Text: That is enough. I am coming in.") > output.IndexOf("text Text: Police. Is anyone in there?"));
+		Assert.Contains("EvaluateSelectedAction() -> UseDoorAction [ / None / Door_Bathroom / Break]", run.Log);
+		Assert.Contains("Resuming interrupted TASK SearchHouse_Bathroom from parent STORY CopSearchHouseStory.", run.Log);
+		foreach (string room in new[] { "Kitchen", "Bathroom", "Bedroom" }) Assert.Contains("SetLocationAsSearched(" + room + ")", run.Log);
+		int left = run.Log.IndexOf("GetKnowledge(COP): copHasLeftApartment"), home = run.Log.IndexOf("GetKnowledge(COP): copReturnedHome");
+		Assert.True(left > run.Log.IndexOf("End of Task SearchHouse_Closet()") && home > left);
+		Assert.DoesNotContain("exception: ", run.Output);
+	}
+
 	[Fact] // office run
 	public void J19_TheFlashbackLoadsTheOfficeWhereTheFatherInterrogatesAaron() {
 		StoryRuns.Run run = runs.Office;
