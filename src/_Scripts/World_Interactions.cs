@@ -271,6 +271,10 @@ public class World_Interactions : MonoBehaviour
 		// The first day starts in the elevator, in the hall's tutorial (Story_Player's ElevatorStartStory).
 		if (ToolsScenes.activeSceneType == SceneType.Apartment && !Manager.currentSaveGame.gotInsideApartment)
 			manager.storyPlayer.startElevatorStory.state = true;
+		// A game continued inside the apartment, whose day no day-setup story has started: the world carries the day on
+		// (Story_World's startRestartDayOngoing), which starts its clock.
+		else if (ToolsScenes.activeSceneType == SceneType.Apartment && !manager.storyWorld.worldTimeStarted.state)
+			manager.storyWorld.startRestartDayOngoing.state = true;
 
 		foreach (ActorContent actorContent in manager.knowledgeManager.allActorsContent)
 		{
