@@ -150,6 +150,24 @@ public class StoryJobsTests : IClassFixture<StoryRuns> {
 		Assert.DoesNotContain("exception: ", run.Output);
 	}
 
+	// J18 with the bathroom bolted, as each day leaves it (no debug beat opens it: the day's time runs fast to the cop's
+	// hour): the search hits the locked door; SearchHouseBathroomStory, stored over the search, has him call through it,
+	// break it in and look inside; the search then goes on through every room, and he leaves.
+	[Fact]
+	public void J18_WithTheBathroomBoltedTheCopBreaksItInSearchesEveryRoomAndLeaves() {
+		StoryRuns.Run run = new StoryRuns.Run(StoryRuns.ToTheNextDay + "keys LeftShift X\nui AaronCloset\nwait 2\nkeys LeftShift X\nslide Slider 1\nkeys LeftShift X\nwait 33\n"
+			+ "keys LeftShift X\nslide Slider 0.5\nkeys LeftShift X\nwait 75\n");
+		Assert.Contains("SearchHouse_Bathroom(1|2) [None] - hitBathroomLockedDoor is valid(TRUE). Starting Story: SearchHouseBathroomStory", run.Log);
+		string output = BootTests.AfterStep(run.Output, "wait 75");
+		Assert.True(output.IndexOf("text Text: That is enough. I am coming in.") > output.IndexOf("text Text: Police. Is anyone in there?"));
+		Assert.Contains("EvaluateSelectedAction() -> UseDoorAction [ / None / Door_Bathroom / Break]", run.Log);
+		Assert.Contains("Resuming interrupted TASK SearchHouse_Bathroom from parent STORY CopSearchHouseStory.", run.Log);
+		foreach (string room in new[] { "Kitchen", "Bathroom", "Bedroom" }) Assert.Contains("SetLocationAsSearched(" + room + ")", run.Log);
+		int left = run.Log.IndexOf("GetKnowledge(COP): copHasLeftApartment"), home = run.Log.IndexOf("GetKnowledge(COP): copReturnedHome");
+		Assert.True(left > run.Log.IndexOf("End of Task SearchHouse_Closet()") && home > left);
+		Assert.DoesNotContain("exception: ", run.Output);
+	}
+
 	[Fact] // office run
 	public void J19_TheFlashbackLoadsTheOfficeWhereTheFatherInterrogatesAaron() {
 		StoryRuns.Run run = runs.Office;
@@ -237,9 +255,10 @@ public class StoryJobsTests : IClassFixture<StoryRuns> {
 		Assert.Contains("[000] 00:00:00 - PLAYER [ACTION] - IdleStory: IdleTask(0|1) [None] - LOOP END: restartOutOfTime [0].", run.Log);
 		Assert.Contains("DefineNewSceneAndSequence(restartOutOfTime) SEQUENCE: Apartment_End ACTIVE SCENE: Apartment SCENE TO LOAD: Apartment", run.Log);
 		Assert.Contains("StartNewLevelSetup(SceneReset)", run.Log);
-		// The time-out: the loop-end sting at 595 s, the end past 600 s, day 2 starts over with its world story again.
+		// The time-out: the loop-end sting at 595 s, the end past 600 s (Aaron, found by the cop, handcuffed and questioned,
+		// is in the dialog that waits for his reply), day 2 starts over with its world story again.
 		Assert.Contains("Playing Music STING: World_Loop_End", run.Log);
-		Assert.InRange(WorldTimeOf(run.Log, "001", "PLAYER [ACTION] - IdleStory: IdleTask(0|1) [None] - LOOP END: restartOutOfTime [1]."), 600f, 605f);
+		Assert.InRange(WorldTimeOf(run.Log, "001", "PLAYER [ACTION] - IdleStory: IdleTask(0|1) [InDialog] - LOOP END: restartOutOfTime [1]."), 600f, 605f);
 		Assert.Contains("[002] 00:00:00(8) - WORLD [TRIGGER] - restartOutOfTime is valid(TRUE). Starting Story: RestartDayOngoingStory", run.Log);
 		// The save on disk: the last ending and both counters.
 		Assert.Equal("restartOutOfTime", run.Save.GetProperty("lastRestartKnowledgeName").GetString());
@@ -261,6 +280,18 @@ public class StoryJobsTests : IClassFixture<StoryRuns> {
 		Assert.False(office.Knowledge("knowsAboutRestart").GetProperty("state").GetBoolean());
 		Assert.Equal(0, office.Knowledge("restartDay").GetProperty("total").GetInt32());
 		Assert.True(office.Save.GetProperty("playerTrophyList").EnumerateArray().Single(t => t.GetProperty("name").GetString() == "trophyForgetEverything").GetProperty("state").GetBoolean());
+	}
+
+	// J22, an ending other than the time-out: walking out of the apartment (the debug canvas's restartExitApartment); its
+	// restart knowledge starts the world's ongoing day, Aaron gets home, and the day's clock runs on to the far storm at 100 s.
+	[Fact]
+	public void J22_AfterWalkingOutOfTheApartmentTheNextDayStartsAndItsWorldTimeRuns() {
+		StoryRuns.Run run = new StoryRuns.Run(StoryRuns.ToPlay + StoryRuns.OpenDebugCanvas + "ui restartExitApartment\nwait 1\nwait 12\nwait 95\n");
+		Assert.Contains("LOOP END: restartExitApartment [0].", run.Log);
+		Assert.Contains("[001] 00:00:00 - WORLD [TRIGGER] - restartExitApartment is valid(TRUE). Starting ActorTask: RestartDayOngoing", run.Log);
+		Assert.Contains("startGetHomeStory is valid(TRUE). Starting Story: GetHomeStory", run.Log);
+		Assert.InRange(WorldTimeOf(run.Log, "001", "WORLD [TRIGGER] - timingStormFar is valid(TRUE)"), 100f, 102f);
+		Assert.DoesNotContain("exception: ", run.Output);
 	}
 
 	[Fact] // day run
