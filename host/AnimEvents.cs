@@ -38,6 +38,8 @@ public static class AnimEvents {
 		("UseKeyDoorIntro", Trigger((0.3f, 0), (0.95f, 0))),
 		("UseKeyDoor", Trigger((0.5f, 0))),
 		("Door", null),
+		// Eating starts with the spoon taken in the right hand.
+		("EatStart", Hand("SnapToHandAnimEvent")),
 		// A pick-up or a drop: the hand reaches the object or the place at the clip's middle.
 		(".PickUp", Hand("PickUpObjectAnimEvent")),
 		(".Drop", Hand("DropObjectAnimEvent")),
@@ -62,8 +64,10 @@ public static class AnimEvents {
 		new AnimationClip { name = "FatherSpeech_Lap_01_Real", length = 150f },
 	};
 
-	// The root motion of the actor's clips: the first day's key walks the player in through the front door.
-	public static Vector3 Motion(string state) => state == "Base Layer.UseKeyDoorIntro" ? Vector3.forward * 2.5f : Vector3.zero;
+	// The root motion of the actor's clips: the first day's key walks the player in through the front door; the wife's
+	// step from the living room's switch toward the couch takes her off that waypoint.
+	public static Vector3 Motion(string state) => state == "Base Layer.UseKeyDoorIntro" ? Vector3.forward * 2.5f
+		: state == "Base Layer.Reaction_WifeSequence_SwitchToCouch" ? Vector3.forward : Vector3.zero;
 
 	// The doors' clips: the handle and the swing as a door opens, the swing and the latch as it closes, the crash of a
 	// break (TrackID DoorOpen 0, DoorClose 1, DoorBreak 3, DoorHandle 4, DoorCloseEnd 5). The elevator's doors are sounded

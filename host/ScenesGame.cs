@@ -389,6 +389,7 @@ public static partial class Scenes {
 			for (int i = 0; i < 4; i++) Make("Slot_" + i, go.transform, position + new Vector3(i * 0.1f - 0.15f, 0.2f, 0f), "Slot_Object");
 			if (objectClass == OC.Container) {
 				obj.basicProperties.staticPivotList.Add(Point("Pivot", go.transform, new Vector3(position.x, 0f, position.z + 0.6f)));
+				obj.basicProperties.staticPivotList[0].rotation = Quaternion.Euler(0f, 180f, 0f); // the actor standing there faces the container
 				obj.basicProperties.detailCam = SceneCamera("DetailCam", go.transform);
 			}
 		}
@@ -510,9 +511,13 @@ public static partial class Scenes {
 		Obj_Properties_Class seat = Obj(name, parent, position, OC.Sit, UT.None, type == Obj_Properties_Class.SitType.Couch ? ObjectID.Couch : type == Obj_Properties_Class.SitType.Bed ? ObjectID.Bed : ObjectID.Chair);
 		seat.sitProperties.type = type;
 		seat.sitProperties.objAnimator = seat.gameObject.AddComponent<Animator>();
-		Transform pivot = Make("Trigger", seat.transform, new Vector3(position.x, 0f, position.z), "Trigger").transform;
-		Make("Trigger", pivot, new Vector3(position.x, 0f, position.z + 0.6f), "Trigger");
-		seat.basicProperties.staticPivotList.Add(pivot);
+		// A couch and a bed seat two, on their left and right sides (the names the actions read); a chair one.
+		bool two = type == Obj_Properties_Class.SitType.Couch || type == Obj_Properties_Class.SitType.Bed;
+		foreach (float side in two ? new[] { -0.5f, 0.5f } : new[] { 0f }) {
+			Transform pivot = Make(two ? (side < 0f ? "TriggerLeftSide" : "TriggerRightSide") : "Trigger", seat.transform, new Vector3(position.x + side, 0f, position.z), "Trigger").transform;
+			Make("Trigger", pivot, new Vector3(position.x + side, 0f, position.z + 0.6f), "Trigger");
+			seat.basicProperties.staticPivotList.Add(pivot);
+		}
 		return seat;
 	}
 
@@ -594,12 +599,27 @@ public static partial class Scenes {
 
 		// Furniture: seats, containers and drop surfaces where the pick-ups lie.
 		o["objCouch"] = Sit("Couch", world, new Vector3(5f, 0.4f, 2.5f), Obj_Properties_Class.SitType.Couch);
-		o["objChairSarah"] = Sit("Chair_Sarah", world, new Vector3(3.5f, 0.4f, 1f), Obj_Properties_Class.SitType.Chair);
-		o["objChairAaron"] = Sit("Chair_Aaron", world, new Vector3(4.5f, 0.4f, 1f), Obj_Properties_Class.SitType.Chair);
+		o["objChairSarah"] = Sit("Chair_Sarah", world, new Vector3(3.5f, 0.4f, 1f), Obj_Properties_Class.SitType.Table);
+		o["objChairAaron"] = Sit("Chair_Aaron", world, new Vector3(4.5f, 0.4f, 1f), Obj_Properties_Class.SitType.Table);
 		o["objBed"] = Sit("Bed", world, new Vector3(5f, 0.5f, 8f), Obj_Properties_Class.SitType.Bed);
 		o["objChairBedroom"] = Sit("Chair_Bedroom", world, new Vector3(2.5f, 0.4f, 7f), Obj_Properties_Class.SitType.Chair);
 		o["objFridge"] = Obj("Fridge", world, new Vector3(6f, 0.9f, -2.5f), OC.Container, UT.None, ObjectID.Fridge);
 		o["objKitchenTable"] = Obj("KitchenTable", world, new Vector3(4f, 0.75f, 1f), OC.DropSurface, UT.None, ObjectID.DropSurface);
+		// The kitchen chairs are the table's seats: each has its plate, glass and spoon places on the table (its custom slots).
+		foreach (string chair in new[] { "objChairSarah", "objChairAaron" }) {
+			var seat = ((Obj_Properties_Class)o[chair]).sitProperties;
+			Obj_Properties_Class table = (Obj_Properties_Class)o["objKitchenTable"];
+			seat.parentTable = table.transform;
+			Transform place(string name, ObjectID id, float z) {
+				float x = ((Obj_Properties_Class)o[chair]).transform.position.x < 4f ? 3.85f : 4.15f; // the chair's side of the table
+				GameObject slot = Make(chair.Substring(3) + "_" + name, table.transform, new Vector3(x, 1.05f, z), "Slot_Object"); // on the table's top
+				slot.AddComponent<Slot_Custom>().objectIDReference = id;
+				return slot.transform;
+			}
+			seat.plateTrigger = place("Plate", ObjectID.Bowl, 1f);
+			seat.glassTrigger = place("Glass", ObjectID.Mug, 0.85f);
+			seat.spoonTrigger = place("Spoon", ObjectID.Spoon, 1.15f);
+		}
 		o["ObjCounterOven"] = Obj("Counter_Oven", world, new Vector3(3f, 0.9f, -2.5f), OC.DropSurface, UT.None, ObjectID.DropSurface);
 		o["objKitchenSink"] = Obj("KitchenSink", world, new Vector3(2f, 0.9f, -2.5f), OC.Static, UT.None, ObjectID.Sink);
 		o["objCoffeeTable"] = Obj("CoffeeTable", world, new Vector3(5f, 0.4f, 2f), OC.DropSurface, UT.None, ObjectID.DropSurface);
@@ -610,7 +630,8 @@ public static partial class Scenes {
 		o["objCabinet"] = Obj("Cabinet", world, new Vector3(12f, 1.5f, -2.5f), OC.Container, UT.None, ObjectID.MedicineCabinet);
 		o["objPlantVase"] = Obj("PlantVase", world, new Vector3(-2f, 0.3f, 1.5f), OC.Container, UT.None, ObjectID.Plant);
 		o["objRadio"] = Obj("Radio", world, new Vector3(2.5f, 1f, -2.5f), OC.Static, UT.Audio, ObjectID.Radio);
-		o["objDrawerDropSurface"] = Obj("Drawer_DropSurface", world, new Vector3(2f, 0.8f, 8f), OC.DropSurface, UT.None, ObjectID.DropSurface);
+		o["objDrawerDropSurface"] = Obj("Drawer_DropSurface", world, new Vector3(2f, 0.85f, 8f), OC.DropSurface, UT.None, ObjectID.DropSurface);
+		((Obj_Properties_Class)o["objDrawerDropSurface"]).GetComponent<BoxCollider>().size = new Vector3(0.4f, 0.05f, 0.4f); // the chest's top, a slab above the drawer and its contents
 		foreach ((string surface, TextLineID name) in new[] { ("objKitchenTable", TextLineID.Table), ("ObjCounterOven", TextLineID.Counter), ("objCoffeeTable", TextLineID.Table), ("objDrawerDropSurface", TextLineID.Drawer) })
 			((Obj_Properties_Class)o[surface]).dropSurfaceProperties.objName = name; // the name the hover shows
 		o["objBathroomSink"] = Obj("BathroomSink", world, new Vector3(11f, 0.9f, -2.5f), OC.Static, UT.None, ObjectID.Sink);
@@ -620,6 +641,9 @@ public static partial class Scenes {
 		flush.toiletFlushVariables.parentToilet = toilet;
 		Parts(flush.toiletFlushVariables, flush.transform);
 		o["objWindowKitchen"] = Obj("Window_Kitchen", world, new Vector3(4f, 1.5f, -2.9f), OC.Static, UT.None, ObjectID.Window);
+		foreach (Hotspot_Properties room in world.GetComponentsInChildren<Hotspot_Properties>()) // the window the rooms inside look out of (at the thunder)
+			if (room.hotspot.location != Loc.Exterior && room.hotspot.location != Loc.Elevator && room.hotspot.location != Loc.Outside)
+				room.hotspot.hotspotWindow = (Obj_Properties_Class)o["objWindowKitchen"];
 		o["objVent_Entry"] = Obj("Vent_Entry", world, new Vector3(0f, 2f, 1.9f), OC.Container, UT.None, ObjectID.VentilationGrid);
 		o["objVent_Bedroom"] = Obj("Vent_Bedroom", world, new Vector3(6f, 2f, 8.2f), OC.Container, UT.None, ObjectID.VentilationGrid);
 		o["objSpecialPlant"] = Obj("SpecialPlant", world, new Vector3(6.5f, 0.5f, 2.5f), OC.Static, UT.None, ObjectID.Plant);
@@ -746,6 +770,7 @@ public static partial class Scenes {
 		if (n.Contains("frontdoor_out")) return new Vector3(1.4f, 0f, -1f); // inside the front door, by the living room's switch
 		if (n.Contains("houseentry")) return new Vector3(2f, 0f, 0f); // just inside the front door: a new loop starts there, at home (StoryPlayer ends the day on leaving)
 		if (n.Contains("frontdoor") || n.Contains("entry") || n.Contains("outside") || n.Contains("corridor")) return new Vector3(-2f, 0f, 0f);
+		if (n.Contains("dancestart")) return new Vector3(5.5f, 0f, n.Contains("wife") ? -1f : -0.4f); // face to face in the kitchen, off the table
 		if (n.Contains("cop")) return new Vector3(-12f, 0f, 0f); // the cop comes later, from outside the building (off the floors)
 		return new Vector3(4f, 0f, 0f);
 	}

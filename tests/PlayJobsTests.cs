@@ -11,6 +11,8 @@ public class PlayJobsTests {
 	// and, used, gives the keys, which the player looks at and puts away), then the keys dragged onto the door.
 	public const string KeysFromThePlant = "click PlantVase\nwait 8\nclick KeyBox\nwait 4\nclick KeyBox\nwait 12\nclick Inventory_Backdrop\nwait 5\n";
 	public const string KeysOpenTheFrontDoor = KeysFromThePlant + "drag HouseKeys Door_Front\nwait 15\n";
+	// Home, the wife welcomes Aaron and talks to him; he leaves her talk.
+	public const string LeaveHerWelcome = "wait 5\nui LeaveConversation\nwait 3\n";
 	// The bolted bathroom door unlocked through the debug canvas's object debug (middle click on the door).
 	public const string UnboltTheBathroom = "hold LeftShift X 6\nui allowKeyboardShorctuts\nui enabledObjectDebug\nkeys LeftShift X\n"
 		+ "mclick Door_Bathroom\nui UNLOCK\nui CLOSE ALL\n";

@@ -96,8 +96,9 @@ public class ServiceJobsTests {
 		string[] painting = paintingGame.Value.output.Split('\n').Select(l => l.Trim()).ToArray();
 		int close = Array.IndexOf(painting, "camera: Camera_Secondary");
 		Assert.True(close > Array.IndexOf(painting, "> click Painting_Landscape"));
-		Assert.Equal("fade: FadeToOpaque", painting[close - 1]);
-		Assert.Equal("fade: FadeToScene", painting[close + 1]);
+		// (the actors' own lines may come between, in the same frames)
+		Assert.Equal("fade: FadeToOpaque", painting[Array.FindLastIndex(painting, close, l => l.StartsWith("fade: "))]);
+		Assert.Equal("fade: FadeToScene", painting[Array.FindIndex(painting, close, l => l.StartsWith("fade: "))]);
 	}
 
 	[Fact]

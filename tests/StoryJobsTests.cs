@@ -326,8 +326,6 @@ public class StoryJobsTests : IClassFixture<StoryRuns> {
 		Assert.Equal(2, flower.GetProperty("loopsWithoutWater").GetInt32());
 	}
 
-	// J24's speed-up: lying down on the bed, Aaron falls asleep (the player's FallAsleepStory): the screen fades to the menu
-	// camera and the world's time runs fast until a click wakes him (WakeUpStory), and he gets up.
 	// J24's pocket watch, and J22's flashback ending: with the office flashback lived (in the save), on the next day Aaron
 	// opens the bathroom's vent with his keys and takes the watch; looking at it, the world fades to the office for 30 s
 	// of world time, the loop ends and the office is loaded.
@@ -345,10 +343,13 @@ public class StoryJobsTests : IClassFixture<StoryRuns> {
 		Assert.True(office > fade && watch.IndexOf("text Text: Tell me about Elizabeth.") > office);
 	}
 
+	// J24's speed-up: lying down on the bed, Aaron falls asleep (the player's FallAsleepStory): the screen fades to the menu
+	// camera and the world's time runs fast until a click wakes him (WakeUpStory), and he gets up.
+	// The wife welcomes him home first; he leaves her talk, then goes to bed.
 	[Fact]
 	public void J24_LyingOnTheBedSpeedsTimeUpUntilAClickWakesAaron() {
 		StoryRuns.Run run = new StoryRuns.Run(PlayJobsTests.ToApartment + "click Floor_Outside\nwait 5\n" + PlayJobsTests.KeysOpenTheFrontDoor
-			+ "click Floor_Bedroom\nwait 8\nclick Bed\nwait 20\nclick Floor_Bedroom\nwait 10\n");
+			+ PlayJobsTests.LeaveHerWelcome + "click Floor_Bedroom\nwait 8\nclick Bed\nwait 20\nclick Floor_Bedroom\nwait 10\n");
 		Assert.Contains("ActionAnim: LayingDownLeft", BootTests.AfterStep(run.Output, "wait 20"));
 		Assert.Contains("camera: Camera_MainMenu", BootTests.AfterStep(run.Output, "wait 20"));
 		// Some twenty seconds asleep are minutes of the world's time.
@@ -358,5 +359,49 @@ public class StoryJobsTests : IClassFixture<StoryRuns> {
 		string woken = BootTests.AfterStep(run.Output, "wait 10", last: true);
 		Assert.Contains("StandUpLayingLeft", woken);
 		Assert.Contains("camera: Camera_Main", woken);
+	}
+	// J17's evening from a new game: told that Aaron is home, the wife welcomes him and tells him about dinner; she sets
+	// the table with the bowls from the fridge and the mugs, takes the present from the drawer and calls him; he sits at
+	// the kitchen table (a table seat) and eats from his bowl there while she eats beside him, then she gives the present.
+	// The thunder on the way startles her.
+	[Fact]
+	public void J17_FromANewGameTheWifeWelcomesAaronPreparesDinnerCallsHimAndTheyEatAtTheTable() {
+		StoryRuns.Run run = new StoryRuns.Run(PlayJobsTests.ToApartment + PlayJobsTests.KeysOpenTheFrontDoor
+			+ "wait 20\nui LeaveConversation\nwait 5\nclick Chair_Aaron\nwait 90\nclick Bowl_Aaron\nwait 20\n");
+		string log = run.Log;
+		Assert.Contains("wantsToWelcomeAaron is valid(TRUE). Starting Story: WelcomeAaronStory", log);
+		Assert.Contains("text Text: Welcome home, honey.", run.Output);
+		Assert.Contains("aaronAskedForDinner is valid(TRUE). Starting Story: PrepareDinnerStory", log);
+		int fridge = log.IndexOf("WIFE [ACTION] - PrepareDinnerStory: PrepareDinner(1|4) [OpeningContainer] - Enter container Fridge");
+		Assert.True(fridge > 0 && log.IndexOf("Dropping Bowl [Kitchen] on Table [Kitchen]") > fridge);
+		int drawer = log.IndexOf("GetPresentStory: GetPresent(1|4) [OpeningContainer] - Enter container Drawer");
+		Assert.True(drawer > fridge && log.IndexOf("Dropping Present [Kitchen] on Table [Kitchen]") > drawer);
+		Assert.Contains("heardThunder is valid(TRUE). Starting Story: ReactToThunderStory", log);
+		Assert.Contains("GetKnowledge(WIFE): dinnerReadyForAaron", log); // she calls him (Aaron already at the table)
+		Assert.Contains("aaronSittingDownAtDinnerTable is valid(TRUE). Starting Story: DinnerWithAaronStory", log);
+		Assert.Contains("WIFE [ACTION] - DinnerWithAaronStory: SitDownAtTable(1|4) [None] - Sitting at table on Chair", log);
+		Assert.Contains("PLAYER [ACTION] - IdleStory: IdleTask(0|1) [None] - Sitting at table on Chair", log);
+		Assert.Contains("WIFE [ACTION] - DinnerWithAaronStory: EatDinner(1|2) [None] - Started eating from Bowl", log);
+		// His own eat action, from his table seat.
+		Assert.True(log.IndexOf("PLAYER [ACTION] - IdleStory: IdleTask(0|1) [None] - Started eating from Bowl") > log.IndexOf("PLAYER [ACTION] - IdleStory: IdleTask(0|1) [None] - Sitting at table on Chair"));
+		Assert.Contains("text Text: I have something for you.", BootTests.AfterStep(run.Output, "wait 20", last: true));
+		Assert.DoesNotContain("exception: ", run.Output);
+	}
+
+	// The dance (the debug beat SarahAsksToDance on the next day): she puts the radio on and asks him; clicked, he joins
+	// her in the kitchen, they dance, and she waits for him on the bed.
+	[Fact]
+	public void J17_TheWifeAsksAaronToDanceHeJoinsHerTheyDanceAndSheWaitsForHimInBed() {
+		StoryRuns.Run run = new StoryRuns.Run(StoryRuns.ToTheNextDay + "keys LeftShift X\nui SarahAsksToDance\nwait 9\nclick ACTOR_WIFE\nwait 25\n");
+		string log = run.Log;
+		Assert.Contains("text Text: Our song! Dance with me?", run.Output);
+		Assert.Contains("GetKnowledge(WIFE): wantsToDanceWithAaron", log);
+		Assert.Contains("aaronCloseEnoughToDance is valid(TRUE). Starting Story: DanceWithSarahStory", log);
+		Assert.Contains("readyToStartDancing is valid(TRUE). Starting Story: DanceWithAaronStory", log);
+		int dance = log.IndexOf("PLAYER [ACTION] - IdleStory: IdleTask(0|1) [None] *BLOCKING SARAH*  - Started to dance with SARAH");
+		Assert.True(dance > 0 && log.IndexOf("GetKnowledge(WIFE): danceWithAaronComplete") > dance);
+		Assert.Contains("danceWithAaronComplete is valid(TRUE). Starting Story: WaitingToMakeLoveStory", log);
+		Assert.Contains("Waiting to make love at waypointMakeLoveWife", log);
+		Assert.DoesNotContain("exception: ", run.Output);
 	}
 }

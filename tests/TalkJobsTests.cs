@@ -4,32 +4,23 @@ using Xunit;
 public class TalkJobsTests {
 	const string IntoTheApartment = "wait 5\nkey Space\nwait 10\nui Continue\nwait 15\n";
 
-	// J13: home on the first day, Aaron talks with his wife: her greeting and the reply it offers, his line skipped, her
-	// answer and its sub-topic, the previous topic (with the reply the knowledge she gave opens), and leaving the
-	// conversation, after which she goes back to her book.
+	// J13: home on the first day, the wife welcomes Aaron and talks with him: his question and her answer, the reply it
+	// offers and her answer to it, and leaving the conversation, after which she goes on with her evening (dinner).
 	[Fact]
 	public void J13_TheWifeAnswersAaronsReplyAndHeLeavesTheConversation() {
 		string output = BootTests.Run(BootTests.NewDataFolder(), PlayJobsTests.ToApartment + "click Floor_Outside\nwait 5\n"
-			+ PlayJobsTests.KeysOpenTheFrontDoor + "click ACTOR_WIFE\nwait 15\nui tellAboutDinner\nwait 1\nclick Floor_Kitchen\nwait 20\nui PreviousTopic\nwait 3\nui LeaveConversation\nwait 10\n");
+			+ PlayJobsTests.KeysOpenTheFrontDoor + "wait 20\nui askWhatFood\nwait 8\nui LeaveConversation\nwait 15\n");
 
-		string greeting = BootTests.AfterStep(output, "wait 15", last: true);
-		Assert.Contains("text Text: Hi, honey. You're home early.", greeting);
-		Assert.Contains("text tellAboutDinner: - What's for dinner?", greeting);
-		Assert.DoesNotContain("whatDoWeDoNow", greeting);
+		int home = output.IndexOf("> drag HouseKeys Door_Front");
+		string greeting = output.Substring(home, output.IndexOf("> ui askWhatFood") - home);
+		Assert.True(greeting.IndexOf("text Text: Welcome home, honey.") < greeting.IndexOf("text Text: What's for dinner?"));
+		Assert.True(greeting.IndexOf("text Text: What's for dinner?") < greeting.IndexOf("text Text: Your favourite. It's almost ready."));
+		Assert.Contains("text askWhatFood: - What is it?", greeting);
 
-		// Aaron's reply; a click a second into his line (two seconds long) skips it, and her answer follows at once.
-		Assert.Contains("text Text: What's for dinner?", BootTests.AfterStep(output, "ui tellAboutDinner"));
-		Assert.Contains("text Text: Your favourite. It's almost ready.", BootTests.AfterStep(output, "click Floor_Kitchen"));
-		// Her answer opens its own topic (a reply under it, and the way back); back at the previous topic, the reply the
-		// knowledge she gave opens.
-		string topic = BootTests.AfterStep(output, "wait 20");
-		Assert.Contains("text askWhatFood: - What is it?", topic);
-		Assert.Contains("text PreviousTopic: < Previous topic", topic);
-		Assert.DoesNotContain("whatDoWeDoNow", topic);
-		Assert.Contains("text whatDoWeDoNow: - What do we do now?", BootTests.AfterStep(output, "ui PreviousTopic"));
-
+		Assert.Contains("text Text: What is it?", BootTests.AfterStep(output, "ui askWhatFood"));
+		Assert.Contains("text Text: Lasagna.", BootTests.AfterStep(output, "wait 8", last: true));
 		Assert.Contains("text Text: I'll be around.", BootTests.AfterStep(output, "ui LeaveConversation"));
-		Assert.Contains("StartRead_CouchLeft", BootTests.AfterStep(output, "wait 10", last: true));
+		Assert.Contains("(Wife ) ACTION END: OpeningContainer", BootTests.AfterStep(output, "wait 15", last: true));
 		Assert.DoesNotContain("exception: ", output);
 	}
 
@@ -51,7 +42,7 @@ public class TalkJobsTests {
 	}
 
 	const string ToTheWifesPhone = PlayJobsTests.ToApartment + "click Floor_Outside\nwait 5\n" + PlayJobsTests.KeysOpenTheFrontDoor
-		+ "click Floor_Closet\nwait 10\nclick ClothesCloset\nwait 8\n"
+		+ PlayJobsTests.LeaveHerWelcome + "click Floor_Closet\nwait 10\nclick ClothesCloset\nwait 8\n"
 		+ "click Phone_Wife\nwait 4\nclick Inventory_Backdrop\nwait 5\nclick Phone_Wife\nwait 7.5\n";
 
 	static string Dial(string number) => "ui Phone_Wife_Dial\n" + string.Concat(System.Linq.Enumerable.Select(number, key => "ui Phone_Wife_Key" + key + "\n")) + "ui Phone_Wife_Call\n";

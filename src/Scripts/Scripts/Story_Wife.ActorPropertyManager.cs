@@ -46,6 +46,21 @@ public partial class Story_Wife : MonoBehaviour
             SetWifeProperty(livingRoomLightIsOn, switchLivingRoom != null && switchLivingRoom.switchProperties.switchActive);
         }
 
+        // The evening: she welcomes Aaron once she knows he is home; dinner follows his question (or her telling him) about it;
+        // he sits down at the kitchen table when she calls him; he opens her present (it turns into the baby clothes); the
+        // song on the radio after dinner; making love on the bed.
+        SetWifeProperty(wantsToWelcomeAaron, (aaronSaidHeIsHome.state || wifeKnowsAaronIsHome.state) && playerProperties.isInsideApartment.state);
+        SetWifeProperty(aaronAskedForDinner, toldAaronAboutDinner.state);
+        Transform aaronSeat = manager.actorPlayerInteractions.currentSitObject;
+        SetWifeProperty(aaronSittingDownAtDinnerTable, aaronSeat != null && aaronSeat.GetComponent<Obj_Properties_Class>().sitProperties.type == Obj_Properties_Class.SitType.Table);
+        Story currentStory = playerProperties.currentActorContent.currentStory;
+        if (manager.apartmentManager != null)
+        {
+            SetWifeProperty(aaronOpenedPresent, manager.apartmentManager.objPresent.baseDescription.objectID == ObjectID.BabyClothes);
+            SetWifeProperty(realizeSpecialSongPlaying, manager.apartmentManager.objRadio.audioProperties.isPlaying && startedDinnerWithAaron.state && (currentStory == HappyWithPregnancyStory || currentStory == IdleStory));
+        }
+        SetWifeProperty(isMakingLove, playerInteractions.activeActionInteraction.activePlayerAction == PlayerActions.MakeLove);
+
         if (manager.currentFlower != null)
         {
             SetWifeProperty(seeBrokenFlower, manager.currentFlower.flowerVariables.plantState == Obj_Properties_Class.PlantState.Broken && playerProperties.LineOfSight(manager.currentFlower.transform));

@@ -30,6 +30,11 @@ public class Anim_Interactions : MonoBehaviour
 		if (ActorInteractions != null) ActorInteractions.PickUpObjectImmediately(ActorInteractions.activeAction.selectedObject);
 	}
 
+	// The clips that start eating, as the hand takes the spoon: it is held in the right hand (StopEatMealAction puts it back).
+	public void SnapToHandAnimEvent() {
+		if (ActorInteractions != null) ToolsActors.SnapItemToHand(ActorInteractions.activeAction.selectedObject, ActorInteractions.transform);
+	}
+
 	// The drop clips, as the hand reaches the place: the object leaves the inventory for it.
 	public void DropObjectAnimEvent() {
 		if (ActorInteractions != null) ActorInteractions.DropObjectImmediately();
