@@ -243,7 +243,7 @@ public class MenuJobsTests {
 	[Fact]
 	public void J36_TheWifeSpeaksTheLanguageChosenInTheMenu() {
 		string output = BootTests.Run(BootTests.NewDataFolder(), ToMenu + "ui Settings\nui English\nui Item 1: Français\nui Retour\nui Continue\nwait 15\n"
-			+ "click Floor_Outside\nwait 5\n" + PlayJobsTests.KeysOpenTheFrontDoor + PlayJobsTests.LeaveHerWelcome + "drag HouseKeys ACTOR_WIFE\nwait 16\n");
+			+ "click Floor_Outside\nwait 5\n" + PlayJobsTests.KeysOpenTheFrontDoor + "drag HouseKeys ACTOR_WIFE\nwait 16\n");
 
 		string give = BootTests.AfterStep(output, "wait 16", last: true);
 		Assert.Contains("text Text: J'ai mes propres clés, chéri.", give);

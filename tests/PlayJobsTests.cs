@@ -10,9 +10,9 @@ public class PlayJobsTests {
 	// A new game's keys: the key box in the plant by the front door (its container opens, the box goes to the inventory
 	// and, used, gives the keys, which the player looks at and puts away), then the keys dragged onto the door.
 	public const string KeysFromThePlant = "click PlantVase\nwait 8\nclick KeyBox\nwait 4\nclick KeyBox\nwait 12\nclick Inventory_Backdrop\nwait 5\n";
-	public const string KeysOpenTheFrontDoor = KeysFromThePlant + "drag HouseKeys Door_Front\nwait 15\n";
-	// Home, the wife welcomes Aaron and talks to him; he leaves her talk.
-	public const string LeaveHerWelcome = "wait 5\nui LeaveConversation\nwait 3\n";
+	// Home, the wife welcomes Aaron and talks to him (her evening starts); then he leaves her talk.
+	public const string HomeWithTheKeys = KeysFromThePlant + "drag HouseKeys Door_Front\nwait 15\n";
+	public const string KeysOpenTheFrontDoor = HomeWithTheKeys + "wait 5\nui LeaveConversation\nwait 3\n";
 	// The bolted bathroom door unlocked through the debug canvas's object debug (middle click on the door).
 	public const string UnboltTheBathroom = "hold LeftShift X 6\nui allowKeyboardShorctuts\nui enabledObjectDebug\nkeys LeftShift X\n"
 		+ "mclick Door_Bathroom\nui UNLOCK\nui CLOSE ALL\n";
@@ -39,12 +39,12 @@ public class PlayJobsTests {
 		Assert.Contains("text Text: Our keys. They only open our door.", neighbour);
 		Assert.DoesNotContain("UsingKeyLock", neighbour);
 
-		// The keys on the front door: the key lock turns, the intro plays, and inside Aaron calls out; the wife's story starts.
+		// The keys on the front door: the key lock turns, the intro plays, and inside Aaron calls out; the wife welcomes him.
 		string day = BootTests.AfterStep(output, "wait 15", last: true);
 		Assert.Contains("UsingKeyLock[71] - UseKeyDoorIntro", day);
 		Assert.Contains("STARTED 'apartment_Start'", day);
 		Assert.Contains("text Text: Honey, I'm home!", day);
-		Assert.Contains("SitDownCouchLeft", day);
+		Assert.Contains("text Text: Welcome home, honey.", day);
 
 		// The world's clock runs from there: the far thunder of the storm at 100 s, and the save knows he got inside.
 		Assert.Contains("sound: event:/Sfx/Ambience/ThunderFar", BootTests.AfterStep(output, "wait 100"));
@@ -93,8 +93,8 @@ public class PlayJobsTests {
 		Assert.DoesNotContain("exception: ", output);
 	}
 
-	// J12: another item than the keys given to the wife, a spoon from the kitchen table before dinner: her line for it in the
-	// give dialog; used from the inventory bar, Aaron says what it is; the clicks still work after (the wife talks).
+	// J12: another item than the keys given to the wife, a spoon from the kitchen table while she prepares dinner: her line
+	// for it in the give dialog; used from the inventory bar, Aaron says what it is; the clicks still work after (the wife talks).
 	[Fact]
 	public void J12_ASpoonGivenToTheWifeAndUsedFromTheInventoryBar() {
 		string output = BootTests.Run(BootTests.NewDataFolder(), ToApartment + "click Floor_Outside\nwait 5\n" + KeysOpenTheFrontDoor
@@ -102,7 +102,7 @@ public class PlayJobsTests {
 
 		string give = BootTests.AfterStep(output, "wait 16");
 		Assert.Contains("text Text: Here, take this.", give);
-		Assert.Contains("text Text: A spoon? Dinner isn't ready yet.", give);
+		Assert.Contains("text Text: Put it on the table, please.", give);
 		Assert.Contains("text Text: A spoon.", BootTests.AfterStep(output, "wait 8", last: true));
 		Assert.Contains("text Text: ", BootTests.AfterStep(output, "wait 12", last: true));
 		Assert.DoesNotContain("exception: ", output);
@@ -191,15 +191,15 @@ public class PlayJobsTests {
 			+ "click Floor_Outside\nwait 5\n" + KeysOpenTheFrontDoor
 			+ "click Chair_Sarah\nwait 8.5\nclick Chair_Aaron\nwait 9.5\nclick Chair_Aaron\nwait 8\n");
 
-		// A chair: the player walks to it and sits down; the sitting action runs to its end.
+		// A kitchen chair, a seat at the table: the player walks to it and sits down; the sitting action runs to its end.
 		string sit = BootTests.AfterStep(output, "wait 8.5");
-		Assert.Contains("SittingDown[7] - SitDownChair", sit);
-		Assert.Contains("PlayerState: SittingDown[3] / PlayerStateDetail: SittingDownChair", sit);
+		Assert.Contains("SittingDown[7] - SitDownTable", sit);
+		Assert.Contains("PlayerState: SittingDown[3] / PlayerStateDetail: SittingDownTable", sit);
 		Assert.Contains("ACTION END: SittingDown -> AtIdle!", sit);
 
 		// The other chair: first the player stands up from the one he sits in, then walks over and sits down again.
 		string other = BootTests.AfterStep(output, "wait 9.5");
-		int standUp = other.IndexOf("StandingUp[5] - StandUpSittingChair");
+		int standUp = other.IndexOf("StandingUp[5] - StandUpSittingTable");
 		Assert.True(standUp >= 0, other);
 		Assert.True(other.IndexOf("ACTION END: StandingUp -> AtIdle!") > standUp);
 		Assert.True(other.IndexOf(WalkEnds) > standUp);
@@ -207,8 +207,8 @@ public class PlayJobsTests {
 
 		// Clicking the chair he already sits in makes no sense: he stays seated and says so (one of the game's lines).
 		string again = BootTests.AfterStep(output, "wait 8", last: true);
-		Assert.DoesNotContain("StandUpSittingChair", again);
-		Assert.DoesNotContain("SitDownChair", again);
+		Assert.DoesNotContain("StandUpSittingTable", again);
+		Assert.DoesNotContain("SitDownTable", again);
 		Assert.DoesNotContain("Script not found", again);
 		Assert.Matches("(?i)makes no sense|make any sense|wouldn't make sense|point of that", again);
 	}

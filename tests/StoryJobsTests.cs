@@ -349,7 +349,7 @@ public class StoryJobsTests : IClassFixture<StoryRuns> {
 	[Fact]
 	public void J24_LyingOnTheBedSpeedsTimeUpUntilAClickWakesAaron() {
 		StoryRuns.Run run = new StoryRuns.Run(PlayJobsTests.ToApartment + "click Floor_Outside\nwait 5\n" + PlayJobsTests.KeysOpenTheFrontDoor
-			+ PlayJobsTests.LeaveHerWelcome + "click Floor_Bedroom\nwait 8\nclick Bed\nwait 20\nclick Floor_Bedroom\nwait 10\n");
+			+ "click Floor_Bedroom\nwait 8\nclick Bed\nwait 20\nclick Floor_Bedroom\nwait 10\n");
 		Assert.Contains("ActionAnim: LayingDownLeft", BootTests.AfterStep(run.Output, "wait 20"));
 		Assert.Contains("camera: Camera_MainMenu", BootTests.AfterStep(run.Output, "wait 20"));
 		// Some twenty seconds asleep are minutes of the world's time.
@@ -366,7 +366,7 @@ public class StoryJobsTests : IClassFixture<StoryRuns> {
 	// The thunder on the way startles her.
 	[Fact]
 	public void J17_FromANewGameTheWifeWelcomesAaronPreparesDinnerCallsHimAndTheyEatAtTheTable() {
-		StoryRuns.Run run = new StoryRuns.Run(PlayJobsTests.ToApartment + PlayJobsTests.KeysOpenTheFrontDoor
+		StoryRuns.Run run = new StoryRuns.Run(PlayJobsTests.ToApartment + PlayJobsTests.HomeWithTheKeys
 			+ "wait 20\nui LeaveConversation\nwait 5\nclick Chair_Aaron\nwait 90\nclick Bowl_Aaron\nwait 20\n");
 		string log = run.Log;
 		Assert.Contains("wantsToWelcomeAaron is valid(TRUE). Starting Story: WelcomeAaronStory", log);

@@ -9,7 +9,7 @@ public class TalkJobsTests {
 	[Fact]
 	public void J13_TheWifeAnswersAaronsReplyAndHeLeavesTheConversation() {
 		string output = BootTests.Run(BootTests.NewDataFolder(), PlayJobsTests.ToApartment + "click Floor_Outside\nwait 5\n"
-			+ PlayJobsTests.KeysOpenTheFrontDoor + "wait 20\nui askWhatFood\nwait 8\nui LeaveConversation\nwait 15\n");
+			+ PlayJobsTests.HomeWithTheKeys + "wait 20\nui askWhatFood\nwait 8\nui LeaveConversation\nwait 15\n");
 
 		int home = output.IndexOf("> drag HouseKeys Door_Front");
 		string greeting = output.Substring(home, output.IndexOf("> ui askWhatFood") - home);
@@ -42,7 +42,7 @@ public class TalkJobsTests {
 	}
 
 	const string ToTheWifesPhone = PlayJobsTests.ToApartment + "click Floor_Outside\nwait 5\n" + PlayJobsTests.KeysOpenTheFrontDoor
-		+ PlayJobsTests.LeaveHerWelcome + "click Floor_Closet\nwait 10\nclick ClothesCloset\nwait 8\n"
+		+ "click Floor_Closet\nwait 10\nclick ClothesCloset\nwait 8\n"
 		+ "click Phone_Wife\nwait 4\nclick Inventory_Backdrop\nwait 5\nclick Phone_Wife\nwait 7.5\n";
 
 	static string Dial(string number) => "ui Phone_Wife_Dial\n" + string.Concat(System.Linq.Enumerable.Select(number, key => "ui Phone_Wife_Key" + key + "\n")) + "ui Phone_Wife_Call\n";
