@@ -151,9 +151,10 @@ public static partial class Scenes {
 		return reference;
 	}
 
-	static void FloorReferences(Floor_Reference_Manager references, Transform parent, params Vector3[] positions) {
+	// The electrocuted actor's reference lies where he falls: on the pivot of the broken switch that electrocutes him.
+	static void FloorReferences(Floor_Reference_Manager references, Transform parent, Vector3 electrocuted, params Vector3[] positions) {
 		for (int i = 0; i < positions.Length; i++) references.allAvailableFloorReferences.Add(FloorReference("FloorRef_" + i, parent, positions[i]));
-		references.electrocutedFloorReference = FloorReference("FloorRefPrefab_Electrocuted", parent, positions[0] + Vector3.forward, true);
+		references.electrocutedFloorReference = FloorReference("FloorRefPrefab_Electrocuted", parent, electrocuted, true);
 		// Where a knife attack takes place (the attacker on the reference, facing its victim half a metre ahead): in the
 		// kitchen and by the couch, each way round.
 		foreach ((Vector3 position, float facing) in new[] { (new Vector3(3f, 0f, -1f), 90f), (new Vector3(5f, 0f, 1f), 270f) }) {
@@ -690,7 +691,7 @@ public static partial class Scenes {
 			o[name] = TutorialText(name, tutorials.transform);
 		Fill(apartment, o);
 		apartment.allTrafficCars.Add(Car<Obj_CarManager>("TrafficCar", world));
-		FloorReferences(apartment.floorReferenceManager, world, new Vector3(3f, 0f, 0f), new Vector3(5f, 0f, 0f), new Vector3(4f, 0f, 6f), new Vector3(10f, 0f, 0f), new Vector3(-4f, 0f, 0f));
+		FloorReferences(apartment.floorReferenceManager, world, apartment.switchBedroom.transform.Find("Trigger").position, new Vector3(3f, 0f, 0f), new Vector3(5f, 0f, 0f), new Vector3(4f, 0f, 6f), new Vector3(10f, 0f, 0f), new Vector3(-4f, 0f, 0f));
 		Add<HideForCameraManager>(apartment.gameObject);
 	}
 

@@ -261,6 +261,22 @@ public class PlayJobsTests {
 		Assert.DoesNotContain("exception: ", run.Output);
 	}
 
+	// J12 and J14's handcuffs: the cop's pair, taken while Aaron searches him, dragged onto the cop lying by the bedroom
+	// switch where the shock threw him: Aaron handcuffs him where he lies.
+	[Fact]
+	public void J14_TheCopElectrocutedIsHandcuffedWhereHeLies() {
+		StoryRuns.Run run = new StoryRuns.Run(ToApartment + "click Floor_Outside\nwait 5\n" + KeysOpenTheFrontDoor + LeaveHerWelcome + StoryRuns.OpenDebugCanvas
+			+ "ui Cop_ScriptSelect/SelectActor\nui IsElectrocuted\nwait 5.1\nclick Floor_Bedroom\nwait 8.1\nclick ACTOR_COP\nwait 12.1\n"
+			+ "click Handcuffs_01\nwait 6.2\nclick Floor_Bedroom\nwait 6\ndrag Handcuffs_01 ACTOR_COP\nwait 8\n");
+		Assert.Contains("text ObjectName_Text:  (IS UNCONSCIOUS)", BootTests.AfterStep(run.Output, "drag Handcuffs_01 ACTOR_COP"));
+		string cuffed = BootTests.AfterStep(run.Output, "wait 8", last: true);
+		Assert.Contains("Action: IsBeingHandcuffed, ActionAnim: HandcuffedUnconscious", cuffed);
+		Assert.Contains("sound: event:/Sfx/OneShot/actorHandcuffZip", cuffed);
+		Assert.DoesNotContain("text Text: A pair of handcuffs.", cuffed);
+		Assert.Contains("Got handcuffed  [HandcuffedUnconscious].", run.Log);
+		Assert.DoesNotContain("exception: ", run.Output);
+	}
+
 	// J11's toilet: the bathroom is bolted from inside when the day starts (its door rattles); opened from the debug
 	// objects' label (as the wife would leave it), the player walks in, opens the toilet and pulls its flush.
 	[Fact]
