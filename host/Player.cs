@@ -369,10 +369,11 @@ public class Player {
 		return true;
 	}
 
-	// Whether the camera shows the point, at least margin (a part of the screen) inside its edges.
+	// Whether the camera shows the point, at least margin (a part of the screen) inside its edges and nearer than its far
+	// plane (a close-up's is near: the inventory's stage far below is not in it).
 	static bool Shows(Camera camera, Vector3 point, float margin) {
 		Vector3 shown = camera.WorldToViewportPoint(point);
-		return shown.z > 0f && shown.x >= margin && shown.x <= 1f - margin && shown.y >= margin && shown.y <= 1f - margin;
+		return shown.z > 0f && shown.z < camera.farClipPlane && shown.x >= margin && shown.x <= 1f - margin && shown.y >= margin && shown.y <= 1f - margin;
 	}
 
 	// An object whose middle is off the screen: the player points at the part of it that shows (the point of its box

@@ -390,7 +390,11 @@ public static partial class Scenes {
 			if (objectClass == OC.Container) {
 				obj.basicProperties.staticPivotList.Add(Point("Pivot", go.transform, new Vector3(position.x, 0f, position.z + 0.6f)));
 				obj.basicProperties.staticPivotList[0].rotation = Quaternion.Euler(0f, 180f, 0f); // the actor standing there faces the container
+				// The close-up stands above the container's front (its pivot's side, before the actor standing there), looking
+				// down into it.
 				obj.basicProperties.detailCam = SceneCamera("DetailCam", go.transform);
+				obj.basicProperties.detailCam.transform.position = position + new Vector3(0f, 1f, 0.3f);
+				obj.basicProperties.detailCam.transform.LookAt(position + Vector3.up * 0.2f);
 			}
 		}
 		return obj;
@@ -550,9 +554,10 @@ public static partial class Scenes {
 		o["doorBedroom"] = Door("Door_Bedroom", world, new Vector3(4f, 0f, 3f), Loc.Bedroom, crossZ: true);
 		o["doorCloset"] = Door("Door_Closet", world, new Vector3(7.1f, 0f, 2f), Loc.Closet);
 		o["switchLivingRoom"] = Switch("Switch_LivingRoom", world, new Vector3(2f, 1.2f, -2f), Loc.Kitchen);
-		// The vent with the pocket watch, on the bathroom's far wall in its camera's view.
-		o["objVent_Bathroom"] = Obj("Vent_Bathroom", world, new Vector3(12.5f, 2f, 0f), OC.Container, UT.None, ObjectID.VentilationGrid);
-		o["objPocketWatch"] = Clock("PocketWatch", world, new Vector3(12.5f, 2f, 0f), OC.PickUp);
+		// The vent with the pocket watch, on the bathroom's wall beside the medicine cabinet: from the main camera it is
+		// reached through the cabinet, in whose close-up it shows (Player_Navigation's hover).
+		o["objVent_Bathroom"] = Obj("Vent_Bathroom", world, new Vector3(12.5f, 2f, -2.5f), OC.Container, UT.None, ObjectID.VentilationGrid);
+		o["objPocketWatch"] = Clock("PocketWatch", world, new Vector3(12.5f, 2f, -2.5f), OC.PickUp);
 		o["objHouseKeys"] = Obj("HouseKeys", world, new Vector3(-2f, 0.3f, 1.5f), OC.PickUp, UT.None, ObjectID.Keys);
 		o["cameraElevator"] = SceneCamera("Camera_Elevator", world);
 		foreach (string name in new[] { "waypointBathroom", "waypointBathroomExit", "waypointBathroomDoor_Out_Rotated", "waypointBedroom", "waypointBedroomEnd",
@@ -630,8 +635,8 @@ public static partial class Scenes {
 		o["objCabinet"] = Obj("Cabinet", world, new Vector3(12f, 1.5f, -2.5f), OC.Container, UT.None, ObjectID.MedicineCabinet);
 		o["objPlantVase"] = Obj("PlantVase", world, new Vector3(-2f, 0.3f, 1.5f), OC.Container, UT.None, ObjectID.Plant);
 		o["objRadio"] = Obj("Radio", world, new Vector3(2.5f, 1f, -2.5f), OC.Static, UT.Audio, ObjectID.Radio);
-		o["objDrawerDropSurface"] = Obj("Drawer_DropSurface", world, new Vector3(2f, 0.85f, 8f), OC.DropSurface, UT.None, ObjectID.DropSurface);
-		((Obj_Properties_Class)o["objDrawerDropSurface"]).GetComponent<BoxCollider>().size = new Vector3(0.4f, 0.05f, 0.4f); // the chest's top, a slab above the drawer and its contents
+		o["objDrawerDropSurface"] = Obj("Drawer_DropSurface", world, new Vector3(2f, 0.85f, 7.7f), OC.DropSurface, UT.None, ObjectID.DropSurface);
+		((Obj_Properties_Class)o["objDrawerDropSurface"]).GetComponent<BoxCollider>().size = new Vector3(0.4f, 0.05f, 0.4f); // the chest's top, a slab above the drawer, behind its contents (the drawer opens toward the actor)
 		foreach ((string surface, TextLineID name) in new[] { ("objKitchenTable", TextLineID.Table), ("ObjCounterOven", TextLineID.Counter), ("objCoffeeTable", TextLineID.Table), ("objDrawerDropSurface", TextLineID.Drawer) })
 			((Obj_Properties_Class)o[surface]).dropSurfaceProperties.objName = name; // the name the hover shows
 		o["objBathroomSink"] = Obj("BathroomSink", world, new Vector3(11f, 0.9f, -2.5f), OC.Static, UT.None, ObjectID.Sink);
