@@ -768,6 +768,7 @@ public static partial class Scenes {
 		if (n.Contains("bedroom") || n.Contains("makelove")) return new Vector3(4f, 0f, 6f);
 		if (n.Contains("closet")) return new Vector3(10f, 0f, 6f);
 		if (n.Contains("frontdoor_out")) return new Vector3(1.4f, 0f, -1f); // inside the front door, by the living room's switch
+		if (n.Contains("reactcopoutside")) return new Vector3(2f, 0f, 1f); // inside the front door, where the wife answers the cop at it
 		if (n.Contains("houseentry")) return new Vector3(2f, 0f, 0f); // just inside the front door: a new loop starts there, at home (StoryPlayer ends the day on leaving)
 		if (n.Contains("frontdoor") || n.Contains("entry") || n.Contains("outside") || n.Contains("corridor")) return new Vector3(-2f, 0f, 0f);
 		if (n.Contains("dancestart")) return new Vector3(5.5f, 0f, n.Contains("wife") ? -1f : -0.4f); // face to face in the kitchen, off the table
