@@ -116,7 +116,7 @@ public static partial class Scenes {
 	// A room: the floor box on the hotspot layer (tag Floor, its top at y = 0) with the room's hotspot, and its camera target.
 	static Hotspot_Properties Room(Transform parent, Loc location, Vector3 center, Vector3 size) {
 		GameObject floor = Make("Floor_" + location, parent, center, "Floor", LayerHotspot);
-		Box(floor, new Vector3(size.x, 0.1f, size.z), new Vector3(0f, -0.06f, 0f));
+		NavMeshBake.AddFloor(Box(floor, new Vector3(size.x, 0.1f, size.z), new Vector3(0f, -0.06f, 0f))); // where the actors walk
 		var properties = Add<Hotspot_Properties>(floor);
 		properties.hotspot.location = location;
 		properties.hotspot.connectedLocations = new List<Loc>(Connected(location));
@@ -450,6 +450,7 @@ public static partial class Scenes {
 		Vector3 inward = sliding ? -across : across;
 		properties.triggerEntry = Point("TriggerEntry", door.transform, floor + inward * 0.7f);
 		properties.triggerExit = Point("TriggerExit", door.transform, floor - inward * 0.5f);
+		NavMeshBake.AddDoorway(properties.triggerEntry, properties.triggerExit); // walks between rooms that no door joins pass through here
 		properties.triggerSideStepEntry = Point("TriggerSideStepEntry", door.transform, floor + inward * 0.7f + side * 0.6f);
 		properties.triggerSideStepExit = Point("TriggerSideStepExit", door.transform, floor - inward * 0.5f + side * 0.6f);
 		properties.handleEntryIKLeftHand = Point("HandleEntryIKLeft", door.transform, position);

@@ -130,6 +130,20 @@ public class PlayJobsTests {
 		Assert.DoesNotContain("exception: ", output);
 	}
 
+	// J10 through the rooms as the game's room graph has them: the closet, beside the bedroom, opens only onto the kitchen.
+	// From the bedroom, its door shut behind him, a click on the clothes closet takes Aaron out through the bedroom door
+	// (he opens it), across the kitchen and through the closet's door (he opens it too) to the clothes.
+	[Fact]
+	public void J10_FromTheBedroomTheWalkToTheClosetGoesThroughBothDoors() {
+		StoryRuns.Run run = new StoryRuns.Run(ToApartment + "click Floor_Outside\nwait 5\n" + KeysOpenTheFrontDoor + LeaveHerWelcome
+			+ "click Floor_Bedroom\nwait 8\nclick Door_Bedroom\nwait 6\nclick ClothesCloset\nwait 15\n");
+		int bedroom = run.Log.LastIndexOf("EvaluateSelectedAction() -> UseDoorAction [ / None / Door_Bedroom / Open]");
+		Assert.True(bedroom > run.Log.IndexOf("UseDoorAction [ / None / Door_Bedroom / Close]"), run.Log);
+		int closet = run.Log.IndexOf("UseDoorAction [ / None / Door_Closet / Open]");
+		Assert.True(closet > bedroom && run.Log.IndexOf("Enter container Clothes [Closet]") > closet, run.Log);
+		Assert.DoesNotContain("exception: ", run.Output);
+	}
+
 	[Fact]
 	public void J11_TheLockedDoorTheKeysTheBoltLockTheDoorTheLightSwitchTheRadioAndThePeephole() {
 		string output = BootTests.Run(BootTests.NewDataFolder(), ToApartment

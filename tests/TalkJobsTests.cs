@@ -79,7 +79,7 @@ public class TalkJobsTests {
 
 		// 911: a new contact, then the emergency call.
 		Assert.Contains("ADDED NEW CONTACT: contactEmergency", BootTests.AfterStep(output, "ui Phone_Wife_Call", last: true));
-		Assert.Contains("text Text: 911, what's your emergency?", BootTests.AfterStep(output, "wait 20"));
+		Assert.Contains("text Text: 911, what's your emergency?", output.Substring(output.LastIndexOf("> ui Phone_Wife_Call\n"))); // from the call on, its first frame among them
 		Assert.DoesNotContain("exception: ", output);
 	}
 
