@@ -135,7 +135,7 @@ public class PlayJobsTests {
 	// (he opens it), across the kitchen and through the closet's door (he opens it too) to the clothes.
 	[Fact]
 	public void J10_FromTheBedroomTheWalkToTheClosetGoesThroughBothDoors() {
-		StoryRuns.Run run = new StoryRuns.Run(ToApartment + "click Floor_Outside\nwait 5\n" + KeysOpenTheFrontDoor + LeaveHerWelcome
+		StoryRuns.Run run = new StoryRuns.Run(ToApartment + "click Floor_Outside\nwait 5\n" + KeysOpenTheFrontDoor
 			+ "click Floor_Bedroom\nwait 8\nclick Door_Bedroom\nwait 6\nclick ClothesCloset\nwait 15\n");
 		int bedroom = run.Log.LastIndexOf("EvaluateSelectedAction() -> UseDoorAction [ / None / Door_Bedroom / Open]");
 		Assert.True(bedroom > run.Log.IndexOf("UseDoorAction [ / None / Door_Bedroom / Close]"), run.Log);
@@ -279,7 +279,7 @@ public class PlayJobsTests {
 	// switch where the shock threw him: Aaron handcuffs him where he lies.
 	[Fact]
 	public void J14_TheCopElectrocutedIsHandcuffedWhereHeLies() {
-		StoryRuns.Run run = new StoryRuns.Run(ToApartment + "click Floor_Outside\nwait 5\n" + KeysOpenTheFrontDoor + LeaveHerWelcome + StoryRuns.OpenDebugCanvas
+		StoryRuns.Run run = new StoryRuns.Run(ToApartment + "click Floor_Outside\nwait 5\n" + KeysOpenTheFrontDoor + StoryRuns.OpenDebugCanvas
 			+ "ui Cop_ScriptSelect/SelectActor\nui IsElectrocuted\nwait 5.1\nclick Floor_Bedroom\nwait 8.1\nclick ACTOR_COP\nwait 12.1\n"
 			+ "click Handcuffs_01\nwait 6.2\nclick Floor_Bedroom\nwait 6\ndrag Handcuffs_01 ACTOR_COP\nwait 8\n");
 		Assert.Contains("text ObjectName_Text:  (IS UNCONSCIOUS)", BootTests.AfterStep(run.Output, "drag Handcuffs_01 ACTOR_COP"));
