@@ -53,13 +53,13 @@ public class PlayJobsTests {
 	}
 
 	// J12's other ways with an item: taken from a surface, combined with another in the inventory (the combination table's
-	// line, and the other way round, a combination the table doesn't hold), put down where there's no room and then where
-	// it came from, and given to the wife; the pad's cursor through the slots.
+	// line, and the other way round, a combination the table doesn't hold), put down where it can't go now (the table she
+	// sets for dinner), the keys given to the wife, and the mug put down where it came from; the pad's cursor through the slots.
 	[Fact]
 	public void J12_AnItemTakenCombinedPutDownAndGivenToTheWife() {
 		string output = BootTests.Run(BootTests.NewDataFolder(), ToApartment + "click Floor_Outside\nwait 5\n" + KeysOpenTheFrontDoor
 			+ "click Mug_Aaron\nwait 8.1\ndrag HouseKeys Mug_Aaron\nwait 6\ndrag Mug_Aaron HouseKeys\nwait 11\n"
-			+ "drag Mug_Aaron KitchenTable\nwait 6.5\ndrag Mug_Aaron Counter_Oven\nwait 8.5\nclick Mug_Aaron\nwait 8.2\ndrag HouseKeys ACTOR_WIFE\nwait 16\n"
+			+ "drag Mug_Aaron KitchenTable\nwait 6.5\ndrag HouseKeys ACTOR_WIFE\nwait 16\ndrag Mug_Aaron Counter_Oven\nwait 8.5\nclick Mug_Aaron\nwait 8.2\n"
 			+ "connect Xbox\npad Shoulder Right\nwait 2.5\npad UI Horizontal 1\nwait 1\n");
 
 		// The mug, picked up from the counter as the hand reaches it, goes to the inventory.
@@ -73,16 +73,19 @@ public class PlayJobsTests {
 		Assert.Contains("GetLineFromCombine(Mug with Keys)ERROR:  Line is None", none);
 		Assert.Contains("GenericAction[62] - Reaction_ThatMakesNoSense_0", none);
 
-		// The kitchen table is full (its spoons and candles): Aaron says so. On the counter the mug is put down.
-		Assert.Contains("text Text: There's no room left there.", BootTests.AfterStep(output, "wait 6.5"));
-		string drop = BootTests.AfterStep(output, "wait 8.5");
-		Assert.Contains("ACTION END: DroppingObject -> AtIdle!", drop);
-		Assert.Contains("sound: event:/Sfx/Objects/PickUp/Mug", drop);
+		// The kitchen table has the mug's place, but she is setting it for dinner: at the table the way to it is taken, and
+		// Aaron reacts to the busy table (the game's reaction that he can't do it right now).
+		Assert.Contains("GenericAction[62] - Reaction_CantDoItRightNow_0", BootTests.AfterStep(output, "wait 6.5"));
 
-		// The keys given to the wife: the give dialog, with her line for the keys in it.
+		// The keys given to the wife there: the give dialog, with her line for the keys in it.
 		string give = BootTests.AfterStep(output, "wait 16");
 		Assert.Contains("text Text: Here, take this.", give);
 		Assert.Contains("text Text: I have my own keys, honey.", give);
+
+		// On the counter the mug is put down.
+		string drop = BootTests.AfterStep(output, "wait 8.5");
+		Assert.Contains("ACTION END: DroppingObject -> AtIdle!", drop);
+		Assert.Contains("sound: event:/Sfx/Objects/PickUp/Mug", drop);
 
 		// The mug taken again; with a pad, a shoulder button opens the inventory on its first slot, and the stick moves the
 		// cursor to the next.
@@ -149,7 +152,7 @@ public class PlayJobsTests {
 		string output = BootTests.Run(BootTests.NewDataFolder(), ToApartment
 			+ "click Floor_Outside\nwait 5\nclick Door_Front\nwait 6\n" + KeysOpenTheFrontDoor
 			+ "click Door_Front_BoltLock\nwait 5\nclick Door_Front_BoltLock\nwait 4.5\nclick Peephole\nwait 8.2\nclick Peephole\nwait 5.2\n"
-			+ "click Door_Front\nwait 6.5\n"
+			+ "click Door_Front\nwait 6.5\nwait 5.1\n"
 			+ "click Switch_LivingRoom\nwait 6\nclick Switch_LivingRoom\nwait 5.5\nclick Radio\nwait 7\n");
 
 		// The front door is locked: the player tries the handle, it rattles (the door's sound event) and stays shut, and
@@ -179,15 +182,17 @@ public class PlayJobsTests {
 		Assert.Contains("UsingDoor[53] - DoorOpenIn", opened);
 		Assert.True(BootTests.Count(opened, "sound: event:/Sfx/Objects/Door/Door\n") >= 2, opened);
 
-		// Inside, the light switch: the player walks to it and flips it (the switch's sound event).
+		// Inside, the light switch: the wife turned it on for dinner while he bolted the door; once she has left the sink
+		// beside it, the player walks to it and flips it off (the switch's sound event).
+		Assert.Contains("Wife) [[Idle -> ToAction -> UseSwitchOn]]", BootTests.AfterStep(output, "wait 5", last: true));
 		string light = BootTests.AfterStep(output, "wait 6", last: true);
-		Assert.Contains("UsingSwitch[52] - UseSwitchOn", light);
+		Assert.Contains("UsingSwitch[52] - UseSwitchOff", light);
 		Assert.Contains("sound: event:/Sfx/Objects/Static/Switch", light);
 		Assert.Contains("ACTION END: UsingSwitch -> AtIdle!", light);
-		// Flipped again, it goes off.
-		string off = BootTests.AfterStep(output, "wait 5.5");
-		Assert.Contains("UsingSwitch[52] - UseSwitchOff", off);
-		Assert.Contains("sound: event:/Sfx/Objects/Static/Switch", off);
+		// Flipped again, it goes on.
+		string on = BootTests.AfterStep(output, "wait 5.5");
+		Assert.Contains("UsingSwitch[52] - UseSwitchOn", on);
+		Assert.Contains("sound: event:/Sfx/Objects/Static/Switch", on);
 
 		// The radio: the player walks over and switches it on; its sound event starts.
 		string radio = BootTests.AfterStep(output, "wait 7");
