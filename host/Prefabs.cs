@@ -87,7 +87,10 @@ public static partial class Scenes {
 		}
 		manager.inventoryItemShader = Blank<Shader>("InventoryItem");
 		manager.playerAnimatorController = Blank<RuntimeAnimatorController>("Player_AnimatorController");
-		manager.bloodProfiles = new ObiBloodProfileContainer();
+		// The blood an actor shot, stabbed or hit leaves: each emitter prefab a solver with its emitter as first child.
+		Func<string, GameObject> blood = name => Prefab(name, root => At(root, "Emitter", typeof(ObiEmitter), typeof(ObiParticleRenderer)), typeof(ObiSolver));
+		manager.bloodProfiles = new ObiBloodProfileContainer { DefaultSetting = new ObiBloodSettings { obiBloodEmitterPrefab = blood("ObiBlood_Emitter"),
+			obiBloodPoolEmitterPrefab = blood("ObiBlood_PoolEmitter"), obiBloodSpurtEmitterPrefab = blood("ObiBlood_SpurtEmitter"), obiBloodPunchEmitterPrefab = blood("ObiBlood_PunchEmitter") } };
 
 		// Actor markers: the triggers, go-to marker and guides every actor gets (Player_Properties finds their children by name).
 		manager.actorTriggerPrefab = Prefab("Actor_Triggers", root => { At(root, "Trigger_Standing"); At(root, "Trigger_Ragdoll"); });
