@@ -249,7 +249,8 @@ public class PlayJobsTests {
 
 	// J14's attacks: the cop, electrocuted at the bedroom switch (the debug canvas's actor action), cries out and passes
 	// out breathing; Aaron kneels by him, searches him (the search camera, the cop's items on the inventory's lower bar)
-	// and takes his revolver; in the living room he aims it at his wife: she is shot in the body, and dies.
+	// and takes his revolver; in the living room he aims it at his wife: she is shot standing, in the body (the blood
+	// spurts from her torso; she says nothing: the cop lies electrocuted), and dies.
 	[Fact]
 	public void J14_TheCopElectrocutedIsSearchedAndHisRevolverShootsTheWife() {
 		StoryRuns.Run run = new StoryRuns.Run(ToApartment + "click Floor_Outside\nwait 5\n" + KeysOpenTheFrontDoor + StoryRuns.OpenDebugCanvas
@@ -263,14 +264,17 @@ public class PlayJobsTests {
 		Assert.Contains("text ObjectName_Text:  (IS UNCONSCIOUS)", BootTests.AfterStep(run.Output, "click ACTOR_COP"));
 		string search = BootTests.AfterStep(run.Output, "wait 12.1");
 		Assert.True(search.IndexOf("ACTION END: GettingOnKnees") >= 0 && search.IndexOf("camera: Camera_SearchActor") > search.IndexOf("ACTION END: GettingOnKnees"), search);
-		Assert.Contains("PLAYER [ACTION] - IdleStory: IdleTask(0|1) [None] - Start to search actor COP[Bedroom].", run.Log);
+		// The cop introduced himself to Aaron (knowsAboutCop): the log names him by his name.
+		Assert.Contains("PLAYER [ACTION] - IdleStory: IdleTask(0|1) [None] - Start to search actor HARRIS[Bedroom].", run.Log);
 		Assert.Contains("text ObjectName_Text: REVOLVER", BootTests.AfterStep(run.Output, "click Revolver"));
 		Assert.Contains("EvaluateSelectedAction() -> PickUpObjectAction [ / None / Revolver]", run.Log);
 
 		string shot = BootTests.AfterStep(run.Output, "wait 10", last: true);
 		Assert.True(shot.IndexOf("FireGun[48] - FireGun_Standing_") >= 0 && shot.IndexOf("text ObjectName_Text:  (IS DEAD)") > 0, shot);
-		Assert.Contains("sound: event:/Sfx/Characters/DialogLine Scripts/afraidBeingShotDead_01", shot);
-		Assert.Matches(@"WIFE \[ACTION\] - .* - Was shot in +Hips\.", run.Log);
+		Assert.Contains("GettingShot[17] - IsShot_Standing_03", shot);
+		Assert.Matches(@"WIFE \[ACTION\] - .* - Was shot in +Spine\.", run.Log);
+		Assert.Matches(@"WIFE \[DETAIL\] - .* - CreateBloodEmitter of type Spurt for bone Torso\.", run.Log);
+		Assert.Matches(@"WIFE \[ACTION\] - .* - IsAttackedUpdate\(IsShot\) Damage: 3\.", run.Log);
 		Assert.Contains("GetKnowledge(WIFE): sarahIsDead", run.Log);
 		Assert.DoesNotContain("exception: ", run.Output);
 	}
