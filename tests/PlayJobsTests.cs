@@ -252,15 +252,17 @@ public class PlayJobsTests {
 		Assert.DoesNotContain("exception: ", run.Output);
 	}
 
+	// The cop electrocuted at the bedroom switch (the debug canvas's actor action), then Aaron walks over and searches him.
+	const string CopElectrocutedAndSearched = ToApartment + "click Floor_Outside\nwait 5\n" + KeysOpenTheFrontDoor + StoryRuns.OpenDebugCanvas
+		+ "ui Cop_ScriptSelect/SelectActor\nui IsElectrocuted\nwait 5.1\nclick Floor_Bedroom\nwait 8.1\nclick ACTOR_COP\nwait 12.1\n";
+
 	// J14's attacks: the cop, electrocuted at the bedroom switch (the debug canvas's actor action), cries out and passes
 	// out breathing; Aaron kneels by him, searches him (the search camera, the cop's items on the inventory's lower bar)
 	// and takes his revolver; in the living room he aims it at his wife: she is shot standing, in the body (the blood
 	// spurts from her torso; she says nothing: the cop lies electrocuted), and dies.
 	[Fact]
 	public void J14_TheCopElectrocutedIsSearchedAndHisRevolverShootsTheWife() {
-		StoryRuns.Run run = new StoryRuns.Run(ToApartment + "click Floor_Outside\nwait 5\n" + KeysOpenTheFrontDoor + StoryRuns.OpenDebugCanvas
-			+ "ui Cop_ScriptSelect/SelectActor\nui IsElectrocuted\nwait 5.1\nclick Floor_Bedroom\nwait 8.1\nclick ACTOR_COP\nwait 12.1\n"
-			+ "click Revolver\nwait 6.2\nclick Floor_Bedroom\nwait 6.3\nclick Floor_Kitchen\nwait 6.4\ndrag Revolver ACTOR_WIFE\nwait 10\n");
+		StoryRuns.Run run = new StoryRuns.Run(CopElectrocutedAndSearched + "click Revolver\nwait 6.2\nclick Floor_Bedroom\nwait 6.3\nclick Floor_Kitchen\nwait 6.4\ndrag Revolver ACTOR_WIFE\nwait 10\n");
 		Assert.Contains("sound: event:/Sfx/Characters/DialogLine Scripts/actorMaleShockPain_01", BootTests.AfterStep(run.Output, "ui IsElectrocuted"));
 		Assert.Contains("COP [ACTION] - IdleStory: IdleTask(0|1) [IsBeingElectrocuted] - Got electrocuted!", run.Log);
 		Assert.Contains("GetKnowledge(PLAYER): electrocutedCop", run.Log);
@@ -288,9 +290,7 @@ public class PlayJobsTests {
 	// switch where the shock threw him: Aaron handcuffs him where he lies.
 	[Fact]
 	public void J14_TheCopElectrocutedIsHandcuffedWhereHeLies() {
-		StoryRuns.Run run = new StoryRuns.Run(ToApartment + "click Floor_Outside\nwait 5\n" + KeysOpenTheFrontDoor + StoryRuns.OpenDebugCanvas
-			+ "ui Cop_ScriptSelect/SelectActor\nui IsElectrocuted\nwait 5.1\nclick Floor_Bedroom\nwait 8.1\nclick ACTOR_COP\nwait 12.1\n"
-			+ "click Handcuffs_01\nwait 6.2\nclick Floor_Bedroom\nwait 6\ndrag Handcuffs_01 ACTOR_COP\nwait 8\n");
+		StoryRuns.Run run = new StoryRuns.Run(CopElectrocutedAndSearched + "click Handcuffs_01\nwait 6.2\nclick Floor_Bedroom\nwait 6\ndrag Handcuffs_01 ACTOR_COP\nwait 8\n");
 		Assert.Contains("text ObjectName_Text:  (IS UNCONSCIOUS)", BootTests.AfterStep(run.Output, "drag Handcuffs_01 ACTOR_COP"));
 		string cuffed = BootTests.AfterStep(run.Output, "wait 8", last: true);
 		Assert.Contains("Action: IsBeingHandcuffed, ActionAnim: HandcuffedUnconscious", cuffed);
