@@ -155,6 +155,10 @@ public static partial class Scenes {
 	static void FloorReferences(Floor_Reference_Manager references, Transform parent, Vector3 electrocuted, params Vector3[] positions) {
 		for (int i = 0; i < positions.Length; i++) references.allAvailableFloorReferences.Add(FloorReference("FloorRef_" + i, parent, positions[i]));
 		references.electrocutedFloorReference = FloorReference("FloorRefPrefab_Electrocuted", parent, electrocuted, true);
+		// Where the cop handcuffs the wife to question her alone, while Aaron hides in the closet: in the living room.
+		Floor_Reference wifeAlone = FloorReference("FloorRef_WifeInterrogatedAlone", parent, new Vector3(3f, 0f, 1.5f));
+		wifeAlone.isWifeInterrogatedAloneRef = true;
+		references.allAvailableFloorReferences.Add(wifeAlone);
 		// Where a knife attack takes place (the attacker on the reference, facing its victim half a metre ahead): in the
 		// kitchen and by the couch, each way round.
 		foreach ((Vector3 position, float facing) in new[] { (new Vector3(3f, 0f, -1f), 90f), (new Vector3(5f, 0f, 1f), 270f) }) {
@@ -543,6 +547,10 @@ public static partial class Scenes {
 		Make("QuickFade_Plane", world);
 		// The building's outer wall: the street (where the cop comes from) is out of the actors' sight.
 		Box(Make("Wall_Building", world, new Vector3(-10f, 1.5f, 0f)), new Vector3(0.2f, 3f, 12f));
+		// The apartment's front wall, on either side of the front door (whose leaf fills the doorway while it is shut): from
+		// the hall and the elevator the actors see in only through the open front door.
+		Box(Make("Wall_Front_South", world, new Vector3(1f, 1.5f, -1.75f)), new Vector3(0.2f, 3f, 2.5f));
+		Box(Make("Wall_Front_North", world, new Vector3(1f, 1.5f, 4.75f)), new Vector3(0.2f, 3f, 8.5f));
 		Ambience(world, id => !id.StartsWith("PS_Office"));
 		o["doorElevator"] = ElevatorDoor(world, new Vector3(-7f, 0f, 0f));
 		o["doorFront"] = Door("Door_Front", world, new Vector3(1f, 0f, 0f), Loc.Kitchen, lockName: "Door_Front_BoltLock");

@@ -112,14 +112,15 @@ public class StoryJobsTests : IClassFixture<StoryRuns> {
 
 	// J18's arrival at a bolted front door, and J14's handcuffs: at the time to enter the house (the debug beat), the cop
 	// rings, says his knock lines, tries the door (locked: a harmless mistake the code checks) and breaks it in; through the
-	// broken door he sees Aaron, introduces himself, handcuffs him and questions him.
+	// broken door he sees Aaron, introduces himself and handcuffs him; then he does the same to Sarah, whom he has seen
+	// inside, questions them both (she answers) and turns to Aaron.
 	[Fact]
 	public void J18_TheCopKnocksAtTheBoltedFrontDoorBreaksItInHandcuffsAaronAndInterrogatesHim() {
-		StoryRuns.Run run = new StoryRuns.Run(StoryRuns.ToTheNextDay + "click Door_Front_BoltLock\nwait 6\nkeys LeftShift X\nui CopEntersHouseTime\nwait 60\n");
+		StoryRuns.Run run = new StoryRuns.Run(StoryRuns.ToTheNextDay + "click Door_Front_BoltLock\nwait 6\nkeys LeftShift X\nui CopEntersHouseTime\nwait 80\n");
 		Assert.Contains("REFERENCE STORY CopEntersApartmentStory with masterTask KnockAtFrontDoor().", run.Log);
 		Assert.Contains("GetKnowledge(COP): copRangDoorbell", run.Log);
 		Assert.Contains("COP [ACTION] - CopEntersApartmentStory: KnockAtFrontDoor(1|3) [None] - HitLockedDoor (Door front [Outside])", run.Log);
-		string arrival = BootTests.AfterStep(run.Output, "wait 60");
+		string arrival = BootTests.AfterStep(run.Output, "wait 80");
 		int knock = arrival.IndexOf("text Text: Police. Open the door, please."), again = arrival.IndexOf("text Text: Police! Open up!");
 		int end = arrival.IndexOf("text Text: All right. I'm coming in."), broken = arrival.IndexOf("ActionAnim: DoorBreakQuick");
 		Assert.True(knock > 0 && again > knock && end > again && broken > end);
@@ -128,25 +129,33 @@ public class StoryJobsTests : IClassFixture<StoryRuns> {
 		Assert.True(hello > broken && arrival.IndexOf("text Text: Hey! Let go of me!") > hello);
 		Assert.Contains("sound: event:/Sfx/OneShot/actorHandcuffZip", arrival);
 		Assert.Contains("GetKnowledge(PLAYER): handcuffedByCop", run.Log);
-		// The introduction leads on to his interrogation of the handcuffed Aaron.
+		// The introduction leads on to his interrogation of the handcuffed Aaron, which his introduction to Sarah interrupts.
 		Assert.Contains("End of Task IntroductionToAaron(). Moving to NEXT StoryStep StoryReference: InterrogateAaronStory", run.Log);
-		Assert.True(arrival.IndexOf("text Text: Where were you tonight, Aaron?") > arrival.IndexOf("sound: event:/Sfx/OneShot/actorHandcuffZip"));
+		Assert.Contains("InterrogateAaronStory: InterrogateAaron(1|2) [None] - wantsToIntroduceToWife is valid(TRUE). Starting Story: IntroductionToSarahStory", run.Log);
+		int sarah = arrival.IndexOf("text Text: Good evening, ma'am. I'm Officer Harris."), both = arrival.IndexOf("text Text: Now, both of you. Talk.");
+		int answer = arrival.IndexOf("text Text: I don't know anything."), aaron = arrival.IndexOf("text Text: Where were you tonight, Aaron?");
+		Assert.True(sarah > arrival.IndexOf("sound: event:/Sfx/OneShot/actorHandcuffZip") && both > sarah && answer > both && aaron > answer, arrival);
+		Assert.DoesNotContain("exception: ", run.Output);
 	}
 
 	[Fact]
 	public void J18_WithAaronInTheClosetTheCopSearchesTheRoomsFindsNobodyAndLeaves() {
 		StoryRuns.Run run = new StoryRuns.Run(StoryRuns.ToTheNextDay + "keys LeftShift X\nui AaronCloset\nwait 2\nkeys LeftShift X\nui CopEntersHouseTime\nwait 150\n");
 		// At the open front door, not knowing where Aaron is, the cop searches room by room; the living room's light is
-		// the switch of the room he stands in.
+		// the switch of the room he stands in. Sarah, seen reading inside, is introduced to and handcuffed first.
 		Assert.Contains("readyToSearchApartment is valid(TRUE). Starting Story: CopSearchHouseStory", run.Log);
+		Assert.Contains("wantsToIntroduceToWife is valid(TRUE). Starting Story: IntroductionToSarahStory", run.Log);
+		Assert.Contains("Resuming interrupted TASK SearchHouse_LivingRoom from parent STORY CopSearchHouseStory.", run.Log);
 		Assert.Contains("Generic Action [CopSearch_LivingRoomSwitch].", run.Log);
 		Assert.Contains("Turned the Switch [Kitchen] On.", run.Log);
 		foreach (string room in new[] { "Kitchen", "Bathroom", "Bedroom" }) Assert.Contains("SetLocationAsSearched(" + room + ")", run.Log);
 		Assert.Contains("Turned the Switch [Bedroom] On.", run.Log);
-		// The closet stays shut: he believes Aaron is not home, leaves, and the elevator takes him home.
+		// The closet stays shut: he believes Aaron is not home, questions Sarah, lets her go, leaves, and the elevator
+		// takes him home.
 		Assert.DoesNotContain("he thinks Aaron is home but didn't find him", run.Log);
+		Assert.Contains("text Text: I'm letting you both go.", run.Output);
 		int left = run.Log.IndexOf("GetKnowledge(COP): copHasLeftApartment"), home = run.Log.IndexOf("GetKnowledge(COP): copReturnedHome");
-		Assert.True(left > run.Log.IndexOf("End of Task SearchHouse_Closet()") && home > left);
+		Assert.True(left > run.Log.IndexOf("REFERENCE STORY ReleaseBothStory") && run.Log.IndexOf("REFERENCE STORY ReleaseBothStory") > 0 && home > left);
 		Assert.DoesNotContain("exception: ", run.Output);
 	}
 
@@ -156,15 +165,15 @@ public class StoryJobsTests : IClassFixture<StoryRuns> {
 	[Fact]
 	public void J18_WithTheBathroomBoltedTheCopBreaksItInSearchesEveryRoomAndLeaves() {
 		StoryRuns.Run run = new StoryRuns.Run(StoryRuns.ToTheNextDay + "keys LeftShift X\nui AaronCloset\nwait 2\nkeys LeftShift X\nslide Slider 1\nkeys LeftShift X\nwait 33\n"
-			+ "keys LeftShift X\nslide Slider 0.5\nkeys LeftShift X\nwait 75\n");
+			+ "keys LeftShift X\nslide Slider 0.5\nkeys LeftShift X\nwait 95\n");
 		Assert.Contains("SearchHouse_Bathroom(1|2) [None] - hitBathroomLockedDoor is valid(TRUE). Starting Story: SearchHouseBathroomStory", run.Log);
-		string output = BootTests.AfterStep(run.Output, "wait 75");
+		string output = BootTests.AfterStep(run.Output, "wait 95");
 		Assert.True(output.IndexOf("text Text: That is enough. I am coming in.") > output.IndexOf("text Text: Police. Is anyone in there?"));
 		Assert.Contains("EvaluateSelectedAction() -> UseDoorAction [ / None / Door_Bathroom / Break]", run.Log);
 		Assert.Contains("Resuming interrupted TASK SearchHouse_Bathroom from parent STORY CopSearchHouseStory.", run.Log);
 		foreach (string room in new[] { "Kitchen", "Bathroom", "Bedroom" }) Assert.Contains("SetLocationAsSearched(" + room + ")", run.Log);
 		int left = run.Log.IndexOf("GetKnowledge(COP): copHasLeftApartment"), home = run.Log.IndexOf("GetKnowledge(COP): copReturnedHome");
-		Assert.True(left > run.Log.IndexOf("End of Task SearchHouse_Closet()") && home > left);
+		Assert.True(left > run.Log.IndexOf("SetLocationAsSearched(Bedroom)") && home > left);
 		Assert.DoesNotContain("exception: ", run.Output);
 	}
 
