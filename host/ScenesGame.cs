@@ -548,9 +548,10 @@ public static partial class Scenes {
 		// The building's outer wall: the street (where the cop comes from) is out of the actors' sight.
 		Box(Make("Wall_Building", world, new Vector3(-10f, 1.5f, 0f)), new Vector3(0.2f, 3f, 12f));
 		// The apartment's front wall, on either side of the front door (whose leaf fills the doorway while it is shut): from
-		// the hall and the elevator the actors see in only through the open front door.
-		Box(Make("Wall_Front_South", world, new Vector3(1f, 1.5f, -1.75f)), new Vector3(0.2f, 3f, 2.5f));
-		Box(Make("Wall_Front_North", world, new Vector3(1f, 1.5f, 4.75f)), new Vector3(0.2f, 3f, 8.5f));
+		// the hall and the elevator the actors see in only through the open front door. As high as the door, under the main
+		// camera's view over it.
+		Box(Make("Wall_Front_South", world, new Vector3(1f, 1f, -1.75f)), new Vector3(0.2f, 2f, 2.5f));
+		Box(Make("Wall_Front_North", world, new Vector3(1f, 1f, 4.75f)), new Vector3(0.2f, 2f, 8.5f));
 		Ambience(world, id => !id.StartsWith("PS_Office"));
 		o["doorElevator"] = ElevatorDoor(world, new Vector3(-7f, 0f, 0f));
 		o["doorFront"] = Door("Door_Front", world, new Vector3(1f, 0f, 0f), Loc.Kitchen, lockName: "Door_Front_BoltLock");
