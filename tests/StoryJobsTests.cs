@@ -264,10 +264,10 @@ public class StoryJobsTests : IClassFixture<StoryRuns> {
 		Assert.Contains("[000] 00:00:00 - PLAYER [ACTION] - IdleStory: IdleTask(0|1) [None] - LOOP END: restartOutOfTime [0].", run.Log);
 		Assert.Contains("DefineNewSceneAndSequence(restartOutOfTime) SEQUENCE: Apartment_End ACTIVE SCENE: Apartment SCENE TO LOAD: Apartment", run.Log);
 		Assert.Contains("StartNewLevelSetup(SceneReset)", run.Log);
-		// The time-out: the loop-end sting at 595 s, the end past 600 s (Aaron, found by the cop and handcuffed with Sarah),
-		// day 2 starts over with its world story again.
+		// The time-out: the loop-end sting at 595 s, the end past 600 s (Aaron, found by the cop, handcuffed and questioned,
+		// is in the dialog that waits for his reply), day 2 starts over with its world story again.
 		Assert.Contains("Playing Music STING: World_Loop_End", run.Log);
-		Assert.InRange(WorldTimeOf(run.Log, "001", "PLAYER [ACTION] - IdleStory: IdleTask(0|1) [None] - LOOP END: restartOutOfTime [1]."), 600f, 605f);
+		Assert.InRange(WorldTimeOf(run.Log, "001", "PLAYER [ACTION] - IdleStory: IdleTask(0|1) [InDialog] - LOOP END: restartOutOfTime [1]."), 600f, 605f);
 		Assert.Contains("[002] 00:00:00(8) - WORLD [TRIGGER] - restartOutOfTime is valid(TRUE). Starting Story: RestartDayOngoingStory", run.Log);
 		// The save on disk: the last ending and both counters.
 		Assert.Equal("restartOutOfTime", run.Save.GetProperty("lastRestartKnowledgeName").GetString());
