@@ -154,8 +154,9 @@ public class StoryJobsTests : IClassFixture<StoryRuns> {
 		// takes him home.
 		Assert.DoesNotContain("he thinks Aaron is home but didn't find him", run.Log);
 		Assert.Contains("text Text: I'm letting you both go.", run.Output);
+		int release = run.Log.IndexOf("REFERENCE STORY ReleaseBothStory");
 		int left = run.Log.IndexOf("GetKnowledge(COP): copHasLeftApartment"), home = run.Log.IndexOf("GetKnowledge(COP): copReturnedHome");
-		Assert.True(left > run.Log.IndexOf("REFERENCE STORY ReleaseBothStory") && run.Log.IndexOf("REFERENCE STORY ReleaseBothStory") > 0 && home > left);
+		Assert.True(release > 0 && left > release && home > left);
 		Assert.DoesNotContain("exception: ", run.Output);
 	}
 
