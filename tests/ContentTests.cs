@@ -79,8 +79,12 @@ public class ContentTests : IDisposable {
 		Assert.Equal("Hi, honey. You're home early.", line.dialogLine.en_US);
 		Assert.Equal("Ha!", ToolsDialog.GetDialogLineFromID(ActorLineID.WifeReact_Laughing_01, dialogs.presetAllSequencesScriptList).en_US);
 
-		// Audio lengths from the FMOD metadata; text lines and object combinations from the CSVs.
+		// Audio lengths from the FMOD metadata, one for every line a script voices (none NOT FOUND when it plays); text
+		// lines and object combinations from the CSVs.
 		Assert.Contains(dialogs.allDialogAudioLength, l => l.name.EndsWith("startDialogWife_01_01") && l.length == 2.74f);
+		Assert.All(dialogs.presetAllScriptsList.Concat(dialogs.presetAllSequencesScriptList).SelectMany(s => s.scriptStepsList)
+			.Where(s => s.stepType == StepType.TextLine || s.stepType == StepType.TextLineEmotion),
+			s => Assert.NotEqual(0f, ToolsAudio.GetAudioDialogLineLength(s.dialogLine.audioKeyName, dialogs.allDialogAudioLength)));
 		Object_Manager objects = editing.GetComponent<Object_Manager>();
 		Assert.Contains(objects.availableTextLines, l => l.audioKeyName == ToolsDialog.singleLineFolderPath + "LeaveConversation" && l.en_US == "Leave conversation");
 		ObjectIDLine onBed = objects.availableObjectCombinations.Single(c => c.selectedObject == ObjectID.BabyClothes).combinationLines.Single();
