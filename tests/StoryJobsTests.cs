@@ -12,7 +12,7 @@ using Xunit;
 // Each host run costs a minute or more, so two runs are shared by the tests (one test per job, each on its run's output):
 // - the day run: a loop ended from the debug canvas (restartDay first, which is no ending), a look at a painting, the ongoing day that follows
 //   played at the fast time scale until its time runs out at 600 s, and the third day begun;
-// - the office run: the pocket-watch ending (restartFlashbackOffice) loads the office, then "forget everything".
+// - the office run: the pocket-watch ending (restartFlashbackOffice) loads the office, the father clicked five times, then "forget everything".
 public class StoryRuns {
 	public const string ToPlay = "wait 5\nkey Space\nwait 10\nui Continue\nwait 2\n";
 	public const string OpenDebugCanvas = "hold LeftShift X 6\n";
@@ -39,7 +39,7 @@ public class StoryRuns {
 		"keys LeftShift X\nslide Slider 1\nkeys LeftShift X\n" +
 		"lag 4 80\nwait 3\n"));
 	readonly Lazy<Run> office = new Lazy<Run>(() => new Run(ToPlay + OpenDebugCanvas +
-		"ui restartFlashbackOffice\nwait 25\n" +
+		"ui restartFlashbackOffice\nwait 25\n" + string.Concat(Enumerable.Repeat("click ACTOR_FATHER\nwait 4\n", 5)) +
 		"keys LeftShift X\nui restartForgetEverything\nwait 20\n"));
 	// The back-to-reality run: the office from the flashback; Aaron stares at the clock until its time runs out; then
 	// the menu's Continue tried every half second for a minute, the minute hand turned to the loop's mark, and Continue
@@ -190,6 +190,17 @@ public class StoryJobsTests : IClassFixture<StoryRuns> {
 		Assert.Contains("WaitForAaronReplyStory: InterrogateAaronOffice(1|2) [None] - Starting Task WaitForAaronReply().", run.Log);
 		int tellMe = run.Output.IndexOf("text Text: Tell me about Elizabeth.");
 		Assert.True(tellMe > 0 && tellMe < run.Output.IndexOf("text Text: Was it all a dream, then?"));
+	}
+
+	[Fact] // office run
+	public void J19_EachClickOnTheFatherGivesAaronsSpokenLine() {
+		string output = runs.Office.Output;
+		string[] clicks = output.Substring(0, output.IndexOf("> keys LeftShift X")).Split("> click ACTOR_FATHER\n").Skip(1).ToArray();
+		Assert.Equal(5, clicks.Length);
+		foreach (string click in clicks) {
+			Assert.Contains("sound: event:/Sfx/Characters/DialogLine Scripts/startDialogFather_Random_01_01\ntext Text: I have nothing to say to you.\n", click);
+			Assert.DoesNotContain("exception: ", click);
+		}
 	}
 
 	[Fact] // back-to-reality run
@@ -373,11 +384,12 @@ public class StoryJobsTests : IClassFixture<StoryRuns> {
 	// J17's evening from a new game: told that Aaron is home, the wife welcomes him and tells him about dinner; she sets
 	// the table with the bowls from the fridge and the mugs, takes the present from the drawer and calls him; he sits at
 	// the kitchen table (a table seat) and eats from his bowl there while she eats beside him, then she gives the present.
-	// The thunder on the way startles her.
+	// The thunder on the way startles her. Left waiting for a dance, she gives up and goes to cry in the bathroom, which is
+	// still bolted: she tries its door once and reacts to it.
 	[Fact]
 	public void J17_FromANewGameTheWifeWelcomesAaronPreparesDinnerCallsHimAndTheyEatAtTheTable() {
 		StoryRuns.Run run = new StoryRuns.Run(PlayJobsTests.ToApartment + PlayJobsTests.HomeWithTheKeys
-			+ "wait 20\nui LeaveConversation\nwait 5\nclick Chair_Aaron\nwait 90\nclick Bowl_Aaron\nwait 20\n");
+			+ "wait 20\nui LeaveConversation\nwait 5\nclick Chair_Aaron\nwait 90\nclick Bowl_Aaron\nwait 20\nwait 35\n");
 		string log = run.Log;
 		Assert.Contains("wantsToWelcomeAaron is valid(TRUE). Starting Story: WelcomeAaronStory", log);
 		Assert.Contains("text Text: Welcome home, honey.", run.Output);
@@ -396,6 +408,11 @@ public class StoryJobsTests : IClassFixture<StoryRuns> {
 		Assert.True(log.IndexOf("PLAYER [ACTION] - IdleStory: IdleTask(0|1) [None] - Started eating from Bowl") > log.IndexOf("PLAYER [ACTION] - IdleStory: IdleTask(0|1) [None] - Sitting at table on Chair"));
 		Assert.Contains("text Text: I have something for you.", BootTests.AfterStep(run.Output, "wait 20", last: true));
 		Assert.DoesNotContain("exception: ", run.Output);
+		int cry = log.IndexOf("gaveUpDinner is valid(TRUE). Starting Story: CryInBathroomStory");
+		Assert.True(cry > 0 && log.IndexOf("CryInBathroomStory: StartCryInBathroom(1|2) [None] - HitLockedDoor (Door") > cry);
+		Assert.Contains("hitBathroomLockedDoor is valid(TRUE). Starting Story: AskAaronToLeaveBathroomStory", log);
+		Assert.Contains("text Text: Why is the bathroom door closed?", BootTests.AfterStep(run.Output, "wait 35"));
+		Assert.Equal(1, Count(log.Substring(cry), "realized that Door is CLOSED"));
 	}
 
 	// The dance (the debug beat SarahAsksToDance on the next day): she puts the radio on and asks him; clicked, he joins

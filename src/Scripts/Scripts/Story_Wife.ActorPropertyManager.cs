@@ -23,6 +23,16 @@ public partial class Story_Wife : MonoBehaviour
             SetWifeProperty(waitingForBusyDoor, false);
         }
 
+        // A locked door in her way (HitLockedDoor): the bathroom's starts her reaction to it, as the cop's does his.
+        if (playerProperties.hitLockedDoor != null)
+        {
+            if (playerProperties.hitLockedDoor.doorProperties.location == Manager.currentLocation.Bathroom)
+            {
+                SetWifeProperty(hitBathroomLockedDoor, true);
+            }
+            playerProperties.hitLockedDoor = null;
+        }
+
         bool seesAaron = playerProperties.actorsInSight.Contains(manager.actorPlayer);
         PlayerActions aaronAction = manager.actorPlayerInteractions.activeActionInteraction.activePlayerAction;
 
