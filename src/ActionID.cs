@@ -80,5 +80,5 @@ public enum ActionID
     // Cop
     CopSearchAction,
     Empty = None,
-    IdleAction,
+    IdleAction = None,
 }

@@ -2,10 +2,21 @@ using System;
 using System.IO;
 using Xunit;
 
-// J10, J11, J14 in the apartment, each played from the program's start (the host, SceneLoad, the main menu, Continue)
+// The host run shared by the tests whose script starts the same: the electrocuted cop searched (his handcuffs and knife
+// taken), handcuffed where he lies, and the half minute after.
+public class PlayRuns {
+	readonly Lazy<StoryRuns.Run> copHandcuffed = new Lazy<StoryRuns.Run>(() => new StoryRuns.Run(PlayJobsTests.CopElectrocutedAndSearched
+		+ "click Handcuffs_01\nwait 3\nclick Knife_Cop\nwait 3\nclick Floor_Bedroom\nwait 6\ndrag Handcuffs_01 ACTOR_COP\nwait 8\nwait 20\n"));
+	public StoryRuns.Run CopHandcuffed => copHandcuffed.Value;
+}
+
+// J10, J11, J14, J18 in the apartment, each played from the program's start (the host, SceneLoad, the main menu, Continue)
 // with an input script of clicks, checked on what the game prints: the actions the actor runs to their end, the names the
 // hover shows, and the sound events the objects start.
-public class PlayJobsTests {
+public class PlayJobsTests : IClassFixture<PlayRuns> {
+	readonly PlayRuns runs;
+	public PlayJobsTests(PlayRuns runs) { this.runs = runs; }
+
 	public const string ToApartment = "wait 5\nkey Space\nwait 10\nui Continue\nwait 15\n";
 	// A new game's keys: the key box in the plant by the front door (its container opens, the box goes to the inventory
 	// and, used, gives the keys, which the player looks at and puts away), then the keys dragged onto the door.
@@ -253,7 +264,7 @@ public class PlayJobsTests {
 	}
 
 	// The cop electrocuted at the bedroom switch (the debug canvas's actor action), then Aaron walks over and searches him.
-	const string CopElectrocutedAndSearched = ToApartment + "click Floor_Outside\nwait 5\n" + KeysOpenTheFrontDoor + StoryRuns.OpenDebugCanvas
+	public const string CopElectrocutedAndSearched = ToApartment + "click Floor_Outside\nwait 5\n" + KeysOpenTheFrontDoor + StoryRuns.OpenDebugCanvas
 		+ "ui Cop_ScriptSelect/SelectActor\nui IsElectrocuted\nwait 5.1\nclick Floor_Bedroom\nwait 8.1\nclick ACTOR_COP\nwait 12.1\n";
 
 	// J14's attacks: the cop, electrocuted at the bedroom switch (the debug canvas's actor action), cries out and passes
@@ -288,15 +299,30 @@ public class PlayJobsTests {
 
 	// J12 and J14's handcuffs: the cop's pair, taken while Aaron searches him, dragged onto the cop lying by the bedroom
 	// switch where the shock threw him: Aaron handcuffs him where he lies.
-	[Fact]
+	[Fact] // cop handcuffed run
 	public void J14_TheCopElectrocutedIsHandcuffedWhereHeLies() {
-		StoryRuns.Run run = new StoryRuns.Run(CopElectrocutedAndSearched + "click Handcuffs_01\nwait 6.2\nclick Floor_Bedroom\nwait 6\ndrag Handcuffs_01 ACTOR_COP\nwait 8\n");
+		StoryRuns.Run run = runs.CopHandcuffed;
 		Assert.Contains("text ObjectName_Text:  (IS UNCONSCIOUS)", BootTests.AfterStep(run.Output, "drag Handcuffs_01 ACTOR_COP"));
 		string cuffed = BootTests.AfterStep(run.Output, "wait 8", last: true);
 		Assert.Contains("Action: IsBeingHandcuffed, ActionAnim: HandcuffedUnconscious", cuffed);
 		Assert.Contains("sound: event:/Sfx/OneShot/actorHandcuffZip", cuffed);
 		Assert.DoesNotContain("text Text: A pair of handcuffs.", cuffed);
 		Assert.Contains("Got handcuffed  [HandcuffedUnconscious].", run.Log);
+		Assert.DoesNotContain("exception: ", run.Output);
+	}
+
+	// J18: the cop handcuffed by Aaron (who took his knife) comes to and gets up from the floor: his recovery goes on, as
+	// copIsHandcuffedByAaron, to StandUpFromFloor; he asks Aaron to cut the handcuffs, then waits for him to untie him.
+	[Fact] // cop handcuffed run
+	public void J18_TheCopHandcuffedByAaronGetsUpFromTheFloorAndAsksHimToCutTheHandcuffs() {
+		StoryRuns.Run run = runs.CopHandcuffed;
+		Assert.Contains("RecoverFromElectrocution(1|2) [None] - ActorPropertySplit(isActorKnowledge[False]) copIsHandcuffedByAaron is TRUE so execute ActorTask: StandUpFromFloor", run.Log);
+		string after = run.Output.Substring(run.Output.IndexOf("> drag Handcuffs_01 ACTOR_COP"));
+		int awake = after.IndexOf("text Text: What... what happened?"), up = after.IndexOf("(Action: StandingUp, ActionAnim: GetUpHandcuffed");
+		int cut = after.IndexOf("text Text: Get these handcuffs off me.");
+		Assert.True(awake > 0 && up > awake && cut > up && after.IndexOf("text Text: Untie me, Aaron.") > cut, after);
+		Assert.Contains("GetKnowledge(COP): waitingForAaronToCutHandcuffs", run.Log);
+		Assert.Contains("End of Task WaitForAaronToUntieCop(). Moving to NEXT StoryStep ExitStory: ExitStory", run.Log);
 		Assert.DoesNotContain("exception: ", run.Output);
 	}
 

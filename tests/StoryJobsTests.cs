@@ -414,4 +414,20 @@ public class StoryJobsTests : IClassFixture<StoryRuns> {
 		Assert.Contains("Waiting to make love at waypointMakeLoveWife", log);
 		Assert.DoesNotContain("exception: ", run.Output);
 	}
+
+	// The radio played by Aaron the first time (usedRadioOnce, on the next day): the wife, reading, stops and reacts to the
+	// song (ReactToMusicStory, stored over her reading), and goes back to her book.
+	[Fact]
+	public void J17_AaronPlaysTheRadioAndTheWifeReactsToTheSongThenReadsOn() {
+		StoryRuns.Run run = new StoryRuns.Run(StoryRuns.ToTheNextDay + "click Radio\nwait 25\n");
+		string log = run.Log;
+		Assert.Contains("ReadInLivingRoomStory: ReadInLivingRoom(1|2) [None] - usedRadioOnce is valid(TRUE). Starting Story: ReactToMusicStory", log);
+		Assert.Contains("WIFE [ACTION] - ReactToMusicStory: ReactToMusic(1|2) [GenericAction] - Generic Action [Reaction_WifeSurprised_CouchLeft] with Radio [Kitchen].", log);
+		string music = BootTests.AfterStep(run.Output, "wait 25");
+		int song = music.IndexOf("text Text: I love this song.");
+		Assert.True(song > 0 && music.IndexOf("text Text: Turn it up a little.") > song, music);
+		Assert.Contains("GetKnowledge(PLAYER): knowsSarahWantToDance", log);
+		Assert.Contains("WIFE [NARRATIVE] - ReadInLivingRoomStory: ReactToMusic(1|2) [None] - Starting Task ReadInLivingRoom().", log);
+		Assert.DoesNotContain("exception: ", run.Output);
+	}
 }
