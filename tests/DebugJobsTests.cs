@@ -55,7 +55,7 @@ public class DebugJobsTests {
 		string output = BootTests.Run(BootTests.NewDataFolder(), IntoPlay + Unlock
 			+ "ui Player Actions (F5)\nslide Slider 1\nslide Slider 0\nui IsElectrocuted\nui restartDay\n"
 			+ "ui Tab_Knowledge\nui Tab_Main\nui Wife_ScriptSelect/SelectActor\n"
-			+ "ui Wife_ScriptSelect/DropDownGroup/MainSelect/StorySelect/StoryLayout/Dropdown\nui Item 78: ReadInLivingRoomStory\n"
+			+ "ui Wife_ScriptSelect/DropDownGroup/MainSelect/StorySelect/StoryLayout/Dropdown\nui Item 80: ReadInLivingRoomStory\n"
 			+ "ui Wife_ScriptSelect/DropDownGroup/MainSelect/StorySelect/StoryLayout/LoadStory\nwait 1\ngui\nhold Space 1\n"
 			+ "keys LeftShift X\nui restartElectrocuted\nwait 1\n");
 
