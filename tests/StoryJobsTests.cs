@@ -12,7 +12,8 @@ using Xunit;
 // Each host run costs a minute or more, so two runs are shared by the tests (one test per job, each on its run's output):
 // - the day run: a loop ended from the debug canvas (restartDay first, which is no ending), a look at a painting, the ongoing day that follows
 //   played at the fast time scale until its time runs out at 600 s, and the third day begun;
-// - the office run: the pocket-watch ending (restartFlashbackOffice) loads the office, then "forget everything".
+// - the office run: the pocket-watch ending (restartFlashbackOffice) loads the office, then "forget everything";
+// - the alone run: a save in the apartment alone, its day played in and out to the next.
 public class StoryRuns {
 	public const string ToPlay = "wait 5\nkey Space\nwait 10\nui Continue\nwait 2\n";
 	public const string OpenDebugCanvas = "hold LeftShift X 6\n";
@@ -48,7 +49,12 @@ public class StoryRuns {
 	readonly Lazy<Run> backToReality = new Lazy<Run>(() => new Run(ToPlay + OpenDebugCanvas +
 		"ui restartFlashbackOffice\nwait 20\nclick Clock_Office\nwait 140\n" +
 		string.Concat(Enumerable.Repeat(TryContinue, 130)) + "drag Hand_Minutes Dial_55\n" + string.Concat(Enumerable.Repeat(TryContinue, 130))));
+	// The day alone from a save left there (Continue plays the elevator's intro): the keys on the front door, a minute
+	// and more inside, then out into the hall, and the next day alone begun.
+	readonly Lazy<Run> alone = new Lazy<Run>(() => new Run(ToPlay + "wait 1\ndrag HouseKeys Door_Front\nwait 10\nclick Floor_Kitchen\nwait 60\nclick Floor_Outside\nwait 20\n",
+		@"{ ""loadingApartmentAlone"": true, ""gotInsideApartment"": true }"));
 	public Run Day => day.Value;
+	public Run Alone => alone.Value;
 	public Run Office => office.Value;
 	public Run BackToReality => backToReality.Value;
 }
@@ -301,6 +307,38 @@ public class StoryJobsTests : IClassFixture<StoryRuns> {
 		Assert.Contains("[001] 00:00:00 - WORLD [TRIGGER] - restartExitApartment is valid(TRUE). Starting ActorTask: RestartDayOngoing", run.Log);
 		Assert.Contains("startGetHomeStory is valid(TRUE). Starting Story: GetHomeStory", run.Log);
 		Assert.InRange(WorldTimeOf(run.Log, "001", "WORLD [TRIGGER] - timingStormFar is valid(TRUE)"), 100f, 102f);
+		Assert.DoesNotContain("exception: ", run.Output);
+	}
+
+	// J22's day alone: out of the elevator Aaron opens the front door with his keys (the world's FirstDayIntroAlone starts
+	// the clock and his FirstDayAloneStory), is inside alone with its ambience, the clock wraps at 60 s there, and walking
+	// out ends the day in restartExitApartmentAlone; the next day alone starts from that ending, in the same scene.
+	[Fact] // alone run
+	public void J22_TheDayAloneFromASaveRunsIntoTheApartmentAndOutToTheNextDayAlone() {
+		StoryRuns.Run run = runs.Alone;
+		string[] intoTheApartment = {
+			"[000] 00:00:00 - PLAYER [TRIGGER] - IdleStory: IdleTask(0|1) [None] - startElevatorAloneStory is valid(TRUE). Starting Story: ElevatorAloneStartStory",
+			"Playing Music STING: World_ApartmentAlone_TutorialArea",
+			"[000] 00:00:00 - WORLD [TRIGGER] - startFirstDayIntroAlone is valid(TRUE). Starting ActorTask: FirstDayIntroAlone",
+			"startFirstDayAloneStory is valid(TRUE). Starting Story: FirstDayAloneStory",
+			"FirstDayAloneStory: FirstDayAlone(1|2) [None] - Using keys on Door front [Outside].",
+			"[CUTSCENE] - START Sequence (ApartmentAlone_Start)",
+			"startFirstDayInsideAloneStory is valid(TRUE). Starting Story: FirstDayInsideAloneStory" };
+		foreach (string line in intoTheApartment) Assert.Contains(line, run.Log);
+		Assert.Contains("sound: event:/Sfx/Ambience/PS_Alone_LivingRoom_Window", run.Output);
+		// A minute and more inside, yet the clock is under a minute as he walks out: it wrapped at 60 s.
+		float inside = WorldTimeOf(run.Log, "000", "PLAYER [NARRATIVE] - FirstDayInsideAloneStory: FirstDayInsideAlone(1|1) [None] - End of Task");
+		Match exit = Regex.Match(run.Log, @"\[000\] (\d\d):(\d\d):\d\d - PLAYER \[TRIGGER\] - [^\n]*startExitApartmentAloneStory is valid\(TRUE\)\. Starting Story: ExitApartmentAloneStory");
+		Assert.True(exit.Success && inside > 0f);
+		Assert.InRange(int.Parse(exit.Groups[1].Value) * 60 + int.Parse(exit.Groups[2].Value), 0, 59);
+		Assert.Contains("LOOP END: restartExitApartmentAlone [0].", run.Log);
+		Assert.Contains("DefineNewSceneAndSequence(restartExitApartmentAlone) SEQUENCE: ApartmentAlone_Exit ACTIVE SCENE: ApartmentAlone SCENE TO LOAD: ApartmentAlone", run.Log);
+		Assert.Contains("[001] 00:00:00 - WORLD [TRIGGER] - restartExitApartmentAlone is valid(TRUE). Starting ActorTask: FirstDayIntroAlone", run.Log);
+		string dayOne = run.Log.Substring(run.Log.IndexOf("[001] 00:00:00 - WORLD [TRIGGER] - restartExitApartmentAlone"));
+		Assert.Contains("Starting Story: FirstDayAloneStory", dayOne);
+		Assert.Contains("Starting Story: FirstDayInsideAloneStory", dayOne);
+		Assert.True(run.Save.GetProperty("loadingApartmentAlone").GetBoolean());
+		Assert.Equal("restartExitApartmentAlone", run.Save.GetProperty("lastRestartKnowledgeName").GetString());
 		Assert.DoesNotContain("exception: ", run.Output);
 	}
 

@@ -312,6 +312,9 @@ public class World_Interactions : MonoBehaviour
 		// (Story_World's startRestartDayOngoing), which starts its clock.
 		else if (ToolsScenes.activeSceneType == SceneType.Apartment && !manager.storyWorld.worldTimeStarted.state)
 			manager.storyWorld.startRestartDayOngoing.state = true;
+		// The apartment alone starts in its elevator too (Story_Player's ElevatorAloneStartStory).
+		else if (ToolsScenes.activeSceneType == SceneType.ApartmentAlone)
+			manager.storyPlayer.startElevatorAloneStory.state = true;
 		// The office starts with the flashback to the father's office (Story_World's FlashBackStartStory).
 		if (ToolsScenes.activeSceneType == SceneType.Office)
 			manager.storyWorld.startFlashback.state = true;
