@@ -13,7 +13,8 @@ using Xunit;
 // - the day run: a loop ended from the debug canvas (restartDay first, which is no ending), a look at a painting, the ongoing day that follows
 //   played at the fast time scale until its time runs out at 600 s, and the third day begun;
 // - the office run: the pocket-watch ending (restartFlashbackOffice) loads the office, then "forget everything";
-// - the alone run: a save in the apartment alone, its day played in and out to the next.
+// - the alone run: a save in the apartment alone, its day played in and out to the next;
+// - the be-alone run: a save with the office flashback lived, the office from the debug canvas, and Aaron's "be alone" reply.
 public class StoryRuns {
 	public const string ToPlay = "wait 5\nkey Space\nwait 10\nui Continue\nwait 2\n";
 	public const string OpenDebugCanvas = "hold LeftShift X 6\n";
@@ -53,8 +54,13 @@ public class StoryRuns {
 	// and more inside, then out into the hall, and the next day alone begun.
 	readonly Lazy<Run> alone = new Lazy<Run>(() => new Run(ToPlay + "wait 1\ndrag HouseKeys Door_Front\nwait 10\nclick Floor_Kitchen\nwait 60\nclick Floor_Outside\nwait 20\n",
 		@"{ ""loadingApartmentAlone"": true, ""gotInsideApartment"": true }"));
+	// The lived office flashback (in the save) from the debug canvas: the father asks about Elizabeth and Aaron answers he
+	// wants to be alone.
+	readonly Lazy<Run> beAlone = new Lazy<Run>(() => new Run(ToPlay + OpenDebugCanvas + "ui restartFlashbackOffice\nwait 30\nui aaronBeAlone\nwait 30\n",
+		@"{ ""gotInsideApartment"": true, ""playerKnowledgeList"": [ { ""name"": ""livedOfficeFlashback"", ""state"": true, ""total"": 1 } ] }"));
 	public Run Day => day.Value;
 	public Run Alone => alone.Value;
+	public Run BeAlone => beAlone.Value;
 	public Run Office => office.Value;
 	public Run BackToReality => backToReality.Value;
 }
@@ -340,6 +346,37 @@ public class StoryJobsTests : IClassFixture<StoryRuns> {
 		Assert.True(run.Save.GetProperty("loadingApartmentAlone").GetBoolean());
 		Assert.Equal("restartExitApartmentAlone", run.Save.GetProperty("lastRestartKnowledgeName").GetString());
 		Assert.DoesNotContain("exception: ", run.Output);
+	}
+
+	// J22's be-alone end: in the lived office flashback the father's "You remember her now" offers Aaron's reply; wanting
+	// to be alone, the father sends him off and the dialog starts Aaron's BeAloneStory, whose end (restartBeAlone) loads
+	// the apartment alone, where the day alone starts.
+	[Fact] // be-alone run
+	public void J22_TheBeAloneReplyInTheLivedOfficeEndsInTheDayAlone() {
+		StoryRuns.Run run = runs.BeAlone;
+		int asked = run.Output.IndexOf("text Text: You remember her now, don't you?"), reply = run.Output.IndexOf("> ui aaronBeAlone");
+		Assert.True(asked > 0 && reply > asked);
+		int alone = run.Output.IndexOf("text Text: I want to be alone now.", reply), leave = run.Output.IndexOf("text Text: Leave me, son.", reply);
+		Assert.True(alone > reply && leave > alone);
+		string[] toTheDayAlone = {
+			"DoDialog(ACTOR_FATHER): aaronBeAlone [askAboutElizabethReal_BeAlone]",
+			"and start dialogAssignedStory:  BeAloneStory.",
+			"BeAloneStory: IdleTask(0|1) [None] - Starting Task BeAlone().",
+			"GetKnowledge(PLAYER): endBeAlone",
+			"BeAloneStory: BeAlone(1|2) [None] - LOOP END: restartBeAlone [0].",
+			"DefineNewSceneAndSequence(restartBeAlone) SEQUENCE: Office_ApartmentAloneCredits ACTIVE SCENE: Office SCENE TO LOAD: ApartmentAlone",
+			"[002] 00:00:00 - WORLD [TRIGGER] - restartBeAlone is valid(TRUE). Starting Story: FirstDayIntroAloneStory" };
+		// In this order: the reply's dialog, its story, the loop's end and the day alone.
+		int at = 0;
+		foreach (string line in toTheDayAlone) Assert.True((at = run.Log.IndexOf(line, at)) > 0, line);
+		Assert.Contains("log: Achievement awarded: trophyBeAlone", run.Output);
+		Assert.True(run.Output.IndexOf("scene loaded: Apartment_Alone", leave) > leave);
+		Assert.True(run.Save.GetProperty("loadingApartmentAlone").GetBoolean());
+		Assert.Equal("restartBeAlone", run.Save.GetProperty("lastRestartKnowledgeName").GetString());
+		Assert.True(run.Knowledge("endBeAlone").GetProperty("state").GetBoolean());
+		// Nothing thrown in the office, from its load to the end.
+		int office = run.Output.IndexOf("scene loaded: Library_Static");
+		Assert.DoesNotContain("exception: ", run.Output.Substring(office, run.Output.IndexOf("log: Achievement awarded: trophyBeAlone") - office));
 	}
 
 	[Fact] // day run
