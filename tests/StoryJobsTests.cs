@@ -12,7 +12,9 @@ using Xunit;
 // Each host run costs a minute or more, so two runs are shared by the tests (one test per job, each on its run's output):
 // - the day run: a loop ended from the debug canvas (restartDay first, which is no ending), a look at a painting, the ongoing day that follows
 //   played at the fast time scale until its time runs out at 600 s, and the third day begun;
-// - the office run: the pocket-watch ending (restartFlashbackOffice) loads the office, the father clicked five times, then "forget everything".
+// - the office run: the pocket-watch ending (restartFlashbackOffice) loads the office, the father clicked five times, then "forget everything";
+// - the alone run: a save in the apartment alone, its day played in and out to the next;
+// - the be-alone run: a save with the office flashback lived, the office from the debug canvas, and Aaron's "be alone" reply.
 public class StoryRuns {
 	public const string ToPlay = "wait 5\nkey Space\nwait 10\nui Continue\nwait 2\n";
 	public const string OpenDebugCanvas = "hold LeftShift X 6\n";
@@ -48,7 +50,17 @@ public class StoryRuns {
 	readonly Lazy<Run> backToReality = new Lazy<Run>(() => new Run(ToPlay + OpenDebugCanvas +
 		"ui restartFlashbackOffice\nwait 20\nclick Clock_Office\nwait 140\n" +
 		string.Concat(Enumerable.Repeat(TryContinue, 130)) + "drag Hand_Minutes Dial_55\n" + string.Concat(Enumerable.Repeat(TryContinue, 130))));
+	// The day alone from a save left there (Continue plays the elevator's intro): the keys on the front door, a minute
+	// and more inside, then out into the hall, and the next day alone begun.
+	readonly Lazy<Run> alone = new Lazy<Run>(() => new Run(ToPlay + "wait 1\ndrag HouseKeys Door_Front\nwait 10\nclick Floor_Kitchen\nwait 60\nclick Floor_Outside\nwait 20\n",
+		@"{ ""loadingApartmentAlone"": true, ""gotInsideApartment"": true }"));
+	// The lived office flashback (in the save) from the debug canvas: the father asks about Elizabeth and Aaron answers he
+	// wants to be alone.
+	readonly Lazy<Run> beAlone = new Lazy<Run>(() => new Run(ToPlay + OpenDebugCanvas + "ui restartFlashbackOffice\nwait 30\nui aaronBeAlone\nwait 30\n",
+		@"{ ""gotInsideApartment"": true, ""playerKnowledgeList"": [ { ""name"": ""livedOfficeFlashback"", ""state"": true, ""total"": 1 } ] }"));
 	public Run Day => day.Value;
+	public Run Alone => alone.Value;
+	public Run BeAlone => beAlone.Value;
 	public Run Office => office.Value;
 	public Run BackToReality => backToReality.Value;
 }
@@ -313,6 +325,69 @@ public class StoryJobsTests : IClassFixture<StoryRuns> {
 		Assert.Contains("startGetHomeStory is valid(TRUE). Starting Story: GetHomeStory", run.Log);
 		Assert.InRange(WorldTimeOf(run.Log, "001", "WORLD [TRIGGER] - timingStormFar is valid(TRUE)"), 100f, 102f);
 		Assert.DoesNotContain("exception: ", run.Output);
+	}
+
+	// J22's day alone: out of the elevator Aaron opens the front door with his keys (the world's FirstDayIntroAlone starts
+	// the clock and his FirstDayAloneStory), is inside alone with its ambience, the clock wraps at 60 s there, and walking
+	// out ends the day in restartExitApartmentAlone; the next day alone starts from that ending, in the same scene.
+	[Fact] // alone run
+	public void J22_TheDayAloneFromASaveRunsIntoTheApartmentAndOutToTheNextDayAlone() {
+		StoryRuns.Run run = runs.Alone;
+		string[] intoTheApartment = {
+			"[000] 00:00:00 - PLAYER [TRIGGER] - IdleStory: IdleTask(0|1) [None] - startElevatorAloneStory is valid(TRUE). Starting Story: ElevatorAloneStartStory",
+			"Playing Music STING: World_ApartmentAlone_TutorialArea",
+			"[000] 00:00:00 - WORLD [TRIGGER] - startFirstDayIntroAlone is valid(TRUE). Starting ActorTask: FirstDayIntroAlone",
+			"startFirstDayAloneStory is valid(TRUE). Starting Story: FirstDayAloneStory",
+			"FirstDayAloneStory: FirstDayAlone(1|2) [None] - Using keys on Door front [Outside].",
+			"[CUTSCENE] - START Sequence (ApartmentAlone_Start)",
+			"startFirstDayInsideAloneStory is valid(TRUE). Starting Story: FirstDayInsideAloneStory" };
+		foreach (string line in intoTheApartment) Assert.Contains(line, run.Log);
+		Assert.Contains("sound: event:/Sfx/Ambience/PS_Alone_LivingRoom_Window", run.Output);
+		// A minute and more inside, yet the clock is under a minute as he walks out: it wrapped at 60 s.
+		float inside = WorldTimeOf(run.Log, "000", "PLAYER [NARRATIVE] - FirstDayInsideAloneStory: FirstDayInsideAlone(1|1) [None] - End of Task");
+		Match exit = Regex.Match(run.Log, @"\[000\] (\d\d):(\d\d):\d\d - PLAYER \[TRIGGER\] - [^\n]*startExitApartmentAloneStory is valid\(TRUE\)\. Starting Story: ExitApartmentAloneStory");
+		Assert.True(exit.Success && inside > 0f);
+		Assert.InRange(int.Parse(exit.Groups[1].Value) * 60 + int.Parse(exit.Groups[2].Value), 0, 59);
+		Assert.Contains("LOOP END: restartExitApartmentAlone [0].", run.Log);
+		Assert.Contains("DefineNewSceneAndSequence(restartExitApartmentAlone) SEQUENCE: ApartmentAlone_Exit ACTIVE SCENE: ApartmentAlone SCENE TO LOAD: ApartmentAlone", run.Log);
+		Assert.Contains("[001] 00:00:00 - WORLD [TRIGGER] - restartExitApartmentAlone is valid(TRUE). Starting ActorTask: FirstDayIntroAlone", run.Log);
+		string dayOne = run.Log.Substring(run.Log.IndexOf("[001] 00:00:00 - WORLD [TRIGGER] - restartExitApartmentAlone"));
+		Assert.Contains("Starting Story: FirstDayAloneStory", dayOne);
+		Assert.Contains("Starting Story: FirstDayInsideAloneStory", dayOne);
+		Assert.True(run.Save.GetProperty("loadingApartmentAlone").GetBoolean());
+		Assert.Equal("restartExitApartmentAlone", run.Save.GetProperty("lastRestartKnowledgeName").GetString());
+		Assert.DoesNotContain("exception: ", run.Output);
+	}
+
+	// J22's be-alone end: in the lived office flashback the father's "You remember her now" offers Aaron's reply; wanting
+	// to be alone, the father sends him off and the dialog starts Aaron's BeAloneStory, whose end (restartBeAlone) loads
+	// the apartment alone, where the day alone starts.
+	[Fact] // be-alone run
+	public void J22_TheBeAloneReplyInTheLivedOfficeEndsInTheDayAlone() {
+		StoryRuns.Run run = runs.BeAlone;
+		int asked = run.Output.IndexOf("text Text: You remember her now, don't you?"), reply = run.Output.IndexOf("> ui aaronBeAlone");
+		Assert.True(asked > 0 && reply > asked);
+		int alone = run.Output.IndexOf("text Text: I want to be alone now.", reply), leave = run.Output.IndexOf("text Text: Leave me, son.", reply);
+		Assert.True(alone > reply && leave > alone);
+		string[] toTheDayAlone = {
+			"DoDialog(ACTOR_FATHER): aaronBeAlone [askAboutElizabethReal_BeAlone]",
+			"and start dialogAssignedStory:  BeAloneStory.",
+			"BeAloneStory: IdleTask(0|1) [None] - Starting Task BeAlone().",
+			"GetKnowledge(PLAYER): endBeAlone",
+			"BeAloneStory: BeAlone(1|2) [None] - LOOP END: restartBeAlone [0].",
+			"DefineNewSceneAndSequence(restartBeAlone) SEQUENCE: Office_ApartmentAloneCredits ACTIVE SCENE: Office SCENE TO LOAD: ApartmentAlone",
+			"[002] 00:00:00 - WORLD [TRIGGER] - restartBeAlone is valid(TRUE). Starting Story: FirstDayIntroAloneStory" };
+		// In this order: the reply's dialog, its story, the loop's end and the day alone.
+		int at = 0;
+		foreach (string line in toTheDayAlone) Assert.True((at = run.Log.IndexOf(line, at)) > 0, line);
+		Assert.Contains("log: Achievement awarded: trophyBeAlone", run.Output);
+		Assert.True(run.Output.IndexOf("scene loaded: Apartment_Alone", leave) > leave);
+		Assert.True(run.Save.GetProperty("loadingApartmentAlone").GetBoolean());
+		Assert.Equal("restartBeAlone", run.Save.GetProperty("lastRestartKnowledgeName").GetString());
+		Assert.True(run.Knowledge("endBeAlone").GetProperty("state").GetBoolean());
+		// Nothing thrown in the office, from its load to the end.
+		int office = run.Output.IndexOf("scene loaded: Library_Static");
+		Assert.DoesNotContain("exception: ", run.Output.Substring(office, run.Output.IndexOf("log: Achievement awarded: trophyBeAlone") - office));
 	}
 
 	[Fact] // day run
