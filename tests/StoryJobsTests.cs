@@ -370,6 +370,28 @@ public class StoryJobsTests : IClassFixture<StoryRuns> {
 		Assert.Contains("StandUpLayingLeft", woken);
 		Assert.Contains("camera: Camera_Main", woken);
 	}
+
+	// J24's speed-up in the closet (the player's WaitInClosetStory): knowing about the cop (in the save), hidden in the closet
+	// (the debug beat) Aaron waits: his thought, the menu camera and the world's time fast, until the cop comes in and
+	// searches (no more fast travel): StopWaitingInCloset stops the wait and brings back the closet's view.
+	[Fact]
+	public void J24_HiddenInTheClosetKnowingAboutTheCopAaronWaitsWithTimeFastUntilTheCopComes() {
+		StoryRuns.Run run = new StoryRuns.Run(StoryRuns.ToTheNextDay + "keys LeftShift X\nui AaronCloset\nwait 90\n",
+			@"{ ""gotInsideApartment"": true, ""playerKnowledgeList"": [ { ""name"": ""knowsAboutCop"", ""state"": true, ""total"": 1 } ] }");
+		Assert.Contains("PLAYER [TRIGGER] - IdleStory: IdleTask(0|1) [None] - willWaitInCloset is valid(TRUE). Starting Story: WaitInClosetStory", run.Log);
+		Assert.Contains("PLAYER [NARRATIVE] - WaitInClosetStory: IdleTask(0|1) [None] - Starting Task WaitInCloset().", run.Log);
+		string waiting = BootTests.AfterStep(run.Output, "wait 90");
+		int thought = waiting.IndexOf("text Text: I'll wait in here."), fast = waiting.IndexOf("camera: Camera_MainMenu", thought);
+		Assert.True(thought > 0 && fast > thought && waiting.IndexOf("camera: Camera_Secondary", fast) > fast);
+		// More world time passes while he waits than the whole 90 s step holds.
+		float start = WorldTimeOf(run.Log, "001", "PLAYER [TRIGGER] - WaitInClosetStory: WaitInCloset(1|3) [SpeedingUpTime] - SpeedUpTime: START");
+		Assert.True(WorldTimeOf(run.Log, "001", "PLAYER [TRIGGER] - WaitInClosetStory: WaitInCloset(1|3) [None] - SpeedUpTime: STOP") - start > 120f);
+		int search = run.Log.IndexOf("Starting Story: CopSearchHouseStory");
+		int stop = run.Log.IndexOf("PLAYER [TRIGGER] - WaitInClosetStory: WaitInCloset(1|3) [SpeedingUpTime] - willWaitInCloset is valid(FALSE). Starting ActorTask: StopWaitingInCloset");
+		Assert.True(search > 0 && stop > search);
+		Assert.Contains("End of Task StopWaitingInCloset(). Moving to NEXT StoryStep ExitStory: ExitStory", run.Log);
+		Assert.DoesNotContain("exception: ", run.Output);
+	}
 	// J17's evening from a new game: told that Aaron is home, the wife welcomes him and tells him about dinner; she sets
 	// the table with the bowls from the fridge and the mugs, takes the present from the drawer and calls him; he sits at
 	// the kitchen table (a table seat) and eats from his bowl there while she eats beside him, then she gives the present.
