@@ -190,6 +190,8 @@ public class StoryJobsTests : IClassFixture<StoryRuns> {
 		Assert.Contains("WaitForAaronReplyStory: InterrogateAaronOffice(1|2) [None] - Starting Task WaitForAaronReply().", run.Log);
 		int tellMe = run.Output.IndexOf("text Text: Tell me about Elizabeth.");
 		Assert.True(tellMe > 0 && tellMe < run.Output.IndexOf("text Text: Was it all a dream, then?"));
+		// Nothing thrown while a level's scenes unload: its actors go with them (the apartment's, then the office's).
+		Assert.DoesNotContain("exception: ", run.Output);
 	}
 
 	[Fact] // back-to-reality run

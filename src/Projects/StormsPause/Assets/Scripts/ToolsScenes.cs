@@ -48,8 +48,13 @@ public static class ToolsScenes
 
         if (activeSceneType != SceneType.None)
         {
-            AsyncOperation unloadMain = SceneManager.UnloadSceneAsync(GetMainSceneName(activeSceneType));
-            AsyncOperation unloadStatic = SceneManager.UnloadSceneAsync(GetStaticSceneName(activeSceneType));
+            // The level's actors go with its scenes, and no level runs until the new one is set up (Manager.OnSceneLoaded, BuildActorReferences)
+            manager.allActiveSceneActors.Clear();
+            SceneType unloadedSceneType = activeSceneType;
+            activeSceneType = SceneType.None;
+
+            AsyncOperation unloadMain = SceneManager.UnloadSceneAsync(GetMainSceneName(unloadedSceneType));
+            AsyncOperation unloadStatic = SceneManager.UnloadSceneAsync(GetStaticSceneName(unloadedSceneType));
 
             while ((unloadMain != null && !unloadMain.isDone) || (unloadStatic != null && !unloadStatic.isDone))
                 yield return null;
