@@ -113,10 +113,17 @@ public class StoryJobsTests : IClassFixture<StoryRuns> {
 	// J18's arrival at a bolted front door, and J14's handcuffs: at the time to enter the house (the debug beat), the cop
 	// rings, says his knock lines, tries the door (locked: a harmless mistake the code checks) and breaks it in; through the
 	// broken door he sees Aaron, introduces himself and handcuffs him; then he does the same to Sarah, whom he has seen
-	// inside, questions them both (she answers) and turns to Aaron.
+	// inside, questions them both (she answers) and turns to Aaron. The beat is taken while Sarah, making dinner (the debug
+	// beat WifeStartsDinner), takes Aaron's bowl out of the fridge: her pick-up is cancelled before her hand reaches the
+	// bowl, and the clip she leaves raises no event after it; she goes on with the dinner.
 	[Fact]
 	public void J18_TheCopKnocksAtTheBoltedFrontDoorBreaksItInHandcuffsAaronAndInterrogatesHim() {
-		StoryRuns.Run run = new StoryRuns.Run(StoryRuns.ToTheNextDay + "click Door_Front_BoltLock\nwait 6\nkeys LeftShift X\nui CopEntersHouseTime\nwait 80\n");
+		StoryRuns.Run run = new StoryRuns.Run(StoryRuns.ToTheNextDay + "click Door_Front_BoltLock\nwait 6\nkeys LeftShift X\nui WifeStartsDinner\nwait 10.85\n"
+			+ "keys LeftShift X\nui CopEntersHouseTime\nwait 80\n");
+		int cancelled = run.Log.IndexOf("Cancelled PickingObject action.  / activePlayerAction: PickingObject / selectedObject: Bowl_Aaron");
+		Assert.True(cancelled > 0);
+		Assert.DoesNotContain("TriggerAnimEvent() ACTION: PickingObject with Bowl_Aaron", run.Log);
+		Assert.True(run.Log.IndexOf("WIFE [DETAIL] - PrepareDinnerStory: PrepareDinner(1|5) [None] - EvaluateSelectedAction() -> DropObjectAction [ / None / Bowl_Sarah / KitchenTable]", cancelled) > cancelled);
 		Assert.Contains("REFERENCE STORY CopEntersApartmentStory with masterTask KnockAtFrontDoor().", run.Log);
 		Assert.Contains("GetKnowledge(COP): copRangDoorbell", run.Log);
 		Assert.Contains("COP [ACTION] - CopEntersApartmentStory: KnockAtFrontDoor(1|3) [None] - HitLockedDoor (Door front [Outside])", run.Log);

@@ -2,7 +2,7 @@
 // AnimationClip, Motion, HumanBodyBones). Nothing is posed or drawn. The Animator stores its parameters,
 // per-layer weights and a current (and, during a cross-fade, next) state per layer; Play/CrossFade change the
 // state; after the scripts' Update, normalizedTime advances by Time.deltaTime * speed / length, raising the clip's
-// events (the controller's `events` table) that it passes. No root motion.
+// events (the controller's `events` table) that it passes, while the state plays (not once a cross-fade leaves it). No root motion.
 // The state machine graph of a controller asset is not here: the host gives a RuntimeAnimatorController its
 // entry state, clip lengths and a `transitions` callback that picks the next state from the parameters.
 using System;
@@ -354,14 +354,15 @@ namespace UnityEngine
 
 		#region Frame update
 		// The state's time moves on; the events of its clip that the time passes are raised, once per loop of the clip
-		// (a time set back by Play, as a synced door is, does not raise them again).
-		void Advance(StateRef state, float step)
+		// (a time set back by Play, as a synced door is, does not raise them again), while the state plays: a state
+		// being left in a cross-fade raises none.
+		void Advance(StateRef state, float step, bool playing)
 		{
 			float from = Math.Max(state.time, state.raised);
 			state.time += step;
 			if (state.time <= from) return;
 			state.raised = state.time;
-			if (m_Controller == null || m_Controller.events == null || step <= 0f) return;
+			if (!playing || m_Controller == null || m_Controller.events == null || step <= 0f) return;
 			string name = NameOf(state.full);
 			if (name == null) return;
 			AnimationEvent[] clipEvents = m_Controller.events(name);
@@ -417,11 +418,11 @@ namespace UnityEngine
 			{
 				Layer layer = R.layers[index];
 				float before = layer.current.time;
-				Advance(layer.current, dt * multiplier / LengthOf(layer.current));
+				Advance(layer.current, dt * multiplier / LengthOf(layer.current), layer.next == null);
 				if (index == 0) m_DeltaPosition = RootMotion(layer.current, before);
 				if (layer.next != null)
 				{
-					Advance(layer.next, dt * multiplier / LengthOf(layer.next));
+					Advance(layer.next, dt * multiplier / LengthOf(layer.next), true);
 					layer.fade += dt;
 					if (layer.fade >= layer.fadeDuration)
 					{
