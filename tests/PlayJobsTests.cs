@@ -253,8 +253,9 @@ public class PlayJobsTests {
 	}
 
 	// The cop electrocuted at the bedroom switch (the debug canvas's actor action), then Aaron walks over and searches him.
-	const string CopElectrocutedAndSearched = ToApartment + "click Floor_Outside\nwait 5\n" + KeysOpenTheFrontDoor + StoryRuns.OpenDebugCanvas
-		+ "ui Cop_ScriptSelect/SelectActor\nui IsElectrocuted\nwait 5.1\nclick Floor_Bedroom\nwait 8.1\nclick ACTOR_COP\nwait 12.1\n";
+	const string CopElectrocuted = ToApartment + "click Floor_Outside\nwait 5\n" + KeysOpenTheFrontDoor + StoryRuns.OpenDebugCanvas
+		+ "ui Cop_ScriptSelect/SelectActor\nui IsElectrocuted\nwait 5.1\n";
+	const string CopElectrocutedAndSearched = CopElectrocuted + "click Floor_Bedroom\nwait 8.1\nclick ACTOR_COP\nwait 12.1\n";
 
 	// J14's attacks: the cop, electrocuted at the bedroom switch (the debug canvas's actor action), cries out and passes
 	// out breathing; Aaron kneels by him, searches him (the search camera, the cop's items on the inventory's lower bar)
@@ -297,6 +298,22 @@ public class PlayJobsTests {
 		Assert.Contains("sound: event:/Sfx/OneShot/actorHandcuffZip", cuffed);
 		Assert.DoesNotContain("text Text: A pair of handcuffs.", cuffed);
 		Assert.Contains("Got handcuffed  [HandcuffedUnconscious].", run.Log);
+		Assert.DoesNotContain("exception: ", run.Output);
+	}
+
+	// J14's knife on the cop: Aaron takes the kitchen knife and stabs the cop lying electrocuted by the bedroom switch
+	// (2.5 damage: the cop's stab reaction reads the third script of copIsStabbed03_Random). The stab makes the cop
+	// threatened before his stabbedByAaron check, so his ReactToKnifeAttackStory is started from the debug canvas: he says
+	// one of that script's lines, with no exception.
+	[Fact]
+	public void J14_TheCopStabbedOnTheFloorSaysHisStabbedLine() {
+		const string CopStories = "Cop_ScriptSelect/DropDownGroup/MainSelect/StorySelect/StoryLayout/";
+		StoryRuns.Run run = new StoryRuns.Run(CopElectrocuted + "click Knife\nwait 8\nclick Floor_Bedroom\nwait 7\ndrag Knife ACTOR_COP\nwait 10\n"
+			+ "keys LeftShift X\nui " + CopStories + "Dropdown\nui Item 47: ReactToKnifeAttackStory\nui " + CopStories + "LoadStory\nwait 4\n");
+		Assert.Matches(@"COP \[ACTION\] - .* - IsAttackedUpdate\(IsStabbed\) Damage: 2\.5\.", run.Log);
+		string reaction = BootTests.AfterStep(run.Output, "ui " + CopStories + "LoadStory");
+		Assert.Contains("sound: event:/Sfx/Characters/DialogLine Scripts/copIsStabbed03_Random_03_0", reaction);
+		Assert.Matches(@"text Text: (I can't breathe\.\.\.|Please, no more\.|I'm losing blood\.)\n", reaction);
 		Assert.DoesNotContain("exception: ", run.Output);
 	}
 
