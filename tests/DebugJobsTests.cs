@@ -122,12 +122,12 @@ public class DebugJobsTests {
 			+ "type InputField_Search tell\nui tellAboutDinner_01\nui Dropdown_Language\nui Item 1: French\nui PLAY ALL\nwait 3\n"
 			+ "type InputField_Search nothingLikeThis\nui CLEAR SEARCH\nui Toggle_Recorded\n");
 
-		// The recording status of every script, by audio state (with voice lines or none), dialog file and actor.
+		// The recording status of every script, by audio state (every line in data/ voiced), dialog file and actor.
 		string browser = BootTests.AfterStep(output, "keys LeftShift D", last: true);
 		Assert.Contains("debug canvas opened: Canvas_DebugDialog", browser);
 		int none = Number(browser, @"text Label: No Audio \((\d+)\)"), full = Number(browser, @"text Label: Full Audio \((\d+)\)");
 		int partial = Number(browser, @"text Label: Partial Audio \((\d+)\)"), all = Number(browser, @"SCRIPT SELECT \(\d+ of (\d+)\):");
-		Assert.True(none > 0 && full > 0, browser);
+		Assert.True(full > 0, browser);
 		Assert.True(none + full + partial <= all, browser);
 		Assert.Contains("text Label: DialogPlayerWife", browser);
 		Assert.Matches(@"text Label: WIFE \(\d+\)", browser);
