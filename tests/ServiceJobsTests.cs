@@ -73,9 +73,9 @@ public class ServiceJobsTests {
 		Assert.True(At("sound: event:/Music/Music_Menu") > At("sound: event:/Music/Music_Loading"));
 		Assert.True(At("sound: event:/Music/TimelineSequences/Elevator_Intro/MX_Main") > At("> ui Continue"));
 		Assert.True(At("sound: event:/Sfx/Objects/Door/Door") > At("> click Door_Front"));
-		// The tutorial's recorded line is voiced as it is shown; the second line has no recording: shown, not voiced.
+		// The tutorial's recorded lines are voiced as they are shown, the second one on the second try.
 		Assert.Equal("text Text: Locked. Sarah always locks it... where are my keys?", lines[At("sound: event:/Sfx/Characters/DialogLine Scripts/tutorial_OpenDoor_01_01") + 1]);
-		Assert.DoesNotContain("tutorial_OpenDoor_TriedLockedDoor_01_01", output);
+		Assert.Equal("text Text: Still locked. I need my keys.", lines[At("sound: event:/Sfx/Characters/DialogLine Scripts/tutorial_OpenDoor_TriedLockedDoor_01_01") + 1]);
 		// The cutscenes silence the world's buses while they play; the settings' volume sets the master bus.
 		int muted = Array.IndexOf(lines, "bus: Bus:/Master/WorldSfx muted", At("> ui Continue"));
 		Assert.True(muted > 0);
