@@ -270,11 +270,12 @@ public class PlayJobsTests : IClassFixture<PlayRuns> {
 
 	// J14's attacks: the cop, electrocuted at the bedroom switch (the debug canvas's actor action), cries out and passes
 	// out breathing; Aaron kneels by him, searches him (the search camera, the cop's items on the inventory's lower bar)
-	// and takes his revolver; in the living room he aims it at his wife: she is shot standing, in the body (the blood
+	// and takes his revolver; on his way to the kitchen he aims it at his wife, who found the bathroom bolted and is
+	// going to the couch to wait: she is shot standing, in the body (the blood
 	// spurts from her torso; she says nothing: the cop lies electrocuted), and dies.
 	[Fact]
 	public void J14_TheCopElectrocutedIsSearchedAndHisRevolverShootsTheWife() {
-		StoryRuns.Run run = new StoryRuns.Run(CopElectrocutedAndSearched + "click Revolver\nwait 6.2\nclick Floor_Bedroom\nwait 6.3\nclick Floor_Kitchen\nwait 6.4\ndrag Revolver ACTOR_WIFE\nwait 10\n");
+		StoryRuns.Run run = new StoryRuns.Run(CopElectrocutedAndSearched + "click Revolver\nwait 6.2\nclick Floor_Kitchen\nwait 3\ndrag Revolver ACTOR_WIFE\nwait 10\n");
 		Assert.Contains("sound: event:/Sfx/Characters/DialogLine Scripts/actorMaleShockPain_01", BootTests.AfterStep(run.Output, "ui IsElectrocuted"));
 		Assert.Contains("COP [ACTION] - IdleStory: IdleTask(0|1) [IsBeingElectrocuted] - Got electrocuted!", run.Log);
 		Assert.Contains("GetKnowledge(PLAYER): electrocutedCop", run.Log);
