@@ -9,7 +9,7 @@ using Xunit;
 // The loop's ends are reached as a player reaches them, or from the game's own debug canvas (Shift+X held 5 s opens
 // it; its restart buttons call Story_Player.EndDayResult; its time-scale slider runs the world 8 times faster).
 // The actors' narrative logs are the session log file the game writes (Logs/Log_*.txt under the data folder).
-// Each host run costs a minute or more, so two runs are shared by the tests (one test per job, each on its run's output):
+// Each host run costs a minute or more, so these runs are shared by the tests (one test per job, each on its run's output):
 // - the day run: a loop ended from the debug canvas (restartDay first, which is no ending), a look at a painting, the ongoing day that follows
 //   played at the fast time scale until its time runs out at 600 s, and the third day begun;
 // - the office run: the pocket-watch ending (restartFlashbackOffice) loads the office, the father clicked five times, then "forget everything";
