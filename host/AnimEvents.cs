@@ -58,11 +58,20 @@ public static class AnimEvents {
 	}
 
 	// The clips longer than the placeholder's second: the father's first speech in the office runs on past the time
-	// that the office's clock counts down to (world time 0), so that Aaron can stare at the clock until then.
-	public static AnimationClip[] Clips() => new[] {
-		new AnimationClip { name = "FatherSpeech_Lap_01_Dream", length = 150f },
-		new AnimationClip { name = "FatherSpeech_Lap_01_Real", length = 150f },
-	};
+	// that the office's clock counts down to (world time 0), so that Aaron can stare at the clock until then; the cop's
+	// strangling of Aaron (each loop's variation) lasts while Sarah, handcuffed beside them, says her line on the watch,
+	// after which her torture story ends the day.
+	public static AnimationClip[] Clips() {
+		var clips = new List<AnimationClip> {
+			new AnimationClip { name = "FatherSpeech_Lap_01_Dream", length = 150f },
+			new AnimationClip { name = "FatherSpeech_Lap_01_Real", length = 150f },
+		};
+		for (int variation = 1; variation <= 4; variation++) {
+			clips.Add(new AnimationClip { name = "IsSuffocatingActor_0" + variation, length = 20f });
+			clips.Add(new AnimationClip { name = "IsBeingSuffocated_0" + variation, length = 20f });
+		}
+		return clips.ToArray();
+	}
 
 	// The root motion of the actor's clips: the first day's key walks the player in through the front door; the wife's
 	// step from the living room's switch toward the couch takes her off that waypoint.
