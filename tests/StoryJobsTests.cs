@@ -78,6 +78,12 @@ public class StoryJobsTests : IClassFixture<StoryRuns> {
 
 	static int Count(string text, string what) => Regex.Matches(text, Regex.Escape(what)).Count;
 
+	// Each line found in the text after the one before it.
+	static void AssertInOrder(string text, params string[] lines) {
+		int at = 0;
+		foreach (string line in lines) Assert.True((at = text.IndexOf(line, at)) > 0, line);
+	}
+
 	// The log of day 1 (the ongoing day after the first ending) up to its time-out.
 	static string DayOne(string log) {
 		int start = log.IndexOf("[001] 00:00:00 - WORLD [TRIGGER]"), end = log.IndexOf("LOOP END: restartOutOfTime [1]");
@@ -194,6 +200,40 @@ public class StoryJobsTests : IClassFixture<StoryRuns> {
 		foreach (string room in new[] { "Kitchen", "Bathroom", "Bedroom" }) Assert.Contains("SetLocationAsSearched(" + room + ")", run.Log);
 		int left = run.Log.IndexOf("GetKnowledge(COP): copHasLeftApartment"), home = run.Log.IndexOf("GetKnowledge(COP): copReturnedHome");
 		Assert.True(left > run.Log.IndexOf("SetLocationAsSearched(Bedroom)") && home > left);
+		Assert.DoesNotContain("exception: ", run.Output);
+	}
+
+	// J18's torture: the cop, questioning them both handcuffed (the debug beat CopIntBoth), turns to strangling Aaron
+	// (TortureAaronStory, from the debug canvas's story list, as no dialog here leads to it). Sarah, without the watch,
+	// tells Aaron to say where it is; on the next day, holding it (given from the debug canvas, whose object list trims
+	// PocketWatch's name to ETWATCH), she tells him to give it.
+	// Her line is a dialog that her story starts with a TalkToAction; once said, her story ends the day in restartSuffocated.
+	[Fact]
+	public void J18_TheCopTorturingAaronMakesSarahTellHimToConfessOrGiveTheWatchThenTheDayEndsSuffocated() {
+		const string CopStories = "Cop_ScriptSelect/DropDownGroup/MainSelect/StorySelect/StoryLayout/";
+		const string WifeObjects = "Wife_ScriptSelect/DropDownGroup/ObjectSelect/ObjectLayout/";
+		const string Torture = "keys LeftShift X\nui CopIntBoth\nwait 4\nkeys LeftShift X\nui " + CopStories + "Dropdown\nui Item 58: TortureAaronStory\nui "
+			+ CopStories + "LoadStory\nwait 15\n";
+		StoryRuns.Run run = new StoryRuns.Run(StoryRuns.ToTheNextDay + Torture
+			+ "keys LeftShift X\nui " + WifeObjects + "Dropdown\nui Item 17: ETWATCH\nui " + WifeObjects + "GetObject\nwait 1\n" + Torture);
+		// In this order: each day her story, her dialog said to its end, the loop's end and the next day.
+		AssertInOrder(run.Log,
+			"[001] 00:00:00 - WORLD [TRIGGER]",
+			"aaronTorturedConfessWatch is valid(TRUE). Starting Story: AaronTorturedConfessWatchStory",
+			"DoDialog(ACTOR_WIFE): aaronTorturedConfessWatchSequence [aaronTorturedConfessWatchSequence]",
+			"End of Dialog: aaronTorturedConfessWatchSequence between Sarah and Self/Phone",
+			"LOOP END: restartSuffocated [0].",
+			"[002] 00:00:00 - WORLD [TRIGGER]",
+			"aaronTorturedGiveWatch is valid(TRUE). Starting Story: AaronTorturedGiveWatchStory",
+			"DoDialog(ACTOR_WIFE): aaronTorturedGiveWatchSequence [aaronTorturedGiveWatchSequence_01]",
+			"End of Dialog: aaronTorturedGiveWatchSequence between Sarah and Self/Phone",
+			"LOOP END: restartSuffocated [1].",
+			"[003] 00:00:00 - WORLD [TRIGGER]");
+		foreach (string sequence in new[] { "aaronTorturedConfessWatchSequence", "aaronTorturedGiveWatchSequence" })
+			Assert.DoesNotContain("EndConversation(ACTOR_WIFE): " + sequence + " [interrupted]", run.Log);
+		int confess = run.Output.IndexOf("text Text: Tell him where the watch is!"), give = run.Output.IndexOf("text Text: Give him the watch, Aaron!");
+		Assert.True(confess > 0 && give > confess);
+		Assert.DoesNotContain("Script not found", run.Log);
 		Assert.DoesNotContain("exception: ", run.Output);
 	}
 
@@ -378,17 +418,15 @@ public class StoryJobsTests : IClassFixture<StoryRuns> {
 		Assert.True(asked > 0 && reply > asked);
 		int alone = run.Output.IndexOf("text Text: I want to be alone now.", reply), leave = run.Output.IndexOf("text Text: Leave me, son.", reply);
 		Assert.True(alone > reply && leave > alone);
-		string[] toTheDayAlone = {
+		// In this order: the reply's dialog, its story, the loop's end and the day alone.
+		AssertInOrder(run.Log,
 			"DoDialog(ACTOR_FATHER): aaronBeAlone [askAboutElizabethReal_BeAlone]",
 			"and start dialogAssignedStory:  BeAloneStory.",
 			"BeAloneStory: IdleTask(0|1) [None] - Starting Task BeAlone().",
 			"GetKnowledge(PLAYER): endBeAlone",
 			"BeAloneStory: BeAlone(1|2) [None] - LOOP END: restartBeAlone [0].",
 			"DefineNewSceneAndSequence(restartBeAlone) SEQUENCE: Office_ApartmentAloneCredits ACTIVE SCENE: Office SCENE TO LOAD: ApartmentAlone",
-			"[002] 00:00:00 - WORLD [TRIGGER] - restartBeAlone is valid(TRUE). Starting Story: FirstDayIntroAloneStory" };
-		// In this order: the reply's dialog, its story, the loop's end and the day alone.
-		int at = 0;
-		foreach (string line in toTheDayAlone) Assert.True((at = run.Log.IndexOf(line, at)) > 0, line);
+			"[002] 00:00:00 - WORLD [TRIGGER] - restartBeAlone is valid(TRUE). Starting Story: FirstDayIntroAloneStory");
 		Assert.Contains("log: Achievement awarded: trophyBeAlone", run.Output);
 		Assert.True(run.Output.IndexOf("scene loaded: Apartment_Alone", leave) > leave);
 		Assert.True(run.Save.GetProperty("loadingApartmentAlone").GetBoolean());
