@@ -779,7 +779,8 @@ public static partial class Scenes {
 		string n = name.ToLowerInvariant();
 		if (n.Contains("elevatorstartcop")) return new Vector3(-12f, 0f, 0f);
 		if (n.Contains("elevator")) return n.Contains("outside") ? new Vector3(-6f, 0f, 1.5f) : new Vector3(-8f, 0f, 0f); // outside: in the hall
-		if (n.Contains("bathroom")) return new Vector3(10f, 0f, 0f);
+		if (n.Contains("bathroomexit")) return new Vector3(6f, 0f, -0.5f); // outside the bathroom's door, in the kitchen
+		if (n.Contains("bathroom") || n.Contains("wifestart")) return new Vector3(10f, 0f, 0f); // the wife starts the day in the bathroom
 		if (n.Contains("bedroomdoor")) return new Vector3(4.5f, 0f, 3.6f); // inside the bedroom's door, in sight of the kitchen's floor
 		if (n.Contains("bedroom") || n.Contains("makelove")) return new Vector3(4f, 0f, 6f);
 		if (n.Contains("closet")) return new Vector3(10f, 0f, 6f);

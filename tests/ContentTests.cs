@@ -144,7 +144,7 @@ public class ContentTests : IDisposable {
 	[InlineData("Dialog_Player_Wife.graphml", "\"d1\">TextLine" + Greeting, "\"d1\">TxtLine" + Greeting, "GetNodeStepType(TxtLine) stepType undefined!")]
 	[InlineData("Dialog_Player_Wife.graphml", "ScriptStep</data><data key=\"d1\">TextLine" + Greeting, "ScriptStap</data><data key=\"d1\">TextLine" + Greeting,
 		"The selected 'Hi, honey. You're home early.' has an INVALID Node type!")]
-	[InlineData("Story_Wife.graphml", "<edge id=\"e3\" source=\"n4\" target=\"n5\"/>", "", "Node: ReadInLivingRoom is missing a parent Node!")]
+	[InlineData("Story_Wife.graphml", "<edge id=\"i25_e201b\" source=\"n25270\" target=\"n5\"/>", "", "Node: ReadInLivingRoom is missing a parent Node!")]
 	public void ABrokenNodeIsReportedInTheErrorLogUnderItsFlowchart(string file, string node, string broken, string error) {
 		BreakCopyOfData(file, node, broken);
 

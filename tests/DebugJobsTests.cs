@@ -38,7 +38,7 @@ public class DebugJobsTests {
 		Assert.Contains("label: Active TimeScale: 1", stats);
 		Assert.Contains("label: ActiveScene: Apartment_02", stats);
 		Assert.Contains("label: ACTOR_PLAYER / DMG:0", actors);
-		Assert.Contains("label: ACTOR_WIFE / DMG:0 / Kitchen", actors);
+		Assert.Contains("label: ACTOR_WIFE / DMG:0 / Bathroom", actors);
 		Assert.Contains("label: STORY: IdleStory [IdleTask]", actors);
 		Assert.DoesNotContain("Active TimeScale", actors);
 		string timeline = BootTests.AfterStep(From(output, "guiclick PAUSE World"), "gui");
@@ -72,12 +72,12 @@ public class DebugJobsTests {
 		Assert.Contains("text Text: SELECTED ACTOR = Wife", BootTests.AfterStep(output, "ui Wife_ScriptSelect/SelectActor"));
 		Assert.Contains("debug canvas closed: Canvas_Debug", BootTests.AfterStep(output, "ui Wife_ScriptSelect/DropDownGroup/MainSelect/StorySelect/StoryLayout/LoadStory"));
 		string actors = BootTests.AfterStep(output, "gui");
-		Assert.Contains("label: STORY: ReadInLivingRoomStory [ReadInLivingRoom]", actors);
-		Assert.Contains("SitDownAction (Couch)", actors);
-		// With the shortcuts on, Space held runs the world fast: she gets to the couch at once and sits down.
+		Assert.Contains("label: STORY: ReadInLivingRoomStory [WaitInBathroom]", actors);
+		Assert.Contains("--> WaitAction", actors);
+		// With the shortcuts on, Space held runs the world fast: she gets to the bathroom's bolt at once and opens it.
 		string fast = BootTests.AfterStep(output, "hold Space 1");
 		Assert.Contains("RequestMatchTarget(ACTOR_WIFE) Timescale is fast", fast);
-		Assert.Contains("ACTION END: SittingDown", fast);
+		Assert.Contains("ACTION END: UsingBoltLock", fast);
 		// A restart knowledge ends the day with it: the restart cutscene plays its electrocuted music and the day starts over.
 		string restart = BootTests.AfterStep(output, "ui restartElectrocuted");
 		Assert.Contains("sound: event:/Music/TimelineSequences/RestartLoopStart/MX_Main_Pain", restart);

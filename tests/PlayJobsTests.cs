@@ -22,11 +22,8 @@ public class PlayJobsTests : IClassFixture<PlayRuns> {
 	// and, used, gives the keys, which the player looks at and puts away), then the keys dragged onto the door.
 	public const string KeysFromThePlant = "click PlantVase\nwait 8\nclick KeyBox\nwait 4\nclick KeyBox\nwait 12\nclick Inventory_Backdrop\nwait 5\n";
 	// Home, the wife welcomes Aaron and talks to him (her evening starts); then he leaves her talk.
-	public const string HomeWithTheKeys = KeysFromThePlant + "drag HouseKeys Door_Front\nwait 15\n";
+	public const string HomeWithTheKeys = KeysFromThePlant + "drag HouseKeys Door_Front\nwait 20\n";
 	public const string KeysOpenTheFrontDoor = HomeWithTheKeys + "wait 5\nui LeaveConversation\nwait 3\n";
-	// The bolted bathroom door unlocked through the debug canvas's object debug (middle click on the door).
-	public const string UnboltTheBathroom = "hold LeftShift X 6\nui allowKeyboardShorctuts\nui enabledObjectDebug\nkeys LeftShift X\n"
-		+ "mclick Door_Bathroom\nui UNLOCK\nui CLOSE ALL\n";
 
 	const string WalkEnds = "ACTION END: GoingTo -> AtIdle!";
 
@@ -36,7 +33,7 @@ public class PlayJobsTests : IClassFixture<PlayRuns> {
 	public void J3_J12_ANewGameFindsTheKeysOpensTheFrontDoorAndTheDayStarts() {
 		string data = BootTests.NewDataFolder();
 		string output = BootTests.Run(data, ToApartment + "click Floor_Outside\nwait 5\n" + KeysFromThePlant
-			+ "drag HouseKeys Door_NeighborLeft\nwait 10\ndrag HouseKeys Door_Front\nwait 15\nwait 100\n");
+			+ "drag HouseKeys Door_NeighborLeft\nwait 10\ndrag HouseKeys Door_Front\nwait 20\nwait 100\n");
 
 		// The plant opens as a container (the close-up camera) and the box is taken; used, it gives the keys.
 		Assert.Contains("OpeningContainer[32]", BootTests.AfterStep(output, "wait 8"));
@@ -51,7 +48,7 @@ public class PlayJobsTests : IClassFixture<PlayRuns> {
 		Assert.DoesNotContain("UsingKeyLock", neighbour);
 
 		// The keys on the front door: the key lock turns, the intro plays, and inside Aaron calls out; the wife welcomes him.
-		string day = BootTests.AfterStep(output, "wait 15", last: true);
+		string day = BootTests.AfterStep(output, "wait 20", last: true);
 		Assert.Contains("UsingKeyLock[71] - UseKeyDoorIntro", day);
 		Assert.Contains("STARTED 'apartment_Start'", day);
 		Assert.Contains("text Text: Honey, I'm home!", day);
@@ -175,7 +172,7 @@ public class PlayJobsTests : IClassFixture<PlayRuns> {
 		Assert.DoesNotContain("DoorOpenOut", locked);
 
 		// The keys turn the key lock from outside (its sound), and he is in.
-		string keyLock = BootTests.AfterStep(output, "wait 15", last: true);
+		string keyLock = BootTests.AfterStep(output, "wait 20", last: true);
 		Assert.Contains("UsingKeyLock[71] - UseKeyDoorIntro", keyLock);
 		Assert.Contains("sound: event:/Sfx/Objects/BoltLock/BoltLock", keyLock);
 
@@ -344,17 +341,31 @@ public class PlayJobsTests : IClassFixture<PlayRuns> {
 		Assert.DoesNotContain("exception: ", run.Output);
 	}
 
-	// J11's toilet: the bathroom is bolted from inside when the day starts (its door rattles); opened from the debug
-	// objects' label (as the wife would leave it), the player walks in, opens the toilet and pulls its flush.
+	// J11's toilet and J12's sleeping pills, with the day begun in the bathroom: Sarah, bolted in, comes out to welcome
+	// Aaron (opening the bolt on her way); he walks in, flushes the toilet, takes the pills from the medicine cabinet and
+	// looks at them. Bolted in there, he keeps her out when she comes to call him for dinner: she tries the door once and
+	// asks why it is closed. The next day she is in the bathroom again: she opens its bolt, turns its light off and the
+	// living room's on, and reads.
 	[Fact]
-	public void J11_TheBathroomIsBoltedAndOnceOpenTheToiletFlushes() {
-		string output = BootTests.Run(BootTests.NewDataFolder(), ToApartment + "click Floor_Outside\nwait 5\n" + KeysOpenTheFrontDoor
-			+ "click Door_Bathroom\nwait 8.3\n" + UnboltTheBathroom + "click Toilet\nwait 14\nclick ToiletFlush\nwait 6\n");
-		Assert.Contains("Action: UsingDoor, ActionAnim: DoorLockedOut", BootTests.AfterStep(output, "wait 8.3"));
-		string toilet = BootTests.AfterStep(output, "wait 14");
-		Assert.True(toilet.IndexOf("ActionAnim: DoorOpenWalkOut") >= 0 && toilet.IndexOf("ActionAnim: DoorOpenWalkOut") < toilet.IndexOf("OpenContainer.Open_Toilet"), toilet);
-		Assert.Contains("camera: Camera_Secondary", toilet);
-		Assert.Contains("sound: event:/Sfx/OneShot/ToiletFlush", BootTests.AfterStep(output, "click ToiletFlush"));
-		Assert.DoesNotContain("exception: ", output);
+	public void J11_J12_TheWifeComesOutOfTheBathroomAndAaronFlushesTheToiletAndTakesTheSleepingPills() {
+		StoryRuns.Run run = new StoryRuns.Run(ToApartment + "click Floor_Outside\nwait 5\n" + KeysOpenTheFrontDoor
+			+ "click Toilet\nwait 14\nclick ToiletFlush\nwait 6\nclick Floor_Bathroom\nwait 4\nclick Cabinet\nwait 8\nclick SleepingPills\nwait 8\n"
+			+ "click SleepingPills\nwait 8\nclick Inventory_Backdrop\nwait 3\nclick Door_Bathroom\nwait 4\nclick Door_Bathroom_BoltLock\nwait 40\n" + StoryRuns.OpenDebugCanvas + "ui restartDay\nui restartOutOfTime\nwait 1\nwait 30\n");
+		StoryJobsTests.AssertInOrder(run.Log, "[000] 00:02:23 - WIFE [NARRATIVE] - ReadInLivingRoomStory: IdleTask(0|1) [None] - Starting Task WaitInBathroom().",
+			"WIFE [ACTION] - WelcomeAaronStory: WelcomeAaron(1|3) [None] - Using Bolt Lock [BoltLockOpen] on Door",
+			"WIFE [ACTION] - WelcomeAaronStory: WelcomeAaron(1|3) [None] - START Dialog with AARON[Kitchen]. Selected Dialog: wifeKissAaron");
+		string toilet = BootTests.AfterStep(run.Output, "wait 14");
+		Assert.True(toilet.IndexOf("OpenContainer.Open_Toilet") > 0 && toilet.IndexOf("camera: Camera_Secondary") > 0, toilet);
+		Assert.Contains("sound: event:/Sfx/OneShot/ToiletFlush", BootTests.AfterStep(run.Output, "click ToiletFlush"));
+		Assert.Contains("Enter container Medicine cabinet [Bathroom]", run.Log);
+		Assert.Contains("text Text: Sleeping pills.", BootTests.AfterStep(run.Output, "wait 8", last: true));
+		string bolted = run.Log.Substring(run.Log.IndexOf("PLAYER [ACTION] - IdleStory: IdleTask(0|1) [None] - Using Bolt Lock [BoltLockClose]"));
+		Assert.Contains("CallAaronForDinner(1|2) [None] - hitBathroomLockedDoor is valid(TRUE). Starting Story: AskAaronToLeaveBathroomStory", bolted);
+		Assert.Contains("text Text: Why is the bathroom door closed?", BootTests.AfterStep(run.Output, "wait 40"));
+		Assert.Equal(1, StoryJobsTests.Count(bolted.Substring(0, bolted.IndexOf("[001]")), "realized that Door is CLOSED"));
+		StoryJobsTests.AssertInOrder(run.Log, "[001] 00:00:03 - WIFE [NARRATIVE] - ReadInLivingRoomStory: IdleTask(0|1) [None] - Starting Task WaitInBathroom().",
+			"LeaveBathroom(1|2) [None] - Using Bolt Lock [BoltLockOpen] on Door", "Turned the Switch [Bathroom] Off.",
+			"SetupLivingRoomToRead(1|2) [UsingSwitch] - Turned the Switch [Kitchen] On.", "ReadInLivingRoom(1|2) [None] - Started to read book");
+		Assert.DoesNotContain("exception: ", run.Output);
 	}
 }

@@ -76,10 +76,10 @@ public class StoryJobsTests : IClassFixture<StoryRuns> {
 		return int.Parse(m.Groups[1].Value) * 60 + int.Parse(m.Groups[2].Value);
 	}
 
-	static int Count(string text, string what) => Regex.Matches(text, Regex.Escape(what)).Count;
+	internal static int Count(string text, string what) => Regex.Matches(text, Regex.Escape(what)).Count;
 
 	// Each line found in the text after the one before it.
-	static void AssertInOrder(string text, params string[] lines) {
+	internal static void AssertInOrder(string text, params string[] lines) {
 		int at = 0;
 		foreach (string line in lines) Assert.True((at = text.IndexOf(line, at)) > 0, line);
 	}
@@ -112,7 +112,7 @@ public class StoryJobsTests : IClassFixture<StoryRuns> {
 	public void J17_TheWifeReadsInTheLivingRoomAndHearsTheFirstThunder() {
 		string day1 = DayOne(runs.Day.Log);
 		Assert.Contains("WIFE [TRIGGER] - IdleStory: IdleTask(0|1) [None] - startWifeStory is valid(TRUE). Starting Story: ReadInLivingRoomStory", day1);
-		Assert.Contains("WIFE [NARRATIVE] - ReadInLivingRoomStory: IdleTask(0|1) [None] - Starting Task ReadInLivingRoom().", day1);
+		Assert.Contains("WIFE [NARRATIVE] - ReadInLivingRoomStory: SetupLivingRoomToRead(1|2) [None] - Starting Task ReadInLivingRoom().", day1);
 		Assert.Matches(@"WIFE \[ACTION\] - ReadInLivingRoomStory: ReadInLivingRoom\(1\|2\) \[None\] - Started to read book", day1);
 		Assert.True(day1.IndexOf("GetKnowledge(WIFE): heardFirstThunder") > day1.IndexOf("timingStormFar is valid"));
 	}
@@ -133,10 +133,11 @@ public class StoryJobsTests : IClassFixture<StoryRuns> {
 	// broken door he sees Aaron, introduces himself and handcuffs him; then he does the same to Sarah, whom he has seen
 	// inside, questions them both (she answers) and turns to Aaron. The beat is taken while Sarah, making dinner (the debug
 	// beat WifeStartsDinner), takes Aaron's bowl out of the fridge: her pick-up is cancelled before her hand reaches the
-	// bowl, and the clip she leaves raises no event after it; she goes on with the dinner.
+	// bowl, while its clip still plays on (no cross-fade begun), and the clip's events do nothing after it; she goes on
+	// with the dinner.
 	[Fact]
 	public void J18_TheCopKnocksAtTheBoltedFrontDoorBreaksItInHandcuffsAaronAndInterrogatesHim() {
-		StoryRuns.Run run = new StoryRuns.Run(StoryRuns.ToTheNextDay + "click Door_Front_BoltLock\nwait 6\nkeys LeftShift X\nui WifeStartsDinner\nwait 10.85\n"
+		StoryRuns.Run run = new StoryRuns.Run(StoryRuns.ToTheNextDay + "click Door_Front_BoltLock\nwait 6\nkeys LeftShift X\nui WifeStartsDinner\nwait 9.55\n"
 			+ "keys LeftShift X\nui CopEntersHouseTime\nwait 80\n");
 		int cancelled = run.Log.IndexOf("Cancelled PickingObject action.  / activePlayerAction: PickingObject / selectedObject: Bowl_Aaron");
 		Assert.True(cancelled > 0);
@@ -185,12 +186,13 @@ public class StoryJobsTests : IClassFixture<StoryRuns> {
 		Assert.DoesNotContain("exception: ", run.Output);
 	}
 
-	// J18 with the bathroom bolted, as each day leaves it (no debug beat opens it: the day's time runs fast to the cop's
-	// hour): the search hits the locked door; SearchHouseBathroomStory, stored over the search, has him call through it,
+	// J18 with the bathroom bolted and nobody inside (shut and locked from the debug objects' label once Sarah, out of it,
+	// reads; the day's time runs fast to the cop's hour): the search hits the locked door; SearchHouseBathroomStory, stored over the search, has him call through it,
 	// break it in and look inside; the search then goes on through every room, and he leaves.
 	[Fact]
 	public void J18_WithTheBathroomBoltedTheCopBreaksItInSearchesEveryRoomAndLeaves() {
-		StoryRuns.Run run = new StoryRuns.Run(StoryRuns.ToTheNextDay + "keys LeftShift X\nui AaronCloset\nwait 2\nkeys LeftShift X\nslide Slider 1\nkeys LeftShift X\nwait 33\n"
+		StoryRuns.Run run = new StoryRuns.Run(StoryRuns.ToTheNextDay + "wait 12\nkeys LeftShift X\nui allowKeyboardShorctuts\nui enabledObjectDebug\nkeys LeftShift X\n"
+			+ "mclick Door_Bathroom\nui CLOSE (Fast)\nui LOCK\nui CLOSE ALL\nkeys LeftShift X\nui AaronCloset\nwait 2\nkeys LeftShift X\nslide Slider 1\nkeys LeftShift X\nwait 33\n"
 			+ "keys LeftShift X\nslide Slider 0.5\nkeys LeftShift X\nwait 95\n");
 		Assert.Contains("SearchHouse_Bathroom(1|2) [None] - hitBathroomLockedDoor is valid(TRUE). Starting Story: SearchHouseBathroomStory", run.Log);
 		string output = BootTests.AfterStep(run.Output, "wait 95");
@@ -475,7 +477,7 @@ public class StoryJobsTests : IClassFixture<StoryRuns> {
 	[Fact]
 	public void J24_ThePocketWatchLookedAtFadesToTheOfficeAndEndsTheLoopThere() {
 		StoryRuns.Run run = new StoryRuns.Run(StoryRuns.ToPlay + StoryRuns.OpenDebugCanvas + "ui restartOutOfTime\nwait 1\nwait 12\n"
-			+ PlayJobsTests.UnboltTheBathroom + "click Vent_Bathroom\nwait 15\ndrag HouseKeys Vent_Bathroom\nwait 15\nclick PocketWatch\nwait 50\n",
+			+ "wait 8\nclick Vent_Bathroom\nwait 15\ndrag HouseKeys Vent_Bathroom\nwait 15\nclick PocketWatch\nwait 50\n",
 			@"{ ""gotInsideApartment"": true, ""playerKnowledgeList"": [ { ""name"": ""livedOfficeFlashback"", ""state"": true, ""total"": 1 } ] }");
 		string watch = BootTests.AfterStep(run.Output, "wait 50");
 		int line = watch.IndexOf("text Text: The pocket watch... it has stopped."), fade = watch.IndexOf("sound: event:/Sfx/Music/Stings/World_Apartment_Office_Intro");
@@ -493,8 +495,8 @@ public class StoryJobsTests : IClassFixture<StoryRuns> {
 	public void J24_LyingOnTheBedSpeedsTimeUpUntilAClickWakesAaron() {
 		StoryRuns.Run run = new StoryRuns.Run(PlayJobsTests.ToApartment + "click Floor_Outside\nwait 5\n" + PlayJobsTests.KeysOpenTheFrontDoor
 			+ "click Floor_Bedroom\nwait 8\nclick Bed\nwait 20\nclick Floor_Bedroom\nwait 10\n");
-		Assert.Contains("ActionAnim: LayingDownLeft", BootTests.AfterStep(run.Output, "wait 20"));
-		Assert.Contains("camera: Camera_MainMenu", BootTests.AfterStep(run.Output, "wait 20"));
+		Assert.Contains("ActionAnim: LayingDownLeft", BootTests.AfterStep(run.Output, "wait 20", last: true));
+		Assert.Contains("camera: Camera_MainMenu", BootTests.AfterStep(run.Output, "wait 20", last: true));
 		// Some twenty seconds asleep are minutes of the world's time.
 		Assert.True(WorldTimeOf(run.Log, "000", "PLAYER [TRIGGER] - FallAsleepStory: FallAsleep(1|3) [None] - SpeedUpTime: STOP")
 			- WorldTimeOf(run.Log, "000", "PLAYER [TRIGGER] - FallAsleepStory: FallAsleep(1|3) [SpeedingUpTime] - SpeedUpTime: START") > 60f);
@@ -528,12 +530,12 @@ public class StoryJobsTests : IClassFixture<StoryRuns> {
 	// J17's evening from a new game: told that Aaron is home, the wife welcomes him and tells him about dinner; she sets
 	// the table with the bowls from the fridge and the mugs, takes the present from the drawer and calls him; he sits at
 	// the kitchen table (a table seat) and eats from his bowl there while she eats beside him, then she gives the present.
-	// The thunder on the way startles her. Left waiting for a dance, she gives up and goes to cry in the bathroom, which is
-	// still bolted: she tries its door once and reacts to it.
+	// The thunder on the way startles her. Left waiting for a dance, she gives up and goes to cry in the bathroom, which she
+	// left open in the day's start.
 	[Fact]
 	public void J17_FromANewGameTheWifeWelcomesAaronPreparesDinnerCallsHimAndTheyEatAtTheTable() {
 		StoryRuns.Run run = new StoryRuns.Run(PlayJobsTests.ToApartment + PlayJobsTests.HomeWithTheKeys
-			+ "wait 20\nui LeaveConversation\nwait 5\nclick Chair_Aaron\nwait 90\nclick Bowl_Aaron\nwait 20\nwait 35\n");
+			+ "wait 15\nui LeaveConversation\nwait 5\nclick Chair_Aaron\nwait 90\nclick Bowl_Aaron\nwait 20\nwait 35\n");
 		string log = run.Log;
 		Assert.Contains("wantsToWelcomeAaron is valid(TRUE). Starting Story: WelcomeAaronStory", log);
 		Assert.Contains("text Text: Welcome home, honey.", run.Output);
@@ -552,11 +554,8 @@ public class StoryJobsTests : IClassFixture<StoryRuns> {
 		Assert.True(log.IndexOf("PLAYER [ACTION] - IdleStory: IdleTask(0|1) [None] - Started eating from Bowl") > log.IndexOf("PLAYER [ACTION] - IdleStory: IdleTask(0|1) [None] - Sitting at table on Chair"));
 		Assert.Contains("text Text: I have something for you.", BootTests.AfterStep(run.Output, "wait 20", last: true));
 		Assert.DoesNotContain("exception: ", run.Output);
-		int cry = log.IndexOf("gaveUpDinner is valid(TRUE). Starting Story: CryInBathroomStory");
-		Assert.True(cry > 0 && log.IndexOf("CryInBathroomStory: StartCryInBathroom(1|2) [None] - HitLockedDoor (Door") > cry);
-		Assert.Contains("hitBathroomLockedDoor is valid(TRUE). Starting Story: AskAaronToLeaveBathroomStory", log);
-		Assert.Contains("text Text: Why is the bathroom door closed?", BootTests.AfterStep(run.Output, "wait 35"));
-		Assert.Equal(1, Count(log.Substring(cry), "realized that Door is CLOSED"));
+		Assert.Contains("gaveUpDinner is valid(TRUE). Starting Story: CryInBathroomStory", log);
+		Assert.Contains("text Text: (crying)", BootTests.AfterStep(run.Output, "wait 35"));
 	}
 
 	// The dance (the debug beat SarahAsksToDance on the next day): she puts the radio on and asks him; clicked, he joins
@@ -580,7 +579,7 @@ public class StoryJobsTests : IClassFixture<StoryRuns> {
 	// song (ReactToMusicStory, stored over her reading), and goes back to her book.
 	[Fact]
 	public void J17_AaronPlaysTheRadioAndTheWifeReactsToTheSongThenReadsOn() {
-		StoryRuns.Run run = new StoryRuns.Run(StoryRuns.ToTheNextDay + "click Radio\nwait 25\n");
+		StoryRuns.Run run = new StoryRuns.Run(StoryRuns.ToTheNextDay + "wait 12\nclick Radio\nwait 25\n");
 		string log = run.Log;
 		Assert.Contains("ReadInLivingRoomStory: ReadInLivingRoom(1|2) [None] - usedRadioOnce is valid(TRUE). Starting Story: ReactToMusicStory", log);
 		Assert.Contains("WIFE [ACTION] - ReactToMusicStory: ReactToMusic(1|2) [GenericAction] - Generic Action [Reaction_WifeSurprised_CouchLeft] with Radio [Kitchen].", log);
