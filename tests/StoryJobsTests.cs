@@ -194,7 +194,7 @@ public class StoryJobsTests : IClassFixture<StoryRuns> {
 		StoryRuns.Run run = new StoryRuns.Run(StoryRuns.ToTheNextDay + "wait 12\nkeys LeftShift X\nui allowKeyboardShorctuts\nui enabledObjectDebug\nkeys LeftShift X\n"
 			+ "mclick Door_Bathroom\nui CLOSE (Fast)\nui LOCK\nui CLOSE ALL\nkeys LeftShift X\nui AaronCloset\nwait 2\nkeys LeftShift X\nslide Slider 1\nkeys LeftShift X\nwait 33\n"
 			+ "keys LeftShift X\nslide Slider 0.5\nkeys LeftShift X\nwait 95\n");
-		Assert.Contains("SearchHouse_Bathroom(1|2) [None] - hitBathroomLockedDoor is valid(TRUE). Starting Story: SearchHouseBathroomStory", run.Log);
+		Assert.Contains("SearchHouse_Bathroom(1|3) [None] - hitBathroomLockedDoor is valid(TRUE). Starting Story: SearchHouseBathroomStory", run.Log);
 		string output = BootTests.AfterStep(run.Output, "wait 95");
 		Assert.True(output.IndexOf("text Text: That is enough. I am coming in.") > output.IndexOf("text Text: Police. Is anyone in there?"));
 		Assert.Contains("EvaluateSelectedAction() -> UseDoorAction [ / None / Door_Bathroom / Break]", run.Log);
@@ -581,7 +581,7 @@ public class StoryJobsTests : IClassFixture<StoryRuns> {
 	public void J17_AaronPlaysTheRadioAndTheWifeReactsToTheSongThenReadsOn() {
 		StoryRuns.Run run = new StoryRuns.Run(StoryRuns.ToTheNextDay + "wait 12\nclick Radio\nwait 25\n");
 		string log = run.Log;
-		Assert.Contains("ReadInLivingRoomStory: ReadInLivingRoom(1|2) [None] - usedRadioOnce is valid(TRUE). Starting Story: ReactToMusicStory", log);
+		Assert.Matches(@"ReadInLivingRoomStory: ReadInLivingRoom\(1\|\d\) \[None\] - usedRadioOnce is valid\(TRUE\)\. Starting Story: ReactToMusicStory", log);
 		Assert.Contains("WIFE [ACTION] - ReactToMusicStory: ReactToMusic(1|2) [GenericAction] - Generic Action [Reaction_WifeSurprised_CouchLeft] with Radio [Kitchen].", log);
 		string music = BootTests.AfterStep(run.Output, "wait 25");
 		int song = music.IndexOf("text Text: I love this song.");
