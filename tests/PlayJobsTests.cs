@@ -350,7 +350,8 @@ public class PlayJobsTests : IClassFixture<PlayRuns> {
 	public void J11_J12_TheWifeComesOutOfTheBathroomAndAaronFlushesTheToiletAndTakesTheSleepingPills() {
 		StoryRuns.Run run = new StoryRuns.Run(ToApartment + "click Floor_Outside\nwait 5\n" + KeysOpenTheFrontDoor
 			+ "click Toilet\nwait 14\nclick ToiletFlush\nwait 6\nclick Floor_Bathroom\nwait 4\nclick Cabinet\nwait 8\nclick SleepingPills\nwait 8\n"
-			+ "click SleepingPills\nwait 8\nclick Inventory_Backdrop\nwait 3\nclick Door_Bathroom\nwait 4\nclick Door_Bathroom_BoltLock\nwait 40\n" + StoryRuns.OpenDebugCanvas + "ui restartDay\nui restartOutOfTime\nwait 1\nwait 30\n");
+			+ "click SleepingPills\nwait 8\nclick Inventory_Backdrop\nwait 3\nclick Door_Bathroom\nwait 4\nclick Door_Bathroom_BoltLock\nwait 40\n"
+			+ StoryRuns.OpenDebugCanvas + "ui restartDay\nui restartOutOfTime\nwait 1\nwait 30\n");
 		StoryJobsTests.AssertInOrder(run.Log, "[000] 00:02:23 - WIFE [NARRATIVE] - ReadInLivingRoomStory: IdleTask(0|1) [None] - Starting Task WaitInBathroom().",
 			"WIFE [ACTION] - WelcomeAaronStory: WelcomeAaron(1|3) [None] - Using Bolt Lock [BoltLockOpen] on Door",
 			"WIFE [ACTION] - WelcomeAaronStory: WelcomeAaron(1|3) [None] - START Dialog with AARON[Kitchen]. Selected Dialog: wifeKissAaron");

@@ -187,8 +187,9 @@ public class StoryJobsTests : IClassFixture<StoryRuns> {
 	}
 
 	// J18 with the bathroom bolted and nobody inside (shut and locked from the debug objects' label once Sarah, out of it,
-	// reads; the day's time runs fast to the cop's hour): the search hits the locked door; SearchHouseBathroomStory, stored over the search, has him call through it,
-	// break it in and look inside; the search then goes on through every room, and he leaves.
+	// reads; the day's time runs fast to the cop's hour): the search hits the locked door; SearchHouseBathroomStory, stored
+	// over the search, has him call through it, break it in and look inside; the search then goes on through every room,
+	// and he leaves.
 	[Fact]
 	public void J18_WithTheBathroomBoltedTheCopBreaksItInSearchesEveryRoomAndLeaves() {
 		StoryRuns.Run run = new StoryRuns.Run(StoryRuns.ToTheNextDay + "wait 12\nkeys LeftShift X\nui allowKeyboardShorctuts\nui enabledObjectDebug\nkeys LeftShift X\n"
