@@ -369,4 +369,22 @@ public class PlayJobsTests : IClassFixture<PlayRuns> {
 			"SetupLivingRoomToRead(1|2) [UsingSwitch] - Turned the Switch [Kitchen] On.", "ReadInLivingRoom(1|2) [None] - Started to read book");
 		Assert.DoesNotContain("exception: ", run.Output);
 	}
+
+	// J12's sleeping pills in Sarah's mug, by play from a new game: taken from the medicine cabinet and dragged onto her mug
+	// once she has set it on the kitchen table. She drinks it at dinner and goes to bed; a minute after her drink the drug
+	// takes hold, her GetDruggedOutStory puts her out where she lies, Aaron knows he drugged her, and she stays down when the
+	// cop comes in.
+	[Fact]
+	public void J12_J17_ThePillsInSarahsMugPutHerOutOnTheBedAndSheStaysDownWhenTheCopComes() {
+		StoryRuns.Run run = new StoryRuns.Run(ToApartment + KeysOpenTheFrontDoor + "click Floor_Bathroom\nwait 4\nclick Cabinet\nwait 8\n"
+			+ "click SleepingPills\nwait 8\nclick Inventory_Backdrop\nwait 3\nclick Chair_Aaron\nwait 20\ndrag SleepingPills Mug_Sarah\nwait 10\nwait 230\n");
+		Assert.Contains("text Text: That should help her sleep.", BootTests.AfterStep(run.Output, "wait 10", last: true));
+		StoryJobsTests.AssertInOrder(run.Log, "Generic Action [DrinkWater_SitTable_DropSurface] with Mug",
+			"wantsToSleep is valid(TRUE). Starting Story: GoToSleepStory", "STATE: SittingDown [LayingDown_PassOut_Left]",
+			"wifeIsDruggedOut is valid(TRUE). Starting Story: GetDruggedOutStory", "GetDruggedOutStory: GetDruggedOut(1|2) [None] - Passing out while LayingDown",
+			"COP [TRIGGER] - IdleStory: IdleTask(0|1) [None] - timeToEnterHouse is valid(TRUE)");
+		Assert.Equal(1, run.Knowledge("druggedWife").GetProperty("total").GetInt32());
+		Assert.DoesNotContain("What are you doing to my husband?", run.Output);
+		Assert.DoesNotContain("exception: ", run.Output);
+	}
 }

@@ -38,7 +38,7 @@ public partial class Story_Wife : MonoBehaviour
 
         SetWifeProperty(wifeHasAaronInSight, seesAaron);
         SetWifeProperty(wifeSeesCopInsideApartment, manager.actorCop != null && playerProperties.actorsInSight.Contains(manager.actorCop) && manager.storyCop.copInsideApartment != null && manager.storyCop.copInsideApartment.state);
-        SetWifeProperty(wifeIsDruggedOut, playerProperties.isDruggedOut.state);
+        SetWifeProperty(wifeIsDruggedOut, playerProperties.isGettingDrugged.state && playerProperties.isGettingDrugged.total == 0);
         SetWifeProperty(isBeingHandcuffed, playerInteractions.activeActionInteraction.activePlayerAction == PlayerActions.IsBeingHandcuffed);
         SetWifeProperty(isHavingDinner, DinnerWithAaronStory != null && DinnerWithAaronStory.isStarted);
 
