@@ -501,6 +501,9 @@ public static partial class Scenes {
 
 	static Obj_Properties_Class Clock(string name, Transform parent, Vector3 position, OC objectClass) {
 		Obj_Properties_Class clock = Obj(name, parent, position, objectClass, UT.Clock, objectClass == OC.PickUp ? ObjectID.Watch : ObjectID.Clock);
+		// The pocket watch is smaller than a hand's pick-up: its close-up (a clock's 26.3 degrees, 0.3 above it) shows the
+		// stage around it, where a click puts it away.
+		if (objectClass == OC.PickUp) clock.GetComponent<BoxCollider>().size = new Vector3(0.05f, 0.02f, 0.05f);
 		Clock_Manager face = clock.clockVariables.clockManager = Add<Clock_Manager>(Make("Clock", clock.transform, position));
 		face.handMinutes = Point("Hand_Minutes", face.transform, position);
 		face.handSeconds = Point("Hand_Seconds", face.transform, position);

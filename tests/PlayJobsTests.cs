@@ -369,4 +369,21 @@ public class PlayJobsTests : IClassFixture<PlayRuns> {
 			"SetupLivingRoomToRead(1|2) [UsingSwitch] - Turned the Switch [Kitchen] On.", "ReadInLivingRoom(1|2) [None] - Started to read book");
 		Assert.DoesNotContain("exception: ", run.Output);
 	}
+
+	// J12 and J24: the pocket watch, taken from the bathroom's vent that the keys open, is looked at; a click on the
+	// inventory's stage behind it ends the close-up (a clock's close-up is narrow: the watch leaves the stage around it),
+	// and dragged onto Sarah it is shown to her, who tells Aaron to put it back.
+	[Fact]
+	public void J12_J24_ThePocketWatchFromTheVentIsLookedAtPutAwayAndShownToTheWife() {
+		StoryRuns.Run run = new StoryRuns.Run(ToApartment + "click Floor_Outside\nwait 5\n" + KeysOpenTheFrontDoor
+			+ "click Floor_Bathroom\nwait 4\nclick Vent_Bathroom\nwait 8\ndrag HouseKeys Vent_Bathroom\nwait 10\nclick PocketWatch\nwait 12\n"
+			+ "click Inventory_Backdrop\nwait 4\ndrag PocketWatch ACTOR_WIFE\nwait 16\n");
+		Assert.Contains("text Text: A pocket watch. It's still ticking.", BootTests.AfterStep(run.Output, "wait 12", last: true));
+		string putAway = BootTests.AfterStep(run.Output, "click Inventory_Backdrop", last: true) + BootTests.AfterStep(run.Output, "wait 4", last: true);
+		Assert.Contains("ACTION END: StopObservePickUpObject", putAway);
+		Assert.DoesNotContain("It's still ticking.", putAway);
+		StoryJobsTests.AssertInOrder(run.Log, "GetKnowledge(PLAYER): lookedAtPocketWatch", "Stopped observing Watch", "Selected Dialog: showWatchWife");
+		Assert.Contains("text Text: That old watch? Put it back.", BootTests.AfterStep(run.Output, "wait 16"));
+		Assert.DoesNotContain("exception: ", run.Output);
+	}
 }
