@@ -362,7 +362,7 @@ public class Player {
 			Input.SetMousePosition(inventory.cameraInventory.WorldToScreenPoint(point));
 		} else {
 			UIHost.Hover(null);
-			if (!inView && collider != null) point = ShownPoint(camera, collider) ?? point;
+			if (collider != null && (!inView || !Reaches(camera, point, collider))) point = ShownPoint(camera, collider) ?? point;
 			Input.SetMousePosition(camera.WorldToScreenPoint(point));
 		}
 		Wait(Step);
@@ -376,20 +376,29 @@ public class Player {
 		return shown.z > 0f && shown.z < camera.farClipPlane && shown.x >= margin && shown.x <= 1f - margin && shown.y >= margin && shown.y <= 1f - margin;
 	}
 
-	// An object whose middle is off the screen: the player points at the part of it that shows (the point of its box
-	// nearest the middle that the camera sees and its ray reaches first), if any does.
+	// An object whose middle is off the screen or hidden behind another: the player points at the part of it that shows (the
+	// point of its box nearest the middle that the camera sees and its ray reaches first, else the nearest such point of the
+	// screen's: the stage around an item seen close up), if any does.
 	static Vector3? ShownPoint(Camera camera, Collider collider) {
 		Bounds bounds = collider.bounds;
 		Vector3? best = null;
 		for (int x = 0; x <= 8; x++)
 			for (int z = 0; z <= 8; z++) {
 				Vector3 point = new Vector3(Mathf.Lerp(bounds.min.x, bounds.max.x, x / 8f), bounds.max.y, Mathf.Lerp(bounds.min.z, bounds.max.z, z / 8f));
-				if (!Shows(camera, point, 0.02f)) continue;
-				if (!Physics.Raycast(camera.ScreenPointToRay(camera.WorldToScreenPoint(point)), out RaycastHit hit, 1000f) || hit.collider != collider) continue;
+				if (!Shows(camera, point, 0.02f) || !Reaches(camera, point, collider)) continue;
 				if (best == null || (point - bounds.center).sqrMagnitude < (best.Value - bounds.center).sqrMagnitude) best = point;
 			}
+		if (best == null)
+			for (int x = 1; x < 16; x++)
+				for (int y = 1; y < 16; y++)
+					if (Physics.Raycast(camera.ViewportPointToRay(new Vector3(x / 16f, y / 16f, 0f)), out RaycastHit hit, 1000f) && hit.collider == collider
+						&& (best == null || (hit.point - bounds.center).sqrMagnitude < (best.Value - bounds.center).sqrMagnitude)) best = hit.point;
 		return best;
 	}
+
+	// Whether the ray through the point's place on the screen reaches that collider first.
+	static bool Reaches(Camera camera, Vector3 point, Collider collider) =>
+		Physics.Raycast(camera.ScreenPointToRay(camera.WorldToScreenPoint(point)), out RaycastHit hit, 1000f) && hit.collider == collider;
 
 	void Click(string name, int button) {
 		if (!PointAt(name)) return;

@@ -24,6 +24,9 @@ public class PlayJobsTests : IClassFixture<PlayRuns> {
 	// Home, the wife welcomes Aaron and talks to him (her evening starts); then he leaves her talk.
 	public const string HomeWithTheKeys = KeysFromThePlant + "drag HouseKeys Door_Front\nwait 20\n";
 	public const string KeysOpenTheFrontDoor = HomeWithTheKeys + "wait 5\nui LeaveConversation\nwait 3\n";
+	// Then the sleeping pills from the bathroom's medicine cabinet, the item after the keys in Aaron's inventory.
+	const string PillsFromTheCabinet = ToApartment + KeysOpenTheFrontDoor + "click Floor_Bathroom\nwait 4\nclick Cabinet\nwait 8\n"
+		+ "click SleepingPills\nwait 8\nclick Inventory_Backdrop\nwait 3\n";
 
 	const string WalkEnds = "ACTION END: GoingTo -> AtIdle!";
 
@@ -376,8 +379,7 @@ public class PlayJobsTests : IClassFixture<PlayRuns> {
 	// cop comes in.
 	[Fact]
 	public void J12_J17_ThePillsInSarahsMugPutHerOutOnTheBedAndSheStaysDownWhenTheCopComes() {
-		StoryRuns.Run run = new StoryRuns.Run(ToApartment + KeysOpenTheFrontDoor + "click Floor_Bathroom\nwait 4\nclick Cabinet\nwait 8\n"
-			+ "click SleepingPills\nwait 8\nclick Inventory_Backdrop\nwait 3\nclick Chair_Aaron\nwait 20\ndrag SleepingPills Mug_Sarah\nwait 10\nwait 230\n");
+		StoryRuns.Run run = new StoryRuns.Run(PillsFromTheCabinet + "click Chair_Aaron\nwait 20\ndrag SleepingPills Mug_Sarah\nwait 10\nwait 230\n");
 		Assert.Contains("text Text: That should help her sleep.", BootTests.AfterStep(run.Output, "wait 10", last: true));
 		StoryJobsTests.AssertInOrder(run.Log, "Generic Action [DrinkWater_SitTable_DropSurface] with Mug",
 			"wantsToSleep is valid(TRUE). Starting Story: GoToSleepStory", "STATE: SittingDown [LayingDown_PassOut_Left]",
@@ -388,20 +390,20 @@ public class PlayJobsTests : IClassFixture<PlayRuns> {
 		Assert.DoesNotContain("exception: ", run.Output);
 	}
 
-	// J12 and J24: the pocket watch, taken from the bathroom's vent that the keys open, is looked at; a click on the
-	// inventory's stage behind it ends the close-up (a clock's close-up is narrow: the watch leaves the stage around it),
-	// and dragged onto Sarah it is shown to her, who tells Aaron to put it back.
+	// J12 and J24: the pocket watch, taken from the bathroom's vent that the keys open after the pills, is looked at; a click
+	// on the inventory's stage ends the close-up (a clock's close-up is narrow: the watch leaves the stage around it; in the
+	// third slot, the stage's middle lies behind it and the player points beside it), and dragged onto Sarah once she has
+	// called him for dinner it is shown to her, who tells Aaron to put it back.
 	[Fact]
 	public void J12_J24_ThePocketWatchFromTheVentIsLookedAtPutAwayAndShownToTheWife() {
-		StoryRuns.Run run = new StoryRuns.Run(ToApartment + "click Floor_Outside\nwait 5\n" + KeysOpenTheFrontDoor
-			+ "click Floor_Bathroom\nwait 4\nclick Vent_Bathroom\nwait 8\ndrag HouseKeys Vent_Bathroom\nwait 10\nclick PocketWatch\nwait 12\n"
-			+ "click Inventory_Backdrop\nwait 4\ndrag PocketWatch ACTOR_WIFE\nwait 16\n");
+		StoryRuns.Run run = new StoryRuns.Run(PillsFromTheCabinet + "click Vent_Bathroom\nwait 8\ndrag HouseKeys Vent_Bathroom\nwait 10\n"
+			+ "click PocketWatch\nwait 12\nclick Inventory_Backdrop\nwait 16\ndrag PocketWatch ACTOR_WIFE\nwait 16\n");
 		Assert.Contains("text Text: A pocket watch. It's still ticking.", BootTests.AfterStep(run.Output, "wait 12", last: true));
-		string putAway = BootTests.AfterStep(run.Output, "click Inventory_Backdrop", last: true) + BootTests.AfterStep(run.Output, "wait 4", last: true);
+		string putAway = BootTests.AfterStep(run.Output, "click Inventory_Backdrop", last: true) + BootTests.AfterStep(run.Output, "wait 16");
 		Assert.Contains("ACTION END: StopObservePickUpObject", putAway);
 		Assert.DoesNotContain("It's still ticking.", putAway);
 		StoryJobsTests.AssertInOrder(run.Log, "GetKnowledge(PLAYER): lookedAtPocketWatch", "Stopped observing Watch", "Selected Dialog: showWatchWife");
-		Assert.Contains("text Text: That old watch? Put it back.", BootTests.AfterStep(run.Output, "wait 16"));
+		Assert.Contains("text Text: That old watch? Put it back.", BootTests.AfterStep(run.Output, "wait 16", last: true));
 		Assert.DoesNotContain("exception: ", run.Output);
 	}
 }
