@@ -362,7 +362,7 @@ public class Player {
 			Input.SetMousePosition(inventory.cameraInventory.WorldToScreenPoint(point));
 		} else {
 			UIHost.Hover(null);
-			if (collider != null && (!inView || !Reaches(camera, point, collider))) point = ShownPoint(camera, collider) ?? point;
+			if (collider != null && (!inView || (camera != Camera.main && !Reaches(camera, point, collider)))) point = ShownPoint(camera, collider) ?? point;
 			Input.SetMousePosition(camera.WorldToScreenPoint(point));
 		}
 		Wait(Step);
@@ -376,9 +376,9 @@ public class Player {
 		return shown.z > 0f && shown.z < camera.farClipPlane && shown.x >= margin && shown.x <= 1f - margin && shown.y >= margin && shown.y <= 1f - margin;
 	}
 
-	// An object whose middle is off the screen or hidden behind another: the player points at the part of it that shows (the
-	// point of its box nearest the middle that the camera sees and its ray reaches first, else the nearest such point of the
-	// screen's: the stage around an item seen close up), if any does.
+	// An object whose middle is off the screen, or in a close-up hidden behind another: the player points at the part of it
+	// that shows (the point of its box nearest the middle that the camera sees and its ray reaches first, else the nearest
+	// such point of the screen's: the stage around an item seen close up), if any does.
 	static Vector3? ShownPoint(Camera camera, Collider collider) {
 		Bounds bounds = collider.bounds;
 		Vector3? best = null;
