@@ -111,6 +111,7 @@ public class PlayerAction
         actionName = selectedAction.actionName;
         uniqueActionID = selectedAction.uniqueActionID;
         storeIfInterrupted = selectedAction.storeIfInterrupted;
+        doesntRequireGoTo = selectedAction.doesntRequireGoTo;
         extraParameter = selectedAction.extraParameter;
         goToParentAction = selectedAction.goToParentAction;
         selectedObject = selectedAction.selectedObject;
@@ -133,6 +134,7 @@ public class PlayerAction
         Manager.actionIDCounter++;
         uniqueActionID = Manager.actionIDCounter;
         storeIfInterrupted = selectedAction.storeIfInterrupted;
+        doesntRequireGoTo = selectedAction.doesntRequireGoTo;
         extraParameter = selectedAction.extraParameter;
         goToParentAction = selectedAction.goToParentAction;
         selectedObject = selectedAction.selectedObject;
