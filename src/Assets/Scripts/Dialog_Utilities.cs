@@ -64,6 +64,7 @@ public class ObjBaseDescription
 			editorDisplayName = masterDescription.editorDisplayName;
 			objectID = masterDescription.objectID;
 			objName = masterDescription.objName;
+			objNameDetail = masterDescription.objNameDetail;
 			objDescription = masterDescription.objDescription;
 			pickUpImpossible = masterDescription.pickUpImpossible;
 		}
