@@ -360,7 +360,7 @@ public partial class Player_Interactions : MonoBehaviour
         }
 
         //STEP 2: Custom filtering for base actions.
-        Obj_Properties_Class selectedObjectProperties = newAction.selectedObject.GetComponent<Obj_Properties_Class>();
+        Obj_Properties_Class selectedObjectProperties = newAction.selectedObject != null ? newAction.selectedObject.GetComponent<Obj_Properties_Class>() : null;
         Obj_Properties_Class secondaryObjectProperties = null;
         if (tempActionName == PlayerActionAnims.UsePillsSet || tempActionName == PlayerActionAnims.StirMugWaterSet || tempActionName == PlayerActionAnims.SwapMugWater || tempActionName == PlayerActionAnims.OpenPresentSet) {
             newAction.selectedActionAnim = useInteractions.FilterAnimationForGenericAction(newAction);
