@@ -509,7 +509,7 @@ public partial class Player_Interactions : MonoBehaviour
                         || activeActionInteraction.activeActionAnim == PlayerActionAnims.ObserveCouchRightPresent || activeActionInteraction.activeActionAnim == PlayerActionAnims.ObserveSittingTablePresent || activeActionInteraction.activeActionAnim == PlayerActionAnims.ObserveSittingTablePresent_Grab)
                     {
                         currentPlayerIdleObject.GetComponent<Obj_Properties_Class>().SetPresentState(false);
-                        ToolsActors.SnapItemToHand(currentPlayerIdleObject, manager.actorPlayer);
+                        ToolsActors.SnapItemToHand(currentPlayerIdleObject, this.transform);
                     }
                 }
                 if (this.transform == manager.actorPlayer)
