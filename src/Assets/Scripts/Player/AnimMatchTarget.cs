@@ -133,8 +133,8 @@ public class AnimMatchTarget : MonoBehaviour
 
         // This is a TEMP FIX to get around the issue where the problem happens with animations that don't use ROOT motion - such as some transition states
         float effectiveTargetTimeToUse = 1.0f;
-        if (selectedAnimStateInfo.fullPathHash != manager.animationManager.walkRunState ||
-            selectedAnimStateInfo.fullPathHash != manager.animationManager.walkRun_LockActor_State ||
+        if (selectedAnimStateInfo.fullPathHash != manager.animationManager.walkRunState &&
+            selectedAnimStateInfo.fullPathHash != manager.animationManager.walkRun_LockActor_State &&
             selectedAnimStateInfo.fullPathHash != manager.animationManager.walkRun_LockedActor_State)
         {
             effectiveTargetTimeToUse = selectedAnimStateInfo.length;
