@@ -363,7 +363,7 @@ public partial class Player_Interactions : MonoBehaviour {
 
             case PlayerActions.IsBeingHandcuffReleased:
             
-                if (currentBlockActionsActor != null){
+                if (currentBlockActionsBlocker != null){
                       currentBlockActionsBlocker.GetComponent<Player_Interactions>().CancelActiveAction();
                   }
                 break;
