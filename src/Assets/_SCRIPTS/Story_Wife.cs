@@ -400,7 +400,7 @@ public partial class Story_Wife : MonoBehaviour
                             }
                             if (canGoToDoor || facingAngle > 30 || facingAngle < -30)
                             {
-                                if (canGoToDoor || playerProperties.currentHotspot.location == Manager.currentLocation.Hallway)
+                                if (canGoToDoor)
                                 {
                                     playerProperties.actorFloorWaypoint.position = waypointPos;
                                 }
