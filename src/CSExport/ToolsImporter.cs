@@ -170,7 +170,7 @@ public class ToolsImporter
                         break;
                     
                     case graphProperties.stepDuration:
-                        nodeNodeData.stepDuration = float.Parse(nodeData.Text);
+                        nodeNodeData.stepDuration = float.Parse(nodeData.Text, System.Globalization.CultureInfo.InvariantCulture);
                         break;
 
                     case graphProperties.NodeType:
