@@ -409,7 +409,7 @@ public class Phone_Interactions : MonoBehaviour
             // Set the gamepad mode to UI and select the relevant object
             manager.inputManager.SetGamePadMode(Input_Manager.GamePadMode.UI);
             Selectable selectedObject = GetUISelectable();
-            EventSystem.current.SetSelectedGameObject(selectedObject.gameObject);
+            EventSystem.current.SetSelectedGameObject(selectedObject != null ? selectedObject.gameObject : null);
         }
         else
         {
@@ -466,7 +466,10 @@ public class Phone_Interactions : MonoBehaviour
         {
             Selectable selectedObject = GetUISelectable();
             EventSystem.current.SetSelectedGameObject(null);
-            EventSystem.current.SetSelectedGameObject(selectedObject.gameObject);
+            if (selectedObject != null)
+            {
+                EventSystem.current.SetSelectedGameObject(selectedObject.gameObject);
+            }
         }
 
     }
@@ -533,9 +536,12 @@ public class Phone_Interactions : MonoBehaviour
                     MessageOpen(currentOpenMessage.messageID);
                 });
                 instantiatedMessagesList.Remove(child.gameObject);
+                messageListButtons.Remove(child.gameObject.GetComponent<Button>());
                 Destroy(child.gameObject);
             }
         }
+        RenmeVia.UIHelpers.CreateExplicitLinearNavigation(messageListButtons, false);
+        SetCurrentSelectableMessage(0);
         MessageGoBack();
     }
     public void MessageGoBack()
