@@ -1842,7 +1842,7 @@ public class Player_Navigation : MonoBehaviour
                         ToolsActions.AddAction(playerProperties.currentActorContent, ActionID.ObservePickUpObjectAction, selectedObject);
                         if (ToolsScenes.activeSceneType == SceneType.Apartment)
                         {
-                            if (manager.storyPlayer.lookedAtPocketWatch.state == false)
+                            if (pickUpDialog != null)
                             {
                                 ToolsActions.AddAction(playerProperties.currentActorContent, ActionID.DescribePickUpObjectAction, pickUpDialog);
                             }
