@@ -743,6 +743,8 @@ public class ToolsDialog
                     return dialogHasBeenUsed;
                 }
             }
+
+            dialogHasBeenUsed = true;
         }
         else
         {
