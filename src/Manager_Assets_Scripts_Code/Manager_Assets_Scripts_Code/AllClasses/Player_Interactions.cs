@@ -582,7 +582,9 @@ public partial class Player_Interactions : MonoBehaviour
 
                     if (!isFirstSelfShot && hitPlayerProperties.currentPlayerState != Player_Properties.PlayerStates.Standing && hitBoneInteractions.activeAction.actionName != ActionID.FireGunAction)
                     {
-                        Bone_Properties.BoneObject currentGunTargetBone = activeAction.secondaryObject.GetComponent<Bone_Properties>().thisBone;
+                        Bone_Properties.BoneObject currentGunTargetBone = activeAction.secondaryObject.tag == "Character"
+                            ? activeAction.secondaryObject.GetComponent<Player_Properties>().bonePelvis.GetComponent<Bone_Properties>().thisBone
+                            : activeAction.secondaryObject.GetComponent<Bone_Properties>().thisBone;
                         hitBoneInteractions.IsShotAction(gunshot, currentGunTargetBone, activeActionInteraction.activeActionAnim);
                     }
                 }
