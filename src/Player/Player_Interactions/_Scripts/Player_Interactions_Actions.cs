@@ -35,6 +35,7 @@ public partial class Player_Interactions : MonoBehaviour
             if (targetPlayerState.isDead.state == true)
             {
                 RemoveFirstActionFromQueue();
+                playerProperties.cantInterruptAction.state = false;
                 ToolsActions.AddAction(playerProperties.currentActorContent, ActionID.SaySingleThoughtAction, newAction.secondaryObject, ActorLineID.stabWifeUnconscious);
                 return;
             }
@@ -43,6 +44,7 @@ public partial class Player_Interactions : MonoBehaviour
                 if (targetPlayerState.actor == Manager.Actors.Cop && targetPlayerState.damage > 0f)
                 {
                     RemoveFirstActionFromQueue();
+                    playerProperties.cantInterruptAction.state = false;
                     ToolsActions.AddAction(playerProperties.currentActorContent, ActionID.ReactionAction, newAction.secondaryObject, PlayerActionAnims.Reaction_ActorBusy, ActionAddType.Start);
                     return;
                 }
