@@ -137,7 +137,7 @@ public partial class Player_Interactions : MonoBehaviour {
             if (currentLockedActor != null) {
                 targetIdleState = ReturnToIdleStates.Lock_Idle;
                 Player_Interactions currentLockedActorInteractions = currentLockedActor.GetComponent<Player_Interactions>();
-                animController.SetAnimatorToForcedTargetIdleState(ReturnToIdleStates.IsLocked_Idle);
+                currentLockedActorInteractions.animController.SetAnimatorToForcedTargetIdleState(ReturnToIdleStates.IsLocked_Idle);
                 currentLockedActorInteractions.inForcedCrossFadeToIdle = true;
             }
             animController.SetAnimatorToForcedTargetIdleState(targetIdleState);
