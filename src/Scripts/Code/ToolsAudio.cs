@@ -650,6 +650,7 @@ public class ToolsAudio
                         if (instancePlayer == PLAYBACK_STATE.STOPPED)
                         {
                             destroyInstance = true;
+                            audioInstance.audioInstance.eventInstance.release();
                         }
                         else if (audioInstance.parentActorInteractions != null && audioInstance.parentActorInteractions.activeActionInteraction.activePlayerAction != audioInstance.triggerPlayerAction)
                         {
