@@ -116,7 +116,7 @@ public class SFX_Interactions : MonoBehaviour
 
     public AudioObject PlayOneShotReactionEventInstance(OneShotEvent oneShotEvent, TrackID trackID, GameObject parentObject, AudioObjecType selectedAudioType)
     {
-        return ToolsAudio.InternalPlaySingleAudioEventInstance(ToolsAudio.GetPathFromOneShotEvent(oneShotEvent), trackID, ObjectType.None, Manager.Actors.None, parentObject, Vector3.zero, null, PlayerActions.Idle, false, worldSingleAudioInstancesEventList, manager.worldAudioEventInstances, AudioObjecType.SfxWorld);
+        return ToolsAudio.InternalPlaySingleAudioEventInstance(ToolsAudio.GetPathFromOneShotEvent(oneShotEvent), trackID, ObjectType.None, Manager.Actors.None, parentObject, Vector3.zero, null, PlayerActions.Idle, false, worldSingleAudioInstancesEventList, manager.worldAudioEventInstances, selectedAudioType);
     }
 
     public AudioObject PlayOneShotWorldEventInstance(OneShotEvent oneShotEvent, Vector3 selectedPos, bool noRoomOcclusion, AudioObjecType selectedAudioType)
