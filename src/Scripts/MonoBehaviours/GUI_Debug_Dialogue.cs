@@ -940,6 +940,12 @@ public class GUI_Debug_Dialogue : MonoBehaviour
 
 	private void SetCurrentActiveScript(Script selectedScript)
 	{
+		if (isPlayingSingleDialogLine && selectedScript.scriptTitle != currentSelectedScript.scriptTitle)
+		{
+			playingWholeSequence = false;
+			EndSingleDialogLinePlay();
+		}
+
 		currentSelectedScript = selectedScript;
 		headerSelectedScripts.SetActive(true);
 		GenerateScriptStepsList(selectedScript);
