@@ -53,7 +53,7 @@ public partial class Player_Interactions : MonoBehaviour {
          Obj_Properties_Class.sitPivotProperties closestCouchPivot = manager.apartmentManager.objCouch.GetClosestAvailableSitPivotProperties(transform);
          float distanceToEnd = Vector3.Distance(transform.position, manager.apartmentManager.waypointSwitchLivingRoom.position);
          float angleToAlign = ToolsObject.GetFlatAlignAngle(playerProperties.actorNavMeshPivotPosRef, manager.apartmentManager.waypointSwitchLivingRoom);
-         if (closestCouchPivot != null && closestCouchPivot.objPivot.name == "TriggerLeftSide" && distanceToEnd <= 0 && angleToAlign < 5 && angleToAlign > -5) {
+         if (closestCouchPivot != null && closestCouchPivot.objPivot.name == "TriggerLeftSide" && distanceToEnd <= playerProperties.actorAgent.stoppingDistance && angleToAlign < 5 && angleToAlign > -5) {
             ToolsActors.SnapActorToTransform(transform, manager.apartmentManager.waypointSwitchLivingRoom, true);
             ToolsActions.AddAction(playerProperties.currentActorContent, ActionID.ReactionAction, PlayerActionAnims.Reaction_WifeSequence_SwitchToCouch, ActionAddType.Start);
             return;
