@@ -452,6 +452,7 @@ public class Task_Manager : MonoBehaviour
             {
                 actorContent.playerInteractions.globalActions =
                     Utilities.ActionListDeepCopy(actorContent.currentTask.interruptedGlobalActions);
+                actorContent.currentTask.interruptedGlobalActions.Clear();
                 return;
             }
 
@@ -643,6 +644,7 @@ public class Task_Manager : MonoBehaviour
         if (interruptedTask.interruptedGlobalActions.Count > 0)
         {
             actorContent.playerInteractions.globalActions = Utilities.ActionListDeepCopy(interruptedTask.interruptedGlobalActions);
+            interruptedTask.interruptedGlobalActions.Clear();
             actorContent.playerInteractions.CancelActiveAction();
             actorContent.currentTask = interruptedTask;
         }
