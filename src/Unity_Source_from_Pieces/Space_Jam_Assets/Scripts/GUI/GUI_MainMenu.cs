@@ -1886,6 +1886,7 @@ public class GUI_MainMenu : MonoBehaviour
             }
         }
 
+        mainMenuSelectables.Clear();
         if (switchProfileButton.activeSelf)
         {
             mainMenuSelectables.Add(switchProfileButton.GetComponent<Button>());
