@@ -220,7 +220,7 @@ public class Utilities {
 
     public static Vector3 GetWorldPositionOnPlane(Vector3 screenPosition, float z) {
 
-        Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
+        Ray ray = Camera.main.ScreenPointToRay(screenPosition);
         Plane xz = new Plane(Vector3.forward, new Vector3(0, 0, z));
         float distance;
         xz.Raycast(ray, out distance);
