@@ -4274,6 +4274,7 @@ public class Obj_Properties_Class : MonoBehaviour
         else if (usableType == usableTypeList.Clock)
         {
             ToolsAudio.StopAudioEvent(clockVariables.audioVoicesInstance, false);
+            clockVariables.audioVoiceInstanceIsActive = false;
         }
         else if(usableType == usableTypeList.Handcuffs)
         {   // update parenting on hips (used when removing it from wife hip) avoids bone distortion
