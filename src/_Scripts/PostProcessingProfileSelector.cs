@@ -34,6 +34,7 @@ namespace RenmeVia
 			if (postProcessingBehaviour != null && currentProfile != null && postProcessingBehaviour.profile != currentProfile)
 			{
 				postProcessingBehaviour.profile = currentProfile;
+				currentProfile.antialiasing.enabled = antiAliasingEnabled;
 				postProcessingBehaviour.ResetTemporalEffects();
 			}
 		}
@@ -45,7 +46,11 @@ namespace RenmeVia
 
 			antiAliasingEnabled = enable;
 			if (postProcessingBehaviour != null)
+			{
+				if (postProcessingBehaviour.profile != null)
+					postProcessingBehaviour.profile.antialiasing.enabled = enable;
 				postProcessingBehaviour.ResetTemporalEffects();     // the temporal anti-aliasing history starts over
+			}
 		}
 	}
 }

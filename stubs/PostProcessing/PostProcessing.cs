@@ -1,11 +1,15 @@
 // Stands in for Unity's Post-processing Stack v1 (namespace UnityEngine.PostProcessing): the camera behaviour,
-// the profile asset and the three effect models the game changes. Nothing is drawn: the settings are stored
+// the profile asset and the four effect models the game changes. Nothing is drawn: the settings are stored
 // (value structs, read, changed and written back as the game does) and the behaviour keeps its profile.
 namespace UnityEngine.PostProcessing
 {
 	public abstract class PostProcessingModel
 	{
 		public bool enabled;
+	}
+
+	public class AntialiasingModel : PostProcessingModel
+	{
 	}
 
 	public class ChromaticAberrationModel : PostProcessingModel
@@ -46,6 +50,7 @@ namespace UnityEngine.PostProcessing
 
 	public class PostProcessingProfile : ScriptableObject
 	{
+		public AntialiasingModel antialiasing = new AntialiasingModel();
 		public ChromaticAberrationModel chromaticAberration = new ChromaticAberrationModel();
 		public ColorGradingModel colorGrading = new ColorGradingModel();
 		public DepthOfFieldModel depthOfField = new DepthOfFieldModel();
