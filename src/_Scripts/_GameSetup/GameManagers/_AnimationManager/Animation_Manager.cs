@@ -554,18 +554,18 @@ public class Animation_Manager : MonoBehaviour
 		getUp_Handcuffed_PassOut_IdleState = AddToAllIdleAnimStates("Base Layer.PassOut.Getup_Handcuffed_PassOut_Idle");
 
 		layDownIdleLeftState = AddToAllIdleAnimStates("Base Layer.SitDown.LayDown_Left_Idle");
-		layDown_PassOut_01_IdleRightState = AddToAllIdleAnimStates("Base Layer.SitDown.LayDown_PassOut_Left.01_Idle");
-		layDown_PassOut_02_IdleRightState = AddToAllIdleAnimStates("Base Layer.SitDown.LayDown_PassOut_Left.02_Idle");
-		layDown_PassOut_03_IdleRightState = AddToAllIdleAnimStates("Base Layer.SitDown.LayDown_PassOut_Left.03_Idle");
-		layDown_PassOut_04_IdleRightState = AddToAllIdleAnimStates("Base Layer.SitDown.LayDown_PassOut_Left.04_Idle");
-		layDown_PassOut_05_IdleRightState = AddToAllIdleAnimStates("Base Layer.SitDown.LayDown_PassOut_Left.05_Idle");
+		layDown_PassOut_01_IdleLeftState = AddToAllIdleAnimStates("Base Layer.SitDown.LayDown_PassOut_Left.01_Idle");
+		layDown_PassOut_02_IdleLeftState = AddToAllIdleAnimStates("Base Layer.SitDown.LayDown_PassOut_Left.02_Idle");
+		layDown_PassOut_03_IdleLeftState = AddToAllIdleAnimStates("Base Layer.SitDown.LayDown_PassOut_Left.03_Idle");
+		layDown_PassOut_04_IdleLeftState = AddToAllIdleAnimStates("Base Layer.SitDown.LayDown_PassOut_Left.04_Idle");
+		layDown_PassOut_05_IdleLeftState = AddToAllIdleAnimStates("Base Layer.SitDown.LayDown_PassOut_Left.05_Idle");
 
 		layDownIdleRightState = AddToAllIdleAnimStates("Base Layer.SitDown.LayDown_Right_Idle");
-		layDown_PassOut_01_IdleLeftState = AddToAllIdleAnimStates("Base Layer.SitDown.LayDown_PassOut_Right.01_Idle");
-		layDown_PassOut_02_IdleLeftState = AddToAllIdleAnimStates("Base Layer.SitDown.LayDown_PassOut_Right.02_Idle");
-		layDown_PassOut_03_IdleLeftState = AddToAllIdleAnimStates("Base Layer.SitDown.LayDown_PassOut_Right.03_Idle");
-		layDown_PassOut_04_IdleLeftState = AddToAllIdleAnimStates("Base Layer.SitDown.LayDown_PassOut_Right.04_Idle");
-		layDown_PassOut_05_IdleLeftState = AddToAllIdleAnimStates("Base Layer.SitDown.LayDown_PassOut_Right.05_Idle");
+		layDown_PassOut_01_IdleRightState = AddToAllIdleAnimStates("Base Layer.SitDown.LayDown_PassOut_Right.01_Idle");
+		layDown_PassOut_02_IdleRightState = AddToAllIdleAnimStates("Base Layer.SitDown.LayDown_PassOut_Right.02_Idle");
+		layDown_PassOut_03_IdleRightState = AddToAllIdleAnimStates("Base Layer.SitDown.LayDown_PassOut_Right.03_Idle");
+		layDown_PassOut_04_IdleRightState = AddToAllIdleAnimStates("Base Layer.SitDown.LayDown_PassOut_Right.04_Idle");
+		layDown_PassOut_05_IdleRightState = AddToAllIdleAnimStates("Base Layer.SitDown.LayDown_PassOut_Right.05_Idle");
 		layDownWaitIdleState = AddToAllIdleAnimStates("Base Layer.SitDown.LayDownWait_Idle");
 
 		getOnKneesIdleState = AddToAllIdleAnimStates("Base Layer.GetOnKnees.GetOnKnees_Idle");
@@ -610,11 +610,11 @@ public class Animation_Manager : MonoBehaviour
 		struggleFatherActionIdle = AddToAllIdleAnimStates("Base Layer.StruggleFather.StruggleFatherActionIdle");
 		strugglePlayerActionIdle = AddToAllIdleAnimStates("Base Layer.StruggleFather.StrugglePlayerActionIdle");
 
-		suffocateOfficeDreamFatherIdle = AddToAllIdleAnimStates("Base Layer.Suffocate.SuffocateOfficeReal_Father_Idle");
-		suffocateOfficeDreamPlayerIdle = AddToAllIdleAnimStates("Base Layer.Suffocate.SuffocateOfficeReal_Player_Idle");
+		suffocateOfficeRealFatherIdle = AddToAllIdleAnimStates("Base Layer.Suffocate.SuffocateOfficeReal_Father_Idle");
+		suffocateOfficeRealPlayerIdle = AddToAllIdleAnimStates("Base Layer.Suffocate.SuffocateOfficeReal_Player_Idle");
 
-		suffocateOfficeRealFatherIdle = AddToAllIdleAnimStates("Base Layer.Suffocate.SuffocateOfficeDream_Father_Idle");
-		suffocateOfficeRealPlayerIdle = AddToAllIdleAnimStates("Base Layer.Suffocate.SuffocateOfficeDream_Player_Idle");
+		suffocateOfficeDreamFatherIdle = AddToAllIdleAnimStates("Base Layer.Suffocate.SuffocateOfficeDream_Father_Idle");
+		suffocateOfficeDreamPlayerIdle = AddToAllIdleAnimStates("Base Layer.Suffocate.SuffocateOfficeDream_Player_Idle");
 
 		hugFatherIdle = AddToAllIdleAnimStates("Base Layer.HugFather.Hug_FatherIdle");
 		hugPlayerIdle = AddToAllIdleAnimStates("Base Layer.HugFather.Hug_PlayerIdle");
