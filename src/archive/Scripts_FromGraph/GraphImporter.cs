@@ -49,6 +49,8 @@ public class GraphImporter : MonoBehaviour
     {
         dialogManager = GetComponent<Dialog_Manager>();
         contentManager = GetComponent<Content_Manager>();
+        duplicateScriptTitleNames.Clear();
+        duplicateDialogNames.Clear();
         BuildAllDialogueData(buildAllLanguages);
         CheckForActorDialogInScripts(dialogManager.presetAllDialogList,dialogManager.presetAllScriptsList);
         ConfirmAllActorDialogChildrenAreValid();
@@ -1219,7 +1221,7 @@ public class GraphImporter : MonoBehaviour
                 }
                 break;
             case StepType.Wait:
-                dialogManager.AddStep(selectedScriptStepList, selectedNode.stepType, float.Parse(selectedNode.nodeText));
+                dialogManager.AddStep(selectedScriptStepList, selectedNode.stepType, float.Parse(selectedNode.nodeText, System.Globalization.CultureInfo.InvariantCulture));
                 break;
 
             case StepType.ExecuteScriptActorKnowledge:
