@@ -370,7 +370,7 @@ public partial class GUI_Debug : MonoBehaviour
 				}
 				if (transform != null)
 				{
-					if (transform.tag == "Object" && transform.GetComponent<Obj_Properties_Class>().objectClass == Obj_Properties_Class.objectClassList.Static && transform.GetComponent<Obj_Properties_Class>().usableType == Obj_Properties_Class.usableTypeList.Switch)
+					if (transform.tag == "Object" && transform.GetComponent<Obj_Properties_Class>() != null && transform.GetComponent<Obj_Properties_Class>().objectClass == Obj_Properties_Class.objectClassList.Static && transform.GetComponent<Obj_Properties_Class>().usableType == Obj_Properties_Class.usableTypeList.Switch)
 					{
 						Obj_Properties_Class component2 = transform.GetComponent<Obj_Properties_Class>();
 						component2.UpdateSwitchState(!component2.switchProperties.switchActive, Obj_Properties_Class.ObjectTriggerMode.Remote, manager.sfxInteractions);
@@ -385,7 +385,7 @@ public partial class GUI_Debug : MonoBehaviour
 						{
 							CreateObjectPropertiesLabel(transform);
 						}
-						if (transform.tag == "Object" && transform.GetComponent<Obj_Properties_Class>().objectClass == Obj_Properties_Class.objectClassList.PickUp && transform.GetComponent<Obj_Properties_Class>().pickUpProperties.currentParentType == Obj_Properties_Class.PickUpParent.DropSurface)
+						if (transform.tag == "Object" && transform.GetComponent<Obj_Properties_Class>() != null && transform.GetComponent<Obj_Properties_Class>().objectClass == Obj_Properties_Class.objectClassList.PickUp && transform.GetComponent<Obj_Properties_Class>().pickUpProperties.currentParentType == Obj_Properties_Class.PickUpParent.DropSurface)
 						{
 							ToolsActors.PlaceInActorInventoryImmediately(transform, manager.actorPlayer);
 						}

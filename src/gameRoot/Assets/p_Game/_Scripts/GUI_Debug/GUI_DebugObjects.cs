@@ -46,6 +46,9 @@ public class GUI_DebugObjects : MonoBehaviour {
 
 		if (selectedWorldObject.tag == "Object") {
 			Obj_Properties_Class objectProperties = selectedWorldObject.GetComponent<Obj_Properties_Class>();
+			if (objectProperties == null) {
+				objectProperties = selectedWorldObject.GetComponent<Obj_Properties_Pointer>().parentObjectProperties;
+			}
 			selectedObjectDisplayName.text = selectedObjectDisplayName.text + "\n" + objectProperties.objectClass.ToString() + ": " + objectProperties.usableType.ToString();
 		}
 
