@@ -254,8 +254,7 @@ public partial class Story_Wife : MonoBehaviour
 				playerProperties.currentActorContent.currentTask.step += 1;
 				break;
 			case 2:
-				playerInteractions.GenerateActionSequenceFromDialog(manager.dialogManager.reactToCopOutsideSequence, manager.actorPlayer);
-				playerProperties.currentActorContent.currentTask.step += 1;
+				manager.taskManager.TaskComplete(playerProperties.currentActorContent);
 				break;
 		}
 	}
