@@ -406,4 +406,15 @@ public class PlayJobsTests : IClassFixture<PlayRuns> {
 		Assert.Contains("text Text: That old watch? Put it back.", BootTests.AfterStep(run.Output, "wait 16", last: true));
 		Assert.DoesNotContain("exception: ", run.Output);
 	}
+
+	// J12 and J24: the newspaper clipping from the fridge, picked up after the pocket watch was looked at, is described.
+	[Fact]
+	public void J12_J24_TheNewspaperFromTheFridgeIsDescribedAfterThePocketWatch() {
+		string output = BootTests.Run(BootTests.NewDataFolder(), ToApartment + KeysOpenTheFrontDoor + "click Floor_Bathroom\nwait 4\n"
+			+ "click Vent_Bathroom\nwait 8\ndrag HouseKeys Vent_Bathroom\nwait 10\nclick PocketWatch\nwait 12\nclick Inventory_Backdrop\nwait 5\n"
+			+ "click Fridge\nwait 8\nclick PaperClipping\nwait 10\n");
+		Assert.Contains("text Text: A pocket watch. It's still ticking.", BootTests.AfterStep(output, "wait 12", last: true));
+		Assert.Contains("text Text: An old newspaper clipping about a murder.", BootTests.AfterStep(output, "wait 10", last: true));
+		Assert.DoesNotContain("exception: ", output);
+	}
 }
