@@ -4,8 +4,8 @@ using RenmeVia.Lights;
 using UnityEngine;
 using Xunit;
 
-// Issue 8's rules as the game uses them: where actors stand (floor references), what a clock shows, what a click on a
-// pointer collider selects; and J11's light switch.
+// The rules the jobs rest on, as the game uses them: where actors stand (floor references), what a clock shows, what
+// a click on a pointer collider selects; and J11's light switch.
 public class ActorPlaceTests {
 	static Transform NewActor(string name, Vector3 rootPos, Vector3 pivotPos) {
 		var actor = new GameObject(name);

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 6 / J13: a conversation runs from Dialog_Interactions.DoDialog through its script steps, shows its lines and the
+// J13: a conversation runs from Dialog_Interactions.DoDialog through its script steps, shows its lines and the
 // replies, and a chosen reply does what its script says. The smallest real path: DoDialog on the player (what
 // Player_Interactions.StartDialogAction ends with) talking to the wife, whose body is not in the scene, so her lines are
 // shown and voiced without the talk animations (as a phone voice is). The dialogs are written with Dialog_Manager.AddStep

@@ -4,7 +4,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// The world's clock and pause, the save and the preferences on disk, and the new game (J16 clock, J29, issue 5),
+// The world's clock and pause, the save and the preferences on disk, and the new game (J16 clock, J29),
 // through World_Interactions, Manager, PlatformInterface, NewSaveGameFile and ToolsSaveGame.
 public class WorldTests : IDisposable {
 	readonly string dataFolder = Path.Combine(Path.GetTempPath(), "worldtests_" + Guid.NewGuid().ToString("N"));
@@ -136,7 +136,7 @@ public class WorldTests : IDisposable {
 		Assert.False(newSave.gotInsideApartment);
 	}
 
-	// Issue 5: "delete savegame" writes a new save over the old one, forgets what the player knew and loads the apartment.
+	// "delete savegame" writes a new save over the old one, forgets what the player knew and loads the apartment.
 	[Fact]
 	public void ForceStartNewGameReplacesTheSaveOnDiskAndLoadsTheApartment() {
 		Manager.currentSaveGame = new NewSaveGameFile(manager.contentManager);
@@ -223,7 +223,7 @@ public class WorldTests : IDisposable {
 		return player;
 	}
 
-	// Issue 5: a paused world gives no game time to the loop clock or to the timed actor properties, while frames run.
+	// A paused world gives no game time to the loop clock or to the timed actor properties, while frames run.
 	[Fact]
 	public void PausedWorldStopsGameTimeWhileFramesRun() {
 		ActivePlayer();
